@@ -1,0 +1,11 @@
+using E;
+using System;
+
+namespace RegisterVAExcelPad.Models
+{
+    /// <summary>
+    /// after plugins are loaded.
+    /// </summary>
+    public delegate void PluginsLoaded(object sender, EventArgs args);
+  
+}

@@ -1,0 +1,54 @@
+using RegisterVACommon;
+using RegisterVAExcelPad.Helpers;
+using RegisterVAExcelPad.Models.Excel.ExcelItems;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RegisterVAExcelPad.Attributes;
+namespace RegisterVAExcelPad.Models.Excel.ExcelModels
+{
+    /// <summary>
+    /// Voucher template model whose default column order puts VOUCHER_TEXT first.
+    /// </summary>
+    public class ExcelVoucherModel : AbstractExcelModel
+    {
+        public ExcelVoucherModel()
+        {
+            DataItems = new List<ExcelItems.ExcelDataItem>();
+            AddDefaults();
+            buildingrules = new E.TemplateBuildingRules[] { };
+        }
+
+        private void AddDefaults()
+        {
+            try
+            {
+               var fields =  EnumsHelper.GetExcelFields(Prefix);
+                // If VOUCHER_TEXT is absent, the enum default value is placed first instead.
+                var topitem = fields.Where(x => x == E.ExcelFields.VOUCHER_TEXT).FirstOrDefault();
+                List<E.ExcelFields> newfields = new List<E.ExcelFields>();
+                newfields.Add(topitem);
+                // Filtering by inequality keeps the helper's order for the remaining fields and
+                // never lists the key twice.
+                newfields = newfields.Concat(fields.Where(x=>x!=topitem)).ToList();
+
+                defaultFields = newfields.ToArray();
+             }
+            catch (Exception e)
+            {
+                // Errors are logged, not thrown, so a model can exist with defaultFields unset.
+                BELNOLIOCommonClasses.Logging.LogController.Instance.ItemError("Unable to add defaults", e);
+            }
+        }
+
+        public override string Prefix
+        {
+            get
+            {
+                return "VOUCHER";
+            }
+        }
+
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace RegisterVASQLPad.Modules.SQLPad.Models
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class ModuleCmdLines
+    {
+    }
+}
