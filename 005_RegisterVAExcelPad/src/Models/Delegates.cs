@@ -1,4 +1,3 @@
-using E;
 using System;
 
 namespace RegisterVAExcelPad.Models

@@ -1,5 +1,4 @@
 using BELNOLIOCommonClasses.Logging;
-using RegisterVAExcelPad.Util;
 using RegisterVAPluginLib;
 using System;
 using System.ComponentModel.Composition;

@@ -49,6 +49,11 @@ namespace RegisterVACommon.Controllers
                 return modules.ToArray();
             }
         }
+
+        public void AddModule(IModuleInfo module)
+        {
+            modules.Add(module);
+        }
         #endregion
 
         #region Load & save module settings

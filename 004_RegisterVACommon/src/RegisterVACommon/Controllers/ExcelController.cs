@@ -334,7 +334,7 @@ namespace RegisterVACommon.Controllers
             {
                 decimal? returndata = null;
                 var c = sheet.Cells[row, col];
-                if (c != null)
+                if (c?.Value != null)
                 {
                     decimal d;
                     // Parsed from the displayed Text in the current culture, so sheet formatting
@@ -347,11 +347,11 @@ namespace RegisterVACommon.Controllers
                     {
                         try
                         {
-                            returndata = Convert.ToDecimal(c.ToString().Replace(".", ","));
+                            returndata = Convert.ToDecimal(c.Value.ToString().Replace(".", ","));
                         }
                         catch (Exception ex)
                         {
-                            throw new Exception(string.Format("Det går inte att omvandla \"{0}\" till ett decimaltal: {1}", c.ToString(), ex.Message));
+                            throw new Exception(string.Format("Det går inte att omvandla \"{0}\" till ett decimaltal: {1}", c.Value, ex.Message));
                         }
                     }
                 }

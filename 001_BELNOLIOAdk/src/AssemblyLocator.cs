@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace BELNOLIO.Adk
+{
+    /// <summary>
+    /// Laddar Vismas ADK-omslag (adkDll) från programmappen i inställningarna eller från
+    /// registrets programmapp när det inte finns bredvid programmet.
+    /// </summary>
+    public static class AssemblyLocator
+    {
+        static string dllName;
+        static string[] folders;
+
+        public static void Init(string adkDllName, string programPath, string registryProgramPath)
+        {
+            dllName = adkDllName;
+            folders = new[] { programPath, registryProgramPath }.Where(f => !string.IsNullOrEmpty(f)).ToArray();
+            AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
+        }
+
+        static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
+        {
+            if (string.IsNullOrEmpty(dllName)
+                || !string.Equals(new AssemblyName(args.Name).Name, Path.GetFileNameWithoutExtension(dllName), StringComparison.OrdinalIgnoreCase))
+            {
+                return null;
+            }
+
+            var file = folders.Select(f => Path.Combine(f, dllName)).FirstOrDefault(File.Exists);
+            return file == null ? null : Assembly.LoadFrom(file);
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using BELNOLIOCommonClasses.Helpers;
+using BELNOLIOCommonClasses.Logging;
+using RegisterVACommon.Controllers;
+using RegisterVACommon.Interfaces;
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace RegisterVALauncher
+{
+    /// <summary>
+    /// Programmets huvudfönster. Modulernas fönster visas som MDI-fönster i det.
+    /// </summary>
+    public class MainForm : Form
+    {
+        static MainForm instance;
+
+        public static MainForm Instance
+        {
+            get
+            {
+                if (instance == null || instance.IsDisposed)
+                {
+                    instance = new MainForm();
+                }
+                return instance;
+            }
+        }
+
+        public NotifyIcon TrayIcon { get; private set; }
+
+        MenuStrip menu;
+        ToolStripMenuItem modulesMenu;
+
+        public MainForm()
+        {
+            Text = "ExcelConnect";
+            Size = new Size(1024, 768);
+            IsMdiContainer = true;
+
+            menu = new MenuStrip();
+            var fileMenu = new ToolStripMenuItem("Arkiv");
+            fileMenu.DropDownItems.Add("Avsluta", null, (s, e) => Close());
+            modulesMenu = new ToolStripMenuItem("Moduler");
+            menu.Items.AddRange(new ToolStripItem[] { fileMenu, modulesMenu });
+            MainMenuStrip = menu;
+            Controls.Add(menu);
+
+            TrayIcon = new NotifyIcon { Icon = SystemIcons.Application, Text = Text, Visible = true };
+            TrayIcon.DoubleClick += (s, e) => { Visible = true; ShowInTaskbar = true; WindowState = FormWindowState.Normal; Activate(); };
+
+            foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
+            {
+                modulesMenu.DropDownItems.Add(module.Title, null, (s, e) => OpenModule(module));
+            }
+
+            ApplicationController.Instance.LoadModuleSettings();
+        }
+
+        public void OpenModule(IModuleInfo module)
+        {
+            Form gui = module.GUI;
+            gui.MdiParent = this;
+            gui.Show();
+            gui.Activate();
+        }
+
+        bool started;
+
+        /// <summary>
+        /// Med /nogui och ikonen i meddelandefältet har Program.Main dolt fönstret och tagit bort
+        /// det från aktivitetsfältet: då förblir det dolt när programmet startar.
+        /// </summary>
+        protected override void SetVisibleCore(bool value)
+        {
+            if (value && !IsHandleCreated && TrayIcon.Visible && !ShowInTaskbar && WindowState == FormWindowState.Minimized)
+            {
+                CreateHandle();
+                Start();
+                value = false;
+            }
+            base.SetVisibleCore(value);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            Start();
+        }
+
+        void Start()
+        {
+            if (started)
+            {
+                return;
+            }
+            started = true;
+
+            var args = Environment.GetCommandLineArgs().Skip(1).ToArray();
+            foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
+            {
+                module.HandleCommandLineParams(new CommandLineParams(args));
+            }
+
+            // Med /shutdown avslutas programmet när modulerna har tagit hand om kommandoraden.
+            if (args.Contains("/shutdown"))
+            {
+                BeginInvoke(new Action(Close));
+            }
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            try
+            {
+                ApplicationController.Instance.SaveModuleSettings();
+            }
+            catch (Exception ex)
+            {
+                LogController.Instance.ItemError("Kunde inte spara modulernas inställningar", ex);
+            }
+            TrayIcon.Visible = false;
+            base.OnFormClosed(e);
+        }
+    }
+}

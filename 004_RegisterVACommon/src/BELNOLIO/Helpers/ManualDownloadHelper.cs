@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using System.Net;
+
+namespace BELNOLIO.Helpers
+{
+    /// <summary>
+    /// Hämtar programmets manual till en lokal mapp.
+    /// </summary>
+    public static class ManualDownloadHelper
+    {
+        public static string Url { get; set; } = "https://backoffice.example/manual/ExcelConnect.pdf";
+
+        public static string Download(string targetDir)
+        {
+            var localpath = Path.Combine(targetDir, Path.GetFileName(new Uri(Url).LocalPath));
+            using (var client = new WebClient())
+            {
+                client.DownloadFile(Url, localpath);
+            }
+            return localpath;
+        }
+    }
+}

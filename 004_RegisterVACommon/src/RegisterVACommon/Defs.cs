@@ -1,0 +1,8 @@
+namespace RegisterVACommon.Defs
+{
+    public enum ApplicationFolders
+    {
+        Logs,
+        Temp
+    }
+}

@@ -1,0 +1,97 @@
+using BELNOLIOCommonClasses.Logging;
+using RegisterVACommon.DataTypes;
+using System;
+using System.Configuration;
+using System.IO;
+using System.Xml.Serialization;
+
+namespace RegisterVACommon
+{
+    /// <summary>
+    /// Programmets gemensamma tillstånd: inställningarna och mapparna de sparas i.
+    /// </summary>
+    public class Globals
+    {
+        static Globals instance;
+
+        public static Globals Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new Globals();
+                }
+                return instance;
+            }
+        }
+
+        public StdAppSettings Settings { get; private set; } = new StdAppSettings();
+
+        public event EventHandler SettingsLoaded;
+
+        public bool AdministratorMode { get; private set; }
+
+        public Profile CurrentProfile { get; set; }
+
+        static string SettingsFile
+        {
+            get { return Path.Combine(GetProfileFolder(), "settings.xml"); }
+        }
+
+        /// <summary>
+        /// Läser inställningarna från profilmappen; utan fil behålls de som finns.
+        /// </summary>
+        public void Load()
+        {
+            if (File.Exists(SettingsFile))
+            {
+                using (var s = File.OpenRead(SettingsFile))
+                {
+                    Settings = (StdAppSettings)new XmlSerializer(typeof(StdAppSettings)).Deserialize(s);
+                }
+            }
+
+            SettingsLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Save()
+        {
+            using (var s = File.Create(SettingsFile))
+            {
+                new XmlSerializer(typeof(StdAppSettings)).Serialize(s, Settings);
+            }
+        }
+
+        public string GetCommonDataDir()
+        {
+            return CreateFolder(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BELNOLIO", "Common"));
+        }
+
+        public static string GetProfileFolder()
+        {
+            return CreateFolder(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BELNOLIO", "ExcelConnect"));
+        }
+
+        static string CreateFolder(string folder)
+        {
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        /// <summary>
+        /// Värde ur appSettings i programmets config-fil. Saknas nyckeln blir svaret null om
+        /// allowMissing, annars ett fel.
+        /// </summary>
+        public static string GetHardWiredSetting(string key, bool allowMissing)
+        {
+            var value = ConfigurationManager.AppSettings[key];
+            if (value == null && !allowMissing)
+            {
+                LogController.Log.Error("Saknar inställning " + key);
+                throw new ConfigurationErrorsException("Saknar inställning " + key);
+            }
+            return value;
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using RegisterVACommon.Defs;
+using System;
+using System.IO;
+using System.Reflection;
+
+namespace RegisterVACommon.Helpers
+{
+    /// <summary>
+    /// Programmets mappar: arbetsmappen med exportmapparna, loggmappen och temporära mappen.
+    /// </summary>
+    public static class AppFilesHelper
+    {
+        /// <summary>
+        /// Exportmappar under arbetsmappen. FTP och SKICKA är samma mapp som Skickas, den som
+        /// skickas med FTP.
+        /// </summary>
+        public enum ExportWorkFolders
+        {
+            Exports,
+            Kunder,
+            Skickas,
+            Skickat,
+            FTP = Skickas,
+            SKICKA = Skickas
+        }
+
+        static string workFolder;
+
+        public static void SetWorkFolder(string folder)
+        {
+            workFolder = folder;
+        }
+
+        public static string GetExecutingFolder()
+        {
+            return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
+        }
+
+        public static string GetExportFolder(ExportWorkFolders folder)
+        {
+            var name = folder == ExportWorkFolders.Skickas ? "Skickas" : folder.ToString();
+            return CreateFolder(Path.Combine(workFolder ?? Globals.GetProfileFolder(), "Export", name));
+        }
+
+        public static void MoveToFolder(string file, ExportWorkFolders folder)
+        {
+            MoveFile(file, Path.Combine(GetExportFolder(folder), Path.GetFileName(file)));
+        }
+
+        public static void MoveFile(string source, string target)
+        {
+            if (File.Exists(target))
+            {
+                File.Delete(target);
+            }
+            File.Move(source, target);
+        }
+
+        public static string GetApplicationFolder(ApplicationFolders folder)
+        {
+            switch (folder)
+            {
+                case ApplicationFolders.Logs:
+                    return CreateFolder(Path.Combine(Globals.GetProfileFolder(), "Logs"));
+                default:
+                    return CreateFolder(Path.Combine(Path.GetTempPath(), "ExcelConnect"));
+            }
+        }
+
+        public static string GetDefaultLogFolder()
+        {
+            return GetApplicationFolder(ApplicationFolders.Logs);
+        }
+
+        static string CreateFolder(string folder)
+        {
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+    }
+}

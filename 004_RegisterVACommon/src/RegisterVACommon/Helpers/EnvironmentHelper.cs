@@ -1,0 +1,13 @@
+using RegisterVACommon.Defs;
+using System.IO;
+
+namespace RegisterVACommon.Helpers
+{
+    public static class EnvironmentHelper
+    {
+        public static string GetDefaultLogFilename()
+        {
+            return Path.Combine(AppFilesHelper.GetApplicationFolder(ApplicationFolders.Logs), "ExcelConnect.log");
+        }
+    }
+}

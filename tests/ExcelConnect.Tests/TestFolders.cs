@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace ExcelConnect.Tests
+{
+    /// <summary>
+    /// Temporary folders and the built program, for tests that start ExcelConnect.exe.
+    /// </summary>
+    static class TestFolders
+    {
+        public static string NewFolder()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "ectest", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>A copy of the built program's folder, so that a run may change its files.</summary>
+        public static string CopyOfProgram()
+        {
+            var here = Path.GetDirectoryName(new Uri(typeof(TestFolders).Assembly.CodeBase).LocalPath);
+            var root = here;
+            while (!File.Exists(Path.Combine(root, "ExcelConnect.csproj")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            var configuration = new DirectoryInfo(here).Parent.Name;
+            var source = Path.Combine(root, "bin", configuration, "net48");
+            var target = NewFolder();
+            foreach (var f in Directory.GetFiles(source))
+            {
+                File.Copy(f, Path.Combine(target, Path.GetFileName(f)));
+            }
+            return target;
+        }
+
+        /// <summary>Starts the program under Mono with its own home folder.</summary>
+        public static Process Start(string programFolder, string home, string workingFolder, params string[] args)
+        {
+            var psi = new ProcessStartInfo("mono", "ExcelConnect.exe " + string.Join(" ", args))
+            {
+                WorkingDirectory = workingFolder,
+                UseShellExecute = false
+            };
+            psi.FileName = "mono";
+            psi.Arguments = "\"" + Path.Combine(programFolder, "ExcelConnect.exe") + "\" " + string.Join(" ", args);
+            psi.EnvironmentVariables["HOME"] = home;
+            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
+            return Process.Start(psi);
+        }
+
+        /// <summary>The X map state of each window titled ExcelConnect.</summary>
+        public static string[] WindowStates()
+        {
+            var ids = Run("xwininfo", "-root -tree").Split('\n').Where(l => l.Contains("\"ExcelConnect\"")).Select(l => l.Trim().Split(' ')[0]);
+            return ids.Select(id => Run("xwininfo", "-id " + id).Split('\n').First(l => l.Contains("Map State")).Split(':')[1].Trim()).ToArray();
+        }
+
+        static string Run(string file, string args)
+        {
+            var p = Process.Start(new ProcessStartInfo(file, args) { RedirectStandardOutput = true, UseShellExecute = false });
+            var output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return output;
+        }
+    }
+}
