@@ -2,7 +2,10 @@ using BELNOLIOCommonClasses.Helpers;
 using BELNOLIOCommonClasses.Logging;
 using RegisterVACommon.Controllers;
 using RegisterVACommon.Interfaces;
+using RegisterVALauncher.Interfaces;
+using RegisterVALauncher.Models;
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -42,8 +45,11 @@ namespace RegisterVALauncher
             menu = new MenuStrip();
             var fileMenu = new ToolStripMenuItem("Arkiv");
             fileMenu.DropDownItems.Add("Avsluta", null, (s, e) => Close());
+            fileMenu.DropDownItems.Insert(0, new ToolStripMenuItem("Inställningar", null, (s, e) => OpenSettings()));
             modulesMenu = new ToolStripMenuItem("Moduler");
-            menu.Items.AddRange(new ToolStripItem[] { fileMenu, modulesMenu });
+            var helpMenu = new ToolStripMenuItem("Hjälp");
+            helpMenu.DropDownItems.Add("Felsökning", null, (s, e) => RunDiagnostics());
+            menu.Items.AddRange(new ToolStripItem[] { fileMenu, modulesMenu, helpMenu });
             MainMenuStrip = menu;
             Controls.Add(menu);
 
@@ -56,6 +62,36 @@ namespace RegisterVALauncher
             }
 
             ApplicationController.Instance.LoadModuleSettings();
+        }
+
+        public void OpenSettings()
+        {
+            using (var dialog = new SettingsDialog())
+            {
+                dialog.ShowDialog(this);
+            }
+        }
+
+        /// <summary>
+        /// Kör felsökningens kontroller och visar meddelandet från den första som inte går igenom,
+        /// med länken till hjälpen.
+        /// </summary>
+        public void RunDiagnostics()
+        {
+            foreach (IDiagnosticCheck check in new IDiagnosticCheck[] { new AdkConnectionCheck() })
+            {
+                var result = check.Execute();
+                if (!result.PassedValidation)
+                {
+                    MessageBox.Show(this, result.CustomMessage, "Felsökning");
+                    if (result.HelpResourceUrl != null)
+                    {
+                        Process.Start(result.HelpResourceUrl);
+                    }
+                    return;
+                }
+            }
+            MessageBox.Show(this, "Anslutningen till Visma Administration fungerar.", "Felsökning");
         }
 
         public void OpenModule(IModuleInfo module)

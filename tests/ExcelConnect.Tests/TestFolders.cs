@@ -17,17 +17,27 @@ namespace ExcelConnect.Tests
             return dir;
         }
 
+        static string Here => Path.GetDirectoryName(new Uri(typeof(TestFolders).Assembly.CodeBase).LocalPath);
+
+        /// <summary>The checkout's root folder.</summary>
+        public static string RepoRoot
+        {
+            get
+            {
+                var root = Here;
+                while (!File.Exists(Path.Combine(root, "ExcelConnect.csproj")))
+                {
+                    root = Path.GetDirectoryName(root);
+                }
+                return root;
+            }
+        }
+
         /// <summary>A copy of the built program's folder, so that a run may change its files.</summary>
         public static string CopyOfProgram()
         {
-            var here = Path.GetDirectoryName(new Uri(typeof(TestFolders).Assembly.CodeBase).LocalPath);
-            var root = here;
-            while (!File.Exists(Path.Combine(root, "ExcelConnect.csproj")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
-            var configuration = new DirectoryInfo(here).Parent.Name;
-            var source = Path.Combine(root, "bin", configuration, "net48");
+            var configuration = new DirectoryInfo(Here).Parent.Name;
+            var source = Path.Combine(RepoRoot, "bin", configuration, "net48");
             var target = NewFolder();
             foreach (var f in Directory.GetFiles(source))
             {

@@ -6,6 +6,7 @@ using RegisterVACommon;
 using RegisterVACommon.Controllers;
 using RegisterVACommon.DataTypes;
 using BELNOLIO.Settings;
+using BELNOLIOCommonClasses.Helpers;
 
 namespace RegisterVALauncher.UserControls
 {

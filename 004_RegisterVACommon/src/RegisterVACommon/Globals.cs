@@ -3,6 +3,8 @@ using RegisterVACommon.DataTypes;
 using System;
 using System.Configuration;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Xml.Serialization;
 
 namespace RegisterVACommon
@@ -26,7 +28,7 @@ namespace RegisterVACommon
             }
         }
 
-        public StdAppSettings Settings { get; private set; } = new StdAppSettings();
+        public StdAppSettings Settings { get; } = new StdAppSettings();
 
         public event EventHandler SettingsLoaded;
 
@@ -48,7 +50,13 @@ namespace RegisterVACommon
             {
                 using (var s = File.OpenRead(SettingsFile))
                 {
-                    Settings = (StdAppSettings)new XmlSerializer(typeof(StdAppSettings)).Deserialize(s);
+                    // Värdena förs över till samma objekt, så att bindningar och prenumeranter på
+                    // PropertyChanged följer med.
+                    var loaded = (StdAppSettings)new XmlSerializer(typeof(StdAppSettings)).Deserialize(s);
+                    foreach (var p in typeof(StdAppSettings).GetProperties().Where(p => p.CanWrite && p.GetCustomAttribute<XmlIgnoreAttribute>() == null))
+                    {
+                        p.SetValue(Settings, p.GetValue(loaded));
+                    }
                 }
             }
 

@@ -1,0 +1,111 @@
+using BELNOLIOCommonClasses.Logging;
+using System;
+using System.Data;
+using System.Data.OleDb;
+
+namespace BELNOLIO.Adk
+{
+    /// <summary>
+    /// En ADK-session mot företaget och inloggningen i egenskaperna, samt SQL på företagets
+    /// databas.
+    /// </summary>
+    public class AdminController : IDisposable
+    {
+        AdkUtils adk;
+
+        public string CompanyPath { get; set; }
+        public string CommonFiles { get; set; }
+        public string CompanyUsername { get; set; }
+        public string CompanyPassword { get; set; }
+        public string SqlUserName { get; set; }
+        public string SqlPassword { get; set; }
+        public IntegrationSqlAuthModes CompanySQLAuthMode { get; set; }
+
+        public bool ConnectedToAdk
+        {
+            get { return adk != null; }
+        }
+
+        public void ConnectToAdk()
+        {
+            if (adk != null)
+            {
+                return;
+            }
+            LogController.Instance.OpenAdmin();
+            var a = new AdkUtils();
+            a.ConnectAdk(CommonFiles, CompanyPath, CompanyUsername, CompanyPassword);
+            adk = a;
+        }
+
+        public void DisconnectFromAdk()
+        {
+            if (adk != null)
+            {
+                LogController.Instance.CloseAdmin();
+                adk.DisconnectAdk();
+                adk = null;
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                DisconnectFromAdk();
+            }
+        }
+
+        public static DataTable ExecSqlAndReturnTable(string sql, OleDbParameter[] parameters)
+        {
+            return ExecSqlAndReturnTable(sql, parameters, out OleDbDataAdapter adapter);
+        }
+
+        /// <summary>
+        /// Kör sql på företagets databas. En select ger raderna, med en kommandobyggare på adapter
+        /// så att ändrade rader kan sparas; annan sql ger en tom tabell.
+        /// </summary>
+        public static DataTable ExecSqlAndReturnTable(string sql, OleDbParameter[] parameters, out OleDbDataAdapter adapter)
+        {
+            var helper = AdkUtils.GetSQLHelper(false);
+            try
+            {
+                helper.Connection.Open();
+                var command = new OleDbCommand(sql, helper.Connection) { CommandTimeout = 240 };
+                foreach (var p in parameters ?? new OleDbParameter[0])
+                {
+                    var par = new OleDbParameter() { ParameterName = p.ParameterName, Value = p.Value, DbType = p.DbType };
+                    if (par.DbType == DbType.String) { par.Size = 1200; }
+                    command.Parameters.Add(par);
+                }
+                adapter = new OleDbDataAdapter(command);
+                var ret = new DataTable("Data");
+                if (sql.ToLower().Trim().Contains("select "))
+                {
+                    adapter.Fill(ret);
+                    new OleDbCommandBuilder(adapter) { QuotePrefix = "[", QuoteSuffix = "]" };
+                    return ret;
+                }
+                command.ExecuteNonQuery();
+                return ret;
+            }
+            catch (Exception ex)
+            {
+                var msg = string.Format("ExecSqlAndReturnTable(): {0}", ex.Message);
+                LogController.Instance.ItemError(msg, ex);
+                throw new Exception(msg);
+            }
+            finally
+            {
+                // Stängs men tas inte bort: adapterns kommando öppnar den igen när ändringar sparas.
+                helper.Connection.Close();
+            }
+        }
+    }
+}

@@ -1,0 +1,223 @@
+using AdkNet4Wrapper;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace BELNOLIO.Adk.Models
+{
+    /// <summary>
+    /// Kolumnen i företagets databas som en egenskap i en ADK-post håller. Utan attributet är
+    /// kolumnen egenskapens namn med gemener.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class AdkFieldAttribute : Attribute
+    {
+        public AdkFieldAttribute(string column)
+        {
+            Column = column;
+        }
+
+        public string Column { get; private set; }
+    }
+
+    /// <summary>
+    /// En post i ett register i Visma Administration genom ADK: egenskaperna skrivs till
+    /// ADK-bufferten före varje anrop och läses från den efter.
+    /// </summary>
+    public abstract class AdkRecord : IDisposable
+    {
+        static readonly Dictionary<Type, KeyValuePair<PropertyInfo, string>[]> fieldsByType = new Dictionary<Type, KeyValuePair<PropertyInfo, string>[]>();
+
+        readonly int handle;
+
+        protected AdkRecord(string table)
+        {
+            handle = Api.AdkCreateData(table);
+            if (handle <= 0)
+            {
+                Check(-handle);
+            }
+        }
+
+        /// <summary>Nyckelkolumnen som MatchOnKeyField söker på.</summary>
+        protected virtual string KeyColumn => null;
+
+        /// <summary>Sorteringsordningen (ett värde ur någon av ADK:s sorteringsuppräkningar).</summary>
+        public Enum AdkSortOrder
+        {
+            set { Check(Api.AdkSetSortOrder(handle, Convert.ToInt32(value))); }
+        }
+
+        KeyValuePair<PropertyInfo, string>[] Fields
+        {
+            get
+            {
+                var type = GetType();
+                if (!fieldsByType.TryGetValue(type, out var fields))
+                {
+                    fields = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                        .Where(p => p.CanRead && p.CanWrite && p.DeclaringType != typeof(AdkRecord) && IsField(p.PropertyType))
+                        .Select(p => new KeyValuePair<PropertyInfo, string>(p, p.GetCustomAttribute<AdkFieldAttribute>()?.Column ?? p.Name.ToLower()))
+                        .ToArray();
+                    fieldsByType[type] = fields;
+                }
+                return fields;
+            }
+        }
+
+        static bool IsField(Type t)
+        {
+            t = Nullable.GetUnderlyingType(t) ?? t;
+            return t == typeof(string) || t == typeof(double) || t == typeof(int) || t == typeof(long) || t == typeof(bool) || t == typeof(DateTime);
+        }
+
+        protected static void Check(int rc)
+        {
+            if (rc != 0)
+            {
+                throw new InvalidOperationException(string.Format("Visma Integration felkod {0}: {1}", rc, Api.AdkGetErrorText(rc)));
+            }
+        }
+
+        /// <summary>Skriver egenskaperna som har ett värde till bufferten.</summary>
+        protected void WriteFields()
+        {
+            foreach (var f in Fields)
+            {
+                var value = f.Key.GetValue(this);
+                if (value is string s)
+                {
+                    Check(Api.AdkSetStr(handle, f.Value, s));
+                }
+                else if (value is bool b)
+                {
+                    Check(Api.AdkSetBool(handle, f.Value, b));
+                }
+                else if (value is DateTime d)
+                {
+                    if (d != default(DateTime))
+                    {
+                        Check(Api.AdkSetDate(handle, f.Value, d));
+                    }
+                }
+                else if (value != null)
+                {
+                    Check(Api.AdkSetDouble(handle, f.Value, Convert.ToDouble(value)));
+                }
+            }
+        }
+
+        /// <summary>Läser alla egenskaper från bufferten.</summary>
+        protected void ReadFields()
+        {
+            foreach (var f in Fields)
+            {
+                var type = Nullable.GetUnderlyingType(f.Key.PropertyType) ?? f.Key.PropertyType;
+                object value;
+                if (type == typeof(string))
+                {
+                    Api.AdkGetStr(handle, f.Value, out string s);
+                    value = s;
+                }
+                else if (type == typeof(bool))
+                {
+                    Api.AdkGetBool(handle, f.Value, out bool b);
+                    value = b;
+                }
+                else if (type == typeof(DateTime))
+                {
+                    Api.AdkGetDate(handle, f.Value, out DateTime d);
+                    value = d;
+                }
+                else
+                {
+                    Api.AdkGetDouble(handle, f.Value, out double d);
+                    value = Convert.ChangeType(d, type);
+                }
+                f.Key.SetValue(this, value);
+            }
+        }
+
+        protected void SetKey(string column, string value)
+        {
+            Check(Api.AdkSetStr(handle, column, value));
+        }
+
+        /// <summary>Letar upp posten med nycklarna i bufferten och läser in den.</summary>
+        protected bool Find()
+        {
+            if (Api.AdkFind(handle) != 0)
+            {
+                return false;
+            }
+            ReadFields();
+            return true;
+        }
+
+        public bool MatchOnKeyField(string key)
+        {
+            SetKey(KeyColumn, key);
+            return Find();
+        }
+
+        public bool AdkNavFirst()
+        {
+            if (Api.AdkFirst(handle) != 0)
+            {
+                return false;
+            }
+            ReadFields();
+            return true;
+        }
+
+        public bool AdkNavNext(bool read = true)
+        {
+            if (Api.AdkNext(handle) != 0)
+            {
+                return false;
+            }
+            if (read)
+            {
+                ReadFields();
+            }
+            return true;
+        }
+
+        public void ResetStruct()
+        {
+            Api.AdkResetStruct(handle);
+            ReadFields();
+        }
+
+        public virtual void AddRecord()
+        {
+            WriteFields();
+            Check(Api.AdkAdd(handle));
+            ReadFields();
+        }
+
+        public virtual void UpdateRecord()
+        {
+            WriteFields();
+            Check(Api.AdkUpdate(handle));
+        }
+
+        public virtual void Delete()
+        {
+            Check(Api.AdkDeleteRecord(handle));
+        }
+
+        /// <summary>Fält nummer field i registret, som text.</summary>
+        public string AsString(int field)
+        {
+            Api.AdkGetStr(handle, Api.AdkGetFieldNames(handle)[field], out string value);
+            return value;
+        }
+
+        public void Dispose()
+        {
+            Api.AdkDeleteStruct(handle);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BELNOLIO.Adk.Models
+{
+    /// <summary>
+    /// Företagets parametrar; fält 0 är företagets namn.
+    /// </summary>
+    public class Prm : AdkRecord
+    {
+        public Prm() : base("prm")
+        {
+        }
+
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+
+namespace BELNOLIOCommonClasses.Helpers
+{
+    public static class EnumHelper
+    {
+        /// <summary>
+        /// Uppräkningens värden med sina beskrivningar, till exempel som lista i en ComboBox
+        /// (Key är värdet, Value texten).
+        /// </summary>
+        public static List<KeyValuePair<Enum, string>> ToList(Type enumType)
+        {
+            return Enum.GetValues(enumType).Cast<Enum>().Select(e => new KeyValuePair<Enum, string>(e, GetDescription(e))).ToList();
+        }
+
+        /// <summary>
+        /// Beskrivningen i värdets Description-attribut, annars namnet.
+        /// </summary>
+        public static string GetDescription(this Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            return field?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
+        }
+    }
+}

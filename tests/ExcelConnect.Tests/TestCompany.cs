@@ -1,0 +1,77 @@
+using Mono.Data.Sqlite;
+using RegisterVACommon;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ExcelConnect.Tests
+{
+    /// <summary>
+    /// A company folder and a common-files folder with the stand-in databases, an integration
+    /// user "integ"/"hemligt", and the program's settings pointed at them.
+    /// </summary>
+    class TestCompany
+    {
+        public string CompanyPath { get; private set; }
+        public string CommonFiles { get; private set; }
+
+        public TestCompany(string name = "Testbolaget AB")
+        {
+            var root = TestFolders.NewFolder();
+            CompanyPath = Path.Combine(root, "Ftg1");
+            CommonFiles = Path.Combine(root, "Gemensamma");
+            Directory.CreateDirectory(CompanyPath);
+            Directory.CreateDirectory(CommonFiles);
+            Run(Path.Combine(CommonFiles, "gemensam.db"), File.ReadAllText(Path.Combine(TestFolders.RepoRoot, "stubs", "gemensam.sql")));
+            Run(Path.Combine(CompanyPath, "foretag.db"), File.ReadAllText(Path.Combine(TestFolders.RepoRoot, "stubs", "foretag.sql")));
+            Sql("insert into adk_login (anvandare, losenord) values ('integ', 'hemligt'); update prm set namn = @p0", name);
+
+            var s = Globals.Instance.Settings;
+            s.CompanyPath = CompanyPath;
+            s.CommonFiles = CommonFiles;
+            s.CompanyUsername = "integ";
+            s.CompanyPassword = "hemligt";
+            s.CompanySQLAuthMode = BELNOLIO.Adk.IntegrationSqlAuthModes.Windows;
+        }
+
+        static void Run(string file, string sql, params object[] values)
+        {
+            using (var c = new SqliteConnection("Data Source=" + file))
+            {
+                c.Open();
+                using (var cmd = new SqliteCommand(sql, c))
+                {
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                    }
+                    cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        /// <summary>Runs sql (parameters @p0, @p1 …) on the company database.</summary>
+        public void Sql(string sql, params object[] values)
+        {
+            Run(Path.Combine(CompanyPath, "foretag.db"), sql, values);
+        }
+
+        /// <summary>The first column of the first row of sql on the company database.</summary>
+        public object Scalar(string sql, params object[] values)
+        {
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(CompanyPath, "foretag.db")))
+            {
+                c.Open();
+                using (var cmd = new SqliteCommand(sql, c))
+                {
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                    }
+                    return cmd.ExecuteScalar();
+                }
+            }
+        }
+    }
+}
