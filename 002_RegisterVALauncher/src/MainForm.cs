@@ -49,6 +49,12 @@ namespace RegisterVALauncher
             modulesMenu = new ToolStripMenuItem("Moduler");
             var helpMenu = new ToolStripMenuItem("Hjälp");
             helpMenu.DropDownItems.Add("Felsökning", null, (s, e) => RunDiagnostics());
+            helpMenu.DropDownItems.Add("Manual", null, (s, e) => ApplicationController.DownloadAndOpenManual());
+            helpMenu.DropDownItems.Add("Skicka loggar", null, async (s, e) =>
+            {
+                await new Services.LogUploadServices().Handle();
+                MessageBox.Show(this, "Loggarna har skickats.", "Skicka loggar");
+            });
             menu.Items.AddRange(new ToolStripItem[] { fileMenu, modulesMenu, helpMenu });
             MainMenuStrip = menu;
             Controls.Add(menu);

@@ -62,12 +62,6 @@ namespace RegisterVALauncher.Services
                         File.Delete(Path.Combine(destination, Path.GetFileName(file)));
                     }
                     File.Move(file, Path.Combine(destination, Path.GetFileName(file)));
-                    // Runs once for each archived file; after the first pass the temp folder is
-                    // already gone.
-                    if (Directory.Exists(AppFilesHelper.GetApplicationFolder(ApplicationFolders.Temp)))
-                    {
-                        Directory.Delete(AppFilesHelper.GetApplicationFolder(ApplicationFolders.Temp), true);
-                    }
                 }
             }
         }
@@ -106,12 +100,12 @@ namespace RegisterVALauncher.Services
             form.Add(new ByteArrayContent(bytearray, 0, bytearray.Length), "file", fileName);
             
             // A new token is requested for every file.
-            string jwt = await new TokenService().GetTokenFromBackOfficeAsync(Globals.Instance.Settings.OrganizationNumber, Guid.Parse(Globals.Instance.Settings.OrganizationSecret), "https://backoffice.example");
+            string jwt = await new TokenService().GetTokenFromBackOfficeAsync(Globals.Instance.Settings.OrganizationNumber, Guid.Parse(Globals.Instance.Settings.OrganizationSecret), Globals.Instance.Settings.BackOfficeUrl);
             
             // The client is static and shared, so this header is set on every request it sends.
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", jwt);
             
-            var response = await _httpClient.PostAsync("https://backoffice.example/api/v1/upload-logs", form);
+            var response = await _httpClient.PostAsync(Globals.Instance.Settings.BackOfficeUrl + "/api/v1/upload-logs", form);
             response.EnsureSuccessStatusCode();
         }
     }

@@ -9,7 +9,7 @@ namespace BELNOLIO.Helpers
     /// </summary>
     public static class ManualDownloadHelper
     {
-        public static string Url { get; set; } = "https://backoffice.example/manual/ExcelConnect.pdf";
+        public static string Url => RegisterVACommon.Globals.Instance.Settings.BackOfficeUrl + "/manual/ExcelConnect.pdf";
 
         public static string Download(string targetDir)
         {

@@ -17,5 +17,6 @@ namespace RegisterVACommon.DataTypes
 
         public string OrganizationNumber { get => Get<string>(); set => Set(value); }
         public string OrganizationSecret { get => Get<string>(); set => Set(value); }
+        public string BackOfficeUrl { get => Get("https://backoffice.example"); set => Set(value); }
     }
 }

@@ -1,0 +1,162 @@
+using BELNOLIO.Helpers;
+using RegisterVACommon;
+using RegisterVACommon.Controllers;
+using RegisterVACommon.Defs;
+using RegisterVACommon.Helpers;
+using RegisterVALauncher.Services;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+using static RegisterVACommon.Helpers.AppFilesHelper;
+
+namespace ExcelConnect.Tests
+{
+    /// <summary>
+    /// FTP, log upload and the manual against servers started here on 127.0.0.1 on a free port:
+    /// Debian's pyftpdlib and stubs/backoffice/backoffice.py. Each runs under timeout(1), so it
+    /// stops by itself after two minutes if a test never stops it.
+    /// </summary>
+    public class RemoteTests
+    {
+        static Process StartServer(out int port, string args)
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            var p = Process.Start(new ProcessStartInfo("timeout", "120 /usr/bin/python3 " + string.Format(args, port)) { UseShellExecute = false });
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", port)) return p;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            throw new TimeoutException(args);
+        }
+
+        /// <summary>timeout(1) hands the TERM on to the server.</summary>
+        static void Stop(Process p)
+        {
+            Process.Start("kill", p.Id.ToString()).WaitForExit();
+            p.WaitForExit();
+        }
+
+        [Fact]
+        public void SendToFtpUploadsAndMovesEachFileAndLeavesThemWhenTheServerIsDown()
+        {
+            var root = TestFolders.NewFolder();
+            var ftp = Directory.CreateDirectory(Path.Combine(root, "ftp", "in")).Parent.FullName;
+            SetWorkFolder(Path.Combine(root, "arbete"));
+            var s = Globals.Instance.Settings;
+            var server = StartServer(out int port, "-m pyftpdlib -i 127.0.0.1 -p {0} -w -u ftpanv -P ftplosen -d " + ftp);
+            s.FTPHostname = "127.0.0.1";
+            s.FTPPort = port;
+            s.FTPUsername = "ftpanv";
+            s.FTPPassword = "ftplosen";
+            s.FTPPath = "/in";
+            s.FTPPassiveMode = true;
+            // ExcelPad moves its exports to FTP and SKICKA.
+            File.WriteAllText(Path.Combine(root, "kunder.xlsx"), "k");
+            File.WriteAllText(Path.Combine(root, "lev.xlsx"), "l");
+            MoveToFolder(Path.Combine(root, "kunder.xlsx"), ExportWorkFolders.FTP);
+            MoveToFolder(Path.Combine(root, "lev.xlsx"), ExportWorkFolders.SKICKA);
+            try
+            {
+                Assert.Equal(2, ApplicationController.SendToFTP());
+            }
+            finally
+            {
+                Stop(server);
+            }
+            Assert.Equal("k", File.ReadAllText(Path.Combine(ftp, "in", "kunder.xlsx")));
+            Assert.Equal("l", File.ReadAllText(Path.Combine(ftp, "in", "lev.xlsx")));
+            Assert.Empty(Directory.GetFiles(GetExportFolder(ExportWorkFolders.Skickas)));
+            Assert.Equal(2, Directory.GetFiles(GetExportFolder(ExportWorkFolders.Skickat)).Length);
+
+            File.WriteAllText(Path.Combine(GetExportFolder(ExportWorkFolders.Skickas), "kunder2.xlsx"), "k2");
+            Assert.Throws<WebException>(() => ApplicationController.SendToFTP());
+            Assert.Single(Directory.GetFiles(GetExportFolder(ExportWorkFolders.Skickas)));
+        }
+
+        /// <summary>
+        /// Runs job with the profile (logs, common data) in a new folder and the back-office
+        /// stand-in for organisation 556677-8899 and secret; gives the stand-in's folder.
+        /// </summary>
+        static async Task WithBackOffice(Guid secret, Func<string, Task> job)
+        {
+            var config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            var folder = TestFolders.NewFolder();
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "home"));
+            var server = StartServer(out int port, Path.Combine(TestFolders.RepoRoot, "stubs", "backoffice", "backoffice.py") + " {0} " + folder + " 556677-8899 " + secret);
+            try
+            {
+                Globals.Instance.Settings.BackOfficeUrl = "http://127.0.0.1:" + port;
+                await job(folder);
+            }
+            finally
+            {
+                Stop(server);
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+            }
+        }
+
+        [Fact]
+        public Task HandleUploadsEachLogAndArchivesOldOnesAndAWrongSecretIsRefused()
+        {
+            var secret = Guid.NewGuid();
+            return WithBackOffice(secret, async folder =>
+            {
+                var s = Globals.Instance.Settings;
+                s.OrganizationNumber = "556677-8899";
+                s.OrganizationSecret = secret.ToString();
+                var logs = AppFilesHelper.GetApplicationFolder(ApplicationFolders.Logs);
+                var today = "ExcelConnect_" + DateTime.Now.ToString("yyyyMMdd") + ".log";
+                File.WriteAllText(Path.Combine(logs, today), "idag");
+                File.WriteAllText(Path.Combine(logs, "ExcelConnect_20200101.log"), "förr");
+                var otherTemp = Path.Combine(AppFilesHelper.GetApplicationFolder(ApplicationFolders.Temp), Guid.NewGuid() + ".tmp");
+                File.WriteAllText(otherTemp, "");
+
+                await new LogUploadServices().Handle();
+
+                var uploaded = Path.Combine(folder, "uploads", "ExcelConnect", Environment.MachineName + "_");
+                Assert.Equal("idag", File.ReadAllText(uploaded + today));
+                Assert.Equal("förr", File.ReadAllText(uploaded + "ExcelConnect_20200101.log"));
+                Assert.Equal(new[] { Path.Combine(logs, today) }, Directory.GetFiles(logs));
+                Assert.True(File.Exists(Path.Combine(logs, "OldLogs", "ExcelConnect_20200101.log")));
+                Assert.True(File.Exists(otherTemp));
+                File.Delete(otherTemp);
+
+                s.OrganizationSecret = Guid.NewGuid().ToString();
+                await Assert.ThrowsAsync<HttpRequestException>(() => new LogUploadServices().Handle());
+            });
+        }
+
+        [Fact]
+        public Task ManualIsFetchedIntoTheCommonDataFolder()
+        {
+            return WithBackOffice(Guid.NewGuid(), folder =>
+            {
+                Directory.CreateDirectory(Path.Combine(folder, "manual"));
+                File.WriteAllText(Path.Combine(folder, "manual", "ExcelConnect.pdf"), "%PDF manual");
+
+                // What DownloadAndOpenManual fetches before the shell opens it.
+                var file = ManualDownloadHelper.Download(Globals.Instance.GetCommonDataDir());
+
+                Assert.Equal(Path.Combine(folder, "home", "BELNOLIO", "Common", "ExcelConnect.pdf"), file);
+                Assert.Equal("%PDF manual", File.ReadAllText(file));
+                return Task.CompletedTask;
+            });
+        }
+    }
+}
