@@ -109,7 +109,16 @@ namespace System.Data.OleDb
         {
             using (SqliteCommand cmd = this.CreateSqliteCommand())
             {
-                return cmd.ExecuteNonQuery();
+                try
+                {
+                    return cmd.ExecuteNonQuery();
+                }
+                catch (SqliteException ex) when (ex.Message.Contains("UNIQUE constraint failed"))
+                {
+                    // A key already taken, in SQL Server's words, which DataRenamer reads. The
+                    // company schema has no unique keys but the primary keys.
+                    throw new SqliteException("Violation of PRIMARY KEY constraint. " + ex.Message, ex);
+                }
             }
         }
 

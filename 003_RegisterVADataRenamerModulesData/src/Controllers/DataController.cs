@@ -87,12 +87,13 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Controllers
                 var retval = new List<RenameDataItem>();
                 var circulars = new List<RenameDataItem>();
                 var tmp = itemsToSort.ToList();
-                // Each pass starts a chain and walks forward along old = previous new, inserting
+                // Each pass starts at the first link of a chain (an item whose old value no other
+                // left item produces) and walks forward along old = previous new, inserting
                 // at the front so the end of a chain runs first. Items with no conflict stay in
                 // tmp and are appended last.
                 while (withconflicts.Any())
                 {
-                    var startitem = withconflicts.First();
+                    var startitem = withconflicts.FirstOrDefault(w => !withconflicts.Any(x => x.NewValue == w.OriginalValue)) ?? withconflicts.First();
                     retval.Insert(0, startitem);
                     withconflicts.Remove(startitem);
                     tmp.Remove(startitem);

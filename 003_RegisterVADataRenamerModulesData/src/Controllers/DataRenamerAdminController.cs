@@ -163,13 +163,13 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Controllers
         }
 
         /// <summary>
-        /// The column name is lower-cased before comparison, so lookFor must already be lower case
-        /// or nothing will match.
+        /// The column name and lookFor are compared in lower case.
         /// </summary>
         public TableColInfoItem[] FindColumns(string lookFor, bool partial, DataTable tblInfo)
         {
             try
             {
+                lookFor = lookFor.ToLower();
                 var retval = new List<TableColInfoItem>();
                 foreach (DataRow row in tblInfo.Rows)
                 {
@@ -210,7 +210,6 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Controllers
                 // Assigned to the property so Dispose closes it. A second call overwrites and
                 // leaves the previous helper open.
                 ODBCHelper = BELNOLIO.Adk.AdkUtils.GetSQLHelper(false);
-                ODBCHelper.Connection.Open();
 
                 var tranOptions = new TransactionOptions();
                 // Two hours, because every column gets one UPDATE per rename item, and the default
@@ -218,6 +217,8 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Controllers
                 tranOptions.Timeout = new TimeSpan(2, 0, 0);
                 using (TransactionScope trans = new TransactionScope(TransactionScopeOption.Required, tranOptions))
                 {
+                    // Opened inside the scope, so that the connection takes part in the transaction.
+                    ODBCHelper.Connection.Open();
                     // Constraints are disabled on every table so that changing a key in one table
                     // does not fail while the rows that reference it still hold the old value.
                     // They are re-enabled before Complete.

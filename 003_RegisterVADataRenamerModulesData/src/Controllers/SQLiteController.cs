@@ -22,6 +22,10 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Controllers
 
         public void InitDb(string fileName)
         {
+            // sqlite-net would load its own native SQLite ("e_sqlite3"), which is not shipped: the
+            // system's libsqlite3 is set and kept as the provider before the first connection.
+            SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+            SQLitePCL.raw.FreezeProvider();
             // The second argument turns off storing DateTime values as ticks.
             db = new SQLiteConnection(fileName, false);
         }
