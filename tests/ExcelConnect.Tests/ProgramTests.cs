@@ -1,5 +1,6 @@
 using RegisterVACommon.DataTypes;
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -11,16 +12,16 @@ namespace ExcelConnect.Tests
 {
     public class ProgramTests
     {
-        static string[] WaitForWindow(Process p)
+        /// <summary>The map states of the windows that appear after the process starts.</summary>
+        static string[] WaitForWindow(Process p, ICollection<string> before)
         {
             for (int i = 0; i < 60 && !p.HasExited; i++)
             {
                 Thread.Sleep(500);
-                var states = TestFolders.WindowStates();
-                if (states.Length > 0)
+                if (TestFolders.WindowStates().Keys.Any(id => !before.Contains(id)))
                 {
                     Thread.Sleep(1000);
-                    return TestFolders.WindowStates();
+                    return TestFolders.WindowStates().Where(w => !before.Contains(w.Key)).Select(w => w.Value).ToArray();
                 }
             }
             return new string[0];
@@ -31,10 +32,11 @@ namespace ExcelConnect.Tests
         {
             var program = TestFolders.CopyOfProgram();
 
+            var before = TestFolders.WindowStates().Keys;
             var p = TestFolders.Start(program, TestFolders.NewFolder(), program);
             try
             {
-                Assert.Equal(new[] { "IsViewable" }, WaitForWindow(p));
+                Assert.Equal(new[] { "IsViewable" }, WaitForWindow(p, before));
             }
             finally
             {
@@ -45,7 +47,7 @@ namespace ExcelConnect.Tests
             p = TestFolders.Start(program, TestFolders.NewFolder(), program, "/nogui");
             try
             {
-                Assert.Equal(new[] { "IsUnMapped" }, WaitForWindow(p));
+                Assert.Equal(new[] { "IsUnMapped" }, WaitForWindow(p, before));
                 Assert.False(p.HasExited);
             }
             finally

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -61,11 +62,11 @@ namespace ExcelConnect.Tests
             return Process.Start(psi);
         }
 
-        /// <summary>The X map state of each window titled ExcelConnect.</summary>
-        public static string[] WindowStates()
+        /// <summary>The X map state of each window titled ExcelConnect, by window id.</summary>
+        public static Dictionary<string, string> WindowStates()
         {
-            var ids = Run("xwininfo", "-root -tree").Split('\n').Where(l => l.Contains("\"ExcelConnect\"")).Select(l => l.Trim().Split(' ')[0]);
-            return ids.Select(id => Run("xwininfo", "-id " + id).Split('\n').First(l => l.Contains("Map State")).Split(':')[1].Trim()).ToArray();
+            var ids = Run("xwininfo", "-root -tree").Split('\n').Where(l => l.Contains("\"ExcelConnect\"")).Select(l => l.Trim().Split(' ')[0]).Distinct();
+            return ids.ToDictionary(id => id, id => Run("xwininfo", "-id " + id).Split('\n').First(l => l.Contains("Map State")).Split(':')[1].Trim());
         }
 
         static string Run(string file, string args)
