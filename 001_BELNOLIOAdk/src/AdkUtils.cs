@@ -1,5 +1,7 @@
 using AdkNet4Wrapper;
+using BELNOLIO.Adk.Models;
 using BELNOLIO.Helpers.ODBC;
+using BelnolioAdkLib.Adk.Models;
 using System;
 using System.Data.Common;
 using System.Data.OleDb;
@@ -54,6 +56,16 @@ namespace BELNOLIO.Adk
         public void DisconnectAdk()
         {
             Api.AdkClose();
+        }
+
+        /// <summary>Varianten av Visma Administration som företaget körs i.</summary>
+        public VariantModel GetVariant()
+        {
+            using (var prm = new Prm())
+            {
+                prm.AdkNavFirst();
+                return new VariantModel { Variant = (VariantModel.Variants)prm.Variant };
+            }
         }
 
         public void Dispose()

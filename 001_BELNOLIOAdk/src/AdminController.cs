@@ -21,6 +21,11 @@ namespace BELNOLIO.Adk
         public string SqlPassword { get; set; }
         public IntegrationSqlAuthModes CompanySQLAuthMode { get; set; }
 
+        /// <summary>Den senast anslutna sessionen.</summary>
+        public static AdminController Instance { get; private set; }
+
+        public DataModelManager DataModelManager { get; } = new DataModelManager();
+
         public bool ConnectedToAdk
         {
             get { return adk != null; }
@@ -36,6 +41,7 @@ namespace BELNOLIO.Adk
             var a = new AdkUtils();
             a.ConnectAdk(CommonFiles, CompanyPath, CompanyUsername, CompanyPassword);
             adk = a;
+            Instance = this;
         }
 
         public void DisconnectFromAdk()

@@ -9,5 +9,9 @@ namespace BELNOLIO.Adk.Models
         {
         }
 
+        [AdkField("pris4dec")] public bool Price_4_decimals_activated { get; set; }
+        [AdkField("husavdrag")] public bool Tax_reduction_activated { get; set; }
+        [AdkField("variant")] public int Variant { get; set; }
+
     }
 }

@@ -1,6 +1,8 @@
+using BELNOLIO.License;
 using BELNOLIOCommonClasses.Logging;
 using RegisterVACommon.DataTypes;
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -35,6 +37,24 @@ namespace RegisterVACommon
         public bool AdministratorMode { get; private set; }
 
         public Profile CurrentProfile { get; set; }
+
+        public List<MappingSettingItem> ExportArticlesMappings { get; set; } = new List<MappingSettingItem>();
+
+        public List<MappingSettingItem> ExportPricelistsMappings { get; set; } = new List<MappingSettingItem>();
+
+        public List<PricelistSetting> PricelistSettings { get; set; } = new List<PricelistSetting>();
+
+        /// <summary>Licensen för import och export; den ger ingen funktion.</summary>
+        public static ProductLicense GetExcelImExportLicense()
+        {
+            return new ProductLicense();
+        }
+
+        /// <summary>Arbetsboken med kolumnmappningarna (gammalt namn, nytt namn) för importerna.</summary>
+        public string GetMappingFile()
+        {
+            return Path.Combine(GetProfileFolder(), "mappningar.xlsx");
+        }
 
         static string SettingsFile
         {

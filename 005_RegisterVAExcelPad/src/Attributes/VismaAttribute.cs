@@ -1,4 +1,4 @@
-using E;
+using RegisterVACommon.E;
 using RegisterVAExcelPad.Helpers;
 using System;
 using System.Linq;
@@ -28,7 +28,7 @@ namespace RegisterVAExcelPad.Attributes
         public bool? Special { get; set; }
         public bool ReadOnly { get; private set; }
 
-        public VismaAttribute(int maxLength, ExcelFields e, bool readnly)
+        public VismaAttribute(int maxLength, ExcelFields e, bool readnly = false)
         {
             MaxLength = maxLength;
             ExcelField = e;
@@ -44,7 +44,7 @@ namespace RegisterVAExcelPad.Attributes
         /// <summary>
         /// Use this overload for numeric fields that need a fixed count of decimals.
         /// </summary>
-        public VismaAttribute(int maxLength, ExcelFields e, int numdec, bool readnly)
+        public VismaAttribute(int maxLength, ExcelFields e, int numdec, bool readnly = false)
         {
             MaxLength = maxLength;
             ExcelField = e;
@@ -54,7 +54,7 @@ namespace RegisterVAExcelPad.Attributes
         /// <summary>
         /// For fields without a length limit, so MaxLength and NumDecimals both stay null.
         /// </summary>
-        public VismaAttribute(ExcelFields e, bool readnly)
+        public VismaAttribute(ExcelFields e, bool readnly = false)
         {
             ExcelField = e;
             ReadOnly = readnly;

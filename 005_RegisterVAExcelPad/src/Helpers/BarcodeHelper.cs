@@ -1,9 +1,8 @@
-using BELNOLIOCommonViews;
 using RegisterVAExcelPad.Attributes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static RegisterVAExcelPad.E;
+using RegisterVACommon.E;
 
 namespace RegisterVAExcelPad.Helpers
 {

@@ -1,6 +1,5 @@
 using System;
 using BELNOLIOCommonClasses.Logging;
-using E = RegisterVAPluginLib.Defs.Enums;
 using System.Linq;
 using System.Collections.Generic;
 

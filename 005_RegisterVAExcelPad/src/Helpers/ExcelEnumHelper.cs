@@ -3,7 +3,7 @@ using RegisterVAExcelPad.Models.Visma;
 using System;
 using System.Linq;
 
-using static RegisterVAExcelPad.E;
+using RegisterVACommon.E;
 
 namespace RegisterVAExcelPad.Helpers
 {

@@ -106,41 +106,41 @@ namespace RegisterVAExcelPad.Helpers
             // invoice is skipped, and a missing invoice row cancels the whole import.
             Dictionary<E.ExcelPadRegistrys, E.ExcelPadIfNotExistsRules> DNE = new Dictionary<E.ExcelPadRegistrys, E.ExcelPadIfNotExistsRules>()
             {
-                { E.ExcelPadRegistrys.ARTICLE, Globals.Instance.Settings.RulesNotExistsArticle },
-                { E.ExcelPadRegistrys.BOOK_KEEPING_AC, Globals.Instance.Settings.RulesNotExistsAccount },
-                { E.ExcelPadRegistrys.COUNTRY, Globals.Instance.Settings.RulesNotExistsCountry },
-                { E.ExcelPadRegistrys.ARTICLE_GROUP, Globals.Instance.Settings.RulesNotExistsArticleGroup },
-                { E.ExcelPadRegistrys.UNIT, Globals.Instance.Settings.RulesNotExistsUnit },
-                { E.ExcelPadRegistrys.PRICE_LIST, Globals.Instance.Settings.RulesNotExistsPricelist },
-                { E.ExcelPadRegistrys.SUPPLIER, Globals.Instance.Settings.RulesNotExistsSupplier },
-                { E.ExcelPadRegistrys.SUPPLIER_ARTICLE, Globals.Instance.Settings.RulesNotExistsArticleNames },
-                { E.ExcelPadRegistrys.SUPPLIER_DISCOUNT, Globals.Instance.Settings.RulesNotExistsDiscount },
+                { E.ExcelPadRegistrys.ARTICLE, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsArticle },
+                { E.ExcelPadRegistrys.BOOK_KEEPING_AC, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsAccount },
+                { E.ExcelPadRegistrys.COUNTRY, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsCountry },
+                { E.ExcelPadRegistrys.ARTICLE_GROUP, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsArticleGroup },
+                { E.ExcelPadRegistrys.UNIT, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsUnit },
+                { E.ExcelPadRegistrys.PRICE_LIST, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsPricelist },
+                { E.ExcelPadRegistrys.SUPPLIER, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsSupplier },
+                { E.ExcelPadRegistrys.SUPPLIER_ARTICLE, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsArticleNames },
+                { E.ExcelPadRegistrys.SUPPLIER_DISCOUNT, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsDiscount },
                 { E.ExcelPadRegistrys.INVOICE, E.ExcelPadIfNotExistsRules.SKIP },
                 { E.ExcelPadRegistrys.INVOICE_ROW, E.ExcelPadIfNotExistsRules.CANCEL },
                 { E.ExcelPadRegistrys.INVOICE_ROW_STATIC, E.ExcelPadIfNotExistsRules.CANCEL },
-                { E.ExcelPadRegistrys.CUSTOMER, Globals.Instance.Settings.RulesNotExistsCustomer },
-                { E.ExcelPadRegistrys.CUSTOMER_SUPPLIER, Globals.Instance.Settings.RulesNotExistsSupplier },
-                { E.ExcelPadRegistrys.CONTACT, Globals.Instance.Settings.RulesNotExistsContact },
-                { E.ExcelPadRegistrys.CUSTOMER_ARTICLE, Globals.Instance.Settings.RulesNotExistsCustomerArticle }
+                { E.ExcelPadRegistrys.CUSTOMER, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsCustomer },
+                { E.ExcelPadRegistrys.CUSTOMER_SUPPLIER, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsSupplier },
+                { E.ExcelPadRegistrys.CONTACT, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsContact },
+                { E.ExcelPadRegistrys.CUSTOMER_ARTICLE, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsCustomerArticle }
             };
 
             Dictionary<E.ExcelPadRegistrys, E.ExcelPadIfExistsRules> EX = new Dictionary<E.ExcelPadRegistrys, E.ExcelPadIfExistsRules>()
             {
-                { E.ExcelPadRegistrys.ARTICLE, Globals.Instance.Settings.RulesExistsArticle },
-                { E.ExcelPadRegistrys.BOOK_KEEPING_AC, Globals.Instance.Settings.RulesExistsAccount },
-                { E.ExcelPadRegistrys.COUNTRY, Globals.Instance.Settings.RulesExistsCountry },
-                { E.ExcelPadRegistrys.ARTICLE_GROUP, Globals.Instance.Settings.RulesExistsArticleGroup },
-                { E.ExcelPadRegistrys.UNIT, Globals.Instance.Settings.RulesExistsUnit },
-                { E.ExcelPadRegistrys.PRICE_LIST, Globals.Instance.Settings.RulesExistsPricelist },
-                { E.ExcelPadRegistrys.SUPPLIER, Globals.Instance.Settings.RulesExistsSupplier },
-                { E.ExcelPadRegistrys.SUPPLIER_ARTICLE, Globals.Instance.Settings.RulesExistsArticleNames },
-                { E.ExcelPadRegistrys.SUPPLIER_DISCOUNT, Globals.Instance.Settings.RulesExistsDiscount },
+                { E.ExcelPadRegistrys.ARTICLE, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsArticle },
+                { E.ExcelPadRegistrys.BOOK_KEEPING_AC, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsAccount },
+                { E.ExcelPadRegistrys.COUNTRY, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsCountry },
+                { E.ExcelPadRegistrys.ARTICLE_GROUP, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsArticleGroup },
+                { E.ExcelPadRegistrys.UNIT, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsUnit },
+                { E.ExcelPadRegistrys.PRICE_LIST, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsPricelist },
+                { E.ExcelPadRegistrys.SUPPLIER, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsSupplier },
+                { E.ExcelPadRegistrys.SUPPLIER_ARTICLE, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsArticleNames },
+                { E.ExcelPadRegistrys.SUPPLIER_DISCOUNT, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsDiscount },
                 { E.ExcelPadRegistrys.INVOICE, E.ExcelPadIfExistsRules.UPDATE_AS_FULL },
                 { E.ExcelPadRegistrys.INVOICE_ROW, E.ExcelPadIfExistsRules.UPDATE_AS_FULL },
                 { E.ExcelPadRegistrys.INVOICE_ROW_STATIC, E.ExcelPadIfExistsRules.UPDATE_AS_FULL },
-                { E.ExcelPadRegistrys.CUSTOMER, Globals.Instance.Settings.RulesExistsCustomer },
-                { E.ExcelPadRegistrys.CUSTOMER_SUPPLIER, Globals.Instance.Settings.RulesExistsSupplier },
-                { E.ExcelPadRegistrys.CONTACT, Globals.Instance.Settings.RulesExistsContact },
+                { E.ExcelPadRegistrys.CUSTOMER, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsCustomer },
+                { E.ExcelPadRegistrys.CUSTOMER_SUPPLIER, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsSupplier },
+                { E.ExcelPadRegistrys.CONTACT, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsContact },
                 { E.ExcelPadRegistrys.CUSTOMER_ARTICLE, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesNotExistsCustomerArticle }
             };
 

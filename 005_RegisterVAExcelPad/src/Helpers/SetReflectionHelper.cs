@@ -1,6 +1,3 @@
-using Adk.Common.Factory;
-using Guider.Common.Interface;
-using RegisterVAAPI.BusinessLogic;
 using RegisterVAExcelPad.Attributes;
 using RegisterVAExcelPad.Models.Results;
 using RegisterVAExcelPad.Models.Visma;

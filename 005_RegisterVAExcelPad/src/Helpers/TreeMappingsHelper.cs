@@ -10,7 +10,6 @@ using System.Linq;
 using BelnolioAdkLib.Helpers;
 using System.Data;
 using RegisterVACommon;
-using BelnolioAdkLib.DataTypes;
 
 namespace RegisterVAExcelPad.Helpers
 {

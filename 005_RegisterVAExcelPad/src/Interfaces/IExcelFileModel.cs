@@ -1,4 +1,4 @@
-using E;
+using RegisterVACommon.E;
 
 namespace RegisterVAExcelPad.Interfaces
 {

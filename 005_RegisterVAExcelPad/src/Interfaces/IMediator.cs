@@ -1,24 +1,12 @@
-using RegisterVAExcelPad.Models.Excel.Templates;
-using RegisterVAExcelPad.Models.Results;
-
 namespace RegisterVAExcelPad.Interfaces
 {
-    public interface IMediator
+    /// <summary>
+    /// A mediator between an Excel file and Visma. Every mediator reads its file this way; the
+    /// other steps differ per register. Callers dispose it, which clears the register caches.
+    /// </summary>
+    public interface IMediator : System.IDisposable
     {
-        SaveToVismaResultsModel SaveToVisma();
-        void SaveToExcel(string path);
-        /// <summary>
-        /// Without a template, the one-argument overload is used instead.
-        /// </summary>
-        void SaveToExcel(string path, ExportTemplate template);
-        void SerializeToXML();
-        void LoadFromVisma();
-        /// <summary>
-        /// The condition supplies a SQL WHERE fragment that narrows what is loaded.
-        /// </summary>
-        void LoadFromVisma(ICondition c);
         void LoadFromExcel(string path);
         void LoadFromExcel(string path, string sheet);
-        IExcelFileModel GenerateExcelModel();
     }
 }

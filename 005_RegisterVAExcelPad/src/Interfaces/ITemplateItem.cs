@@ -1,4 +1,4 @@
-using E;
+using RegisterVACommon.E;
 using RegisterVAExcelPad.DataTypes;
 using System;
 

@@ -17,8 +17,6 @@ using BelnolioAdkLib.Helpers;
 
 using RegisterVAExcelPad.Models.Excel.Templates;
 using RegisterVAExcelPad.Models.Visma;
-using RegisterVAExcelPad.Models.Visma.SelectConditions;
-using E = RegisterVAExcelPad.Enums;
 
 
 namespace RegisterVAExcelPad.Mediators
@@ -184,7 +182,7 @@ namespace RegisterVAExcelPad.Mediators
                     || contactsModel.Contacts == null 
                     || contactsModel.Contacts.Count == 0)
                 {
-                    resModel.Items.Add(new SaveToVismaResultsModelItem("Inga rader som har nyckelvärde i filen.", Enums.MessageType.ERROR, RegisterVACommon.E.ExcelPadRegistrys.VISMA_CONTACT, "Inga rader", null));
+                    resModel.Items.Add(new SaveToVismaResultsModelItem("Inga rader som har nyckelvärde i filen.", E.MessageType.ERROR, RegisterVACommon.E.ExcelPadRegistrys.VISMA_CONTACT, "Inga rader", null));
                     resModel.CancelBeforeImport = true;
                     return resModel;
                 }

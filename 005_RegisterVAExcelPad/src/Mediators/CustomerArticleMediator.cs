@@ -15,7 +15,6 @@ namespace RegisterVAExcelPad.Mediators
     using RegisterVACommon.E;
     using RegisterVACommon.Properties;
 
-    using RegisterVAExcelPad.Extensions;
     using RegisterVAExcelPad.Interfaces;
     using RegisterVAExcelPad.Models.Excel;
     using RegisterVAExcelPad.Models.Excel.ExcelModels;

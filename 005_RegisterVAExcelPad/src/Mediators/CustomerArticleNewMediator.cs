@@ -1,5 +1,4 @@
 using BELNOLIOCommonClasses.Logging;
-using BELNOLIOCommonViews.Extensions;
 using RegisterVAExcelPad.Attributes;
 using RegisterVAExcelPad.Dialogs;
 using RegisterVAExcelPad.Helpers;

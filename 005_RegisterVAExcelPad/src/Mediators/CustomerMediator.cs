@@ -16,7 +16,6 @@ using RegisterVAExcelPad.Models.Results;
 using RegisterVAExcelPad.Models.Visma;
 using RegisterVACommon;
 using BELNOLIOCommonClasses.Logging;
-using E = RegisterVACommon.E;
 
 #endregion
 

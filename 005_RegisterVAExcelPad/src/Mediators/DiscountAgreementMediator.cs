@@ -16,9 +16,9 @@ using System.Linq;
 using System.Reflection;
 using ExcelPadRegistrys = RegisterVACommon.E.ExcelPadRegistrys;
 using ExcelPadAddUpdateAction = RegisterVACommon.E.ExcelPadAddUpdateAction;
-using MessageType = RegisterVAExcelPad.E.MessageType;
-using ExistenceType = RegisterVAExcelPad.E.ExistenceType;
-using ExcelFields = RegisterVAExcelPad.E.ExcelFields;
+using MessageType = RegisterVACommon.E.MessageType;
+using ExistenceType = RegisterVACommon.E.ExistenceType;
+using ExcelFields = RegisterVACommon.E.ExcelFields;
 
 namespace RegisterVAExcelPad.Mediators
 {

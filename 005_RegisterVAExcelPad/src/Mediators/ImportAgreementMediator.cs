@@ -10,7 +10,6 @@ using RegisterVAExcelPad.Interfaces;
 using RegisterVAExcelPad.Models.Excel.ExcelItems;
 using RegisterVAExcelPad.Models.Excel.ExcelModels;
 using RegisterVAExcelPad.Models.Excel.Templates;
-using RegisterVAExcelPad.Models.Registry;
 using RegisterVAExcelPad.Models.Results;
 using RegisterVAExcelPad.Models.Visma;
 using System;

@@ -9,17 +9,14 @@ using RegisterVAExcelPad.Models.Excel;
 using RegisterVAExcelPad.Models.Excel.ExcelItems;
 using RegisterVAExcelPad.Models.Excel.ExcelModels;
 using RegisterVAExcelPad.Models.Excel.Templates;
-using RegisterVAExcelPad.Models.Helpers.Visma.VismaItems;
 using RegisterVAExcelPad.Models.Results;
-using RegisterVAExcelPad.Models.SieImport;
 using RegisterVAExcelPad.Models.Visma;
-using RegisterVAPlugInLib.Mediators;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Data;
 using System.Linq;
-using static RegisterVACommon.E;
+using RegisterVACommon.E;
 
 namespace RegisterVAExcelPad.Mediators
 {

@@ -1,7 +1,7 @@
 using BELNOLIOCommonClasses.Logging;
 using RegisterVACommon;
 using RegisterVAExcelPad.Attributes;
-using RegisterVAExcelPad.Enums;
+using RegisterVACommon.E;
 using RegisterVAExcelPad.Exceptions;
 using RegisterVAExcelPad.Helpers;
 using RegisterVAExcelPad.Interfaces;
@@ -18,7 +18,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 
-using static RegisterVACommon.E;
 
 namespace RegisterVAExcelPad.Mediators
 {

@@ -7,9 +7,7 @@ using System.Windows.Forms;
 using BELNOLIOCommonClasses.Logging;
 using BelnolioAdkLib.Helpers;
 using RegisterVACommon;
-using RegisterVACommon.AdmModel;
 using RegisterVACommon.E;
-using RegisterVACommon.Models.Visma;
 using RegisterVAExcelPad.Attributes;
 using RegisterVAExcelPad.Dialogs;
 using RegisterVAExcelPad.Helpers;
@@ -17,10 +15,8 @@ using RegisterVAExcelPad.Interfaces;
 using RegisterVAExcelPad.Models.Excel;
 using RegisterVAExcelPad.Models.Excel.ExcelItems;
 using RegisterVAExcelPad.Models.Excel.ExcelModels;
-using RegisterVAExcelPad.Models.Excel.Exporters;
 using RegisterVAExcelPad.Models.Excel.Templates;
 using RegisterVAExcelPad.Models.Results;
-using RegisterVAExcelPad.Models.Settings;
 using RegisterVAExcelPad.Models.Visma;
 
 namespace RegisterVAExcelPad.Mediators

@@ -17,6 +17,18 @@ namespace BELNOLIOCommonClasses.Helpers
             return Enum.GetValues(enumType).Cast<Enum>().Select(e => new KeyValuePair<Enum, string>(e, GetDescription(e))).ToList();
         }
 
+        /// <summary>Uppräkningens värden som heltal med sina beskrivningar.</summary>
+        public static KeyValuePair<int, string>[] ToKeyValuePair(Type enumType)
+        {
+            return Enum.GetValues(enumType).Cast<Enum>().Select(e => new KeyValuePair<int, string>(Convert.ToInt32(e), GetDescription(e))).ToArray();
+        }
+
+        /// <summary>Beskrivningen i egenskapens Description-attribut, annars namnet.</summary>
+        public static string GetDescription(PropertyInfo property)
+        {
+            return property.GetCustomAttribute<DescriptionAttribute>()?.Description ?? property.Name;
+        }
+
         /// <summary>
         /// Beskrivningen i värdets Description-attribut, annars namnet.
         /// </summary>

@@ -15,6 +15,22 @@ namespace BELNOLIOCommonClasses.Utils
 
         public string Filename { get; private set; }
 
+        /// <summary>Byter filändelse, till exempel till ".xlsx" (filen flyttas om den finns).</summary>
+        public void ChangeExtension(string extension)
+        {
+            var name = Path.ChangeExtension(Filename, extension);
+            if (File.Exists(Filename))
+            {
+                File.Move(Filename, name);
+            }
+            Filename = name;
+        }
+
+        public void Delete()
+        {
+            File.Delete(Filename);
+        }
+
         public void Dispose()
         {
             if (File.Exists(Filename))

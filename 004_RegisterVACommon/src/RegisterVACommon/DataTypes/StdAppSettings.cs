@@ -1,4 +1,6 @@
 using BELNOLIO.Settings;
+using RegisterVACommon.E;
+using System.Xml.Serialization;
 
 namespace RegisterVACommon.DataTypes
 {
@@ -17,5 +19,76 @@ namespace RegisterVACommon.DataTypes
 
         public string OrganizationNumber { get => Get<string>(); set => Set(value); }
         public string OrganizationSecret { get => Get<string>(); set => Set(value); }
+
+        // ExcelPad: blad, importregler (E.ExcelPadIfExistsRules/ExcelPadIfNotExistsRules som int,
+        // 1 = fråga), lägen och inställningar för artiklar, priser, fakturor och verifikat.
+        public string ArticleImportDataSheet { get => Get<string>(); set => Set(value); }
+        public string ArticleExportDataSheet { get => Get<string>(); set => Set(value); }
+        public string CustomerImportDataSheet { get => Get<string>(); set => Set(value); }
+        public string CustomerExportDataSheet { get => Get<string>(); set => Set(value); }
+        public string SupplierImportDataSheet { get => Get<string>(); set => Set(value); }
+        public string SupplierExportDataSheet { get => Get<string>(); set => Set(value); }
+        public string ContactImportDataSheet { get => Get<string>(); set => Set(value); }
+        public string ContactExportDataSheet { get => Get<string>(); set => Set(value); }
+        public string CustomerArticleImportDataSheet { get => Get<string>(); set => Set(value); }
+        public string CustomerArticleExportDataSheet { get => Get<string>(); set => Set(value); }
+        public string PurchasePricesImportSheet { get => Get<string>(); set => Set(value); }
+        public string PurchasePricesExportSheet { get => Get<string>(); set => Set(value); }
+        public string PricelistImportSheet { get => Get<string>(); set => Set(value); }
+        public string DiscountImportSheet { get => Get<string>(); set => Set(value); }
+        public string InvoicesDefaultPathImportDataSheet { get => Get<string>(); set => Set(value); }
+        public string AgreementsImportDataSheet { get => Get<string>(); set => Set(value); }
+        public string VouchersImportDataSheet { get => Get<string>(); set => Set(value); }
+        public int RulesExistsArticle { get => Get(3); set => Set(value); }
+        public int RulesNotExistsArticle { get => Get(3); set => Set(value); }
+        public int RulesExistsAccount { get => Get(0); set => Set(value); }
+        public int RulesNotExistsAccount { get => Get(3); set => Set(value); }
+        public int RulesExistsArticleGroup { get => Get(0); set => Set(value); }
+        public int RulesNotExistsArticleGroup { get => Get(3); set => Set(value); }
+        public int RulesExistsCountry { get => Get(0); set => Set(value); }
+        public int RulesNotExistsCountry { get => Get(3); set => Set(value); }
+        public int RulesExistsSupplier { get => Get(0); set => Set(value); }
+        public int RulesNotExistsSupplier { get => Get(0); set => Set(value); }
+        public int RulesExistsUnit { get => Get(0); set => Set(value); }
+        public int RulesNotExistsUnit { get => Get(3); set => Set(value); }
+        public int RulesExistsArticleNames { get => Get(3); set => Set(value); }
+        public int RulesNotExistsArticleNames { get => Get(3); set => Set(value); }
+        public int RulesExistsPricelist { get => Get(3); set => Set(value); }
+        public int RulesNotExistsPricelist { get => Get(3); set => Set(value); }
+        public int RulesExistsDiscount { get => Get(3); set => Set(value); }
+        public int RulesNotExistsDiscount { get => Get(3); set => Set(value); }
+        public int RulesExistsCustomer { get => Get(3); set => Set(value); }
+        public int RulesNotExistsCustomer { get => Get(3); set => Set(value); }
+        public int RulesExistsContact { get => Get(3); set => Set(value); }
+        public int RulesNotExistsContact { get => Get(3); set => Set(value); }
+        public int RulesExistsCustomerArticle { get => Get(3); set => Set(value); }
+        public int RulesNotExistsCustomerArticle { get => Get(3); set => Set(value); }
+        public int ArticlesImportKey { get => Get<int>(); set => Set(value); }
+        public int? ArticlesImportCustomFieldFile { get => Get<int?>(); set => Set(value); }
+        public string ArticlesImportCustomFieldVisma { get => Get<string>(); set => Set(value); }
+        public int ArticlesLongTextMode { get => Get<int>(); set => Set(value); }
+        public int ArticlesFetchMode { get => Get<int>(); set => Set(value); }
+        public int ArticlesSearchStrategy { get => Get<int>(); set => Set(value); }
+        public bool ArticleExportInactive { get => Get(true); set => Set(value); }
+        public bool ArticlesExportTranslateBarcodetypes { get => Get<bool>(); set => Set(value); }
+        public int ExportArticlesMappingMode { get => Get<int>(); set => Set(value); }
+        public int ExportPricelistsMappingsMode { get => Get<int>(); set => Set(value); }
+        public ExcelPadLanguagesEnabledModes ExportArticleLanguages { get => Get(ExcelPadLanguagesEnabledModes.ALL); set => Set(value); }
+        [XmlIgnore]
+        public int ExportArticleLanguagesAsInt { get => (int)ExportArticleLanguages; set => ExportArticleLanguages = (ExcelPadLanguagesEnabledModes)value; }
+        public int DeletePriceItemsMode { get => Get<int>(); set => Set(value); }
+        public int DeletePurchasePriceItemsMode { get => Get<int>(); set => Set(value); }
+        public int DiscountAgreementLongTextMode { get => Get<int>(); set => Set(value); }
+        public int PurchasePricesLongTextMode { get => Get<int>(); set => Set(value); }
+        public bool? ImportInvoiceIgnoreZeroInvoices { get => Get<bool?>(); set => Set(value); }
+        public bool? ImportInvoicesChangeToCreditOnNegative { get => Get<bool?>(); set => Set(value); }
+        public bool? ImportInvoicesRoundToMaxDecimals { get => Get<bool?>(); set => Set(value); }
+        public InvoiceGroupBy? ImportInvoicesGroupBy { get => Get<InvoiceGroupBy?>(); set => Set(value); }
+        public bool? VouchersMapping { get => Get<bool?>(); set => Set(value); }
+        public string VoucherThousandsSeparator { get => Get<string>(); set => Set(value); }
+        public string VouchersTransDat { get => Get<string>(); set => Set(value); }
+        public string VouchersTransText { get => Get<string>(); set => Set(value); }
+        public string VouchersVerSeries { get => Get<string>(); set => Set(value); }
+        public string VouchersRowsStart { get => Get<string>(); set => Set(value); }
     }
 }

@@ -1,4 +1,3 @@
-using E = RegisterVACommon.E;
 using System.Linq;
 using System.Windows.Forms;
 using System;

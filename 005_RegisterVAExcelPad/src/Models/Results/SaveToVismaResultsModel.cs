@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static RegisterVACommon.E;
+using RegisterVACommon.E;
 
 namespace RegisterVAExcelPad.Models.Results
 {

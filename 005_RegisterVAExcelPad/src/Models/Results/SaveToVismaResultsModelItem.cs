@@ -110,7 +110,7 @@ namespace RegisterVAExcelPad.Models.Results
         /// Action stays at its enum default here; use the other constructor when the add or update
         /// action matters.
         /// </summary>
-        public SaveToVismaResultsModelItem(string sg, E.MessageType valtype, RegisterVACommon.E.ExcelPadRegistrys rf, string key, object value )
+        public SaveToVismaResultsModelItem(string sg, E.MessageType valtype = E.MessageType.ERROR, RegisterVACommon.E.ExcelPadRegistrys rf = RegisterVACommon.E.ExcelPadRegistrys.NONE, string key = null, object value = null)
         {
             // No listener can subscribe before construction ends, so these setters notify nobody.
             this.Message = sg;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using RegisterVAExcelPad.Models.Results;
 using RegisterVAExcelPad.Attributes;
-using E = RegisterVACommon.E;
 using BELNOLIOCommonClasses.Logging;
 using System;
 

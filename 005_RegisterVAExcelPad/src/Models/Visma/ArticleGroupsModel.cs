@@ -1,4 +1,3 @@
-using BELNOLIOCommonClasses.Extensions;
 using BELNOLIOCommonClasses.Logging;
 using BelnolioAdkLib.Extensions;
 using RegisterVAExcelPad.Helpers;

@@ -1,9 +1,7 @@
 using BELNOLIO.Adk;
 using BELNOLIO.Adk.Models;
-using BELNOLIO.Helpers.Mediator;
 using BELNOLIO.Helpers.ODBC;
 using BELNOLIOCommonClasses.Logging;
-using BELNOLIOCommonViews.Views.Notes.Models;
 using RegisterVACommon;
 using RegisterVAExcelPad.Helpers;
 using RegisterVAExcelPad.Interfaces;
@@ -12,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using static RegisterVACommon.E;
+using RegisterVACommon.E;
 using OleDb = System.Data.OleDb;
 
 namespace RegisterVAExcelPad.Models.Visma

@@ -4,7 +4,6 @@ using RegisterVACommon.E;
 using BELNOLIO.Adk.Models;
 using RegisterVAExcelPad;
 using RegisterVAExcelPad.Attributes;
-using RegisterVAExcelPad.E;
 using RegisterVAExcelPad.Helpers;
 using System;
 using System.Collections.Generic;
@@ -625,9 +624,9 @@ namespace RegisterVAExcelPad.Models.Visma
         /// </summary>
         internal static SaveToVismaResultsModelItem[] Save(CustomerModel[] customerModel, ImportActionsHelper actionsHelper)
         {
-            HashSet<string> add = actionsHelper.Get<string>(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.Add);
-            HashSet<string> update = actionsHelper.Get<string>(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.Update);
-            HashSet<string> doNothing = actionsHelper.Get<string>(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.DoNothing);
+            HashSet<string> add = actionsHelper.Get(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.Add);
+            HashSet<string> update = actionsHelper.Get(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.Update);
+            HashSet<string> doNothing = actionsHelper.Get(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.DoNothing);
 
             IEnumerable<IGrouping<string, CustomerModel>> grouped = null;
             List<SaveToVismaResultsModelItem> navResults = new List<SaveToVismaResultsModelItem>();
@@ -829,6 +828,25 @@ namespace RegisterVAExcelPad.Models.Visma
 
                 return navResults.ToArray();
             }
+        }
+
+        /// <summary>
+        /// Every customer in Visma, in customer number order, read through the ADK.
+        /// </summary>
+        internal static List<CustomerModel> GetAll()
+        {
+            var items = new List<CustomerModel>();
+            using (BELNOLIO.Adk.Models.Customer vismaCustomer = new BELNOLIO.Adk.Models.Customer())
+            {
+                vismaCustomer.AdkSortOrder = AdkNet4Wrapper.Api.ADK_SORT_ORDER.SORT_NUMBER;
+                for (bool more = vismaCustomer.AdkNavFirst(); more; more = vismaCustomer.AdkNavNext())
+                {
+                    var item = new CustomerModel();
+                    item.CreateFrom(vismaCustomer);
+                    items.Add(item);
+                }
+            }
+            return items;
         }
 
         /// <summary>

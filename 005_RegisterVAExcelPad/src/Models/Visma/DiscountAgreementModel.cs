@@ -7,8 +7,6 @@ using System.Linq;
 using RegisterVAExcelPad.Models.Results;
 using BELNOLIOCommonClasses.Logging;
 using BelnolioAdkLib.Helpers;
-using BELNOLIOCommonViews.Views;
-using E = RegisterVACommon.E;
 
 namespace RegisterVAExcelPad.Models.Visma
 {

@@ -10,8 +10,7 @@ namespace RegisterVAExcelPad.Models.Visma
     using RegisterVAExcelPad.Attributes;
     using RegisterVAExcelPad.Models.Results;
     using BelnolioAdkLib.Helpers;
-    using Belnolio.Adk.Linq;
-    using static RegisterVAExcelPad.E;
+    using RegisterVACommon.E;
     using System.Runtime.Remoting.Messaging;
     using ExcelPadRegistrys = RegisterVACommon.E.ExcelPadRegistrys;
     using AddUpdateAction = RegisterVACommon.E.ExcelPadAddUpdateAction;

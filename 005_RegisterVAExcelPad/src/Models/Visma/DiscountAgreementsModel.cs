@@ -2,7 +2,6 @@ using BELNOLIO.Adk.Models;
 using BelnolioAdkLib.Extensions;
 using BelnolioAdkLib.Helpers;
 using BELNOLIOCommonClasses.Logging;
-using RegisterVACommon.Extensions;
 using RegisterVAExcelPad.Interfaces;
 using RegisterVAExcelPad.Models.Results;
 using System;

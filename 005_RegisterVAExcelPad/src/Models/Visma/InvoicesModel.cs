@@ -11,10 +11,9 @@ using RegisterVAExcelPad.Models.Results;
 using RegisterVAExcelPad.Helpers;
 using RegisterVAExcelPad.Validators;
 
-using E = RegisterVACommon.E;
 
 using RegisterVACommon;
-using RegisterVAExcelPad.Enums;
+using RegisterVACommon.E;
 using BELNOLIOCommonClasses.Logging;
 
 namespace RegisterVAExcelPad.Models.Visma
@@ -233,10 +232,10 @@ namespace RegisterVAExcelPad.Models.Visma
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Customer_order_number), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Customer_reference_name), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Our_reference_name), l) |
-                rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.DeliveryDate), l, nameof(InvoiceModel.Head_DeliveryDate)) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.DeliveryDate), l, nameof(InvoiceModel.Head_DeliveryDate)) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Profit_centre), l) |
 
-                rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.DeliveryDate), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.DeliveryDate), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Document_not_done), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Order_delivered), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Order_delivery_note_printed), l) |
@@ -256,13 +255,13 @@ namespace RegisterVAExcelPad.Models.Visma
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Delivery_country), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Delivery_code_of_country), l) |
 
-                rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Customer_reference_number), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.Customer_reference_number), l) |
 
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.District_code), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Seller_code), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Currency_code), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Language_code), l) |
-                rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Currency_rate), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.Currency_rate), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Currency_unit), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Reminder), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Demand_fee), l) |
@@ -276,9 +275,9 @@ namespace RegisterVAExcelPad.Models.Visma
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Code_of_terms_of_payment), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Code_of_terms_of_delivery), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Code_of_way_of_delivery), l) |
-                rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Text1), l) |
-                rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Text2), l) |
-                rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Text3), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.Text1), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.Text2), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.Text3), l) |
 
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Cargo_amount), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Dispatch_fee), l) |
@@ -287,7 +286,7 @@ namespace RegisterVAExcelPad.Models.Visma
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Eu_third_part_trade), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Extra_document_printed), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Local_remark), l) |
-                rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Eanloc), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.Eanloc), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Delivery_eanloc), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Dispatcher), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Ocr_number), l) |
@@ -352,13 +351,13 @@ namespace RegisterVAExcelPad.Models.Visma
                 statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceModel.Text), l);
                 statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceModel.Amount_current_currency), l);
             }
-            statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceModel.Account_number), l, nameof(InvoiceModel.RowAccount));
+            statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceRow.Account_number), l, nameof(InvoiceModel.RowAccount));
             statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceModel.Profit_centre), l, nameof(InvoiceModel.RowProfitCentre));
             statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceModel.Project), l, nameof(InvoiceModel.RowProject));
-            statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceModel.Date2), l, nameof(InvoiceModel.RowDeliveryDate));
-            statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceModel.Discount), l, nameof(InvoiceModel.RowDiscount));
+            statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceRow.Date2), l, nameof(InvoiceModel.RowDeliveryDate));
+            statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceRow.Discount), l, nameof(InvoiceModel.RowDiscount));
 
-            statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceModel.Amount_discount_flag), l, nameof(InvoiceModel.RowDiscountFlag));
+            statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceRow.Amount_discount_flag), l, nameof(InvoiceModel.RowDiscountFlag));
             statusOK |= rflh.SetValue(item, vrow, nameof(InvoiceModel.Vat_code), l);
             
             // offset is advanced past the main row before any extra text rows are written, so

@@ -1,5 +1,4 @@
 using BELNOLIO.Adk;
-using BELNOLIO.Adk.BELNOLIOAdkNet;
 using BELNOLIO.Adk.Models;
 using BELNOLIOCommonClasses.Logging;
 using RegisterVACommon;
@@ -49,7 +48,7 @@ namespace RegisterVAExcelPad.Models.Visma
                 case 0:
                     grouped = orders.GroupBy(w => w.Id);
                 break;
-                case 1:
+                case E.InvoiceGroupBy.CUSTOMER:
                     grouped = orders.GroupBy(w => w.Customer_number);
                 break;
                 default:

@@ -1,6 +1,5 @@
 using BELNOLIO.Adk.Models;
 using BELNOLIOCommonClasses.Logging;
-using BelnolioAdkLib.Entities;
 using BelnolioAdkLib.Helpers;
 using log4net;
 using RegisterVACommon;

@@ -8,7 +8,7 @@ using System.Linq;
 using BELNOLIOCommonClasses.Logging;
 using log4net;
 using System.Reflection;
-using static RegisterVAExcelPad.Helpers.E;
+using RegisterVACommon.E;
 
 namespace RegisterVAExcelPad.Models.Visma
 {

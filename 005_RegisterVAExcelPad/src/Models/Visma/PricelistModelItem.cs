@@ -3,7 +3,6 @@ using BELNOLIO.Adk;
 using BELNOLIO.Adk.Models;
 using BELNOLIO.Helpers.ODBC;
 using BELNOLIOCommonClasses.Logging;
-using BelnolioAdkLib.Entities;
 using BelnolioAdkLib.Helpers;
 using log4net;
 using RegisterVACommon;

@@ -1,10 +1,9 @@
-using BELNOLIOCommonClasses.Interfaces;
 using BelnolioAdkLib.Helpers;
 using RegisterVAExcelPad.Attributes;
 using RegisterVAExcelPad.Helpers;
 using System;
 using System.Data;
-using static RegisterVAExcelPad.Helpers.E;
+using RegisterVACommon.E;
 
 namespace RegisterVAExcelPad.Models.Visma
 {

@@ -118,14 +118,14 @@ namespace RegisterVAExcelPad.Models.Visma
 
             // In this mode the supplier-price step is skipped completely and an empty result is
             // returned.
-            if (Globals.Instance.Settings.DeletePurchasePriceItemsMode == (int)RunningSettings.DeletePurITemsMode.DELETE_PRICES)
+            if (Globals.Instance.Settings.DeletePurchasePriceItemsMode == (int)DeletePurchasePriceItemsModes.DELETE_PRICES)
             {
                 BELNOLIOCommonClasses.Logging.LogController.Instance.ItemInfo("Hoppar över leverantörspriser");
                 return list.ToArray();
             }
             try
             {
-                if (Globals.Instance.Settings.DeletePurchasePriceItemsMode == (int)RunningSettings.DeletePurITemsMode.DELETE_ITEMS_RELATED_TO_ARTICLE_NUMBERS_AND_SUPLLIERS_IN_FILE)
+                if (Globals.Instance.Settings.DeletePurchasePriceItemsMode == (int)DeletePurchasePriceItemsModes.DELETE_ITEMS_RELATED_TO_ARTICLE_NUMBERS_AND_SUPLLIERS_IN_FILE)
                 {
 
                     // Tiers are deleted before the adds, so the rows in the file replace the
@@ -262,7 +262,7 @@ namespace RegisterVAExcelPad.Models.Visma
                     }
 
                     // In this mode only base prices are written, and no tiers are touched.
-                    if (Globals.Instance.Settings.DeletePurchasePriceItemsMode == (int)RunningSettings.DeletePurITemsMode.BASE_PRICES_ONLY)
+                    if (Globals.Instance.Settings.DeletePurchasePriceItemsMode == (int)DeletePurchasePriceItemsModes.BASE_PRICES_ONLY)
                     {
                         return;
                     }

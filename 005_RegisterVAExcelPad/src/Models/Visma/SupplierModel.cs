@@ -1,25 +1,18 @@
 using AdkNet4Wrapper;
 using BELNOLIO.Adk.Models;
 using BELNOLIOCommonClasses.Logging;
-using BELNOLIOCommonViews.Dialogs;
-using BelnolioLicense;
 using BelnolioAdkLib.Helpers;
 using RegisterVACommon;
-using RegisterVACommon.Types.Log;
 using RegisterVAExcelPad.Attributes;
 using RegisterVAExcelPad.Helpers;
 using RegisterVAExcelPad.Interfaces;
 using RegisterVAExcelPad.Models.Results;
-using RegisterVAExcelPad.Models.Visma.Items;
-using RegisterVAExcelPad.Models.Visma.Items.Child;
 using RegisterVAPluginLib;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using static BELNOLIOCommonViews.Dialogs.MessageDialog;
-using static RegisterVACommon.E;
-using static RegisterVAExcelPad.E;
+using RegisterVACommon.E;
 namespace RegisterVAExcelPad.Models.Visma
 {
     /// <summary>
@@ -341,7 +334,7 @@ namespace RegisterVAExcelPad.Models.Visma
                             // otherwise skipped silently.
                             if (!vismaSupplier.MatchOnKeyField(model.Number))
                             {
-                                if (Globals.Instance.Settings.RulesNotExistsSupplier == NotExistsInVisma.Notification)
+                                if (Globals.Instance.Settings.RulesNotExistsSupplier == 3)
                                 {
                                     LogController.Instance.ItemError($"Problem med att hitta kund {model.Number} i Visma");
                                     returnList.Add(new SaveToVismaResultsModelItem($"Problem med att hitta kund {model.Number} i Visma", MessageType.WARNING, ExcelPadRegistrys.Suppliers, ExcelPadAddUpdateAction.NotFound, model.Number));

@@ -1,4 +1,3 @@
-using E = RegisterVA.Enums;
 using System.Collections.Generic;
 using RegisterVAExcelPad.Attributes;
 using RegisterVAExcelPad.Models.Excel.ExcelItems;

@@ -1,4 +1,3 @@
-using E = RegisterVA.Enums;
 using System.Linq;
 using System.Collections.Generic;
 using System;

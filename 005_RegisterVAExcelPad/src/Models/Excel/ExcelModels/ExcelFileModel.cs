@@ -1,5 +1,3 @@
-using BELNOLIO.License;
-using E = RegisterVA.Enums;
 using System.Linq;
 using System.Collections.Generic;
 using System;

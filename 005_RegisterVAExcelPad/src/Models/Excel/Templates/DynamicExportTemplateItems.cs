@@ -1,7 +1,6 @@
 using RegisterVAExcelPad.DataTypes;
 using RegisterVAExcelPad.Helpers;
 using RegisterVAExcelPad.Interfaces;
-using RegisterVAExcelPad.Models.ListItems;
 using System;
 using System.Xml.Serialization;
 

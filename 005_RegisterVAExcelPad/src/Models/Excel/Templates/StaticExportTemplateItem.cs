@@ -2,7 +2,6 @@ using RegisterVAExcelPad.Attributes;
 using RegisterVAExcelPad.DataTypes;
 using RegisterVAExcelPad.Helpers;
 using RegisterVAExcelPad.Interfaces;
-using RegisterVAExcelPad.Models.ListItems;
 using System.Xml.Serialization;
 
 namespace RegisterVAExcelPad.Models.Excel.Templates

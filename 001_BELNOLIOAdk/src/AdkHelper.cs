@@ -1,0 +1,37 @@
+using AdkNet4Wrapper;
+using BELNOLIO.Adk.Models;
+using System;
+
+namespace BELNOLIO.Adk
+{
+    /// <summary>Visma Administrations egen logik genom ADK: kundpris, momssats, bokföringsår.</summary>
+    public static class AdkHelper
+    {
+        /// <summary>Kundens pris för en artikel, eller null när det inte finns något pris.</summary>
+        public static double? AdkGetPrice(string customerNumber, string articleNumber)
+        {
+            return Api.AdkGetPrice(customerNumber, articleNumber, 1, out double price) == 0 ? price : (double?)null;
+        }
+
+        public static double? AdkGetVatpercentOnArticle(string articleNumber)
+        {
+            return Api.AdkGetVatPercentOnArticle(articleNumber, out double percent) == 0 ? percent : (double?)null;
+        }
+
+        /// <summary>Id för bokföringsåret som dagen ligger i, eller null.</summary>
+        public static string GetBookingYear(DateTime day)
+        {
+            using (var year = new BookingYear())
+            {
+                for (bool more = year.AdkNavFirst(); more; more = year.AdkNavNext())
+                {
+                    if (year.Start.Date <= day.Date && day.Date <= year.End.Date)
+                    {
+                        return year.Id;
+                    }
+                }
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace BelnolioAdkLib.Adk.Models
+{
+    /// <summary>Vilken variant av Visma Administration företaget körs i.</summary>
+    public class VariantModel
+    {
+        public enum Variants
+        {
+            FORENING = 0,
+            ADMINISTRATION_200 = 200,
+            ADMINISTRATION_500 = 500,
+            ADMINISTRATION_1000 = 1000,
+            ADMINISTRATION_2000 = 2000,
+        }
+
+        public Variants Variant { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace BELNOLIO.Adk.Models
+{
+    /// <summary>Visma-registret artikelgrupper (tabellen artgrp).</summary>
+    public class ArticleGroup : AdkRecord
+    {
+        public ArticleGroup() : base("artgrp") { }
+
+        protected override string KeyColumn => "kod";
+
+        [AdkField("kod")] public string Code { get; set; }
+        public string Text { get; set; }
+    }
+}

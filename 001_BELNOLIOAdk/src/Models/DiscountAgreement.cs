@@ -1,0 +1,19 @@
+using System;
+
+namespace BELNOLIO.Adk.Models
+{
+    /// <summary>Visma-registret rabattavtal (tabellen rabavt).</summary>
+    public class DiscountAgreement : AdkRecord
+    {
+        public DiscountAgreement() : base("rabavt") { }
+
+        protected override string KeyColumn => "kod";
+
+        [AdkField("kod")] public string Code { get; set; }
+        public string Text { get; set; }
+        [AdkField("prisl")] public string Pricelist { get; set; }
+        [AdkField("fktrabatt")] public double Invoicediscount { get; set; }
+        [AdkField("radrabatt")] public double Rowdiscount { get; set; }
+        public DateTime Timestamp { get; set; }
+    }
+}

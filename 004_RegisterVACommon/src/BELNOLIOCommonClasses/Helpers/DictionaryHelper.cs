@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace BELNOLIOCommonClasses.Helpers
+{
+    public static class DictionaryHelper
+    {
+        /// <summary>Värdet för nyckeln, eller standardvärdet när nyckeln saknas.</summary>
+        public static TValue Get<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary != null && key != null && dictionary.TryGetValue(key, out var value) ? value : default(TValue);
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using BELNOLIO.Adk.Models;
+using BelnolioAdkLib.Helpers;
+using RegisterVACommon.E;
+using RegisterVAExcelPad.Models.Results;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace RegisterVAExcelPad.Models.Visma
+{
+    /// <summary>
+    /// Artikelkonteringarna. Cache (efter kod med versaler) laddas vid första anropet av
+    /// Instance.
+    /// </summary>
+    public class ArticleAccountingModel
+    {
+        private static ArticleAccountingModel instance;
+
+        public static ArticleAccountingModel Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new ArticleAccountingModel();
+                    var items = new List<ArticleAccountingLookupModel>();
+                    using (var a = new ArticleAccounting())
+                    {
+                        for (bool more = a.AdkNavFirst(); more; more = a.AdkNavNext())
+                        {
+                            items.Add(new ArticleAccountingLookupModel { Code = a.Code, Text = a.Text });
+                        }
+                    }
+                    instance.Cache = items.GroupBy(x => x.Code?.ToUpper()).ToDictionary(x => x.Key, x => x.First());
+                }
+                return instance;
+            }
+        }
+
+        public Dictionary<string, ArticleAccountingLookupModel> Cache { get; private set; }
+
+        public List<ArticleAccountingModelItem> Items { get; set; } = new List<ArticleAccountingModelItem>();
+
+        /// <summary>
+        /// Skapar eller uppdaterar konteringarna; en ny kontering får koden som benämning, som
+        /// enheter och artikelgrupper.
+        /// </summary>
+        internal static SaveToVismaResultsModelItem[] Save(ArticleAccountingModelItem[] items)
+        {
+            var list = new List<SaveToVismaResultsModelItem>();
+            using (var a = new ArticleAccounting())
+            {
+                foreach (var item in items)
+                {
+                    var exists = a.MatchOnKeyField(item.Code);
+                    var action = exists ? ExcelPadAddUpdateAction.UPDATE : ExcelPadAddUpdateAction.ADD;
+                    try
+                    {
+                        a.Code = item.Code;
+                        if (!string.IsNullOrEmpty(item.Text))
+                            a.Text = item.Text;
+                        if (exists)
+                        {
+                            a.UpdateRecord();
+                        }
+                        else
+                        {
+                            if (string.IsNullOrEmpty(item.Text))
+                                a.Text = item.Code;
+                            a.AddRecord();
+                        }
+                        list.Add(new SaveToVismaResultsModelItem((exists ? "Uppdaterade artikelkontering " : "Skapade artikelkontering ") + item.Code, MessageType.ACTION, ExcelPadRegistrys.ACCOUNTINGCODES, action, item.Code));
+                    }
+                    catch (Exception ex)
+                    {
+                        list.Add(new SaveToVismaResultsModelItem("Kunde inte spara artikelkontering " + item.Code + ": " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.ACCOUNTINGCODES, action, item.Code));
+                    }
+                }
+            }
+            return list.ToArray();
+        }
+
+        internal static void DisposeInstance()
+        {
+            instance = null;
+        }
+    }
+
+    public class ArticleAccountingModelItem
+    {
+        public string Code { get; set; }
+        public string Text { get; set; }
+        public string ProfitCentre { get; set; }
+        public string Project { get; set; }
+        public string AccountStockChange { get; set; }
+    }
+}
