@@ -843,3 +843,26 @@ CREATE TABLE manutlev (
 INSERT INTO prm (id, namn) VALUES (1, 'Nytt företag');
 INSERT INTO prm2 (id, moms1, moms2, moms3, moms4) VALUES (1, 25, 12, 6, 0);
 
+
+-- =====================================================================================
+-- ExcelPad
+-- =====================================================================================
+
+-- ADK's Article holds the article's notes (Notes) as a field; the company database keeps them in
+-- artnote, where the project's SQL reads them. The triggers keep art.anteckn and artnote.txt equal.
+ALTER TABLE art ADD COLUMN anteckn TEXT;   -- Notes (= artnote.txt)
+CREATE TRIGGER art_anteckn_ins AFTER INSERT ON art WHEN new.anteckn IS NOT NULL BEGIN
+    INSERT OR REPLACE INTO artnote (artnr, txt) VALUES (new.artnr, new.anteckn);
+END;
+CREATE TRIGGER art_anteckn_upd AFTER UPDATE OF anteckn ON art WHEN new.anteckn IS NOT old.anteckn BEGIN
+    INSERT OR REPLACE INTO artnote (artnr, txt) VALUES (new.artnr, new.anteckn);
+END;
+CREATE TRIGGER artnote_ins AFTER INSERT ON artnote BEGIN
+    UPDATE art SET anteckn = new.txt WHERE artnr = new.artnr AND anteckn IS NOT new.txt;
+END;
+CREATE TRIGGER artnote_upd AFTER UPDATE OF txt ON artnote BEGIN
+    UPDATE art SET anteckn = new.txt WHERE artnr = new.artnr AND anteckn IS NOT new.txt;
+END;
+
+-- The variant of Visma Administration: 200, 500, 1000, 2000, or 0 for Förening (AdkUtils.GetVariant).
+ALTER TABLE prm ADD COLUMN variant INTEGER DEFAULT 2000;

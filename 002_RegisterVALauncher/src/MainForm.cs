@@ -56,6 +56,9 @@ namespace RegisterVALauncher
             TrayIcon = new NotifyIcon { Icon = SystemIcons.Application, Text = Text, Visible = true };
             TrayIcon.DoubleClick += (s, e) => { Visible = true; ShowInTaskbar = true; WindowState = FormWindowState.Normal; Activate(); };
 
+            // ExcelPad: Visma-inställningarna (prisdecimaler, husavdrag, webbshop) som dess jobb läser.
+            RegisterVAExcelPad.Controllers.ApplicationController.Init();
+
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
             {
                 modulesMenu.DropDownItems.Add(module.Title, null, (s, e) => OpenModule(module));
@@ -134,6 +137,9 @@ namespace RegisterVALauncher
             started = true;
 
             var args = Environment.GetCommandLineArgs().Skip(1).ToArray();
+            // ExcelPad: Visma-inställningarna (prisdecimaler, husavdrag, webbshop) som dess jobb läser.
+            RegisterVAExcelPad.Controllers.ApplicationController.Init();
+
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
             {
                 module.HandleCommandLineParams(new CommandLineParams(args));

@@ -59,7 +59,7 @@ namespace BELNOLIO.Adk.Models
         public void SetAsDouble(int id, double value) => SetAsString(id, value.ToString(CultureInfo.InvariantCulture));
 
         [AdkField("artnr")] public string Number { get; set; }
-        [AdkField("artnr")] public string ArticleNumber { get; set; }
+        public string ArticleNumber => Number;
         [AdkField("benaemn")] public string Name { get; set; }
         [AdkField("benaemn_x")] public string Name_x { get; set; }
         [AdkField("kortnamn")] public string Short_name { get; set; }

@@ -110,7 +110,7 @@ namespace BELNOLIO.Adk.Models
         public string Ai_id { get; set; }
         [AdkField("valutakod")] public string Currency { get; set; }
         [AdkField("kreditgrans")] public double Credit_Limit { get; set; }
-        [AdkField("kreditgrans")] public double KreditLimt { get; set; }
+        public double KreditLimt => Credit_Limit;
         [AdkField("speditor")] public string Dispatcher { get; set; }
         [AdkField("levsatt")] public string DeliveryWay { get; set; }
         [AdkField("levvillk")] public string TermsOfDelivery { get; set; }

@@ -17,7 +17,9 @@ namespace BELNOLIO.Adk.Models
 
         [AdkField("artnr")] public string ArticleNumber { get; set; }
         [AdkField("prisl")] public string PriceList { get; set; }
-        [AdkField("antal")] public double Quantity { get; set; }
+        /// <summary>Stafflingens antal; grundpriset har inget (0 läses och sparas som inget).</summary>
+        [AdkField("antal")] public double? Quantity { get => quantity; set => quantity = value == 0 ? null : value; }
+        double? quantity;
         [AdkField("pris")] public double Price { get; set; }
         [AdkField("bas")] public bool Base { get; set; }
         [AdkField("procent")] public double PerCent { get; set; }

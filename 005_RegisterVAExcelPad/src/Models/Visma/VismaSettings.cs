@@ -92,6 +92,7 @@ namespace RegisterVAExcelPad.Models.Visma
 
                         using (Prm prm = new Prm())
                         {
+                            prm.AdkNavFirst();
                             // If Prm fails here, Variant is already set while these two keep their
                             // previous values.
                             this.price4Decimals = prm.Price_4_decimals_activated;

@@ -112,9 +112,8 @@ namespace RegisterVAExcelPad.Models.Excel.ExcelModels {
         }
 
         /// <summary>
-        /// Rebuilds every sheet the model uses and writes row 1 as headers and data from row 2. Any
-        /// failure, including empty data, is logged and swallowed here, so callers do not get an
-        /// exception.
+        /// Rebuilds every sheet the model uses and writes row 1 as headers and data from row 2. Empty
+        /// data throws EmptyDataException; any other failure is logged and swallowed here.
         /// </summary>
         public void SaveToExcel(string path) {
             try {
@@ -229,6 +228,8 @@ namespace RegisterVAExcelPad.Models.Excel.ExcelModels {
                     }
                 }
                 
+            } catch (EmptyDataException) {
+                throw;
             } catch (Exception ex) {
                 LogController.Instance.ItemError("Kunde inte skapa Excel-fil: " + ex.Message, ex);
             }

@@ -58,9 +58,8 @@ namespace RegisterVAExcelPad.Models.Visma.Conditions
 
 
         /// <summary>
-        /// An empty or null pattern returns from the whole method, so that item and every later one
-        /// keep null Keys and IntervalKeys. GenerateCond turns that into a condition that matches
-        /// no row.
+        /// An empty or null pattern leaves the item's Keys and IntervalKeys null; GenerateCond
+        /// turns that into a condition that matches every row.
         /// </summary>
         public void Init()
         {
@@ -69,7 +68,7 @@ namespace RegisterVAExcelPad.Models.Visma.Conditions
                 string seachpattern = citem.Val;
                 if (string.IsNullOrEmpty(seachpattern))
                 {
-                    return;
+                    continue;
                 }
                 try
                 {
@@ -113,7 +112,7 @@ namespace RegisterVAExcelPad.Models.Visma.Conditions
                 string c = GenerateCond(citem);
                 conds.Add(c);
             }
-            return ("1 = 1 and " + string.Join(" and ", conds));
+            return string.Join(" and ", new[] { "1 = 1" }.Concat(conds));
         }
 
 
@@ -128,8 +127,8 @@ namespace RegisterVAExcelPad.Models.Visma.Conditions
 
         private string GenerateCond(ExportArticleSearchConditionDynamicItem citem)
         {
-            // NONE gives an always-true term, so this item does not narrow the search.
-            if (citem.Reg == ExcelPadArticleSearchRegistry.NONE)
+            // NONE or no pattern gives an always-true term, so this item does not narrow the search.
+            if (citem.Reg == ExcelPadArticleSearchRegistry.NONE || string.IsNullOrEmpty(citem.Val))
             {
                 return "1 = 1";
             }
@@ -157,8 +156,7 @@ namespace RegisterVAExcelPad.Models.Visma.Conditions
             }
 
 
-            // 1=0 adds nothing to an or, so a missing part has no effect; with neither keys nor
-            // ranges the item becomes ( 1=0 or 1=0 ) and matches nothing.
+            // 1=0 adds nothing to an or, so a missing part has no effect.
             string intervalCond = "1=0";
             if (citem.IntervalKeys != null)
             {
