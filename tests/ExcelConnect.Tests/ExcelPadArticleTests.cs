@@ -2,6 +2,7 @@ using OfficeOpenXml;
 using RegisterVACommon;
 using RegisterVACommon.E;
 using RegisterVAExcelPad.Controllers;
+using RegisterVAExcelPad.Exceptions;
 using System;
 using System.IO;
 using System.Linq;
@@ -118,6 +119,15 @@ namespace ExcelConnect.Tests
                 Assert.Equal(10, double.Parse(sheet.Cells[2, headers.IndexOf("Pris Prislista 1") + 1].Text));
                 Assert.Equal(5, double.Parse(sheet.Cells[2, headers.IndexOf("Prislista 1 Staffling 1") + 1].Text));
             }
+
+            // No pattern exports every article; a pattern nothing matches is an error, and no file.
+            var all = Path.Combine(TestFolders.NewFolder(), "alla.xlsx");
+            await ApplicationController.ExportArticles(all);
+            using (var package = new ExcelPackage(new FileInfo(all)))
+                Assert.Equal(4, package.Workbook.Worksheets.First().Dimension.End.Row);
+            var none = Path.Combine(TestFolders.NewFolder(), "inga.xlsx");
+            await Assert.ThrowsAsync<EmptyDataException>(() => ApplicationController.ExportArticles(none, ExcelPadArticleSearchRegistry.ArticleGroup, "SAKNAS"));
+            Assert.False(File.Exists(none));
 
             var articles = Rows(company, "art", Article);
             var prices = Rows(company, "pris", Price);

@@ -126,7 +126,7 @@ namespace RegisterVAExcelPad.Models.Visma
 
 			var add = actionsHelper.Get(ExcelPadRegistrys.CUSTOMERARTICLE, ExcelPadAddUpdateAction.ADD);
 			var update = actionsHelper.Get(ExcelPadRegistrys.CUSTOMERARTICLE, ExcelPadAddUpdateAction.UPDATE);
-			var none = actionsHelper.Get(ExcelPadRegistrys.CUSTOMERARTICLE, ExcelPadAddUpdateAction.NONE);
+			var none = actionsHelper.Get(ExcelPadRegistrys.CUSTOMERARTICLE, ExcelPadAddUpdateAction.DONOTHING);
 
 			#endregion
 
@@ -145,8 +145,8 @@ namespace RegisterVAExcelPad.Models.Visma
 
 			// Rows whose key is in the UPDATE set go to the match-and-update loop. Rows whose key
 			// is in the ADD set go to AddNewCustomerArticle. A row in neither set is not saved.
-			var createOnly = customerArticlesModel.ToList().Where(x => update.Contains(x.GetKey())).ToList();
-			var updateOnly = customerArticlesModel.ToList().Where(x => add.Contains(x.GetKey())).ToList();
+			var createOnly = customerArticlesModel.ToList().Where(x => update.Contains(x.GetKey()?.ToUpper())).ToList();
+			var updateOnly = customerArticlesModel.ToList().Where(x => add.Contains(x.GetKey()?.ToUpper())).ToList();
 			
 
             // Försök uppdatera

@@ -641,8 +641,8 @@ namespace RegisterVAExcelPad.Models.Visma
             // A row is routed by its customer number alone, through the sets that
             // ImportActionsHelper holds. A number found in both the update set and the add set is
             // processed by both paths, update first.
-            List<CustomerModel> dc = customerModel.ToList().Where(x => update.Contains(x.Number)).ToList();
-            List<CustomerModel> AddNew = customerModel.ToList().Where(x => add.Contains(x.Number)).ToList();
+            List<CustomerModel> dc = customerModel.ToList().Where(x => update.Contains(x.Number?.ToUpper())).ToList();
+            List<CustomerModel> AddNew = customerModel.ToList().Where(x => add.Contains(x.Number?.ToUpper())).ToList();
 
             if (dc != null && dc.Any())
             {
