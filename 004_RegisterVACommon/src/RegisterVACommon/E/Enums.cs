@@ -207,6 +207,29 @@ namespace RegisterVACommon.E
         [Description("Korta av med varning")] SHORTEN = 1,
     }
 
+    /// <summary>Artikelexportens kolumner (ExportArticlesMappingMode): 1 = mappningen, 2 = standardfälten.</summary>
+    public enum ExcelPadMappingsmode
+    {
+        [Description("Alla fält")] ALL = 0,
+        [Description("Egen mappning")] CUSTOM = 1,
+        [Description("Standardfält")] STANDARD = 2,
+    }
+
+    /// <summary>För långa texter vid import (ArticlesLongTextMode m.fl.).</summary>
+    public enum ExcelPadLongTexts
+    {
+        [Description("Avbryt importen")] ERROR = 0,
+        [Description("Korta av med varning")] SHORTEN = 1,
+    }
+
+    /// <summary>Vad artikelimporten känner igen artikeln på (ArticlesImportKey).</summary>
+    public enum ExcelPadImportArticlesKey
+    {
+        [Description("Artikelnummer")] ArticleNo = 0,
+        [Description("Leverantörens artikelnummer")] SupplierArticleNo = 1,
+        [Description("Eget fält")] Custom = 2,
+    }
+
     public enum ExcelPadLanguagesEnabledModes
     {
         [Description("Alla språk")] ALL = 0,
