@@ -63,6 +63,9 @@ namespace RegisterVALauncher
             TrayIcon.DoubleClick += (s, e) => { Visible = true; ShowInTaskbar = true; WindowState = FormWindowState.Normal; Activate(); };
 
             ApplicationController.Instance.AddModule(RegisterVADataRenamer.Modules.DataRenamer.ModuleInfo.Instance);
+            // ExcelPad: Visma-inställningarna (prisdecimaler, husavdrag, webbshop) som dess jobb läser.
+            RegisterVAExcelPad.Controllers.ApplicationController.Init();
+
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
             {
                 modulesMenu.DropDownItems.Add(module.Title, null, (s, e) => OpenModule(module));
@@ -141,6 +144,9 @@ namespace RegisterVALauncher
             started = true;
 
             var args = Environment.GetCommandLineArgs().Skip(1).ToArray();
+            // ExcelPad: Visma-inställningarna (prisdecimaler, husavdrag, webbshop) som dess jobb läser.
+            RegisterVAExcelPad.Controllers.ApplicationController.Init();
+
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
             {
                 module.HandleCommandLineParams(new CommandLineParams(args));

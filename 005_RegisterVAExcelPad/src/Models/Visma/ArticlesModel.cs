@@ -1,9 +1,7 @@
 using BELNOLIO.Adk;
 using BELNOLIO.Adk.Models;
-using BELNOLIO.Helpers.Mediator;
 using BELNOLIO.Helpers.ODBC;
 using BELNOLIOCommonClasses.Logging;
-using BELNOLIOCommonViews.Views.Notes.Models;
 using RegisterVACommon;
 using RegisterVAExcelPad.Helpers;
 using RegisterVAExcelPad.Interfaces;
@@ -12,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using static RegisterVACommon.E;
+using RegisterVACommon.E;
 using OleDb = System.Data.OleDb;
 
 namespace RegisterVAExcelPad.Models.Visma
@@ -688,7 +686,7 @@ namespace RegisterVAExcelPad.Models.Visma
                     .Append("art.lagervara AS Stock_goods, ").Append(" ")
                     .Append("art.enhkod AS Unit_code, ").Append(" ")
                     .Append("art.sortbegr AS Sort_order, ").Append(" ")
-                    .Append("art.ilager AS Stock_value, ").Append(" ")
+                    .Append("art.ilager AS Quantity_in_stock, ").Append(" ")
                     .Append("art.resant AS Quantity_reserved, ").Append(" ")
                     .Append("art.bestpkt AS Order_point, ").Append(" ")
                     .Append("art.minbestal AS Minimum_order, ").Append(" ")
@@ -745,7 +743,7 @@ namespace RegisterVAExcelPad.Models.Visma
                     .Append("art.inaktiv AS Inactive, ").Append(" ")
                     .Append("art.tmpantetk AS tmpantetk, ").Append(" ")
                     .Append("art.h_typid AS Tax_reduction_types_id, ").Append(" ")
-                    .Append("artnote.txt AS Note,").Append(" ")
+                    .Append("artnote.txt AS Notes,").Append(" ")
                     .Append("art.timestamp AS Timestamp,").Append(" ")
                     .Append("inkpris.pris AS Main_supplier_price, ").Append(" ")
                     .Append("inkpris.levartnr AS Main_supplier_artnr, ").Append(" ")

@@ -4,7 +4,6 @@ using RegisterVACommon.E;
 using BELNOLIO.Adk.Models;
 using RegisterVAExcelPad;
 using RegisterVAExcelPad.Attributes;
-using RegisterVAExcelPad.E;
 using RegisterVAExcelPad.Helpers;
 using System;
 using System.Collections.Generic;
@@ -625,9 +624,9 @@ namespace RegisterVAExcelPad.Models.Visma
         /// </summary>
         internal static SaveToVismaResultsModelItem[] Save(CustomerModel[] customerModel, ImportActionsHelper actionsHelper)
         {
-            HashSet<string> add = actionsHelper.Get<string>(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.Add);
-            HashSet<string> update = actionsHelper.Get<string>(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.Update);
-            HashSet<string> doNothing = actionsHelper.Get<string>(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.DoNothing);
+            HashSet<string> add = actionsHelper.Get(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.Add);
+            HashSet<string> update = actionsHelper.Get(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.Update);
+            HashSet<string> doNothing = actionsHelper.Get(ExcelPadRegistrys.ExcelPadCustomerCard, ExcelPadAddUpdateAction.DoNothing);
 
             IEnumerable<IGrouping<string, CustomerModel>> grouped = null;
             List<SaveToVismaResultsModelItem> navResults = new List<SaveToVismaResultsModelItem>();
@@ -642,8 +641,8 @@ namespace RegisterVAExcelPad.Models.Visma
             // A row is routed by its customer number alone, through the sets that
             // ImportActionsHelper holds. A number found in both the update set and the add set is
             // processed by both paths, update first.
-            List<CustomerModel> dc = customerModel.ToList().Where(x => update.Contains(x.Number)).ToList();
-            List<CustomerModel> AddNew = customerModel.ToList().Where(x => add.Contains(x.Number)).ToList();
+            List<CustomerModel> dc = customerModel.ToList().Where(x => update.Contains(x.Number?.ToUpper())).ToList();
+            List<CustomerModel> AddNew = customerModel.ToList().Where(x => add.Contains(x.Number?.ToUpper())).ToList();
 
             if (dc != null && dc.Any())
             {
@@ -829,6 +828,25 @@ namespace RegisterVAExcelPad.Models.Visma
 
                 return navResults.ToArray();
             }
+        }
+
+        /// <summary>
+        /// Every customer in Visma, in customer number order, read through the ADK.
+        /// </summary>
+        internal static List<CustomerModel> GetAll()
+        {
+            var items = new List<CustomerModel>();
+            using (BELNOLIO.Adk.Models.Customer vismaCustomer = new BELNOLIO.Adk.Models.Customer())
+            {
+                vismaCustomer.AdkSortOrder = AdkNet4Wrapper.Api.ADK_SORT_ORDER.SORT_NUMBER;
+                for (bool more = vismaCustomer.AdkNavFirst(); more; more = vismaCustomer.AdkNavNext())
+                {
+                    var item = new CustomerModel();
+                    item.CreateFrom(vismaCustomer);
+                    items.Add(item);
+                }
+            }
+            return items;
         }
 
         /// <summary>
