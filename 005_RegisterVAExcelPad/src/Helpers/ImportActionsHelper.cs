@@ -141,7 +141,7 @@ namespace RegisterVAExcelPad.Helpers
                 { E.ExcelPadRegistrys.CUSTOMER, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsCustomer },
                 { E.ExcelPadRegistrys.CUSTOMER_SUPPLIER, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsSupplier },
                 { E.ExcelPadRegistrys.CONTACT, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsContact },
-                { E.ExcelPadRegistrys.CUSTOMER_ARTICLE, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesNotExistsCustomerArticle }
+                { E.ExcelPadRegistrys.CUSTOMER_ARTICLE, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsCustomerArticle }
             };
 
             Actions = new Dictionary<E.ExcelPadRegistrys, Dictionary<string, E.ExcelPadAddUpdateAction>>()
@@ -226,12 +226,13 @@ namespace RegisterVAExcelPad.Helpers
                                 actionsReg.Add(item.Key, E.ExcelPadAddUpdateAction.CANCEL_ALL);
                                 break;
                             case E.ExcelPadIfExistsRules.UPDATE_AS_FULL:
-                                // UPDATE_AS_FULL yields an ADD entry only for articles, price
-                                // lists, invoices and customer articles. For every other registry
-                                // the key gets no entry at all, so Has and Get will not report it
-                                // under any action.
-                                if (item.Registry == E.ExcelPadRegistrys.ARTICLE || item.Registry == E.ExcelPadRegistrys.PRICE_LIST || item.Registry == E.ExcelPadRegistrys.INVOICE || item.Registry == E.ExcelPadRegistrys.CUSTOMER_ARTICLE)
+                                // UPDATE_AS_FULL yields an ADD entry for articles, price lists
+                                // and invoices, whose saves add or update. Every other registry
+                                // gets UPDATE, the action its save updates by.
+                                if (item.Registry == E.ExcelPadRegistrys.ARTICLE || item.Registry == E.ExcelPadRegistrys.PRICE_LIST || item.Registry == E.ExcelPadRegistrys.INVOICE)
                                     actionsReg.Add(item.Key, E.ExcelPadAddUpdateAction.ADD);
+                                else
+                                    actionsReg.Add(item.Key, E.ExcelPadAddUpdateAction.UPDATE);
                                 break;
                         }
                     }

@@ -304,6 +304,8 @@ namespace RegisterVACommon.E
         [ExcelFieldName("Inköp i år")] SUPPLIER_ACCUMULATE_TURNOVER_THIS_YEAR,
         [ExcelFieldName("Inköp i fjol")] SUPPLIER_ACCUMULATE_TURNOVER_LAST_YEAR,
         [ExcelFieldName("Senast ändrad")] SUPPLIER_TIMESTAMP,
+        [ExcelFieldName("Inaktiv")] SUPPLIER_INACTIVE,
+        [ExcelFieldName("Ingen kontroll av organisationsnummer")] SUPPLIER_IGNORE_ORGANISATION_NUMBER_CHECK,
         [ExcelFieldName("Kontaktnummer")] CONTACT_ID,
         [ExcelFieldName("Namn")] CONTACT_NAME,
         [ExcelFieldName("Företag")] CONTACT_COMPANY_NAME,

@@ -562,6 +562,8 @@ namespace RegisterVAExcelPad.Models.Excel
             src.Add(ExcelPadAttributeHelper.GetStaticIdentifier(E.ExcelFields.SUPPLIER_DOCUMENT), supplier.Document);
             src.Add(ExcelPadAttributeHelper.GetStaticIdentifier(E.ExcelFields.SUPPLIER_ACCUMULATE_TURNOVER_THIS_YEAR), supplier.Accumulate_turnover_this_year);
             src.Add(ExcelPadAttributeHelper.GetStaticIdentifier(E.ExcelFields.SUPPLIER_ACCUMULATE_TURNOVER_LAST_YEAR), supplier.Accumulate_turn_over_last_year);
+            src.Add(ExcelPadAttributeHelper.GetStaticIdentifier(E.ExcelFields.SUPPLIER_INACTIVE), supplier.InActive);
+            src.Add(ExcelPadAttributeHelper.GetStaticIdentifier(E.ExcelFields.SUPPLIER_IGNORE_ORGANISATION_NUMBER_CHECK), supplier.Ignore_organisation_number_check);
         }
 
 

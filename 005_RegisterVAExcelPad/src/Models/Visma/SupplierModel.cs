@@ -188,6 +188,14 @@ namespace RegisterVAExcelPad.Models.Visma
         [Description("Projekt")]
         [Visma(ExcelFields.SUPPLIER_PROJECT)]
         public string Project { get; set; }
+
+        [Description("Inaktiv")]
+        [Visma(ExcelFields.SUPPLIER_INACTIVE)]
+        public bool? InActive { get; set; }
+
+        [Description("Bortse från orgnrkontroll (API)")]
+        [Visma(ExcelFields.SUPPLIER_IGNORE_ORGANISATION_NUMBER_CHECK)]
+        public bool? Ignore_organisation_number_check { get; set; }
         #endregion
 
         #region Sigleton

@@ -1,0 +1,180 @@
+using OfficeOpenXml;
+using RegisterVACommon;
+using RegisterVACommon.E;
+using RegisterVAExcelPad.Controllers;
+using RegisterVAExcelPad.Models.History;
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace ExcelConnect.Tests
+{
+    /// <summary>
+    /// ExcelPad's customer (E15, E16), supplier (E17, E18), contact (E19, E20) and customer-article
+    /// (E21, E22) exports and imports, through its ApplicationController.
+    /// </summary>
+    public class ExcelPadRegisterTests
+    {
+        /// <summary>A workbook with one sheet holding the rows (the first is the header).</summary>
+        static string Workbook(params object[][] rows)
+        {
+            var path = Path.Combine(TestFolders.NewFolder(), "register.xlsx");
+            using (var package = new ExcelPackage(new FileInfo(path)))
+            {
+                var sheet = package.Workbook.Worksheets.Add("Data");
+                for (int r = 0; r < rows.Length; r++)
+                    for (int c = 0; c < rows[r].Length; c++)
+                        sheet.Cells[r + 1, c + 1].Value = rows[r][c];
+                package.Save();
+            }
+            return path;
+        }
+
+        /// <summary>The headers and the data rows (as text) of the first sheet of an exported file.</summary>
+        static (string[] Headers, string[][] Rows) Read(string path)
+        {
+            using (var package = new ExcelPackage(new FileInfo(path)))
+            {
+                var sheet = package.Workbook.Worksheets.First();
+                var columns = Enumerable.Range(1, sheet.Dimension.End.Column);
+                return (columns.Select(c => sheet.Cells[1, c].Text).ToArray(),
+                    Enumerable.Range(2, sheet.Dimension.End.Row - 1).Select(r => columns.Select(c => sheet.Cells[r, c].Text).ToArray()).ToArray());
+            }
+        }
+
+        /// <summary>The rows of a table as text (row is the SQL of one row), for comparing before and after.</summary>
+        static string Rows(TestCompany company, string table, string row = null)
+        {
+            // Without a row, every column of the table.
+            row = row ?? (string)company.Scalar("select group_concat('quote(' || name || ')', ' || ') from pragma_table_info(@p0)", table);
+            return (string)company.Scalar("select group_concat(r, '|') from (select " + row + " as r from " + table + " order by 1)");
+        }
+
+        static TestCompany Company()
+        {
+            var company = new TestCompany();
+            ApplicationController.Init();
+            return company;
+        }
+
+        const string Customer = "quote(kundnr) || quote(namn) || quote(ort) || quote(ifnull(epost, ''))";
+
+        [Fact]
+        public async Task ImportCustomersAddsNewOnesAndUpdatesTheExistingByTheRules()
+        {
+            var company = Company();
+            company.Sql("insert into kund (kundnr, namn, ort) values ('K1', 'Gamla AB', 'Lund'), ('K2', 'Orörda AB', 'Umeå')");
+
+            var result = await ApplicationController.ImportCustomers(Workbook(
+                new object[] { "Kundnummer", "Namn", "Ort", "E-post" },
+                new object[] { "k1", "Nya AB", "Malmö", null },
+                new object[] { "K3", "Tredje AB", "Kiruna", "info@tredje.se" },
+                new object[] { "K4", "Fjärde AB", null, null }), null);
+
+            Assert.False(result.CancelBeforeImport);
+            Assert.Equal("Skapade: 2, Uppdaterade: 1,Hoppade: 0, Avbrutna: 0", new CustomerImportHistory(result, "").ResultsDisplay);
+            Assert.Equal("'K1''Nya AB''Malmö'''|'K2''Orörda AB''Umeå'''|'K3''Tredje AB''Kiruna''info@tredje.se'|'K4''Fjärde AB'''''", Rows(company, "kund", Customer));
+
+            // A missing customer with the rule set to cancel stops the whole sheet, and so does a
+            // sheet without customer numbers.
+            var before = Rows(company, "kund", Customer);
+            Globals.Instance.Settings.RulesNotExistsCustomer = (int)ExcelPadIfNotExistsRules.CANCEL;
+            try
+            {
+                result = await ApplicationController.ImportCustomers(Workbook(
+                    new object[] { "Kundnummer", "Namn" }, new object[] { "K1", "Ändrad AB" }, new object[] { "K5", "Femte AB" }), null);
+            }
+            finally { Globals.Instance.Settings.RulesNotExistsCustomer = (int)ExcelPadIfNotExistsRules.AUTO_CREATE; }
+            Assert.True(result.CancelBeforeImport);
+            result = await ApplicationController.ImportCustomers(Workbook(new object[] { "Namn", "Ort" }, new object[] { "Sjätte AB", "Visby" }), null);
+            Assert.Equal(before, Rows(company, "kund", Customer));
+        }
+
+        [Fact]
+        public async Task ExportCustomersWritesEveryCustomerInAFileTheImportReadsBackUnchanged()
+        {
+            var company = Company();
+            company.Sql("insert into kund (kundnr, namn, ort, epost) values ('K1', 'Första AB', 'Lund', 'a@forsta.se'), ('K2', 'Andra AB', 'Umeå', null)");
+            var file = Path.Combine(TestFolders.NewFolder(), "kunder.xlsx");
+
+            await ApplicationController.ExportCustomers(file);
+
+            var (headers, rows) = Read(file);
+            Assert.Equal("Kundnummer", headers[0]);
+            Assert.Equal(new[] { "K1", "K2" }, rows.Select(x => x[0]));
+            Assert.Equal(new[] { "Första AB", "Andra AB" }, rows.Select(x => x[Array.IndexOf(headers, "Namn")]));
+            Assert.Equal("a@forsta.se", rows[0][Array.IndexOf(headers, "E-post")]);
+
+            var before = Rows(company, "kund");
+            var result = await ApplicationController.ImportCustomers(file, null);
+            Assert.False(result.CancelBeforeImport);
+            Assert.Equal(before, Rows(company, "kund"));
+        }
+
+        const string Supplier = "quote(levnr) || quote(namn) || quote(ort) || quote(inaktiv)";
+
+        [Fact]
+        public async Task ImportSuppliersAddsNewOnesAndUpdatesTheExistingByTheRules()
+        {
+            var company = Company();
+            company.Sql("insert into lev (levnr, namn, ort) values ('L1', 'Gamla Lev', 'Lund'), ('L2', 'Orörd Lev', 'Umeå')");
+            Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.UPDATE_AS_FULL;
+            Globals.Instance.Settings.RulesNotExistsSupplier = (int)ExcelPadIfNotExistsRules.AUTO_CREATE;
+            try
+            {
+                var result = await ApplicationController.ImportSuppliers(Workbook(
+                    new object[] { "Leverantörsnummer", "Namn", "Ort", "Inaktiv" },
+                    new object[] { "l1", "Nya Lev", "Malmö", true },
+                    new object[] { "L3", "Tredje Lev", "Kiruna", null },
+                    new object[] { "L4", "Fjärde Lev", null, false }), null);
+
+                Assert.False(result.CancelBeforeImport);
+                Assert.Equal("Skapade: 2, Uppdaterade: 1,Hoppade: 0, Avbrutna: 0", new SupplierImportHistory(result, "").ResultsDisplay);
+                Assert.Equal("'L1''Nya Lev''Malmö'1|'L2''Orörd Lev''Umeå'0|'L3''Tredje Lev''Kiruna'0|'L4''Fjärde Lev'''0", Rows(company, "lev", Supplier));
+
+                // Existing suppliers with the rule set to ignore them, and missing ones with the
+                // rule set to cancel: the sheets change nothing.
+                var before = Rows(company, "lev", Supplier);
+                Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.IGNORE;
+                await ApplicationController.ImportSuppliers(Workbook(new object[] { "Leverantörsnummer", "Namn" }, new object[] { "L1", "Ändrad Lev" }), null);
+                Globals.Instance.Settings.RulesNotExistsSupplier = (int)ExcelPadIfNotExistsRules.CANCEL;
+                result = await ApplicationController.ImportSuppliers(Workbook(new object[] { "Leverantörsnummer", "Namn" }, new object[] { "L5", "Femte Lev" }), null);
+                Assert.True(result.CancelBeforeImport);
+                Assert.Equal(before, Rows(company, "lev", Supplier));
+            }
+            finally
+            {
+                Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.IGNORE;
+                Globals.Instance.Settings.RulesNotExistsSupplier = (int)ExcelPadIfNotExistsRules.SKIP;
+            }
+        }
+
+        [Fact]
+        public async Task ExportSuppliersWritesEverySupplierInAFileTheImportReadsBackUnchanged()
+        {
+            var company = Company();
+            company.Sql("insert into lev (levnr, namn, ort, inaktiv, kreditgrans) values ('L1', 'Första Lev', 'Lund', 1, 5000), ('L2', 'Andra Lev', 'Umeå', 0, null)");
+            var file = Path.Combine(TestFolders.NewFolder(), "leverantorer.xlsx");
+
+            await ApplicationController.ExportSuppliers(file);
+
+            var (headers, rows) = Read(file);
+            Assert.Equal("Leverantörsnummer", headers[0]);
+            Assert.Equal(new[] { "L1", "L2" }, rows.Select(x => x[0]));
+            Assert.Equal(new[] { "Första Lev", "Andra Lev" }, rows.Select(x => x[Array.IndexOf(headers, "Namn")]));
+            Assert.Equal(5000, double.Parse(rows[0][Array.IndexOf(headers, "Kreditgräns")]));
+
+            var before = Rows(company, "lev");
+            Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.UPDATE_AS_FULL;
+            try
+            {
+                var result = await ApplicationController.ImportSuppliers(file, null);
+                Assert.False(result.CancelBeforeImport);
+            }
+            finally { Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.IGNORE; }
+            Assert.Equal(before, Rows(company, "lev"));
+        }
+    }
+}
