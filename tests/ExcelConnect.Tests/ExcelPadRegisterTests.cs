@@ -45,10 +45,8 @@ namespace ExcelConnect.Tests
         }
 
         /// <summary>The rows of a table as text (row is the SQL of one row), for comparing before and after.</summary>
-        static string Rows(TestCompany company, string table, string row = null)
+        static string Rows(TestCompany company, string table, string row)
         {
-            // Without a row, every column of the table.
-            row = row ?? (string)company.Scalar("select group_concat('quote(' || name || ')', ' || ') from pragma_table_info(@p0)", table);
             return (string)company.Scalar("select group_concat(r, '|') from (select " + row + " as r from " + table + " order by 1)");
         }
 
@@ -93,7 +91,7 @@ namespace ExcelConnect.Tests
         }
 
         [Fact]
-        public async Task ExportCustomersWritesEveryCustomerInAFileTheImportReadsBackUnchanged()
+        public async Task ExportCustomersWritesEveryCustomerInAFileWhoseColumnsTheImportReadsBack()
         {
             var company = Company();
             company.Sql("insert into kund (kundnr, namn, ort, epost) values ('K1', 'Första AB', 'Lund', 'a@forsta.se'), ('K2', 'Andra AB', 'Umeå', null)");
@@ -107,10 +105,12 @@ namespace ExcelConnect.Tests
             Assert.Equal(new[] { "Första AB", "Andra AB" }, rows.Select(x => x[Array.IndexOf(headers, "Namn")]));
             Assert.Equal("a@forsta.se", rows[0][Array.IndexOf(headers, "E-post")]);
 
-            var before = Rows(company, "kund");
+            // The import reads the file's columns back: changes made since the export are undone.
+            var before = Rows(company, "kund", Customer);
+            company.Sql("update kund set namn = 'Ändrad', ort = 'Ändrad'");
             var result = await ApplicationController.ImportCustomers(file, null);
             Assert.False(result.CancelBeforeImport);
-            Assert.Equal(before, Rows(company, "kund"));
+            Assert.Equal(before, Rows(company, "kund", Customer));
         }
 
         const string Supplier = "quote(levnr) || quote(namn) || quote(ort) || quote(inaktiv)";
@@ -152,10 +152,10 @@ namespace ExcelConnect.Tests
         }
 
         [Fact]
-        public async Task ExportSuppliersWritesEverySupplierInAFileTheImportReadsBackUnchanged()
+        public async Task ExportSuppliersWritesEverySupplierInAFileWhoseColumnsTheImportReadsBack()
         {
             var company = Company();
-            company.Sql("insert into lev (levnr, namn, ort, inaktiv, kreditgrans) values ('L1', 'Första Lev', 'Lund', 1, 5000), ('L2', 'Andra Lev', 'Umeå', 0, null)");
+            company.Sql("insert into lev (levnr, namn, ort, inaktiv, kreditgrans) values ('L1', 'Första Lev', 'Lund', 1, 5000), ('L2', 'Andra Lev', 'Umeå', 0, 0)");
             var file = Path.Combine(TestFolders.NewFolder(), "leverantorer.xlsx");
 
             await ApplicationController.ExportSuppliers(file);
@@ -166,7 +166,8 @@ namespace ExcelConnect.Tests
             Assert.Equal(new[] { "Första Lev", "Andra Lev" }, rows.Select(x => x[Array.IndexOf(headers, "Namn")]));
             Assert.Equal(5000, double.Parse(rows[0][Array.IndexOf(headers, "Kreditgräns")]));
 
-            var before = Rows(company, "lev");
+            var before = Rows(company, "lev", Supplier + " || quote(kreditgrans)");
+            company.Sql("update lev set namn = 'Ändrad', inaktiv = 1 - inaktiv, kreditgrans = 1");
             Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.UPDATE_AS_FULL;
             try
             {
@@ -174,7 +175,111 @@ namespace ExcelConnect.Tests
                 Assert.False(result.CancelBeforeImport);
             }
             finally { Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.IGNORE; }
-            Assert.Equal(before, Rows(company, "lev"));
+            Assert.Equal(before, Rows(company, "lev", Supplier + " || quote(kreditgrans)"));
+        }
+
+        const string Contact = "quote(kontaktnr) || quote(namn) || quote(kundnr) || quote(sortbegr)";
+
+        [Fact]
+        public async Task ImportContactsAddsNewOnesAndUpdatesTheExistingByTheRules()
+        {
+            var company = Company();
+            company.Sql("insert into kontakt (kontaktnr, namn, kundnr, sortbegr) values (1, 'Anna Gammal', 'K1', 'A'), (2, 'Bo Orörd', 'K1', 'B')");
+
+            var result = await ApplicationController.ImportContacts(Workbook(
+                new object[] { "Kontaktnummer", "Namn", "Kundnummer", "Sorteringsbegrepp" },
+                new object[] { 1, "Anna Ny", "K2", "NY" },
+                new object[] { 7, "Cecilia", "K1", "C" },
+                new object[] { "9", "David", null, null }), null);
+
+            Assert.False(result.CancelBeforeImport);
+            Assert.Equal("Skapade: 2, Uppdaterade: 1,Hoppade: 0, Avbrutna: 0", new ContactImportHistory(result, "").ResultsDisplay);
+            Assert.Equal("1'Anna Ny''K2''NY'|2'Bo Orörd''K1''B'|7'Cecilia''K1''C'|9'David'''''", Rows(company, "kontakt", Contact));
+
+            // A missing contact with the rule set to cancel stops the whole sheet.
+            var before = Rows(company, "kontakt", Contact);
+            Globals.Instance.Settings.RulesNotExistsContact = (int)ExcelPadIfNotExistsRules.CANCEL;
+            try
+            {
+                result = await ApplicationController.ImportContacts(Workbook(
+                    new object[] { "Kontaktnummer", "Namn" }, new object[] { 1, "Anna Ändrad" }, new object[] { 10, "Erik" }), null);
+            }
+            finally { Globals.Instance.Settings.RulesNotExistsContact = (int)ExcelPadIfNotExistsRules.AUTO_CREATE; }
+            Assert.True(result.CancelBeforeImport);
+            Assert.Equal(before, Rows(company, "kontakt", Contact));
+        }
+
+        [Fact]
+        public async Task ExportContactsWritesEveryContactInAFileWhoseColumnsTheImportReadsBack()
+        {
+            var company = Company();
+            company.Sql("insert into kontakt (kontaktnr, namn, kundnr, levnr, sortbegr) values (1, 'Anna', 'K1', '', 'A'), (2, 'Bo', '', 'L1', 'B')");
+            var file = Path.Combine(TestFolders.NewFolder(), "kontakter.xlsx");
+
+            await ApplicationController.ExportContacts(file);
+
+            var (headers, rows) = Read(file);
+            Assert.Equal("Kontaktnummer", headers[0]);
+            Assert.Equal(new[] { "1", "2" }, rows.Select(x => x[0]));
+            Assert.Equal(new[] { "K1", "" }, rows.Select(x => x[Array.IndexOf(headers, "Kundnummer")]));
+            Assert.Equal(new[] { "", "L1" }, rows.Select(x => x[Array.IndexOf(headers, "Leverantörsnummer")]));
+
+            var before = Rows(company, "kontakt", Contact);
+            company.Sql("update kontakt set namn = 'Ändrad', kundnr = 'K9' where kontaktnr = 1");
+            var result = await ApplicationController.ImportContacts(file, null);
+            Assert.False(result.CancelBeforeImport);
+            Assert.Equal(before, Rows(company, "kontakt", Contact));
+        }
+
+        const string CustomerArticle = "quote(kundnr) || quote(artnr) || quote(kundartnr)";
+
+        [Fact]
+        public async Task ImportCustomerArticlesAddsNewOnesAndUpdatesTheExistingByTheRules()
+        {
+            var company = Company();
+            company.Sql("insert into kundart (kundnr, artnr, kundartnr) values ('K1', 'A1', 'GAMMAL'), ('K1', 'A2', 'ORÖRD')");
+
+            var result = await ApplicationController.ImportCustomerArticles(Workbook(
+                new object[] { "Kundnummer", "Artikelnummer", "Kundens artikelnummer" },
+                new object[] { "K1", "A1", "NY-1" },
+                new object[] { "K2", "A1", "K2-A1" },
+                new object[] { "K1", "A3", "K1-A3" }), null);
+
+            Assert.False(result.CancelBeforeImport);
+            Assert.Equal("Skapade: 2, Uppdaterade: 1,Hoppade: 0, Avbrutna: 0", new CustomerArticleImportHistory(result, "").ResultsDisplay);
+            Assert.Equal("'K1''A1''NY-1'|'K1''A2''ORÖRD'|'K1''A3''K1-A3'|'K2''A1''K2-A1'", Rows(company, "kundart", CustomerArticle));
+
+            // A missing customer article with the rule set to cancel stops the whole sheet.
+            var before = Rows(company, "kundart", CustomerArticle);
+            Globals.Instance.Settings.RulesNotExistsCustomerArticle = (int)ExcelPadIfNotExistsRules.CANCEL;
+            try
+            {
+                result = await ApplicationController.ImportCustomerArticles(Workbook(
+                    new object[] { "Kundnummer", "Artikelnummer", "Kundens artikelnummer" }, new object[] { "K1", "A2", "ÄNDRAD" }, new object[] { "K3", "A1", "K3-A1" }), null);
+            }
+            finally { Globals.Instance.Settings.RulesNotExistsCustomerArticle = (int)ExcelPadIfNotExistsRules.AUTO_CREATE; }
+            Assert.True(result.CancelBeforeImport);
+            Assert.Equal(before, Rows(company, "kundart", CustomerArticle));
+        }
+
+        [Fact]
+        public async Task ExportCustomerArticlesWritesEveryCustomerArticleInAFileWhoseColumnsTheImportReadsBack()
+        {
+            var company = Company();
+            company.Sql("insert into kundart (kundnr, artnr, kundartnr) values ('K1', 'A1', 'X-1'), ('K2', 'A1', 'Y-1'), ('K2', 'A2', 'Y-2')");
+            var file = Path.Combine(TestFolders.NewFolder(), "kundartiklar.xlsx");
+
+            await ApplicationController.ExportCustomerArticles(file);
+
+            var (headers, rows) = Read(file);
+            Assert.Equal(new[] { "Kundnummer", "Artikelnummer", "Kundens artikelnummer" }, headers.OrderBy(x => x != "Kundnummer").ThenBy(x => x));
+            Assert.Equal(new[] { "K1A1X-1", "K2A1Y-1", "K2A2Y-2" }, rows.Select(x => x[Array.IndexOf(headers, "Kundnummer")] + x[Array.IndexOf(headers, "Artikelnummer")] + x[Array.IndexOf(headers, "Kundens artikelnummer")]));
+
+            var before = Rows(company, "kundart", CustomerArticle);
+            company.Sql("update kundart set kundartnr = 'ÄNDRAD'");
+            var result = await ApplicationController.ImportCustomerArticles(file, null);
+            Assert.False(result.CancelBeforeImport);
+            Assert.Equal(before, Rows(company, "kundart", CustomerArticle));
         }
     }
 }

@@ -338,7 +338,8 @@ namespace RegisterVAExcelPad.Models.Visma
                         // The record object is shared across iterations. Resetting it keeps values
                         // from the previously matched or added contact out of the new one.
                         vismaContact.ResetStruct();
-                        lUpd |= rflh.SetValue(lItem, vismaContact, "Id", returnValues);
+                        // The contact number is a number on the record and text in the file.
+                        vismaContact.Id = int.Parse(lItem.Id);
 
                         lUpd = SetFieldValues(lItem, vismaContact, rflh, returnValues);
 
@@ -435,7 +436,7 @@ namespace RegisterVAExcelPad.Models.Visma
             lupdate |= rflh.SetValue(item, vismaContact, "Mobile_phone", returnValues);
             lupdate |= rflh.SetValue(item, vismaContact, "Email", returnValues);
             lupdate |= rflh.SetValue(item, vismaContact, "Notes", returnValues);
-            lupdate |= rflh.SetValue(item, vismaContact, "AdkSortOrder", returnValues);             
+            lupdate |= rflh.SetValue(item, vismaContact, "Sort_order", returnValues);             
             lupdate |= rflh.SetValue(item, vismaContact, "Company_name", returnValues);
             lupdate |= rflh.SetValue(item, vismaContact, "Telephone", returnValues);
             lupdate |= rflh.SetValue(item, vismaContact, "Telephone2", returnValues);            

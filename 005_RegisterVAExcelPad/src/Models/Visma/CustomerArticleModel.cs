@@ -176,7 +176,7 @@ namespace RegisterVAExcelPad.Models.Visma
                         try
                         {
 
-                            if (!vismaCustomerArticle.MatchOnCustomerNoAndArticleNo(con.Article_Number, con.Customer_Number))
+                            if (!vismaCustomerArticle.MatchOnCustomerNoAndArticleNo(con.Customer_Number, con.Article_Number))
                             {
                                 // A link that is not found is reported only when this setting
                                 // equals 3. Otherwise the row is skipped with no result entry.
@@ -294,7 +294,7 @@ namespace RegisterVAExcelPad.Models.Visma
                         {
                             // An existing link is reported as a warning and not created again.
                             // This path never updates it.
-                            if (vismaCustomerArticle.MatchOnCustomerNoAndArticleNo(con.Article_Number, con.Customer_Number))
+                            if (vismaCustomerArticle.MatchOnCustomerNoAndArticleNo(con.Customer_Number, con.Article_Number))
                             {
                                 //Fanns
                                 LogController.Instance.ItemError("Kundartikel " + con.GetKey() + " finns redan i Visma");
