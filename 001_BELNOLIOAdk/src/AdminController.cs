@@ -1,3 +1,4 @@
+using BELNOLIO.Helpers.ODBC;
 using BELNOLIOCommonClasses.Logging;
 using System;
 using System.Data;
@@ -68,15 +69,19 @@ namespace BELNOLIO.Adk
         }
 
         /// <summary>
-        /// Kör sql på företagets databas. En select ger raderna, med en kommandobyggare på adapter
-        /// så att ändrade rader kan sparas; annan sql ger en tom tabell.
+        /// Kör sql på företagets databas, eller på sqlHelpers databas om den anges. En select ger
+        /// raderna, med en kommandobyggare på adapter så att ändrade rader kan sparas; annan sql
+        /// ger en tom tabell.
         /// </summary>
-        public static DataTable ExecSqlAndReturnTable(string sql, OleDbParameter[] parameters, out OleDbDataAdapter adapter)
+        public static DataTable ExecSqlAndReturnTable(string sql, OleDbParameter[] parameters, out OleDbDataAdapter adapter, ODBCHelper sqlHelper = null)
         {
-            var helper = AdkUtils.GetSQLHelper(false);
+            var helper = sqlHelper ?? AdkUtils.GetSQLHelper(false);
             try
             {
-                helper.Connection.Open();
+                if (helper.Connection.State == ConnectionState.Closed)
+                {
+                    helper.Connection.Open();
+                }
                 var command = new OleDbCommand(sql, helper.Connection) { CommandTimeout = 240 };
                 foreach (var p in parameters ?? new OleDbParameter[0])
                 {

@@ -56,6 +56,7 @@ namespace RegisterVALauncher
             TrayIcon = new NotifyIcon { Icon = SystemIcons.Application, Text = Text, Visible = true };
             TrayIcon.DoubleClick += (s, e) => { Visible = true; ShowInTaskbar = true; WindowState = FormWindowState.Normal; Activate(); };
 
+            ApplicationController.Instance.AddModule(RegisterVASQLPad.Modules.SQLPad.ModuleInfo.Instance);
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
             {
                 modulesMenu.DropDownItems.Add(module.Title, null, (s, e) => OpenModule(module));

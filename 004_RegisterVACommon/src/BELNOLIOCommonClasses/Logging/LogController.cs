@@ -98,6 +98,11 @@ namespace BELNOLIOCommonClasses.Logging
             Log.Debug(text + " (" + max + ")");
         }
 
+        public void ProgressEventBegin(int max)
+        {
+            ProgressEventBegin(string.Empty, max);
+        }
+
         public void ProgressEventStep(int step = 1)
         {
             progressPos += step;

@@ -43,9 +43,8 @@ namespace RegisterVASQLPad.SQLPad.Controllers
             {
                 for (int i = 0; i < rowCount; i++)
                 {
-                    // Cast to string throws on any non-string cell, including DBNull from an empty
-                    // cell, so numeric or blank Excel cells abort the whole import.
-                    IEnumerable<string> lineStrings = rows[i].ItemArray.Cast<string>();
+                    // The sheet is read as text; an empty cell (DBNull) gives null.
+                    IEnumerable<string> lineStrings = rows[i].ItemArray.Select(x => x as string);
                     string aarId = lineStrings.ElementAtOrDefault(0);
                     string verSerie = lineStrings.ElementAtOrDefault(1);
                     string verNr = lineStrings.ElementAtOrDefault(2);

@@ -9,7 +9,7 @@ using BELNOLIOCommonClasses.Logging;
 using BELNOLIO.Adk.Models;
 using System.Data.OleDb;
 using BELNOLIO.Helpers.ODBC;
-using AdkNet4Wrapper.Api;
+using static AdkNet4Wrapper.Api;
 using System.Text.RegularExpressions;
 using RegisterVASQLPad.Modules.SQLPad.Models;
 using RegisterVASQLPad.SQLPad.Models;
@@ -39,6 +39,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Controllers
         public SqlPadAdminController()
         {
             cachedparams = new List<OleDbParameter>();
+            CachedParams = cachedparams;
 
             // The subscription keeps this instance reachable from the global settings object; it
             // is never removed here.
@@ -67,7 +68,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Controllers
         {
             // passar på att låta programmet arbeta med sina fönster
             // och ska programmet avbryta proceduren så ekar det i params
-            bool result = DateTime.Now.AddMilliseconds(100) > lastbreath;
+            bool result = DateTime.Now > lastbreath.AddMilliseconds(100);
 
             if (result)
             {

@@ -25,7 +25,6 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
     using BELNOLIOCommonClasses.Helpers;
     using RegisterVASQLPad.SQLPad.Controllers;
     using BELNOLIO.Adk.Models;
-    using RegisterVASQLPad.SQLPad.UserControls;
 
     public partial class MainGUI : DockContent
     {
@@ -257,7 +256,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
                 TransactionScope t = null;
                 try
                 {
-                    var adapter = BELNOLIO.Adk.AdminController.ExecSqlAndReturnTable(sql, parameters, out this.dbadapter);
+                    var adapter = BELNOLIO.Adk.AdminController.ExecSqlAndReturnTable(sql, parameters, out this.dbadapter, this.admin.OdbcHelper);
                     // Rev is dropped from the result table only, so it never appears in the grid
                     // or in exports.
                     if (ModuleSettings.Settings.Exclude_Rev_Col)
@@ -271,6 +270,8 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
 
                     this.ResultBS.DataSource = adapter;
                     this.ResultBS.PositionChanged += this.ResultBS_PositionChanged;
+                    // The grid starts on the first row, so an edit there is saved on the first move.
+                    this.lastrow = (this.ResultBS.Current as DataRowView)?.Row;
                     SystemSounds.Asterisk.Play();
                 }
                 finally
@@ -748,6 +749,10 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
                             }
 
                             this.dbadapter.Update(result_table);
+                            if (t != null)
+                            {
+                                t.Complete();
+                            }
                         }
                         finally
                         {
@@ -756,7 +761,6 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
                             this.ReEnableConstraints(constraints);
                             if (t != null)
                             {
-                                t.Complete();
                                 t.Dispose();
                             }
                         }
@@ -1020,7 +1024,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
                 import_params.SheetName = string.Empty;
                 import_params.DataStartCell = "A1";
 
-                using (LessAnnoyingForm dialog = new LessAnnoyingForm())
+                using (LessAnnoyingForm dialog = new LessAnnoyingForm(import_params))
                 {
                     var dialogres = dialog.ShowDialog();
                     if (DialogResult.OK != dialogres)
@@ -1313,13 +1317,14 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
 
             this.CurrentExpression.FileName = fileName;
             this.CurrentExpression.Expression = File.ReadAllText(this.CurrentExpression.FileName);
-            // Cleared after loading so a freshly opened file does not count as unsaved when the
-            // form closes.
-            this.CurrentExpression.Modified = false;
             // The button title is updated directly because no full redraw happens on this path
             // when the current tab is reused.
             this.currentbutton.Text = this.CurrentExpression.Title;
             this.ExpressionsBS.ResetBindings(false);
+            // Cleared after loading, and after the rebinding has set the editor text (which sets
+            // Expression again), so a freshly opened file does not count as unsaved when the form
+            // closes.
+            this.CurrentExpression.Modified = false;
         }
 
         private void SaveCurrentSqlExpression()

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+
+namespace BELNOLIO.Adk.Models
+{
+    /// <summary>
+    /// En verifikation med sina rader. AddRows och LoadRows ger raderna att fylla i; AddRecord
+    /// lägger till verifikationen, som får nästa nummer i serien, och sedan raderna.
+    /// </summary>
+    public class Verification : AdkRecord
+    {
+        int rowCount;
+
+        public Verification() : base("ver")
+        {
+        }
+
+        [AdkField("aar_id")]
+        public string Aar_id { get; set; }
+
+        [AdkField("ver_serie")]
+        public string Ver_serie { get; set; }
+
+        [AdkField("tdatum")]
+        public DateTime Date1 { get; set; }
+
+        [AdkField("info")]
+        public string Info { get; set; }
+
+        public List<VerificationRow> Rows { get; } = new List<VerificationRow>();
+
+        public void AddRows(int count)
+        {
+            rowCount += count;
+        }
+
+        public void LoadRows()
+        {
+            while (Rows.Count < rowCount)
+            {
+                Rows.Add(new VerificationRow());
+            }
+        }
+
+        public override void AddRecord()
+        {
+            base.AddRecord();
+            foreach (var row in Rows)
+            {
+                // Fält 2 är verifikationsnumret som AddRecord gav.
+                row.AddTo(this, AsString(2));
+                row.Dispose();
+            }
+        }
+    }
+}
