@@ -63,8 +63,7 @@ namespace RegisterVALauncher
             TrayIcon.DoubleClick += (s, e) => { Visible = true; ShowInTaskbar = true; WindowState = FormWindowState.Normal; Activate(); };
 
             ApplicationController.Instance.AddModule(RegisterVADataRenamer.Modules.DataRenamer.ModuleInfo.Instance);
-            // ExcelPad: Visma-inställningarna (prisdecimaler, husavdrag, webbshop) som dess jobb läser.
-            RegisterVAExcelPad.Controllers.ApplicationController.Init();
+            ApplicationController.Instance.AddModule(RegisterVASQLPad.Modules.SQLPad.ModuleInfo.Instance);
 
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
             {

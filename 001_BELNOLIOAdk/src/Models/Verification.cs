@@ -1,16 +1,59 @@
 using System;
+using System.Collections.Generic;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret verifikationer (tabellen ver); AddRecord ger verifikationsnumret.</summary>
+    /// <summary>
+    /// Visma-registret verifikationer (tabellen ver) med sina rader. AddRows och LoadRows ger
+    /// raderna att fylla i; AddRecord lägger till verifikationen, som får nästa nummer i serien,
+    /// och sedan raderna.
+    /// </summary>
     public class Verification : AdkRecord
     {
-        public Verification() : base("ver") { }
+        int rowCount;
 
+        public Verification() : base("ver")
+        {
+        }
+
+        [AdkField("aar_id")]
         public string Aar_id { get; set; }
+
+        [AdkField("ver_serie")]
         public string Ver_serie { get; set; }
+
+        [AdkField("ver_nr")]
         public int Ver_nr { get; set; }
-        [AdkField("tdatum")] public DateTime Date1 { get; set; }
+
+        [AdkField("tdatum")]
+        public DateTime Date1 { get; set; }
+
+        [AdkField("info")]
         public string Info { get; set; }
+
+        public List<VerificationRow> Rows { get; } = new List<VerificationRow>();
+
+        public void AddRows(int count)
+        {
+            rowCount += count;
+        }
+
+        public void LoadRows()
+        {
+            while (Rows.Count < rowCount)
+            {
+                Rows.Add(new VerificationRow());
+            }
+        }
+
+        public override void AddRecord()
+        {
+            base.AddRecord();
+            foreach (var row in Rows)
+            {
+                row.AddTo(this);
+                row.Dispose();
+            }
+        }
     }
 }

@@ -52,7 +52,10 @@ namespace RegisterVACommon.Controllers
 
         public void AddModule(IModuleInfo module)
         {
-            modules.Add(module);
+            if (!modules.Contains(module))
+            {
+                modules.Add(module);
+            }
         }
         #endregion
 

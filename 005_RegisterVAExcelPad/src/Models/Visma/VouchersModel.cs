@@ -42,7 +42,7 @@ namespace RegisterVAExcelPad.Models.Visma
                             row.Ver_nr = ver.Ver_nr;
                             row.Date1 = ver.Date1;
                             row.Account = item.RowAccount;
-                            row.Amount = (long)Math.Round((item.RowDebet.GetValueOrDefault() - item.RowCredit.GetValueOrDefault()) * 100);
+                            row.Amount = item.RowDebet.GetValueOrDefault() - item.RowCredit.GetValueOrDefault();
                             row.Quantity = item.RowQty.GetValueOrDefault();
                             row.Profit_centre = item.RowProfitCentre ?? string.Empty;
                             row.Project = item.RowProject ?? string.Empty;
