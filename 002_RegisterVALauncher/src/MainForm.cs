@@ -106,7 +106,19 @@ namespace RegisterVALauncher
         public void OpenModule(IModuleInfo module)
         {
             Form gui = module.GUI;
-            gui.MdiParent = this;
+            if (gui.MdiParent == null)
+            {
+                gui.MdiParent = this;
+                // Modulernas fönster skapas en gång: stängs det döljs det, så att det kan öppnas igen.
+                gui.FormClosing += (s, e) =>
+                {
+                    if (e.CloseReason == CloseReason.UserClosing)
+                    {
+                        e.Cancel = true;
+                        gui.Hide();
+                    }
+                };
+            }
             gui.Show();
             gui.Activate();
         }
