@@ -40,6 +40,8 @@ namespace BELNOLIO.Adk
             LogController.Instance.OpenAdmin();
             var a = new AdkUtils();
             a.ConnectAdk(CommonFiles, CompanyPath, CompanyUsername, CompanyPassword);
+            // SQL mot samma företag som sessionen (AdkUtils.GetSQLHelper).
+            AdkUtils.InitDefaultSQLHelper(CompanyPath, CompanySQLAuthMode, SqlUserName, SqlPassword);
             adk = a;
             Instance = this;
         }

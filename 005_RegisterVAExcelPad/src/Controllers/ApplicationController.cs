@@ -915,9 +915,8 @@ string sheet)
 
                     using (ClearStockMediator mediator = new ClearStockMediator())
                     {
-                        // The date parameter is never used. The selected date is always the
-                        // current time.
-                        mediator.SelectedDate = DateTime.Now;
+                        // With no date given, the current time is used.
+                        mediator.SelectedDate = date == null ? DateTime.Now : (DateTime)date;
 
                         if (!string.IsNullOrWhiteSpace(path))
                         {

@@ -92,7 +92,7 @@ namespace RegisterVAExcelPad.Mediators
             using (BELNOLIO.Adk.Models.Unit c = new BELNOLIO.Adk.Models.Unit())
             {
                 /// Hämtar alla enheter och skapar en dictionary med dem
-                this.Units = c.GetAll().ToDictionary(w => w.Code);
+                this.Units = c.GetAll().ToDictionary(w => w.Code.ToUpper());
             }
         }
 

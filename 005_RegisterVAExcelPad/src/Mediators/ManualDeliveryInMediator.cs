@@ -126,7 +126,7 @@ namespace RegisterVAExcelPad.Mediators
 
             using (BELNOLIO.Adk.Models.Unit u = new())
             {
-                Units = u.GetAll().ToDictionary(w => w.Code);
+                Units = u.GetAll().ToDictionary(w => w.Code.ToUpper());
             }
 
             using (BELNOLIO.Adk.Models.Project project = new())
@@ -267,9 +267,7 @@ namespace RegisterVAExcelPad.Mediators
 
                     var unit = (article.Unit ?? string.Empty).ToUpper();
 
-                    // Units are looked up by the upper-cased article unit while the dictionary is
-                    // keyed by the raw unit code, so a unit whose code is stored in lower case is
-                    // not found and the quantity is booked without rounding.
+                    // Units are looked up by the upper-cased article unit, as they are keyed.
                     if (Units.TryGetValue(unit, out UnitLookupModel u))
                     {
                         var maxDecimals = u.Decimals;
@@ -404,7 +402,7 @@ namespace RegisterVAExcelPad.Mediators
                         var mes = $"{m.Document_number}, {m.Quantity}, {m.Date.ToString()}";
                         result.Items.Add(new SaveToVismaResultsModelItem(mes,
                             MessageType.ACTION,
-                            ExcelPadRegistrys.UTLEVERANSREGISTRERING,
+                            ExcelPadRegistrys.MANINOUT_IN_MANUAL,
                             ExcelPadAddUpdateAction.INSERTED,
                             r.ArticleNo));
                     }

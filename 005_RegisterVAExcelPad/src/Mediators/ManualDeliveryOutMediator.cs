@@ -76,7 +76,7 @@ namespace RegisterVAExcelPad.Mediators
             using (BELNOLIO.Adk.Models.Unit c = new BELNOLIO.Adk.Models.Unit())
             {
                 /// Hämtar alla enheter och skapar en dictionary med dem
-                this.Units = c.GetAll().ToDictionary(w => w.Code);
+                this.Units = c.GetAll().ToDictionary(w => w.Code.ToUpper());
             }
 
             using (BELNOLIO.Adk.Models.Project m = new BELNOLIO.Adk.Models.Project())
@@ -158,7 +158,7 @@ namespace RegisterVAExcelPad.Mediators
 
 
                     /// Kolla att projektet finns, annars varna
-                    string proj = (item.GetValueAsString(E.ExcelFields.CUSTOMER_PROJECT) ?? string.Empty).ToUpper();
+                    string proj = (item.GetValueAsString(E.ExcelFields.MANINOUT_PROJECT) ?? string.Empty).ToUpper();
                     if (string.IsNullOrWhiteSpace(proj) == false && this.Projects.ContainsKey(proj) == false)
                     {
                         LogController.Instance.ItemError("Projektet saknas är inte en lagervara");
@@ -189,9 +189,8 @@ namespace RegisterVAExcelPad.Mediators
                     double qtyToRecord = Math.Abs(qty ?? 0.0);
                     string unitCode = (ma.Unit ?? string.Empty).ToUpper();
                     BelnolioAdkLib.Extensions.UnitLookupModel uom;
-                    // Units are keyed by Code as returned, but looked up upper-cased here. A unit
-                    // that is not found skips the decimal check, and the quantity is kept
-                    // unrounded.
+                    // Units are keyed and looked up upper-cased. A unit that is not found skips
+                    // the decimal check, and the quantity is kept unrounded.
                     if (this.Units.TryGetValue(unitCode, out uom))
                     {
                         /// Kolla antal decimaler i svaret och jämför med antal decimalers på enhetten.
