@@ -45,6 +45,84 @@ namespace ExcelConnect.Tests
 
         static double Stock(TestCompany company, string article) => Convert.ToDouble(company.Scalar("select ilager from art where artnr = @p0", article));
 
+        /// <summary>Column column's texts of the first sheet, from row 1 down.</summary>
+        static string[] Column(string path, int column)
+        {
+            using (var package = new ExcelPackage(new FileInfo(path)))
+            {
+                var sheet = package.Workbook.Worksheets.First();
+                return Enumerable.Range(1, sheet.Dimension.End.Row).Select(r => sheet.Cells[r, column].Text).ToArray();
+            }
+        }
+
+        [Fact]
+        public async Task ImportInvoicesCreatesTheDocumentsWithTheirRowsAndWritesTheirNumbersBackIntoTheFile()
+        {
+            var company = Company();
+            company.Sql("insert into kund (kundnr, namn) values ('K1', 'Kund Ett'), ('K2', 'Kund Två')");
+            var day = new DateTime(2024, 5, 2);
+            var invoices = Workbook("Fakturor",
+                new object[] { "Id", "Kundnummer", "Fakturadatum", "Artikelnummer", "Antal", "À-pris", "Ert referensnummer", "Valutakurs", "Text 3" },
+                new object[] { "F1", "K1", day, "A1", 2, 10, "R-1", 1.5, "Tack" },
+                new object[] { "F1", "K1", day, "B2", 1, 5 },
+                new object[] { "F2", "K2", day, "A1", 3, 10 });
+
+            var result = await ApplicationController.ImportInvoices(invoices);
+
+            Assert.False(result.CancelBeforeImport);
+            Assert.Equal("1,2", company.Scalar("select group_concat(doknr) from (select doknr from fakthuv order by doknr)"));
+            Assert.Equal("1:1:A1:2.0,1:2:B2:1.0,2:1:A1:3.0", company.Scalar("select group_concat(r) from (select doknr || ':' || radnr || ':' || artnr || ':' || antal1 as r from faktrad order by doknr, radnr)"));
+            Assert.Equal("K1|R-1|1.5|Tack", company.Scalar("select kundnr || '|' || erref_nr || '|' || valutakurs || '|' || text3 from fakthuv where doknr = 1"));
+            Assert.Equal(new[] { "Resultat fakturanr.", "1", "1", "2" }, Column(invoices, 10));
+
+            // One "O" makes the file orders; a file imported before keeps its result column.
+            var orders = Workbook("Order",
+                new object[] { "Id", "Kundnummer", "Fakturatyp", "Artikelnummer", "Antal", "Resultat ordernr." },
+                new object[] { "O1", "K2", "O", "B2", 4 },
+                new object[] { "O1", "K2", "O", "A1", 1 });
+            result = await ApplicationController.ImportInvoices(orders);
+            Assert.Equal("4:B2,1:A1", company.Scalar("select group_concat(r) from (select cast(antal1 as int) || ':' || artnr as r from orderrad order by radnr)"));
+            Assert.Equal(new[] { "Resultat ordernr.", "1", "1" }, Column(orders, 6));
+            Assert.Contains(result.Items, x => x.Message == "Skapade order: 1" && x.Action != ExcelPadAddUpdateAction.NONE);
+
+            // An article Visma doesn't have stops the file: it is reported and nothing is created.
+            result = await ApplicationController.ImportInvoices(Workbook("Fakturor",
+                new object[] { "Id", "Kundnummer", "Artikelnummer", "Antal" },
+                new object[] { "F3", "K1", "A1", 1 },
+                new object[] { "F3", "K1", "ZZ", 1 }));
+            Assert.Contains(result.Items, x => x.MessageType == MessageType.ERROR && x.Message.Contains("ZZ"));
+            Assert.Equal(2L, company.Scalar("select count(*) from fakthuv"));
+        }
+
+        [Fact]
+        public async Task ImportAgreementsUpdatesTheMatchingAgreementRows()
+        {
+            var company = Company();
+            company.Sql("insert into avtal (doknr, kundnr) values (1, 'K1'), (2, 'K2');"
+                + "insert into avtalrad (doknr, radnr, radtyp, artnr, text, antal1, enhet, apris) values"
+                + " (1, 1, '', 'A1', 'Skruv', 2, 'ST', 10), (1, 2, 'T', null, 'Fritext', 0, null, 0), (2, 1, '', 'A1', 'Skruv', 1, 'ST', 10)");
+            var file = Workbook("Avtal",
+                new object[] { "Avtalsnummer", "Säljare", "Radnummer", "Radtyp", "Artikelnummer", "Text", "Antal", "À-pris" },
+                new object[] { "1", "Eva", 1, null, "A1", "Skruv, rostfri", 5, 12 },
+                new object[] { "1", "Eva", 2, "T", null, "Ny fritext" },
+                new object[] { "1", "Eva", 3, null, "A1", null, 1 },
+                new object[] { "2", null, 1, null, "B2", null, 7 },
+                new object[] { "9", null, 1, null, "A1", null, 7 });
+
+            var result = await ApplicationController.ImportAgreements(file);
+
+            Assert.Equal("Eva", company.Scalar("select vref from avtal where doknr = 1"));
+            Assert.Equal("1:Skruv, rostfri:5:12|2:Ny fritext:0:0|1:Skruv:1:10", company.Scalar("select group_concat(r, '|') from (select radnr || ':' || text || ':' || cast(antal1 as int) || ':' || cast(apris as int) as r from avtalrad order by doknr, radnr)"));
+            Assert.Equal(new[] { "1:3", "2:1", "9" }, result.Items.Where(x => x.MessageType == MessageType.WARNING).Select(x => x.Key));
+            Assert.Contains("Uppdaterade: 2,", new RegisterVAExcelPad.Models.History.AgreementImportHistory(result, file).ResultsDisplay);
+
+            // A unit Visma doesn't have stops the file.
+            result = await ApplicationController.ImportAgreements(Workbook("Avtal",
+                new object[] { "Avtalsnummer", "Radnummer", "Enhet" }, new object[] { "1", 1, "XX" }));
+            Assert.True(result.CancelBeforeImport);
+            Assert.Contains(result.Items, x => x.Registry == ExcelPadRegistrys.UNIT && x.Key == "XX");
+        }
+
         [Fact]
         public async Task ManualDeliveriesInAndOutMoveTheStockAndClearStockBringsItToZero()
         {

@@ -41,6 +41,11 @@ namespace BELNOLIO.Adk.Models
         /// <summary>Läser dokumentets rader i radnummerordning.</summary>
         public void LoadRows()
         {
+            // Ett nytt dokument (utan nummer) har de rader som AddRows gav det.
+            if (Document_number == 0)
+            {
+                return;
+            }
             var list = new List<TRow>();
             using (var r = new TRow())
             {

@@ -103,7 +103,8 @@ namespace RegisterVAExcelPad.Helpers
                 return;
 
             // Invoice and invoice row rules are fixed rather than read from settings. A missing
-            // invoice is skipped, and a missing invoice row cancels the whole import.
+            // invoice is created, an existing one is left alone, and a missing invoice row cancels
+            // the whole import.
             Dictionary<E.ExcelPadRegistrys, E.ExcelPadIfNotExistsRules> DNE = new Dictionary<E.ExcelPadRegistrys, E.ExcelPadIfNotExistsRules>()
             {
                 { E.ExcelPadRegistrys.ARTICLE, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsArticle },
@@ -115,7 +116,7 @@ namespace RegisterVAExcelPad.Helpers
                 { E.ExcelPadRegistrys.SUPPLIER, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsSupplier },
                 { E.ExcelPadRegistrys.SUPPLIER_ARTICLE, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsArticleNames },
                 { E.ExcelPadRegistrys.SUPPLIER_DISCOUNT, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsDiscount },
-                { E.ExcelPadRegistrys.INVOICE, E.ExcelPadIfNotExistsRules.SKIP },
+                { E.ExcelPadRegistrys.INVOICE, E.ExcelPadIfNotExistsRules.AUTO_CREATE },
                 { E.ExcelPadRegistrys.INVOICE_ROW, E.ExcelPadIfNotExistsRules.CANCEL },
                 { E.ExcelPadRegistrys.INVOICE_ROW_STATIC, E.ExcelPadIfNotExistsRules.CANCEL },
                 { E.ExcelPadRegistrys.CUSTOMER, (E.ExcelPadIfNotExistsRules)Globals.Instance.Settings.RulesNotExistsCustomer },
@@ -135,7 +136,7 @@ namespace RegisterVAExcelPad.Helpers
                 { E.ExcelPadRegistrys.SUPPLIER, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsSupplier },
                 { E.ExcelPadRegistrys.SUPPLIER_ARTICLE, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsArticleNames },
                 { E.ExcelPadRegistrys.SUPPLIER_DISCOUNT, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsDiscount },
-                { E.ExcelPadRegistrys.INVOICE, E.ExcelPadIfExistsRules.UPDATE_AS_FULL },
+                { E.ExcelPadRegistrys.INVOICE, E.ExcelPadIfExistsRules.IGNORE },
                 { E.ExcelPadRegistrys.INVOICE_ROW, E.ExcelPadIfExistsRules.UPDATE_AS_FULL },
                 { E.ExcelPadRegistrys.INVOICE_ROW_STATIC, E.ExcelPadIfExistsRules.UPDATE_AS_FULL },
                 { E.ExcelPadRegistrys.CUSTOMER, (E.ExcelPadIfExistsRules)Globals.Instance.Settings.RulesExistsCustomer },

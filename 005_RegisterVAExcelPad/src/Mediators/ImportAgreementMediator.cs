@@ -242,9 +242,9 @@ namespace RegisterVAExcelPad.Mediators {
             // other registries, existing units are also reported as EXISTS items.
             foreach (var item in model.Agreements.GroupBy(x => x.Unit).Where(x => !string.IsNullOrEmpty(x.Key))) {
                 if (UnitsModel.Instance.Cache.TryGetValue(item.Key.ToUpper(), out var unit) == false) {
-                    existsitems.Add(new ExistsVismaModelItem("Enhet " + item.Key + " existerar inte i Visma", E.ExistenceType.DOES_NOT_EXIST, E.ExcelPadRegistrys.CUSTOMERS, item.Key, item));
+                    existsitems.Add(new ExistsVismaModelItem("Enhet " + item.Key + " existerar inte i Visma", E.ExistenceType.DOES_NOT_EXIST, E.ExcelPadRegistrys.UNITS, item.Key, item));
                 } else {
-                    existsitems.Add(new ExistsVismaModelItem("Enhet " + item.Key + " existerar i Visma", E.ExistenceType.EXISTS, E.ExcelPadRegistrys.CUSTOMERS, item.Key, item));
+                    existsitems.Add(new ExistsVismaModelItem("Enhet " + item.Key + " existerar i Visma", E.ExistenceType.EXISTS, E.ExcelPadRegistrys.UNITS, item.Key, item));
                 }
             }
             // Artiklar

@@ -721,7 +721,7 @@ namespace RegisterVAExcelPad.Mediators
       try
       {
         // Create the key objects to save back
-        var kind = res.HasRegistry(E.ExcelPadRegistrys.ORDER) ? "order" : "faktura";
+        var kind = res.HasRegistry(E.ExcelPadRegistrys.E804_OrdersImport) ? "order" : "faktura";
 
         LogController.Instance.ItemInfo($"Skriver tillbaka {kind}information till importfil.");
         bool saveWithError = false;
@@ -755,8 +755,8 @@ namespace RegisterVAExcelPad.Mediators
             // Looks up the result column by its header text. If it is absent, a new header goes
             // one column past the last named column, and the checksum always lands in the column
             // after it.
-            var colstart = colnames.IndexOf($"Resultat {kind}nr.");
-            if (colstart == -1)
+            var colstart = colnames.IndexOf($"Resultat {kind}nr.") + 1;
+            if (colstart == 0)
             {
               // Behöver lägga till kolumn i båda fallen
               colstart = colnames.Count() + 1;

@@ -255,13 +255,13 @@ namespace RegisterVAExcelPad.Models.Visma
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Delivery_country), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Delivery_code_of_country), l) |
 
-                rflh.SetValue(item, vismainvoice, nameof(Invoice.Customer_reference_number), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.Customer_reference_number), l, nameof(InvoiceModel.CustomerReferenceNumber)) |
 
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.District_code), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Seller_code), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Currency_code), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Language_code), l) |
-                rflh.SetValue(item, vismainvoice, nameof(Invoice.Currency_rate), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.Currency_rate), l, nameof(InvoiceModel.Currency_rates)) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Currency_unit), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Reminder), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Demand_fee), l) |
@@ -277,7 +277,7 @@ namespace RegisterVAExcelPad.Models.Visma
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Code_of_way_of_delivery), l) |
                 rflh.SetValue(item, vismainvoice, nameof(Invoice.Text1), l) |
                 rflh.SetValue(item, vismainvoice, nameof(Invoice.Text2), l) |
-                rflh.SetValue(item, vismainvoice, nameof(Invoice.Text3), l) |
+                rflh.SetValue(item, vismainvoice, nameof(Invoice.Text3), l, nameof(InvoiceModel.tex3)) |
 
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Cargo_amount), l) |
                 rflh.SetValue(item, vismainvoice, nameof(InvoiceModel.Dispatch_fee), l) |

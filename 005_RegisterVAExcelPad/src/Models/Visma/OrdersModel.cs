@@ -26,7 +26,7 @@ namespace RegisterVAExcelPad.Models.Visma
             var (allIDentifiedOk,notIdendified)=ArticleValidator.ValidateAllArticlesExists(orders.Where(x => x.Type_of_row == "" && !string.IsNullOrWhiteSpace(x.Article_number)).Select(x=>x.Article_number).ToList());
             if (!allIDentifiedOk)
             {
-                errors.Add(new SaveToVismaResultsModelItem("Följande artiklnummer går ej att matcha med artiklar i Visma Administration: " + string.Join(", ", notIdendified), E.MessageType.ERROR, E.ExcelPadRegistrys.E803_InvoicesImport, E.ExcelPadAddUpdateAction.NONE, "Validering misslyckades"));
+                errors.Add(new SaveToVismaResultsModelItem("Följande artiklnummer går ej att matcha med artiklar i Visma Administration: " + string.Join(", ", notIdendified), E.MessageType.ERROR, E.ExcelPadRegistrys.E803_InvoicesImport, E.ExcelPadAddUpdateAction.FAILED, "Validering misslyckades"));
                 LogController.Instance.ItemDebug("Följande artiklnummer går ej att matcha med artiklar i Visma Administration: " + string.Join(", ", notIdendified));
                 // One unknown article stops the whole import before any order is created.
                 return errors.ToArray();
@@ -115,7 +115,7 @@ namespace RegisterVAExcelPad.Models.Visma
                                 errors.Add(new SaveToVismaResultsModelItem("", E.MessageType.CHECKSUM, E.ExcelPadRegistrys.E804_OrdersImport, w.ExcelRowNo.GetValueOrDefault(-1).ToString(), new InvoiceResultItem() { ExcelRowNo=w.ExcelRowNo, ResultKey= docno.ToString(), CheckSum = vismaorder.Excluding_of_vat }) { Action = E.ExcelPadAddUpdateAction.HINT_MISSING_VALIDATION_DATA });
                             });
 
-                            errors.Add(new SaveToVismaResultsModelItem($"Skapade order: {docno}", E.MessageType.ACTION, E.ExcelPadRegistrys.E804_OrdersImport, E.ExcelPadAddUpdateAction.NONE, docno.ToString()));
+                            errors.Add(new SaveToVismaResultsModelItem($"Skapade order: {docno}", E.MessageType.ACTION, E.ExcelPadRegistrys.E804_OrdersImport, E.ExcelPadAddUpdateAction.ADD, docno.ToString()));
 
                             //Add the order no under the key-headers, used for maintenance
                             errors.Where(x => x.Key == item.Id).ToList().ForEach(x =>
@@ -126,7 +126,7 @@ namespace RegisterVAExcelPad.Models.Visma
                         }
                         catch (Exception ex)
                         {
-                            errors.Add(new SaveToVismaResultsModelItem("Problem med att skapa/uppdatera " + item.Id + "/" + item.Customer_number + ": " + ex.Message, E.MessageType.ERROR, E.ExcelPadRegistrys.E804_OrdersImport, E.ExcelPadAddUpdateAction.NONE, item.Id));
+                            errors.Add(new SaveToVismaResultsModelItem("Problem med att skapa/uppdatera " + item.Id + "/" + item.Customer_number + ": " + ex.Message, E.MessageType.ERROR, E.ExcelPadRegistrys.E804_OrdersImport, E.ExcelPadAddUpdateAction.FAILED, item.Id));
                             LogController.Instance.ItemDebug("Kunde inte spara order till Visma för order " + item.Id, ex);
                             // A failed save skips the status step, since there is no record to
                             // update.
@@ -168,7 +168,7 @@ namespace RegisterVAExcelPad.Models.Visma
                     {
                         // Errors outside the save step have no order key, so the empty Guid stands
                         // in as the key.
-                        errors.Add(new SaveToVismaResultsModelItem("Problem med att skapa/uppdatera " + System.Guid.Empty + "/N/A: " + ex.Message, E.MessageType.ERROR, E.ExcelPadRegistrys.E804_OrdersImport, E.ExcelPadAddUpdateAction.NONE, System.Guid.Empty.ToString()));
+                        errors.Add(new SaveToVismaResultsModelItem("Problem med att skapa/uppdatera " + System.Guid.Empty + "/N/A: " + ex.Message, E.MessageType.ERROR, E.ExcelPadRegistrys.E804_OrdersImport, E.ExcelPadAddUpdateAction.FAILED, System.Guid.Empty.ToString()));
                         LogController.Instance.ItemDebug("Kunde inte spara order till Visma för order " + System.Guid.Empty, ex);
                     }
                 }
@@ -199,8 +199,8 @@ namespace RegisterVAExcelPad.Models.Visma
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Customer_reference_name), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Our_reference_name), l);
 
-            // DeliveryDate is set twice, first from the Head_DeliveryDate column and then from
-            // DeliveryDate, so the second call can overwrite the first.
+            // DeliveryDate comes from the Head_DeliveryDate column; the row model has no
+            // DeliveryDate, so the second call sets nothing.
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.DeliveryDate), l, "Head_DeliveryDate");
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Profit_centre), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.DeliveryDate), l);
@@ -219,12 +219,12 @@ namespace RegisterVAExcelPad.Models.Visma
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Delivery_city), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Delivery_country), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Delivery_code_of_country), l);
-            ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Customer_reference_number), l);
+            ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Customer_reference_number), l, nameof(InvoiceModel.CustomerReferenceNumber));
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.District_code), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Seller_code), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Currency_code), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Language_code), l);
-            ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Currency_rate), l);
+            ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Currency_rate), l, nameof(InvoiceModel.Currency_rates));
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Currency_unit), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Reminder), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Demand_fee), l);
@@ -239,7 +239,7 @@ namespace RegisterVAExcelPad.Models.Visma
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Code_of_way_of_delivery), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Text1), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Text2), l);
-            ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Text3), l);
+            ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Text3), l, nameof(InvoiceModel.tex3));
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Cargo_amount), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Dispatch_fee), l);
             ret |= rflh.SetValue(item, vismaOrder, nameof(vismaOrder.Customer_invoice_vat_number), l);
