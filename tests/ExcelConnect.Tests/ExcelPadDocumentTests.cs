@@ -26,7 +26,11 @@ namespace ExcelConnect.Tests
                 var sheet = package.Workbook.Worksheets.Add(sheetName);
                 for (int r = 0; r < rows.Length; r++)
                     for (int c = 0; c < rows[r].Length; c++)
+                    {
                         sheet.Cells[r + 1, c + 1].Value = rows[r][c];
+                        if (rows[r][c] is DateTime)
+                            sheet.Cells[r + 1, c + 1].Style.Numberformat.Format = "mm-dd-yy"; // Excel's own date format (14), which EPPlus reads as a date
+                    }
                 package.Save();
             }
             return path;
@@ -72,7 +76,7 @@ namespace ExcelConnect.Tests
             Assert.False(result.CancelBeforeImport);
             Assert.Equal("1,2", company.Scalar("select group_concat(doknr) from (select doknr from fakthuv order by doknr)"));
             Assert.Equal("1:1:A1:2.0,1:2:B2:1.0,2:1:A1:3.0", company.Scalar("select group_concat(r) from (select doknr || ':' || radnr || ':' || artnr || ':' || antal1 as r from faktrad order by doknr, radnr)"));
-            Assert.Equal("K1|R-1|1.5|Tack", company.Scalar("select kundnr || '|' || erref_nr || '|' || valutakurs || '|' || text3 from fakthuv where doknr = 1"));
+            Assert.Equal("K1|2024-05-02|R-1|1.5|Tack", company.Scalar("select kundnr || '|' || date(fktdat) || '|' || erref_nr || '|' || valutakurs || '|' || text3 from fakthuv where doknr = 1"));
             Assert.Equal(new[] { "Resultat fakturanr.", "1", "1", "2" }, Column(invoices, 10));
 
             // One "O" makes the file orders; a file imported before keeps its result column.
@@ -121,6 +125,54 @@ namespace ExcelConnect.Tests
                 new object[] { "Avtalsnummer", "Radnummer", "Enhet" }, new object[] { "1", 1, "XX" }));
             Assert.True(result.CancelBeforeImport);
             Assert.Contains(result.Items, x => x.Registry == ExcelPadRegistrys.UNIT && x.Key == "XX");
+        }
+
+        [Fact]
+        public async Task ImportVouchersBooksBalancedRowsInTheSeriesWithAndWithoutTheMappingStep()
+        {
+            var company = Company();
+            company.Sql("insert into bokfar (aar_id, startdat, slutdat) values ('1', '2024-01-01', '2024-12-31');"
+                + "insert into konto (aar_id, konto) values ('1', '1930'), ('1', '2611'), ('1', '3010'), ('1', '4010');"
+                + "insert into verserie (serie, text) values ('A', 'Försäljning'), ('B', 'Inköp')");
+            var settings = Globals.Instance.Settings;
+            settings.VouchersMapping = false;
+            var result = await ApplicationController.ImportVouchers(Workbook("Verifikat",
+                new object[] { "Verifikat-id", "Datum", "Serie", "Verifikationstext", "Konto", "Debet", "Kredit" },
+                new object[] { "V1", new DateTime(2024, 2, 1), "A", "Kassa", "1930", 1250 },
+                new object[] { "V1", new DateTime(2024, 2, 1), "A", "Kassa", "3010", null, 1000 },
+                new object[] { "V1", new DateTime(2024, 2, 1), "A", "Kassa", "2611", null, 250 },
+                new object[] { "V2", new DateTime(2024, 2, 2), "B", "Hyra", "4010", 400 },
+                new object[] { "V2", new DateTime(2024, 2, 2), "B", "Hyra", "1930", null, 400 }), "Verifikat");
+            Assert.False(result.CancelBeforeImport);
+
+            // A free layout: the head in fixed cells, the rows under a header row.
+            settings.VouchersMapping = true;
+            settings.VouchersTransDat = "B1";
+            settings.VouchersTransText = "B2";
+            settings.VouchersVerSeries = "B3";
+            settings.VouchersRowsStart = "A5";
+            settings.VoucherThousandsSeparator = " ";
+            settings.VouchersImportDataSheet = "Verifikat";
+            var mapped = Workbook("Blad1",
+                new object[] { "Datum", "2024-03-01" }, new object[] { "Text", "Kontantköp" }, new object[] { "Serie", "A" }, new object[0],
+                new object[] { "Konto", "Debet", "Kredit" },
+                new object[] { "1930", "2 500" },
+                new object[] { "3010", null, "2 500" });
+            result = await ApplicationController.ImportVouchers(mapped, "Blad1");
+            settings.VouchersMapping = false;
+            settings.VouchersImportDataSheet = null;
+            Assert.False(result.CancelBeforeImport);
+
+            Assert.Equal("A1:2024-02-01:Kassa|A2:2024-03-01:Kontantköp|B1:2024-02-02:Hyra", company.Scalar("select group_concat(r, '|') from (select ver_serie || ver_nr || ':' || date(tdatum) || ':' || info as r from ver where aar_id = '1' order by 1)"));
+            Assert.Equal("A1:1930:125000,A1:2611:-25000,A1:3010:-100000,A2:1930:250000,A2:3010:-250000,B1:1930:-40000,B1:4010:40000",
+                company.Scalar("select group_concat(r) from (select ver_serie || ver_nr || ':' || konto || ':' || belopp as r from verrad order by 1)"));
+
+            // An account the year doesn't have stops the file.
+            result = await ApplicationController.ImportVouchers(Workbook("Verifikat",
+                new object[] { "Verifikat-id", "Datum", "Serie", "Konto", "Debet" },
+                new object[] { "V3", new DateTime(2024, 2, 1), "A", "9999", 1 }));
+            Assert.True(result.CancelBeforeImport);
+            Assert.Equal(3L, company.Scalar("select count(*) from ver"));
         }
 
         [Fact]

@@ -1320,13 +1320,13 @@ string sheet)
                     using (VoucherMediator mediator = new VoucherMediator())
                     {
                         // When voucher mapping is enabled, the file is first rewritten to a mapped
-                        // copy, and the import then reads that copy's "data" sheet instead of the
-                        // original.
+                        // copy, and the import then reads that copy's sheet, the voucher sheet of
+                        // the settings (its only sheet when that is empty), instead of the original.
                         if (Globals.Instance.Settings.VouchersMapping.GetValueOrDefault(false))
                         {
                             var newpath = mediator.MapFile(path, sheet);
                             path = newpath;
-                            sheet = "data";
+                            sheet = Globals.Instance.Settings.VouchersImportDataSheet;
                         }
                     }
 
