@@ -90,12 +90,12 @@ namespace ExcelConnect.Tests
             Assert.Contains(result.Items, x => x.Message == "Skapade order: 1" && x.Action != ExcelPadAddUpdateAction.NONE);
 
             // An article Visma doesn't have stops the file: it is reported and nothing is created.
-            result = await ApplicationController.ImportInvoices(Workbook("Fakturor",
-                new object[] { "Id", "Kundnummer", "Artikelnummer", "Antal" },
-                new object[] { "F3", "K1", "A1", 1 },
-                new object[] { "F3", "K1", "ZZ", 1 }));
+            result = await ApplicationController.ImportInvoices(Workbook("Order",
+                new object[] { "Id", "Kundnummer", "Fakturatyp", "Artikelnummer", "Antal" },
+                new object[] { "O2", "K1", "O", "A1", 1 },
+                new object[] { "O2", "K1", "O", "ZZ", 1 }));
             Assert.Contains(result.Items, x => x.MessageType == MessageType.ERROR && x.Message.Contains("ZZ"));
-            Assert.Equal(2L, company.Scalar("select count(*) from fakthuv"));
+            Assert.Equal(1L, company.Scalar("select count(*) from orderhuv"));
         }
 
         [Fact]
@@ -210,7 +210,7 @@ namespace ExcelConnect.Tests
 
             company.Sql("update art set ilager = -4 where artnr = 'B2'");
             var clearDay = new DateTime(2024, 12, 31);
-            result = await ApplicationController.ClearStock(clearDay);
+            await ApplicationController.ClearStock(clearDay);
             Assert.Equal(0L, company.Scalar("select count(*) from art where lagervara = 1 and ilager <> 0"));
             Assert.Equal(1L, company.Scalar("select count(*) from manutlev where date(datum) = '2024-12-31' and artnr = 'A1' and antal = 2"));
             Assert.Equal(1L, company.Scalar("select count(*) from maninlev where date(datum) = '2024-12-31' and artnr = 'B2' and antal = 4"));

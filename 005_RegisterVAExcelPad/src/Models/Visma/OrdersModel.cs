@@ -23,7 +23,7 @@ namespace RegisterVAExcelPad.Models.Visma
         {
             List <SaveToVismaResultsModelItem> errors = new List<SaveToVismaResultsModelItem>();
             //1. Validate all articles exists
-            var (allIDentifiedOk,notIdendified)=ArticleValidator.ValidateAllArticlesExists(orders.Where(x => x.Type_of_row == "" && !string.IsNullOrWhiteSpace(x.Article_number)).Select(x=>x.Article_number).ToList());
+            var (allIDentifiedOk,notIdendified)=ArticleValidator.ValidateAllArticlesExists(orders.Where(x => string.IsNullOrEmpty(x.Type_of_row) && !string.IsNullOrWhiteSpace(x.Article_number)).Select(x=>x.Article_number).ToList());
             if (!allIDentifiedOk)
             {
                 errors.Add(new SaveToVismaResultsModelItem("Följande artiklnummer går ej att matcha med artiklar i Visma Administration: " + string.Join(", ", notIdendified), E.MessageType.ERROR, E.ExcelPadRegistrys.E803_InvoicesImport, E.ExcelPadAddUpdateAction.FAILED, "Validering misslyckades"));
