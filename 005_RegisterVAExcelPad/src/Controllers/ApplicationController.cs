@@ -915,9 +915,8 @@ string sheet)
 
                     using (ClearStockMediator mediator = new ClearStockMediator())
                     {
-                        // The date parameter is never used. The selected date is always the
-                        // current time.
-                        mediator.SelectedDate = DateTime.Now;
+                        // With no date given, the current time is used.
+                        mediator.SelectedDate = date == null ? DateTime.Now : (DateTime)date;
 
                         if (!string.IsNullOrWhiteSpace(path))
                         {
@@ -1321,13 +1320,13 @@ string sheet)
                     using (VoucherMediator mediator = new VoucherMediator())
                     {
                         // When voucher mapping is enabled, the file is first rewritten to a mapped
-                        // copy, and the import then reads that copy's "data" sheet instead of the
-                        // original.
+                        // copy, and the import then reads that copy's sheet, the voucher sheet of
+                        // the settings (its only sheet when that is empty), instead of the original.
                         if (Globals.Instance.Settings.VouchersMapping.GetValueOrDefault(false))
                         {
                             var newpath = mediator.MapFile(path, sheet);
                             path = newpath;
-                            sheet = "data";
+                            sheet = Globals.Instance.Settings.VouchersImportDataSheet;
                         }
                     }
 
