@@ -48,6 +48,14 @@ namespace AdkNet4Wrapper
                 if (datum != null && b.Get(datum) == null) b.Set(datum, ValueConv.DateText(DateTime.Today));
             }
 
+            // A purchase price without a quantity is the supplier's base price (grund), else a tier.
+            if (Is(table, "inkpris"))
+            {
+                var grund = b.Table.Find("grund");
+                var antal = b.Table.Find("antal");
+                if (grund != null && antal != null) b.Set(grund, ValueConv.IsUnsetNumber(b.Get(antal)) ? 1L : 0L);
+            }
+
             foreach (var n in Numbering.Where(x => Is(x.Table, table)))
             {
                 var col = b.Table.Find(n.Column);

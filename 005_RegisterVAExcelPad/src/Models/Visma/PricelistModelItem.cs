@@ -356,7 +356,8 @@ namespace RegisterVAExcelPad.Models.Visma
                                 }
                                 try
                                 {
-                                    if (!pl.Base.GetValueOrDefault(false))
+                                    // A tier marked "R" was removed with the others above and is not added again.
+                                    if (!pl.Base.GetValueOrDefault(false) && !pl.Remove)
                                     {
                                         if (pl.Quantity.HasValue)
                                         {

@@ -33,7 +33,7 @@ namespace RegisterVAExcelPad.Models.Visma
         [Visma(ExcelFields.PURCHASEPRICES_CHANGED_DATE, true)]
         public DateTime? Change_date { get; set; }
 
-        [Visma(10, E.ExcelFields.ARTICLE_ESTIMATED_PURCHASE_PRICE_NEW, false)]
+        [Visma(10, E.ExcelFields.PURCHASEPRICES_NEW_PRICE, false)]
         public double? Price_new { get; set; }
         [Visma(ExcelFields.PURCHASEPRICES_CURRENCY, true)]
         public string Currency { get; set; }
@@ -55,7 +55,7 @@ namespace RegisterVAExcelPad.Models.Visma
         {
             // Copies matching members from the ADK record onto this model, so property names must
             // match the ADK model's names.
-            ReflectionHelper.ReflectObject(this, m);
+            ReflectionHelper.ReflectObject(m, this);
         }
 
         public void CreateFrom(DataRow dr)

@@ -220,6 +220,7 @@ namespace RegisterVAExcelPad.Models.Visma
                             else
                             {
                                 // add
+                                pp.ResetStruct();
                                 s.ResetStruct();
                                 // Without an existing supplier the row is reported as an error and
                                 // skipped, with nothing written.
@@ -286,8 +287,7 @@ namespace RegisterVAExcelPad.Models.Visma
 
                         i++;
 
-                        // A row without a price keeps the price left in pp from the row before,
-                        // because the record is never reset between tiers.
+                        pp.ResetStruct();
                         if (p.Price.HasValue)
                         {
                             // round price according to settings
@@ -306,8 +306,6 @@ namespace RegisterVAExcelPad.Models.Visma
                         {
                             if (p.Base.GetValueOrDefault(false) == false)
                             {
-                                // The same applies to quantity and the text fields: blank or
-                                // missing values carry over from the previous record written.
                                 if (p.Quantity.HasValue) pp.Quantity = p.Quantity.Value;
 
                                 if (!string.IsNullOrEmpty(p.ArticleNumber)) pp.ArticleNumber = p.ArticleNumber;

@@ -1,0 +1,124 @@
+using OfficeOpenXml;
+using RegisterVACommon;
+using RegisterVACommon.E;
+using RegisterVAExcelPad.Controllers;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace ExcelConnect.Tests
+{
+    /// <summary>ExcelPad's prices (E3–E6, E10, E11), through its ApplicationController.</summary>
+    public class ExcelPadPriceTests
+    {
+        /// <summary>A workbook with a sheet per name; each sheet's first row is its header.</summary>
+        static string Workbook(params (string Name, object[][] Rows)[] sheets)
+        {
+            var path = Path.Combine(TestFolders.NewFolder(), "priser.xlsx");
+            using (var package = new ExcelPackage(new FileInfo(path)))
+            {
+                foreach (var s in sheets)
+                {
+                    var sheet = package.Workbook.Worksheets.Add(s.Name);
+                    for (int r = 0; r < s.Rows.Length; r++)
+                        for (int c = 0; c < s.Rows[r].Length; c++)
+                            sheet.Cells[r + 1, c + 1].Value = s.Rows[r][c];
+                }
+                package.Save();
+            }
+            return path;
+        }
+
+        /// <summary>The first sheet of a file as rows of cell texts, the header first.</summary>
+        static string[][] Read(string path)
+        {
+            using (var package = new ExcelPackage(new FileInfo(path)))
+            {
+                var sheet = package.Workbook.Worksheets.First();
+                return Enumerable.Range(1, sheet.Dimension.End.Row)
+                    .Select(r => Enumerable.Range(1, sheet.Dimension.End.Column).Select(c => sheet.Cells[r, c].Text).ToArray()).ToArray();
+            }
+        }
+
+        /// <summary>The rows of a table as text (row is the SQL of one row), for comparing.</summary>
+        static string Rows(TestCompany company, string table, string row)
+        {
+            return (string)company.Scalar("select group_concat(r, '|') from (select " + row + " as r from " + table + " order by 1)");
+        }
+
+        static object[] R(params object[] cells) => cells;
+
+        /// <summary>A company with articles A1–A3 (unit ST, A1 and A2 in group JÄRN), price lists A and B, suppliers L1 and L2.</summary>
+        static TestCompany Company()
+        {
+            var company = new TestCompany();
+            company.Sql("insert into enhet (kod, text, decimaler) values ('ST', 'Styck', 2);"
+                + "insert into artgrp (kod, text) values ('JÄRN', 'Järn'), ('TRÄ', 'Trä');"
+                + "insert into art (artnr, benaemn, enhkod, artgrp) values ('A1', 'Skruv', 'ST', 'JÄRN'), ('A2', 'Mutter', 'ST', 'JÄRN'), ('A3', 'Bräda', 'ST', 'TRÄ');"
+                + "insert into prislista (kod, text) values ('A', 'Grundpriser'), ('B', 'Återförsäljare');"
+                + "insert into lev (levnr, namn) values ('L1', 'Järnia'), ('L2', 'Brädgården')");
+            ApplicationController.Init();
+            return company;
+        }
+
+        const string Price = "artnr || prisl || ifnull(' ' || antal, '') || '=' || pris";
+
+        [Fact]
+        public async Task ImportPricelistsAddsAndUpdatesPricesWithTiersFromEachSheet()
+        {
+            var company = Company();
+            company.Sql("insert into pris (artnr, prisl, antal, pris) values ('A1', 'A', null, 10), ('A1', 'A', 5, 9), ('A1', 'A', 50, 7), ('A2', 'A', null, 20), ('A3', 'B', 10, 25)");
+            var file = Workbook(
+                ("Lista A", new[] {
+                    R("Artikelnummer", "Prislista 1", "Pris Prislista 1", "Prislista 1 Staffling 1", "Pris Prislista 1 Staffling 1", "Prislista 1 Staffling 2", "Pris Prislista 1 Staffling 2"),
+                    R("A1", "A", 11, 10, 10.5, 20, "R"),
+                    R("A2", "A", 21, 5, 19) }),
+                ("Lista B", new[] {
+                    R("Artikelnummer", "Prislista 1", "Pris Prislista 1"),
+                    R("A1", "B", 12),
+                    R("A3", "B", 30) }));
+
+            foreach (var sheet in new[] { "Lista A", "Lista B" })
+                Assert.False((await ApplicationController.ImportPricelists(file, sheet)).CancelBeforeImport);
+
+            // The tiers of the (article, list) pairs in a sheet are replaced by the sheet's; "R" removes one.
+            Assert.Equal("A1A 10.0=10.5|A1A=11.0|A1B=12.0|A2A 5.0=19.0|A2A=21.0|A3B=30.0", Rows(company, "pris", Price));
+
+            // A list Visma lacks is created by the default rule; with the rule set to cancel, nothing is written.
+            var lists = new[] { R("Artikelnummer", "Prislista 1", "Pris Prislista 1"), R("A2", "C", 22) };
+            Assert.False((await ApplicationController.ImportPricelists(Workbook(("C", lists)), null)).CancelBeforeImport);
+            Globals.Instance.Settings.RulesNotExistsPricelist = (int)ExcelPadIfNotExistsRules.CANCEL;
+            lists[1] = R("A2", "D", 23);
+            var result = await ApplicationController.ImportPricelists(Workbook(("D", lists)), null);
+            Globals.Instance.Settings.RulesNotExistsPricelist = (int)ExcelPadIfNotExistsRules.AUTO_CREATE;
+            Assert.True(result.CancelBeforeImport);
+            Assert.Equal("A,B,C", company.Scalar("select group_concat(kod) from (select kod from prislista order by kod)"));
+            Assert.Equal("A1A 10.0=10.5|A1A=11.0|A1B=12.0|A2A 5.0=19.0|A2A=21.0|A2C=22.0|A3B=30.0", Rows(company, "pris", Price));
+        }
+
+        const string PurchasePrice = "artnr || levnr || ifnull(' ' || antal, '') || '=' || pris || ifnull(' ' || levartnr, '') || ' ' || grund";
+
+        [Fact]
+        public async Task ImportPurchasePricesAddsAndUpdatesBasePricesAndTiersForEachSupplier()
+        {
+            var company = Company();
+            company.Sql("insert into inkpris (artnr, levnr, antal, levartnr, pris, grund) values ('A1', 'L1', null, 'X1', 5, 1), ('A1', 'L1', 10, null, 4.5, 0), ('A1', 'L1', 50, null, 4, 0)");
+            var file = Workbook(("Inköpspriser", new[] {
+                R("Artikelnummer", "Leverantörsnummer", "Leverantörens artikelnummer", "Pris", "Antal", "Grundpris"),
+                R("A1", "L1", "X1B", 6, 0, "SANT"),
+                R("A1", "L1", null, 5.5, 10),
+                R("A1", "L2", "Y1", 7, 0, "SANT"),
+                R("A2", "L2", "Y2", 8, null, "SANT"),
+                R("A2", "L2", null, 7.5, 5),
+                R("A3", "L3", "Z3", 1, 0, 1) }));
+
+            var result = await ApplicationController.ImportPurchasePrices(file, null);
+
+            // A1's tiers at L1 are replaced by the file's; a tier takes nothing from the row before; an unknown supplier gets nothing.
+            Assert.False(result.CancelBeforeImport);
+            Assert.Contains(result.Items, x => x.MessageType == MessageType.ERROR && x.Key == "A3, L3");
+            Assert.Equal("A1L1 10.0=5.5  0|A1L1=6.0 X1B 1|A1L2=7.0 Y1 1|A2L2 5.0=7.5  0|A2L2=8.0 Y2 1", Rows(company, "inkpris", PurchasePrice));
+        }
+    }
+}
