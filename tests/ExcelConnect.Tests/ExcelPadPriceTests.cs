@@ -120,5 +120,34 @@ namespace ExcelConnect.Tests
             Assert.Contains(result.Items, x => x.MessageType == MessageType.ERROR && x.Key == "A3, L3");
             Assert.Equal("A1L1 10.0=5.5  0|A1L1=6.0 X1B 1|A1L2=7.0 Y1 1|A2L2 5.0=7.5  0|A2L2=8.0 Y2 1", Rows(company, "inkpris", PurchasePrice));
         }
+
+        const string Agreement = "kod || ':' || ifnull(text, '') || ':' || ifnull(prisl, '') || ':' || ifnull(fktrabatt, '') || ':' || ifnull(radrabatt, '')";
+        const string AgreementRow = "kod || ':' || artnr || ':' || artgrp || ':' || prisl || ':' || radrabatt";
+
+        [Fact]
+        public async Task ImportDiscountAgreementsAddsUpdatesAndRemovesHeadsAndRows()
+        {
+            var company = Company();
+            company.Sql("insert into rabavt (kod, text, prisl, fktrabatt, radrabatt) values ('R1', 'Kund', 'A', 1, 2), ('R3', 'Gammalt', 'A', 0, 1);"
+                + "insert into rabrad (kod, artnr, artgrp, prisl, radrabatt) values ('R1', 'A1', '', 'A', 5), ('R1', 'A2', '', 'A', 6), ('R1', '', 'TRÄ', 'A', 7)");
+            var file = Workbook(("Rabatter", new[] {
+                R("Radtyp", "Åtgärd", "Rabattavtal", "Benämning", "Prislista", "Fakturarabatt", "Radrabatt", "Artikelgrupp", "Artikelnummer"),
+                R("H", null, "R1", "Storkund", "A", 2, 3),
+                R("R", null, "R1", null, "A", null, 10, null, "A1"),
+                R(null, null, "R1", "utan radtyp"),
+                R("R", null, "R1", null, "A", null, 15, "JÄRN"),
+                R("R", "R", "R1", null, "A", null, 6, null, "A2"),
+                R("H", null, "R2", "Ny", "B", 0, 4),
+                R("R", null, "R2", null, "B", null, 8, null, "A3"),
+                R("H", "R", "R3") }));
+
+            var result = await ApplicationController.ImportDiscountAgreements(file, null);
+
+            // A row without a row type is skipped and the rows after it still count; "R" removes a head or a row.
+            Assert.False(result.CancelBeforeImport);
+            Assert.DoesNotContain(result.Items, x => x.MessageType == MessageType.ERROR);
+            Assert.Equal("R1:Storkund:A:2.0:3.0|R2:Ny:B:0.0:4.0", Rows(company, "rabavt", Agreement));
+            Assert.Equal("R1::JÄRN:A:15.0|R1::TRÄ:A:7.0|R1:A1::A:10.0|R2:A3::B:8.0", Rows(company, "rabrad", AgreementRow));
+        }
     }
 }

@@ -226,12 +226,13 @@ namespace RegisterVAExcelPad.Helpers
                                 actionsReg.Add(item.Key, E.ExcelPadAddUpdateAction.CANCEL_ALL);
                                 break;
                             case E.ExcelPadIfExistsRules.UPDATE_AS_FULL:
-                                // UPDATE_AS_FULL yields an ADD entry only for articles, price
-                                // lists, invoices and customer articles. For every other registry
-                                // the key gets no entry at all, so Has and Get will not report it
-                                // under any action.
+                                // UPDATE_AS_FULL yields an ADD entry for articles, price lists,
+                                // invoices and customer articles (their saves add or update), and
+                                // an UPDATE entry for every other registry.
                                 if (item.Registry == E.ExcelPadRegistrys.ARTICLE || item.Registry == E.ExcelPadRegistrys.PRICE_LIST || item.Registry == E.ExcelPadRegistrys.INVOICE || item.Registry == E.ExcelPadRegistrys.CUSTOMER_ARTICLE)
                                     actionsReg.Add(item.Key, E.ExcelPadAddUpdateAction.ADD);
+                                else
+                                    actionsReg.Add(item.Key, E.ExcelPadAddUpdateAction.UPDATE);
                                 break;
                         }
                     }

@@ -770,7 +770,7 @@ namespace RegisterVAExcelPad.Mediators
           if (string.IsNullOrEmpty(rowtype))
           {
             LogController.Instance.ItemDebug($"The row \"{item.RowNr ?? -1}\" is missing a row type, skipping");
-            return;
+            continue;
           }
           else
           {

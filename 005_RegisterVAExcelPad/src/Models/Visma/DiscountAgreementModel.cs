@@ -72,10 +72,11 @@ namespace RegisterVAExcelPad.Models.Visma
                 {
                     try
                     {
-                        // The buffer is cleared before each deletion so that only the code from
-                        // this row identifies the record to remove.
+                        // The buffer is cleared and positioned on the record with this row's code
+                        // before it is deleted.
                         adk.ResetStruct();
-                        adk.Code = m.Code;
+                        if (!adk.MatchOnKeyField(m.Code))
+                            throw new InvalidOperationException("Rabattavtalet finns inte");
                         adk.Delete();
                         list.Add(new SaveToVismaResultsModelItem(
                             $@"Raderade rabattavtal {m.Key}", E.MessageType.ACTION, E.ExcelPadRegistrys.RabattavtalR, E.ExcelPadAddUpdateAction.DELETE, m.Key));
