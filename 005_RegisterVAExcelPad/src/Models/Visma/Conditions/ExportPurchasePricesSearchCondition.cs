@@ -23,8 +23,7 @@ namespace RegisterVAExcelPad.Models.Visma.Conditions
 
         public void BuildKeysFromVal(string val)
         {
-            // Empty input leaves Keys null, which makes ToSQLCondition end in "1=1 and " with
-            // nothing after it.
+            // Empty input leaves Keys null, which makes ToSQLCondition match every row.
             if (String.IsNullOrEmpty(val))
                 return;
 
@@ -58,15 +57,15 @@ namespace RegisterVAExcelPad.Models.Visma.Conditions
             switch (this.Registry)
             {
                 case ExcelPadPurchasePricesSearchRegistry.ArticleNo:
-                    var artNumbersIN = this.Keys == null || this.Keys.Length == 0 ? String.Empty : $"inkpris.artnr IN({String.Join(",", this.Keys.Select(x => $"'{EscapeSql(x)}'"))})";
+                    var artNumbersIN = this.Keys == null || this.Keys.Length == 0 ? "1=1" : $"inkpris.artnr IN({String.Join(",", this.Keys.Select(x => $"'{EscapeSql(x)}'"))})";
 
                     return $" 1=1 and {artNumbersIN}";
                 case ExcelPadPurchasePricesSearchRegistry.PurveyorNo:
-                    var purveyorNosIN = this.Keys == null || this.Keys.Length == 0 ? String.Empty : $"inkpris.levnr IN({String.Join(",", this.Keys.Select(x => $"'{EscapeSql(x)}'"))})";
+                    var purveyorNosIN = this.Keys == null || this.Keys.Length == 0 ? "1=1" : $"inkpris.levnr IN({String.Join(",", this.Keys.Select(x => $"'{EscapeSql(x)}'"))})";
 
                     return $" 1=1 and {purveyorNosIN}";
                 case ExcelPadPurchasePricesSearchRegistry.PurveyorArticleNo:
-                    var purveyorArticleNoIN = this.Keys == null || this.Keys.Length == 0 ? String.Empty : $"inkpris.levartnr IN({String.Join(",", this.Keys.Select(x => $"'{EscapeSql(x)}'"))})";
+                    var purveyorArticleNoIN = this.Keys == null || this.Keys.Length == 0 ? "1=1" : $"inkpris.levartnr IN({String.Join(",", this.Keys.Select(x => $"'{EscapeSql(x)}'"))})";
 
                     return $" 1=1 and {purveyorArticleNoIN}";
                 case ExcelPadPurchasePricesSearchRegistry.Undefined:
