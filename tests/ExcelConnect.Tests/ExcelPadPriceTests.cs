@@ -1,7 +1,9 @@
 using OfficeOpenXml;
 using RegisterVACommon;
 using RegisterVACommon.E;
+using RegisterVACommon.DataTypes;
 using RegisterVAExcelPad.Controllers;
+using RegisterVAExcelPad.Mappings;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -39,6 +41,12 @@ namespace ExcelConnect.Tests
                 return Enumerable.Range(1, sheet.Dimension.End.Row)
                     .Select(r => Enumerable.Range(1, sheet.Dimension.End.Column).Select(c => sheet.Cells[r, c].Text).ToArray()).ToArray();
             }
+        }
+
+        /// <summary>The data rows of a file read by Read, as the cells under the headers joined by ";".</summary>
+        static string[] Columns(string[][] rows, params string[] headers)
+        {
+            return rows.Skip(1).Select(r => string.Join(";", headers.Select(h => r[System.Array.IndexOf(rows[0], h)]))).ToArray();
         }
 
         /// <summary>The rows of a table as text (row is the SQL of one row), for comparing.</summary>
@@ -111,7 +119,7 @@ namespace ExcelConnect.Tests
                 R("A1", "L2", "Y1", 7, 0, "SANT"),
                 R("A2", "L2", "Y2", 8, null, "SANT"),
                 R("A2", "L2", null, 7.5, 5),
-                R("A3", "L3", "Z3", 1, 0, 1) }));
+                R("A3", "L3", "Z3", 1, 0, "SANT") }));
 
             var result = await ApplicationController.ImportPurchasePrices(file, null);
 
@@ -177,6 +185,68 @@ namespace ExcelConnect.Tests
             Assert.Equal(prices, Rows(company, "inkpris", PurchasePrice));
             Assert.Equal(agreements, Rows(company, "rabavt", Agreement));
             Assert.Equal(agreementRows, Rows(company, "rabrad", AgreementRow));
+        }
+
+        [Fact]
+        public async Task ExportPricelistsWritesTheCustomersPricesWithItsPriceListAndDiscounts()
+        {
+            var company = Company();
+            company.Sql("with recursive n(i) as (select 10 union all select i + 1 from n where i < 20) insert into art (artnr, benaemn, enhkod, artgrp) select 'B' || i, 'Spik ' || i, 'ST', 'JÄRN' from n;"
+                + "insert into pris (artnr, prisl, antal, pris) select artnr, 'A', null, 100 from art;"
+                + "insert into pris (artnr, prisl, antal, pris) values ('A1', 'B', null, 80), ('A1', 'B', 10, 70), ('A2', 'B', null, 40), ('A3', 'B', null, 60);"
+                + "insert into kund (kundnr, namn, prisl, rabavt) values ('K1', 'Bygg AB', 'B', 'R1');"
+                + "insert into rabavt (kod, text, prisl, radrabatt) values ('R1', 'Bygg', 'B', 0);"
+                + "insert into rabrad (kod, artnr, artgrp, prisl, radrabatt) values ('R1', 'A1', '', 'B', 10), ('R1', '', 'JÄRN', 'B', 5)");
+            var file = Path.Combine(TestFolders.NewFolder(), "kundpriser.xlsx");
+
+            await ApplicationController.ExportPricelists(false, file, "K1", string.Empty, "A", true, true, true, true);
+
+            // Articles without a customer price are left out; the customer's price is its list's less the agreement's discount.
+            Assert.Equal(new[] { "A1;72.000;80.000;100.000;10.000", "A2;38.000;40.000;100.000;5.000", "A3;60.000;60.000;100.000;" },
+                Columns(Read(file), "Artikelnummer", "Kundpris", "Pris kundens prislista", "Pris vald prislista", "Rabatt enligt rabattavtal"));
+
+            // A test run takes only the first ten articles, here in the columns the mappings give.
+            Globals.Instance.Settings.ExportPricelistsMappingsMode = 1;
+            Globals.Instance.ExportPricelistsMappings.AddRange(new[] {
+                new MappingSettingItem { M1 = (int)MappingRegistrys.Article, M2 = (int)ExcelFields.ARTICLE_NUMBER, ExcelColumn = 1 },
+                new MappingSettingItem { M1 = (int)MappingRegistrys.Customer, M2 = (int)ExcelFields.CUSTOMER_SPECIFIC_PRICE, ExcelColumn = 2, Title = "Ert pris" } });
+            var mapped = Path.Combine(TestFolders.NewFolder(), "mappad.xlsx");
+            try
+            {
+                await ApplicationController.ExportPricelists(true, mapped, "K1", string.Empty, "A", false, true, true);
+            }
+            finally
+            {
+                Globals.Instance.Settings.ExportPricelistsMappingsMode = 0;
+                Globals.Instance.ExportPricelistsMappings.Clear();
+            }
+            Assert.Equal(new[] { "A1;72.000", "A2;38.000", "A3;60.000", "B10;" }, Columns(Read(mapped), "Artikelnummer", "Ert pris").Take(4));
+            Assert.Equal(new[] { "Artikelnummer", "Ert pris" }, Read(mapped)[0]);
+            Assert.Equal(11, Read(mapped).Length);
+        }
+
+        [Fact]
+        public async Task ExportedTiersAreNumberedFromOneWithOrWithoutABasePrice()
+        {
+            var company = Company();
+            company.Sql("insert into pris (artnr, prisl, antal, pris) values ('A1', 'B', null, 80), ('A1', 'B', 10, 70), ('A2', 'B', 10, 35), ('A2', 'B', 20, 30)");
+            var file = Path.Combine(TestFolders.NewFolder(), "artiklar.xlsx");
+
+            Globals.Instance.PricelistSettings.AddRange(new[] { new PricelistSetting(1, "A"), new PricelistSetting(3, "B") });
+            PricelistSettings.Instance = null;
+            try
+            {
+                await ApplicationController.ExportArticles(file);
+            }
+            finally
+            {
+                Globals.Instance.PricelistSettings.Clear();
+                PricelistSettings.Instance = null;
+            }
+
+            // A2 has no base price in list B: its first tier is still tier 1, in the template's columns.
+            Assert.Equal(new[] { "A1;B;80.000;10.000;70.000;;", "A2;B;;10.000;35.000;20.000;30.000", "A3;B;;;;;" }, Columns(Read(file), "Artikelnummer",
+                "Prislista 3", "Pris Prislista 3", "Prislista 3 Staffling 1", "Pris Prislista 3 Staffling 1", "Prislista 3 Staffling 2", "Pris Prislista 3 Staffling 2"));
         }
     }
 }

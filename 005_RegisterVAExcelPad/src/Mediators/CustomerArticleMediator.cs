@@ -49,7 +49,7 @@ namespace RegisterVAExcelPad.Mediators
 
             if (cond == null)
             {
-                cond = new ExportArticlesSearchCondition(string.Empty, ExcelPadArticleSearchRegistry.ArticleNo);
+                cond = new ExportArticlesSearchCondition(string.Empty, ExcelPadArticleSearchRegistry.Undefined);
             }
 
             var artnos = new HashSet<string>();

@@ -890,11 +890,10 @@ namespace RegisterVAExcelPad.Models.Excel
                                 try
                                 {
                                     int addi = 0;
-                                    // Each price list's entries are sorted by quantity and
-                                    // numbered by addi, which counts every entry including the
-                                    // base price. Quantities 0, 10 and 50 give the base price plus
-                                    // tiers 1 (qty 10) and 2 (qty 50). Without a zero-quantity
-                                    // entry, tiers are numbered from 0.
+                                    // Each price list's entries are sorted by quantity and the
+                                    // tiers numbered by addi from 1, as the template's columns
+                                    // are: quantities 0, 10 and 50 give the base price plus tiers
+                                    // 1 (qty 10) and 2 (qty 50), and so do 10 and 50 alone.
                                     foreach (var p in priceGroup.OrderBy(x => x.Qty))
                                     {
                                         try
@@ -912,11 +911,10 @@ namespace RegisterVAExcelPad.Models.Excel
                                             }
                                             else
                                             {
+                                                addi++;
                                                 src.Add(string.Format(Defs.ID_PRICELIST_PRICE_QTY_PATTERN, p.PricelistId, addi), p.Price);
                                                 src.Add(string.Format(Defs.ID_PRICELIST_QTY_PATTERN, p.PricelistId, addi), p.Qty);
                                             }
-
-                                            addi++;
                                         }
 
                                         catch (Exception ex)

@@ -12,7 +12,7 @@ namespace RegisterVAExcelPad.Models.Excel.Templates
     /// Bygger exportmallen när ingen mappning används: modellens standardfält i tur och ordning,
     /// och för artiklar (ARTICLE_PRICELISTS_QTY_ALL) sedan varje prislistas kod, grundpris och
     /// stafflingar samt varje språks kod och benämningar. Stafflingarna numreras från 1, som
-    /// exportens data gör när artikeln har ett grundpris.
+    /// exportens data gör.
     /// </summary>
     public class TemplateBuilder
     {
