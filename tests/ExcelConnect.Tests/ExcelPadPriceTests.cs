@@ -162,7 +162,7 @@ namespace ExcelConnect.Tests
         public async Task ExportPurchasePricesAndDiscountAgreementsWriteWhatTheImportsReadBackUnchanged()
         {
             var company = Company();
-            company.Sql("insert into inkpris (artnr, levnr, antal, levartnr, pris, grund) values ('A1', 'L1', null, 'X1', 5, 1), ('A1', 'L1', 10, '', 4.5, 0), ('A2', 'L2', null, 'Y2', 8, 1);"
+            company.Sql("insert into inkpris (artnr, levnr, antal, levartnr, pris, grund, pris_ny) values ('A1', 'L1', null, 'X1', 5, 1, 5.5), ('A1', 'L1', 10, '', 4.5, 0, null), ('A2', 'L2', null, 'Y2', 8, 1, null);"
                 + "insert into rabavt (kod, text, prisl, fktrabatt, radrabatt) values ('R1', 'Kund', 'A', 1, 2), ('R2', 'Ny', 'B', 0, 4);"
                 + "insert into rabrad (kod, artnr, artgrp, prisl, radrabatt) values ('R1', 'A1', '', 'A', 5), ('R1', '', 'TRÄ', 'A', 7), ('R2', 'A3', '', 'B', 8)");
             var folder = TestFolders.NewFolder();
@@ -173,8 +173,8 @@ namespace ExcelConnect.Tests
             await ApplicationController.ExportDiscountAgreements(discounts);
 
             // A register without a pattern exports everything; a supplier number only its prices.
-            Assert.Equal(new[] { "A1;L1;X1;5.000;0.000;SANT", "A1;L1;;4.500;10.000;FALSKT", "A2;L2;Y2;8.000;0.000;SANT" },
-                Read(purchase).Skip(1).Select(r => string.Join(";", r.Take(6))));
+            Assert.Equal(new[] { "A1;L1;X1;5.000;0.000;SANT;5.500", "A1;L1;;4.500;10.000;FALSKT;", "A2;L2;Y2;8.000;0.000;SANT;" }, Columns(Read(purchase),
+                "Artikelnummer", "Leverantörsnummer", "Leverantörens artikelnummer", "Pris", "Antal", "Grundpris", "Nytt pris"));
             Assert.Equal(3, Read(l1).Length);
             Assert.Equal(new[] { "H;R1;;", "R;R1;;A1", "R;R1;TRÄ;", "H;R2;;", "R;R2;;A3" }, Read(discounts).Skip(1).Select(r => string.Join(";", r[0], r[2], r[7], r[9])));
             var prices = Rows(company, "inkpris", PurchasePrice);

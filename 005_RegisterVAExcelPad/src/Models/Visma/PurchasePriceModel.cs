@@ -55,7 +55,7 @@ namespace RegisterVAExcelPad.Models.Visma
         {
             // Copies matching members from the ADK record onto this model, so property names must
             // match the ADK model's names.
-            ReflectionHelper.ReflectObject(m, this);
+            ReflectionHelper.ReflectObject(this, m);
         }
 
         public void CreateFrom(DataRow dr)
