@@ -30,23 +30,7 @@ namespace ExcelConnect.Tests
             Assert.Throws<FileNotFoundException>(() => ApplicationController.LoadMappings(file + ".saknas"));
         }
 
-        static string WriteSheet(params object[][] rows)
-        {
-            var file = Path.Combine(TestFolders.NewFolder(), "data.xlsx");
-            using (var p = new ExcelPackage())
-            {
-                var s = p.Workbook.Worksheets.Add("Blad1");
-                for (int r = 0; r < rows.Length; r++)
-                {
-                    for (int c = 0; c < rows[r].Length; c++)
-                    {
-                        s.Cells[r + 1, c + 1].Value = rows[r][c];
-                    }
-                }
-                p.SaveAs(new FileInfo(file));
-            }
-            return file;
-        }
+        static string WriteSheet(params object[][] rows) => TestFolders.Workbook(("Blad1", rows));
 
         [Fact]
         public void LoadSheetMarksKeyAndNullColumns()

@@ -14,20 +14,7 @@ namespace ExcelConnect.Tests
     /// <summary>ExcelPad's article import (E2) and export (E1), through its ApplicationController.</summary>
     public class ExcelPadArticleTests
     {
-        /// <summary>A workbook with one sheet holding the rows (the first is the header).</summary>
-        static string Workbook(params object[][] rows)
-        {
-            var path = Path.Combine(TestFolders.NewFolder(), "artiklar.xlsx");
-            using (var package = new ExcelPackage(new FileInfo(path)))
-            {
-                var sheet = package.Workbook.Worksheets.Add("Artiklar");
-                for (int r = 0; r < rows.Length; r++)
-                    for (int c = 0; c < rows[r].Length; c++)
-                        sheet.Cells[r + 1, c + 1].Value = rows[r][c];
-                package.Save();
-            }
-            return path;
-        }
+        static string Workbook(params object[][] rows) => TestFolders.Workbook(("Artiklar", rows));
 
         static TestCompany Company()
         {
@@ -88,11 +75,6 @@ namespace ExcelConnect.Tests
             Assert.Equal(1L, company.Scalar("select count(*) from art"));
         }
     
-        /// <summary>The rows of a table as text (row is the SQL of one row), for comparing before and after.</summary>
-        static string Rows(TestCompany company, string table, string row)
-        {
-            return (string)company.Scalar("select group_concat(r, '|') from (select " + row + " as r from " + table + " order by 1)");
-        }
 
         const string Article = "quote(artnr) || quote(benaemn) || quote(artgrp) || quote(enhkod) || quote(lagervara) || quote(vikt) || quote(anteckn) || quote(ilager)";
         const string Price = "quote(artnr) || quote(prisl) || quote(antal) || quote(pris)";
@@ -129,12 +111,12 @@ namespace ExcelConnect.Tests
             await Assert.ThrowsAsync<EmptyDataException>(() => ApplicationController.ExportArticles(none, ExcelPadArticleSearchRegistry.ArticleGroup, "SAKNAS"));
             Assert.False(File.Exists(none));
 
-            var articles = Rows(company, "art", Article);
-            var prices = Rows(company, "pris", Price);
+            var articles = company.Rows("art", Article);
+            var prices = company.Rows("pris", Price);
             var result = await ApplicationController.ImportArticles(file, null);
             Assert.False(result.CancelBeforeImport);
-            Assert.Equal(articles, Rows(company, "art", Article));
-            Assert.Equal(prices, Rows(company, "pris", Price));
+            Assert.Equal(articles, company.Rows("art", Article));
+            Assert.Equal(prices, company.Rows("pris", Price));
         }
     }
 }

@@ -17,24 +17,7 @@ namespace ExcelConnect.Tests
     /// </summary>
     public class ExcelPadDocumentTests
     {
-        /// <summary>A workbook with one sheet holding the rows (the first is the header).</summary>
-        static string Workbook(string sheetName, params object[][] rows)
-        {
-            var path = Path.Combine(TestFolders.NewFolder(), "fil.xlsx");
-            using (var package = new ExcelPackage(new FileInfo(path)))
-            {
-                var sheet = package.Workbook.Worksheets.Add(sheetName);
-                for (int r = 0; r < rows.Length; r++)
-                    for (int c = 0; c < rows[r].Length; c++)
-                    {
-                        sheet.Cells[r + 1, c + 1].Value = rows[r][c];
-                        if (rows[r][c] is DateTime)
-                            sheet.Cells[r + 1, c + 1].Style.Numberformat.Format = "mm-dd-yy"; // Excel's own date format (14), which EPPlus reads as a date
-                    }
-                package.Save();
-            }
-            return path;
-        }
+        static string Workbook(string sheetName, params object[][] rows) => TestFolders.Workbook((sheetName, rows));
 
         static TestCompany Company()
         {

@@ -14,23 +14,7 @@ namespace ExcelConnect.Tests
     /// <summary>ExcelPad's prices (E3–E6, E10, E11), through its ApplicationController.</summary>
     public class ExcelPadPriceTests
     {
-        /// <summary>A workbook with a sheet per name; each sheet's first row is its header.</summary>
-        static string Workbook(params (string Name, object[][] Rows)[] sheets)
-        {
-            var path = Path.Combine(TestFolders.NewFolder(), "priser.xlsx");
-            using (var package = new ExcelPackage(new FileInfo(path)))
-            {
-                foreach (var s in sheets)
-                {
-                    var sheet = package.Workbook.Worksheets.Add(s.Name);
-                    for (int r = 0; r < s.Rows.Length; r++)
-                        for (int c = 0; c < s.Rows[r].Length; c++)
-                            sheet.Cells[r + 1, c + 1].Value = s.Rows[r][c];
-                }
-                package.Save();
-            }
-            return path;
-        }
+        static string Workbook(params (string Name, object[][] Rows)[] sheets) => TestFolders.Workbook(sheets);
 
         /// <summary>The first sheet of a file as rows of cell texts, the header first.</summary>
         static string[][] Read(string path)
@@ -49,11 +33,6 @@ namespace ExcelConnect.Tests
             return rows.Skip(1).Select(r => string.Join(";", headers.Select(h => r[System.Array.IndexOf(rows[0], h)]))).ToArray();
         }
 
-        /// <summary>The rows of a table as text (row is the SQL of one row), for comparing.</summary>
-        static string Rows(TestCompany company, string table, string row)
-        {
-            return (string)company.Scalar("select group_concat(r, '|') from (select " + row + " as r from " + table + " order by 1)");
-        }
 
         static object[] R(params object[] cells) => cells;
 
@@ -91,7 +70,7 @@ namespace ExcelConnect.Tests
                 Assert.False((await ApplicationController.ImportPricelists(file, sheet)).CancelBeforeImport);
 
             // The tiers of the (article, list) pairs in a sheet are replaced by the sheet's; "R" removes one.
-            Assert.Equal("A1A 10.0=10.5|A1A=11.0|A1B=12.0|A2A 5.0=19.0|A2A=21.0|A3B=30.0", Rows(company, "pris", Price));
+            Assert.Equal("A1A 10.0=10.5|A1A=11.0|A1B=12.0|A2A 5.0=19.0|A2A=21.0|A3B=30.0", company.Rows("pris", Price));
 
             // A list Visma lacks is created by the default rule; with the rule set to cancel, nothing is written.
             var lists = new[] { R("Artikelnummer", "Prislista 1", "Pris Prislista 1"), R("A2", "C", 22) };
@@ -102,7 +81,7 @@ namespace ExcelConnect.Tests
             Globals.Instance.Settings.RulesNotExistsPricelist = (int)ExcelPadIfNotExistsRules.AUTO_CREATE;
             Assert.True(result.CancelBeforeImport);
             Assert.Equal("A,B,C", company.Scalar("select group_concat(kod) from (select kod from prislista order by kod)"));
-            Assert.Equal("A1A 10.0=10.5|A1A=11.0|A1B=12.0|A2A 5.0=19.0|A2A=21.0|A2C=22.0|A3B=30.0", Rows(company, "pris", Price));
+            Assert.Equal("A1A 10.0=10.5|A1A=11.0|A1B=12.0|A2A 5.0=19.0|A2A=21.0|A2C=22.0|A3B=30.0", company.Rows("pris", Price));
         }
 
         const string PurchasePrice = "artnr || levnr || ifnull(' ' || antal, '') || '=' || pris || ifnull(' ' || levartnr, '') || ' ' || grund";
@@ -126,7 +105,7 @@ namespace ExcelConnect.Tests
             // A1's tiers at L1 are replaced by the file's; a tier takes nothing from the row before; an unknown supplier gets nothing.
             Assert.False(result.CancelBeforeImport);
             Assert.Contains(result.Items, x => x.MessageType == MessageType.ERROR && x.Key == "A3, L3");
-            Assert.Equal("A1L1 10.0=5.5  0|A1L1=6.0 X1B 1|A1L2=7.0 Y1 1|A2L2 5.0=7.5  0|A2L2=8.0 Y2 1", Rows(company, "inkpris", PurchasePrice));
+            Assert.Equal("A1L1 10.0=5.5  0|A1L1=6.0 X1B 1|A1L2=7.0 Y1 1|A2L2 5.0=7.5  0|A2L2=8.0 Y2 1", company.Rows("inkpris", PurchasePrice));
         }
 
         const string Agreement = "kod || ':' || ifnull(text, '') || ':' || ifnull(prisl, '') || ':' || ifnull(fktrabatt, '') || ':' || ifnull(radrabatt, '')";
@@ -154,8 +133,8 @@ namespace ExcelConnect.Tests
             // A row without a row type is skipped and the rows after it still count; "R" removes a head or a row.
             Assert.False(result.CancelBeforeImport);
             Assert.DoesNotContain(result.Items, x => x.MessageType == MessageType.ERROR);
-            Assert.Equal("R1:Storkund:A:2.0:3.0|R2:Ny:B:0.0:4.0", Rows(company, "rabavt", Agreement));
-            Assert.Equal("R1::JÄRN:A:15.0|R1::TRÄ:A:7.0|R1:A1::A:10.0|R2:A3::B:8.0", Rows(company, "rabrad", AgreementRow));
+            Assert.Equal("R1:Storkund:A:2.0:3.0|R2:Ny:B:0.0:4.0", company.Rows("rabavt", Agreement));
+            Assert.Equal("R1::JÄRN:A:15.0|R1::TRÄ:A:7.0|R1:A1::A:10.0|R2:A3::B:8.0", company.Rows("rabrad", AgreementRow));
         }
 
         [Fact]
@@ -177,14 +156,14 @@ namespace ExcelConnect.Tests
                 "Artikelnummer", "Leverantörsnummer", "Leverantörens artikelnummer", "Pris", "Antal", "Grundpris", "Nytt pris"));
             Assert.Equal(3, Read(l1).Length);
             Assert.Equal(new[] { "H;R1;;", "R;R1;;A1", "R;R1;TRÄ;", "H;R2;;", "R;R2;;A3" }, Read(discounts).Skip(1).Select(r => string.Join(";", r[0], r[2], r[7], r[9])));
-            var prices = Rows(company, "inkpris", PurchasePrice);
-            var agreements = Rows(company, "rabavt", Agreement);
-            var agreementRows = Rows(company, "rabrad", AgreementRow);
+            var prices = company.Rows("inkpris", PurchasePrice);
+            var agreements = company.Rows("rabavt", Agreement);
+            var agreementRows = company.Rows("rabrad", AgreementRow);
             Assert.False((await ApplicationController.ImportPurchasePrices(purchase, null)).CancelBeforeImport);
             Assert.False((await ApplicationController.ImportDiscountAgreements(discounts, null)).CancelBeforeImport);
-            Assert.Equal(prices, Rows(company, "inkpris", PurchasePrice));
-            Assert.Equal(agreements, Rows(company, "rabavt", Agreement));
-            Assert.Equal(agreementRows, Rows(company, "rabrad", AgreementRow));
+            Assert.Equal(prices, company.Rows("inkpris", PurchasePrice));
+            Assert.Equal(agreements, company.Rows("rabavt", Agreement));
+            Assert.Equal(agreementRows, company.Rows("rabrad", AgreementRow));
         }
 
         [Fact]

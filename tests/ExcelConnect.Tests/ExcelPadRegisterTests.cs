@@ -17,20 +17,7 @@ namespace ExcelConnect.Tests
     /// </summary>
     public class ExcelPadRegisterTests
     {
-        /// <summary>A workbook with one sheet holding the rows (the first is the header).</summary>
-        static string Workbook(params object[][] rows)
-        {
-            var path = Path.Combine(TestFolders.NewFolder(), "register.xlsx");
-            using (var package = new ExcelPackage(new FileInfo(path)))
-            {
-                var sheet = package.Workbook.Worksheets.Add("Data");
-                for (int r = 0; r < rows.Length; r++)
-                    for (int c = 0; c < rows[r].Length; c++)
-                        sheet.Cells[r + 1, c + 1].Value = rows[r][c];
-                package.Save();
-            }
-            return path;
-        }
+        static string Workbook(params object[][] rows) => TestFolders.Workbook(("Data", rows));
 
         /// <summary>The headers and the data rows (as text) of the first sheet of an exported file.</summary>
         static (string[] Headers, string[][] Rows) Read(string path)
@@ -44,11 +31,6 @@ namespace ExcelConnect.Tests
             }
         }
 
-        /// <summary>The rows of a table as text (row is the SQL of one row), for comparing before and after.</summary>
-        static string Rows(TestCompany company, string table, string row)
-        {
-            return (string)company.Scalar("select group_concat(r, '|') from (select " + row + " as r from " + table + " order by 1)");
-        }
 
         static TestCompany Company()
         {
@@ -73,11 +55,11 @@ namespace ExcelConnect.Tests
 
             Assert.False(result.CancelBeforeImport);
             Assert.Equal("Skapade: 2, Uppdaterade: 1,Hoppade: 0, Avbrutna: 0", new CustomerImportHistory(result, "").ResultsDisplay);
-            Assert.Equal("'K1''Nya AB''Malmö'''|'K2''Orörda AB''Umeå'''|'K3''Tredje AB''Kiruna''info@tredje.se'|'K4''Fjärde AB'''''", Rows(company, "kund", Customer));
+            Assert.Equal("'K1''Nya AB''Malmö'''|'K2''Orörda AB''Umeå'''|'K3''Tredje AB''Kiruna''info@tredje.se'|'K4''Fjärde AB'''''", company.Rows("kund", Customer));
 
             // A missing customer with the rule set to cancel stops the whole sheet, and so does a
             // sheet without customer numbers.
-            var before = Rows(company, "kund", Customer);
+            var before = company.Rows("kund", Customer);
             Globals.Instance.Settings.RulesNotExistsCustomer = (int)ExcelPadIfNotExistsRules.CANCEL;
             try
             {
@@ -87,7 +69,7 @@ namespace ExcelConnect.Tests
             finally { Globals.Instance.Settings.RulesNotExistsCustomer = (int)ExcelPadIfNotExistsRules.AUTO_CREATE; }
             Assert.True(result.CancelBeforeImport);
             result = await ApplicationController.ImportCustomers(Workbook(new object[] { "Namn", "Ort" }, new object[] { "Sjätte AB", "Visby" }), null);
-            Assert.Equal(before, Rows(company, "kund", Customer));
+            Assert.Equal(before, company.Rows("kund", Customer));
         }
 
         [Fact]
@@ -106,11 +88,11 @@ namespace ExcelConnect.Tests
             Assert.Equal("a@forsta.se", rows[0][Array.IndexOf(headers, "E-post")]);
 
             // The import reads the file's columns back: changes made since the export are undone.
-            var before = Rows(company, "kund", Customer);
+            var before = company.Rows("kund", Customer);
             company.Sql("update kund set namn = 'Ändrad', ort = 'Ändrad'");
             var result = await ApplicationController.ImportCustomers(file, null);
             Assert.False(result.CancelBeforeImport);
-            Assert.Equal(before, Rows(company, "kund", Customer));
+            Assert.Equal(before, company.Rows("kund", Customer));
         }
 
         const string Supplier = "quote(levnr) || quote(namn) || quote(ort) || quote(inaktiv)";
@@ -132,17 +114,17 @@ namespace ExcelConnect.Tests
 
                 Assert.False(result.CancelBeforeImport);
                 Assert.Equal("Skapade: 2, Uppdaterade: 1,Hoppade: 0, Avbrutna: 0", new SupplierImportHistory(result, "").ResultsDisplay);
-                Assert.Equal("'L1''Nya Lev''Malmö'1|'L2''Orörd Lev''Umeå'0|'L3''Tredje Lev''Kiruna'0|'L4''Fjärde Lev'''0", Rows(company, "lev", Supplier));
+                Assert.Equal("'L1''Nya Lev''Malmö'1|'L2''Orörd Lev''Umeå'0|'L3''Tredje Lev''Kiruna'0|'L4''Fjärde Lev'''0", company.Rows("lev", Supplier));
 
                 // Existing suppliers with the rule set to ignore them, and missing ones with the
                 // rule set to cancel: the sheets change nothing.
-                var before = Rows(company, "lev", Supplier);
+                var before = company.Rows("lev", Supplier);
                 Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.IGNORE;
                 await ApplicationController.ImportSuppliers(Workbook(new object[] { "Leverantörsnummer", "Namn" }, new object[] { "L1", "Ändrad Lev" }), null);
                 Globals.Instance.Settings.RulesNotExistsSupplier = (int)ExcelPadIfNotExistsRules.CANCEL;
                 result = await ApplicationController.ImportSuppliers(Workbook(new object[] { "Leverantörsnummer", "Namn" }, new object[] { "L5", "Femte Lev" }), null);
                 Assert.True(result.CancelBeforeImport);
-                Assert.Equal(before, Rows(company, "lev", Supplier));
+                Assert.Equal(before, company.Rows("lev", Supplier));
             }
             finally
             {
@@ -166,7 +148,7 @@ namespace ExcelConnect.Tests
             Assert.Equal(new[] { "Första Lev", "Andra Lev" }, rows.Select(x => x[Array.IndexOf(headers, "Namn")]));
             Assert.Equal(5000, double.Parse(rows[0][Array.IndexOf(headers, "Kreditgräns")]));
 
-            var before = Rows(company, "lev", Supplier + " || quote(kreditgrans)");
+            var before = company.Rows("lev", Supplier + " || quote(kreditgrans)");
             company.Sql("update lev set namn = 'Ändrad', inaktiv = 1 - inaktiv, kreditgrans = 1");
             Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.UPDATE_AS_FULL;
             try
@@ -175,7 +157,7 @@ namespace ExcelConnect.Tests
                 Assert.False(result.CancelBeforeImport);
             }
             finally { Globals.Instance.Settings.RulesExistsSupplier = (int)ExcelPadIfExistsRules.IGNORE; }
-            Assert.Equal(before, Rows(company, "lev", Supplier + " || quote(kreditgrans)"));
+            Assert.Equal(before, company.Rows("lev", Supplier + " || quote(kreditgrans)"));
         }
 
         const string Contact = "quote(kontaktnr) || quote(namn) || quote(kundnr) || quote(sortbegr)";
@@ -194,10 +176,10 @@ namespace ExcelConnect.Tests
 
             Assert.False(result.CancelBeforeImport);
             Assert.Equal("Skapade: 2, Uppdaterade: 1,Hoppade: 0, Avbrutna: 0", new ContactImportHistory(result, "").ResultsDisplay);
-            Assert.Equal("1'Anna Ny''K2''NY'|2'Bo Orörd''K1''B'|7'Cecilia''K1''C'|9'David'''''", Rows(company, "kontakt", Contact));
+            Assert.Equal("1'Anna Ny''K2''NY'|2'Bo Orörd''K1''B'|7'Cecilia''K1''C'|9'David'''''", company.Rows("kontakt", Contact));
 
             // A missing contact with the rule set to cancel stops the whole sheet.
-            var before = Rows(company, "kontakt", Contact);
+            var before = company.Rows("kontakt", Contact);
             Globals.Instance.Settings.RulesNotExistsContact = (int)ExcelPadIfNotExistsRules.CANCEL;
             try
             {
@@ -206,7 +188,7 @@ namespace ExcelConnect.Tests
             }
             finally { Globals.Instance.Settings.RulesNotExistsContact = (int)ExcelPadIfNotExistsRules.AUTO_CREATE; }
             Assert.True(result.CancelBeforeImport);
-            Assert.Equal(before, Rows(company, "kontakt", Contact));
+            Assert.Equal(before, company.Rows("kontakt", Contact));
         }
 
         [Fact]
@@ -224,11 +206,11 @@ namespace ExcelConnect.Tests
             Assert.Equal(new[] { "K1", "" }, rows.Select(x => x[Array.IndexOf(headers, "Kundnummer")]));
             Assert.Equal(new[] { "", "L1" }, rows.Select(x => x[Array.IndexOf(headers, "Leverantörsnummer")]));
 
-            var before = Rows(company, "kontakt", Contact);
+            var before = company.Rows("kontakt", Contact);
             company.Sql("update kontakt set namn = 'Ändrad', kundnr = 'K9' where kontaktnr = 1");
             var result = await ApplicationController.ImportContacts(file, null);
             Assert.False(result.CancelBeforeImport);
-            Assert.Equal(before, Rows(company, "kontakt", Contact));
+            Assert.Equal(before, company.Rows("kontakt", Contact));
         }
 
         const string CustomerArticle = "quote(kundnr) || quote(artnr) || quote(kundartnr)";
@@ -247,10 +229,10 @@ namespace ExcelConnect.Tests
 
             Assert.False(result.CancelBeforeImport);
             Assert.Equal("Skapade: 2, Uppdaterade: 1,Hoppade: 0, Avbrutna: 0", new CustomerArticleImportHistory(result, "").ResultsDisplay);
-            Assert.Equal("'K1''A1''NY-1'|'K1''A2''ORÖRD'|'K1''A3''K1-A3'|'K2''A1''K2-A1'", Rows(company, "kundart", CustomerArticle));
+            Assert.Equal("'K1''A1''NY-1'|'K1''A2''ORÖRD'|'K1''A3''K1-A3'|'K2''A1''K2-A1'", company.Rows("kundart", CustomerArticle));
 
             // A missing customer article with the rule set to cancel stops the whole sheet.
-            var before = Rows(company, "kundart", CustomerArticle);
+            var before = company.Rows("kundart", CustomerArticle);
             Globals.Instance.Settings.RulesNotExistsCustomerArticle = (int)ExcelPadIfNotExistsRules.CANCEL;
             try
             {
@@ -259,7 +241,7 @@ namespace ExcelConnect.Tests
             }
             finally { Globals.Instance.Settings.RulesNotExistsCustomerArticle = (int)ExcelPadIfNotExistsRules.AUTO_CREATE; }
             Assert.True(result.CancelBeforeImport);
-            Assert.Equal(before, Rows(company, "kundart", CustomerArticle));
+            Assert.Equal(before, company.Rows("kundart", CustomerArticle));
         }
 
         [Fact]
@@ -275,11 +257,11 @@ namespace ExcelConnect.Tests
             Assert.Equal(new[] { "Kundnummer", "Artikelnummer", "Kundens artikelnummer" }, headers.OrderBy(x => x != "Kundnummer").ThenBy(x => x));
             Assert.Equal(new[] { "K1A1X-1", "K2A1Y-1", "K2A2Y-2" }, rows.Select(x => x[Array.IndexOf(headers, "Kundnummer")] + x[Array.IndexOf(headers, "Artikelnummer")] + x[Array.IndexOf(headers, "Kundens artikelnummer")]));
 
-            var before = Rows(company, "kundart", CustomerArticle);
+            var before = company.Rows("kundart", CustomerArticle);
             company.Sql("update kundart set kundartnr = 'ÄNDRAD'");
             var result = await ApplicationController.ImportCustomerArticles(file, null);
             Assert.False(result.CancelBeforeImport);
-            Assert.Equal(before, Rows(company, "kundart", CustomerArticle));
+            Assert.Equal(before, company.Rows("kundart", CustomerArticle));
         }
     }
 }

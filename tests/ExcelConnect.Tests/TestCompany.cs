@@ -57,6 +57,12 @@ namespace ExcelConnect.Tests
             Run(Path.Combine(CompanyPath, "foretag.db"), sql, values);
         }
 
+        /// <summary>The rows of a table as text (row is the SQL of one row), for comparing before and after.</summary>
+        public string Rows(string table, string row)
+        {
+            return (string)Scalar("select group_concat(r, '|') from (select " + row + " as r from " + table + " order by 1)");
+        }
+
         /// <summary>The first column of the first row of sql on the company database.</summary>
         public object Scalar(string sql, params object[] values)
         {

@@ -1,3 +1,4 @@
+using OfficeOpenXml;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -16,6 +17,33 @@ namespace ExcelConnect.Tests
             var dir = Path.Combine(Path.GetTempPath(), "ectest", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        /// <summary>A workbook with the sheets (the first row of each is the header); dates get Excel's
+        /// own date format, which EPPlus reads back as a date.</summary>
+        public static string Workbook(params (string Name, object[][] Rows)[] sheets)
+        {
+            var path = Path.Combine(NewFolder(), "fil.xlsx");
+            using (var package = new ExcelPackage(new FileInfo(path)))
+            {
+                foreach (var s in sheets)
+                {
+                    var sheet = package.Workbook.Worksheets.Add(s.Name);
+                    for (int r = 0; r < s.Rows.Length; r++)
+                    {
+                        for (int c = 0; c < s.Rows[r].Length; c++)
+                        {
+                            sheet.Cells[r + 1, c + 1].Value = s.Rows[r][c];
+                            if (s.Rows[r][c] is DateTime)
+                            {
+                                sheet.Cells[r + 1, c + 1].Style.Numberformat.Format = "mm-dd-yy";
+                            }
+                        }
+                    }
+                }
+                package.Save();
+            }
+            return path;
         }
 
         static string Here => Path.GetDirectoryName(new Uri(typeof(TestFolders).Assembly.CodeBase).LocalPath);
