@@ -1,0 +1,88 @@
+using BELNOLIOCommonClasses.Logging;
+using RegisterVACommon.DataTypes;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace RegisterVALauncher.UserControls
+{
+    /// <summary>
+    /// Prislistornas inställningar (nummer, kod, export, borttagen) i en tabell. Ändringarna görs
+    /// direkt i listan som ges som DataSource.
+    /// </summary>
+    public class UCPricelists : UserControl
+    {
+        private List<PricelistSetting> datasource;
+        private readonly BindingSource bs = new BindingSource();
+        private readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = true };
+        private readonly Button btnLoad = new Button { Text = "Hämta prislistor från Visma", AutoSize = true, Dock = DockStyle.Top };
+
+        public UCPricelists()
+        {
+            grid.DataSource = bs;
+            btnLoad.Click += BtnLoad_Click;
+            Controls.Add(grid);
+            Controls.Add(btnLoad);
+        }
+
+        public List<PricelistSetting> DataSource
+        {
+            get => datasource;
+            set
+            {
+                datasource = value;
+                bs.DataSource = (object)value ?? typeof(PricelistSetting);
+            }
+        }
+
+        /// <summary>
+        /// Lägger till Vismas prislistor som saknas i listan, med nästa lediga nummer.
+        /// </summary>
+        private void BtnLoad_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                foreach (var pl in RegisterVAExcelPad.Controllers.ApplicationController.LoadPricelistsFromVisma())
+                {
+                    if (!datasource.Any(x => string.Equals(x.Code, pl.Code, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        pl.Idx = datasource.Select(x => x.Idx).DefaultIfEmpty(0).Max() + 1;
+                        bs.Add(pl);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LogController.Instance.ItemError("Kunde inte hämta prislistor", ex);
+                MessageBox.Show("Kunde inte hämta prislistor: " + ex.Message);
+            }
+        }
+
+        public void ResetErrors()
+        {
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                row.ErrorText = string.Empty;
+                row.DefaultCellStyle.BackColor = Color.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Markerar raderna vars nummer förekommer flera gånger.
+        /// </summary>
+        public void AddErrors(IEnumerable<int> idxs)
+        {
+            var dup = new HashSet<int>(idxs);
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                if (row.DataBoundItem is PricelistSetting pl && dup.Contains(pl.Idx))
+                {
+                    row.ErrorText = "Numret finns på flera prislistor";
+                    row.DefaultCellStyle.BackColor = Color.MistyRose;
+                }
+            }
+        }
+    }
+}

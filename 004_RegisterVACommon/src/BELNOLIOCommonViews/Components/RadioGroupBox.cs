@@ -1,0 +1,68 @@
+using BELNOLIOCommonClasses.Helpers;
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace BELNOLIOCommonViews.Components
+{
+    /// <summary>
+    /// En GroupBox med en radioknapp för varje värde i uppräkningen som ges som DataSource (en
+    /// Type). Selected är det valda värdet som heltal och kan bindas åt båda hållen.
+    /// </summary>
+    public class RadioGroupBox : GroupBox
+    {
+        private object dataSource;
+        private int selected;
+
+        public event EventHandler SelectedChanged;
+
+        public object DataSource
+        {
+            get => dataSource;
+            set
+            {
+                dataSource = value;
+                Controls.Clear();
+                if (!(value is Type enumType) || !enumType.IsEnum)
+                {
+                    return;
+                }
+                // Värden med flera namn får en knapp; texten är beskrivningen av det första namnet.
+                var top = 18;
+                foreach (var v in Enum.GetValues(enumType).Cast<Enum>().GroupBy(Convert.ToInt32))
+                {
+                    var rb = new RadioButton { Text = v.First().GetDescription(), Tag = v.Key, AutoSize = true, Left = 10, Top = top };
+                    rb.CheckedChanged += RadioButton_CheckedChanged;
+                    Controls.Add(rb);
+                    top += 22;
+                }
+                Selected = selected;
+            }
+        }
+
+        [Bindable(true, BindingDirection.TwoWay)]
+        public int Selected
+        {
+            get => selected;
+            set
+            {
+                selected = value;
+                foreach (var rb in Controls.OfType<RadioButton>())
+                {
+                    rb.Checked = (int)rb.Tag == value;
+                }
+            }
+        }
+
+        private void RadioButton_CheckedChanged(object sender, EventArgs e)
+        {
+            var rb = (RadioButton)sender;
+            if (rb.Checked && (int)rb.Tag != selected)
+            {
+                selected = (int)rb.Tag;
+                SelectedChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+    }
+}

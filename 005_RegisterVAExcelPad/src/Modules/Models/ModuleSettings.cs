@@ -1,0 +1,50 @@
+using System.IO;
+using System.Xml.Serialization;
+
+namespace RegisterVAExcelPad.Modules.Models
+{
+    /// <summary>
+    /// Modulens egna inställningar, sparade som XML i ModuleInfo.Instance.SettingsFileName.
+    /// ExcelConnects inställningar i övrigt ligger i Globals.Instance.Settings.
+    /// </summary>
+    public class ModuleSettings
+    {
+        private static ModuleSettings instance;
+
+        public static ModuleSettings Settings
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new ModuleSettings();
+                }
+                return instance;
+            }
+        }
+
+        /// <summary>
+        /// Läser filen; finns den inte skrivs de nuvarande inställningarna först.
+        /// </summary>
+        public static ModuleSettings Load()
+        {
+            if (!File.Exists(ModuleInfo.Instance.SettingsFileName))
+            {
+                Save();
+            }
+            using (TextReader reader = new StreamReader(ModuleInfo.Instance.SettingsFileName))
+            {
+                instance = (ModuleSettings)new XmlSerializer(typeof(ModuleSettings)).Deserialize(reader);
+            }
+            return instance;
+        }
+
+        public static void Save()
+        {
+            using (TextWriter writer = new StreamWriter(ModuleInfo.Instance.SettingsFileName))
+            {
+                new XmlSerializer(typeof(ModuleSettings)).Serialize(writer, Settings);
+            }
+        }
+    }
+}
