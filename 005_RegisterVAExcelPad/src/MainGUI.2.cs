@@ -70,11 +70,11 @@ namespace RegisterVAExcelPad
                 }
                 else if (((System.Windows.Forms.TabControl)tabControlModules).SelectedIndex == ((System.Windows.Forms.TabControl)tabControlModules).TabPages.IndexOf(this.tabImportDiscountAgreements))
                 {
-                    btnExportDiscount.PerformClick();
+                    btnImportDiscount.PerformClick();
                 }
                 else if (((System.Windows.Forms.TabControl)tabControlModules).SelectedIndex == ((System.Windows.Forms.TabControl)tabControlModules).TabPages.IndexOf(this.tabExportDiscountAgreements))
                 {
-                    btnImportDiscount.PerformClick();
+                    btnExportDiscount.PerformClick();
                 }
                 else if (((System.Windows.Forms.TabControl)tabControlModules).SelectedIndex == ((System.Windows.Forms.TabControl)tabControlModules).TabPages.IndexOf(this.tabExportCustomers))
                 {
@@ -321,26 +321,26 @@ namespace RegisterVAExcelPad
                 lastidx = m;
                 switch (m)
                 {
-                    case (int)Modules.IMPORT_ARTICLES:
+                    case (int)E.Modules.IMPORT_ARTICLES:
                         this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabImportArticles);
                         break;
 
-                    case (int)Modules.EXPORT_ARTICLES:
+                    case (int)E.Modules.EXPORT_ARTICLES:
                         this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabExportArticles);
                         break;
-                    case (int)Modules.ShowExamples:
+                    case (int)E.Modules.EXAMPLEFILES:
                         // Showing examples opens the examples folder through the shell and does
                         // not change the selected tab.
                         Process.Start(AppFilesHelper.GetExampleFilesFolder());
                         break;
 
-                    case (int)Modules.EXPORT_PRICELISTS:
+                    case (int)E.Modules.EXPORT_SALES_PRICES:
                         this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabExportPricelists);
                         break;
-                    case (int)Modules.IMPORT_PRICELISTS:
+                    case (int)E.Modules.IMPORT_SALES_PRICES:
                         this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabImportPricelists);
                         break;
-                    case (int)Modules.IMPORT_INVOICES:
+                    case (int)E.Modules.IMPORT_INVOICES:
                         {
                             // The license check is skipped entirely in administrator mode.
                             // Otherwise, a module whose feature is not reported as enabled shows a
@@ -348,24 +348,24 @@ namespace RegisterVAExcelPad
                             // were.
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_INVOICES)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_INVOICES)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_INVOICES)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_INVOICES)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
                             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabImportInvoices);
                         }
                         break;
-                    case (int)Modules.IMPORT_ORDER:
+                    case (int)E.Modules.IMPORT_ORDER:
                         {
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_ORDER)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_ORDER)?.Feature) == false)
                                 {
 
 
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_ORDER)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_ORDER)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
@@ -374,13 +374,13 @@ namespace RegisterVAExcelPad
                         }
                         break;
 
-                    case (int)Modules.IMPORT_AGREEMENTS:
+                    case (int)E.Modules.IMPORT_AGREEMENTS:
                         {
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_AGREEMENTS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_AGREEMENTS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_AGREEMENTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_AGREEMENTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
@@ -389,42 +389,42 @@ namespace RegisterVAExcelPad
                         break;
 
 
-                    case (int)Modules.ShowSettings:
+                    case (int)E.Modules.ShowSettings:
                         // If nothing is subscribed to OpenSettings, choosing settings does
                         // nothing. The event is raised with null arguments.
                         OpenSettings?.Invoke(this, null);
 
                         break;
-                    case (int)Modules.MANUAL_DELIVERY_OUT:
+                    case (int)E.Modules.MANUAL_DELIVERY_OUT:
                         if (Globals.Instance.AdministratorMode == false)
                         {
-                            if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.MANUAL_DELIVERY_OUT)?.Feature) == false)
+                            if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.MANUAL_DELIVERY_OUT)?.Feature) == false)
                             {
-                                MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.MANUAL_DELIVERY_OUT)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.MANUAL_DELIVERY_OUT)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                 return;
                             }
                         }
                         this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(tabPageManulDelOut);
                         break;
-                    case (int)Modules.MANUAL_DELIVERY_IN:
+                    case (int)E.Modules.MANUAL_DELIVERY_IN:
                         if (Globals.Instance.AdministratorMode == false)
                         {
-                            if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.MANUAL_DELIVERY_IN)?.Feature) == false)
+                            if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.MANUAL_DELIVERY_IN)?.Feature) == false)
                             {
-                                MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.MANUAL_DELIVERY_IN)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.MANUAL_DELIVERY_IN)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                 return;
                             }
                         }
                         this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(tabPageManulDelIn);
                         break;
 
-                    case (int)Modules.CLEARSTOCK:
+                    case (int)E.Modules.CLEARSTOCK:
 
                         if (Globals.Instance.AdministratorMode == false)
                         {
-                            if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.CLEARSTOCK)?.Feature) == false)
+                            if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.CLEARSTOCK)?.Feature) == false)
                             {
-                                MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.CLEARSTOCK)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.CLEARSTOCK)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                 return;
                             }
                         }
@@ -432,13 +432,13 @@ namespace RegisterVAExcelPad
                         this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(tabClearStock);
                         break;
 
-                    case (int)Modules.IMPORT_PURCHASE_PRICES:
+                    case (int)E.Modules.IMPORT_PURCHASE_PRICES:
                         {
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_PURCHASE_PRICES)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_PURCHASE_PRICES)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_PURCHASE_PRICES)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_PURCHASE_PRICES)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
@@ -446,13 +446,13 @@ namespace RegisterVAExcelPad
 
                         }
                         break;
-                    case (int)Modules.EXPORT_PURCHASE_PRICES:
+                    case (int)E.Modules.EXPORT_PURCHASE_PRICES:
                         {
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_PURCHASE_PRICES)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_PURCHASE_PRICES)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_PURCHASE_PRICES)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_PURCHASE_PRICES)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
@@ -461,13 +461,13 @@ namespace RegisterVAExcelPad
                         }
                         break;
 
-                    case (int)Modules.IMPORT_DISCOUNT_AGREEMENTS:
+                    case (int)E.Modules.IMPORT_DISCOUNT_AGREEMENTS:
                         {
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_DISCOUNT_AGREEMENTS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_DISCOUNT_AGREEMENTS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_DISCOUNT_AGREEMENTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_DISCOUNT_AGREEMENTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
@@ -476,14 +476,14 @@ namespace RegisterVAExcelPad
 
                         }
                         break;
-                    case (int)Modules.EXPORT_DISCOUNT_AGREEMENTS:
+                    case (int)E.Modules.EXPORT_DISCOUNT_AGREEMENTS:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_DISCOUNT_AGREEMENTS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_DISCOUNT_AGREEMENTS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_DISCOUNT_AGREEMENTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_DISCOUNT_AGREEMENTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
@@ -491,14 +491,14 @@ namespace RegisterVAExcelPad
 
                         }
                         break;
-                    case (int)Modules.EXPORT_CUSTOMERS:
+                    case (int)E.Modules.EXPORT_CUSTOMERS:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_CUSTOMERS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_CUSTOMERS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_CUSTOMERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_CUSTOMERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
@@ -507,28 +507,28 @@ namespace RegisterVAExcelPad
                         }
                         break;
 
-                    case (int)Modules.IMPORT_CUSTOMERS:
+                    case (int)E.Modules.IMPORT_CUSTOMERS:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_CUSTOMERS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_CUSTOMERS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_CUSTOMERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_CUSTOMERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
                             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.TabImportCustomers);
                         }
                         break;
-                    case (int)Modules.EXPORT_SUPPLIERS:
+                    case (int)E.Modules.EXPORT_SUPPLIERS:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_SUPPLIERS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_SUPPLIERS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_SUPPLIERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_SUPPLIERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
@@ -536,14 +536,14 @@ namespace RegisterVAExcelPad
 
                         }
                         break;
-                    case (int)Modules.IMPORT_SUPPLIERS:
+                    case (int)E.Modules.IMPORT_SUPPLIERS:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_SUPPLIERS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_SUPPLIERS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_SUPPLIERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_SUPPLIERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
@@ -552,70 +552,70 @@ namespace RegisterVAExcelPad
                         }
                         break;
 
-                    case (int)Modules.IMPORT_VOUCHERS:
+                    case (int)E.Modules.IMPORT_VOUCHERS:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_VOUCHERS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_VOUCHERS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_VOUCHERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_VOUCHERS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
                             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabImportVouchers);
                         }
                         break;
-                    case (int)Modules.EXPORT_CONTACTS:
+                    case (int)E.Modules.EXPORT_CONTACTS:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_CONTACTS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_CONTACTS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_CONTACTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_CONTACTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
                             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabExportContacts);
                         }
                         break;
-                    case (int)Modules.IMPORT_CONTACTS:
+                    case (int)E.Modules.IMPORT_CONTACTS:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_CONTACTS)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_CONTACTS)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_CONTACTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_CONTACTS)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
                             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabImportContacts);
                         }
                         break;
-                    case (int)Modules.EXPORT_CUSTOMER_ARTICLES:
+                    case (int)E.Modules.EXPORT_CUSTOMER_ARTICLES:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_CUSTOMER_ARTICLES)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_CUSTOMER_ARTICLES)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.EXPORT_CUSTOMER_ARTICLES)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.EXPORT_CUSTOMER_ARTICLES)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }
                             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabExportCustomerArticles);
                         }
                         break;
-                    case (int)Modules.IMPORT_CUSTOMER_ARTICLES:
+                    case (int)E.Modules.IMPORT_CUSTOMER_ARTICLES:
                         {
 
                             if (Globals.Instance.AdministratorMode == false)
                             {
-                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_CUSTOMER_ARTICLES)?.Feature) == false)
+                                if (license.GetFeatureAsBool(AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_CUSTOMER_ARTICLES)?.Feature) == false)
                                 {
-                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(Modules.IMPORT_CUSTOMER_ARTICLES)?.Description + "\". Kontakta DraraLix för att aktivera.");
+                                    MessageBox.Show("Du har ingen licens för \"" + AttributeHelper.GetAttribute<Attributes.ModuleAttribute>(E.Modules.IMPORT_CUSTOMER_ARTICLES)?.Description + "\". Kontakta DraraLix för att aktivera.");
                                     return;
                                 }
                             }

@@ -42,7 +42,7 @@ namespace RegisterVAExcelPad
             }
             if (tabIndex == -1)
             {
-                this.tabControlModules.TabPages.Add(plg.Title);
+                this.tabControlModules.TabPages.Add(plg.Title, plg.Title);
                 tabIndex = this.tabControlModules.TabPages.Count - 1;
                 this.tabControlModules.TabPages[tabIndex].Controls.Add(control as Control);
                 (control as UserControl).Dock = DockStyle.Fill;
@@ -263,7 +263,7 @@ namespace RegisterVAExcelPad
                                     // shown, and res stays null, so no tree or history entry is
                                     // produced.
                                     RegisterVACommon.Globals.Instance.Settings.ImportInvoiceIgnoreZeroInvoices = false;
-                                    res = await ApplicationController.ImportInvoices(fri.Filename, sheetname, false, import_suppinv: true);
+                                    res = await ApplicationController.ImportInvoices(fri.Filename, sheetname, false);
                                 }catch (Exception ex)
                                 {
                                     LogController.Instance.ItemError("Kunde inte importerar fakturor", ex);
@@ -378,54 +378,53 @@ namespace RegisterVAExcelPad
         }
 
         /// <summary>
-        /// Shows a stored result in the tree and keeps the model in Tag. ResultModel must be a
-        /// ResultModel; otherwise the as-cast yields null and AsTree throws.
+        /// Shows a stored result in the tree and keeps the model in Tag.
         /// </summary>
         private void ShowResultsFor(ArticleImportHistory theitem)
         {
             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabPageResultsTree);
             this.resTree.Nodes.Clear();
-            this.resTree.Nodes.Add((theitem.ResultModel as ResultModel).AsTree);
+            this.resTree.Nodes.Add(theitem.ResultModel.AsTree);
             this.resTree.Tag = theitem.ResultModel;
         }
         /// <summary>
-        /// Same as above; ResultModel must be a SuppliersResultModel.
+        /// Same as above.
         /// </summary>
         private void ShowResultsFor(SupplierImportHistory theitem)
         {
             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabPageResultsTree);
             this.resTree.Nodes.Clear();
-            this.resTree.Nodes.Add((theitem.ResultModel as SuppliersResultModel).AsTree);
+            this.resTree.Nodes.Add(theitem.ResultModel.AsTree);
             this.resTree.Tag = theitem.ResultModel;
         }
         /// <summary>
-        /// Same as above; ResultModel must be a ContactsResultModel.
+        /// Same as above.
         /// </summary>
         private void ShowResultsFor(ContactImportHistory theitem)
         {
             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabPageResultsTree);
             this.resTree.Nodes.Clear();
-            this.resTree.Nodes.Add((theitem.ResultModel as ContactsResultModel).AsTree);
+            this.resTree.Nodes.Add(theitem.ResultModel.AsTree);
             this.resTree.Tag = theitem.ResultModel;
         }
         /// <summary>
-        /// Same as above; ResultModel must be a SavePurchasePriceResultsModel.
+        /// Same as above.
         /// </summary>
         private void ShowResultsFor(ImportPurchasePricesHistory theitem)
         {
             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabPageResultsTree);
             this.resTree.Nodes.Clear();
-            this.resTree.Nodes.Add((theitem.ResultModel as SavePurchasePriceResultsModel).AsTree);
+            this.resTree.Nodes.Add(theitem.ResultModel.AsTree);
             this.resTree.Tag = theitem.ResultModel;
         }
         /// <summary>
-        /// Same as above; ResultModel must be a CustomersResultModel.
+        /// Same as above.
         /// </summary>
         private void ShowResultsFor(CustomerImportHistory theitem)
         {
             this.tabControlModules.SelectedIndex = this.tabControlModules.TabPages.IndexOf(this.tabPageResultsTree);
             this.resTree.Nodes.Clear();
-            this.resTree.Nodes.Add((theitem.ResultModel as CustomersResultModel).AsTree);
+            this.resTree.Nodes.Add(theitem.ResultModel.AsTree);
             this.resTree.Tag = theitem.ResultModel;
         }
         private async void BtnExportPricelists_Click(object sender, EventArgs e)
@@ -594,13 +593,13 @@ namespace RegisterVAExcelPad
                     break;
                 case E.Modules.IMPORT_PURCHASE_PRICES:
                     {
-                        if (System.IO.Path.HasExtension(RegisterVACommon.Globals.Instance.Settings.PurchasePricesDefaultImportPath))
+                        if (System.IO.Path.HasExtension(RegisterVACommon.Globals.Instance.Settings.PurchasePricesDefaultPathImport))
                         {
-                            openFileDialog.FileName = RegisterVACommon.Globals.Instance.Settings.PurchasePricesDefaultImportPath;
+                            openFileDialog.FileName = RegisterVACommon.Globals.Instance.Settings.PurchasePricesDefaultPathImport;
                         }
-                        if (System.IO.Directory.Exists(RegisterVACommon.Globals.Instance.Settings.PurchasePricesDefaultImportPath))
+                        if (System.IO.Directory.Exists(RegisterVACommon.Globals.Instance.Settings.PurchasePricesDefaultPathImport))
                         {
-                            openFileDialog.InitialDirectory = RegisterVACommon.Globals.Instance.Settings.PurchasePricesDefaultImportPath;
+                            openFileDialog.InitialDirectory = RegisterVACommon.Globals.Instance.Settings.PurchasePricesDefaultPathImport;
                         }
                     }
                     break;

@@ -364,9 +364,9 @@ namespace RegisterVAExcelPad
                     return false;
                 switch (idx)
                 {
-                    case (int)BELNOLIOCommonClasses.E.ResultTypes.Error:
-                    case (int)BELNOLIOCommonClasses.E.ResultTypes.PartialResultWarning:
-                    case (int)BELNOLIOCommonClasses.E.ResultTypes.ResultError:
+                    case (int)E.MessageType.ERROR:
+                    case (int)E.MessageType.WARNING:
+                    case (int)E.MessageType.VALIDATION:
                         treeNode.Expand();
                         return true;
                     default:
@@ -513,7 +513,7 @@ namespace RegisterVAExcelPad
         }
 
         /// <summary>
-        /// Imports purchase prices. When SelectSheetOnImport is set, the user chooses the sheet;
+        /// Imports purchase prices. When PurchasePricesSelectSheetOnImport is set, the user chooses the sheet;
         /// otherwise the controller picks it.
         /// </summary>
         private async void btnImportPurchasePrices_Click(object sender, EventArgs e)
@@ -534,7 +534,7 @@ namespace RegisterVAExcelPad
                 SaveToVismaResultsModel result = null;
 
                 var sheets = ApplicationController.GetExcelSheets(tbImportPurchasePrices.Text);
-                if (Globals.Instance.Settings.SelectSheetOnImport)
+                if (Globals.Instance.Settings.PurchasePricesSelectSheetOnImport)
                 {
 
                     var selectsheetform = new SelectExcelSheetDialog
@@ -843,7 +843,7 @@ namespace RegisterVAExcelPad
 
                 var sheets = ApplicationController.GetExcelSheets(tbImportDiscount.Text);
                 // Uses its own setting, separate from the purchase price import's
-                // SelectSheetOnImport.
+                // PurchasePricesSelectSheetOnImport.
                 if (Globals.Instance.Settings.DiscountSelectSheetOnImport)
                 {
 

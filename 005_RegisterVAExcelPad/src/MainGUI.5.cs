@@ -153,7 +153,7 @@ namespace RegisterVAExcelPad
 
                 SaveToVismaResultsModel res = null;
                 var ss = ApplicationController.GetExcelSheets(path);
-                if (Globals.Instance.Settings.SelectSheetOnImport)
+                if (Globals.Instance.Settings.InvoicesSelectSheetOnImport)
                 {
                     using (var ssf = new SelectExcelSheetDialog()
                         { StartPosition = FormStartPosition.CenterScreen, DataSource = ss, Path = path })

@@ -351,8 +351,9 @@ namespace RegisterVAExcelPad
         #region Vouchers
 
         /// <summary>
-        /// Always shows the sheet dialog for vouchers. Cancelling it imports without a sheet name,
-        /// whereas confirming with no sheet aborts.
+        /// Shows the sheet dialog for vouchers when VouchersSelectSheetOnImport is set. Without it,
+        /// or when it is cancelled, the default sheet is imported, whereas confirming with no sheet
+        /// aborts.
         /// </summary>
         private async void btnImportVouchers_Click(object sender, EventArgs e)
         {
@@ -399,7 +400,7 @@ namespace RegisterVAExcelPad
                     Path = path
                 })
                 {
-                    if (System.Windows.Forms.DialogResult.OK == dialog.ShowDialog())
+                    if (Globals.Instance.Settings.VouchersSelectSheetOnImport && System.Windows.Forms.DialogResult.OK == dialog.ShowDialog())
                     {
                         var sheet = dialog.Sheet;
                         if (string.IsNullOrEmpty(sheet))
@@ -501,7 +502,7 @@ namespace RegisterVAExcelPad
                 // fails here first.
                 var sheetsTemp = ApplicationController.GetExcelSheets(path);
 
-                if (Globals.Instance.Settings.SelectSheetOnImport)
+                if (Globals.Instance.Settings.AgreementsSelectSheetOnImport)
                 {
                     using (var dialog = new SelectExcelSheetDialog
                     {
@@ -624,7 +625,7 @@ namespace RegisterVAExcelPad
                 }
                 else
                 {
-                    resultsTemp = await ApplicationController.ImportCustomers(tbImportCustomersPath.Text);
+                    resultsTemp = await ApplicationController.ImportCustomers(tbImportCustomersPath.Text, null);
                 }
 
                 if (resultsTemp != null)
@@ -778,7 +779,7 @@ namespace RegisterVAExcelPad
                 }
                 else
                 {
-                    resultsTemp = await ApplicationController.ImportSuppliers(tbImportSuppliersPath.Text);
+                    resultsTemp = await ApplicationController.ImportSuppliers(tbImportSuppliersPath.Text, null);
                 }
 
                 if (resultsTemp != null)
@@ -870,7 +871,7 @@ namespace RegisterVAExcelPad
                 }
                 else
                 {
-                    resultsTemp = await ApplicationController.ImportContacts(tbImportContactsPath.Text);
+                    resultsTemp = await ApplicationController.ImportContacts(tbImportContactsPath.Text, null);
                 }
 
                 if (resultsTemp != null)
