@@ -40,6 +40,7 @@ namespace BELNOLIO.Adk
             LogController.Instance.OpenAdmin();
             var a = new AdkUtils();
             a.ConnectAdk(CommonFiles, CompanyPath, CompanyUsername, CompanyPassword);
+            AdkUtils.InitDefaultSQLHelper(CompanyPath, CompanySQLAuthMode, SqlUserName, SqlPassword);
             adk = a;
             Instance = this;
         }

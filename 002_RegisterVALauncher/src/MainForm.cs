@@ -59,6 +59,8 @@ namespace RegisterVALauncher
             // ExcelPad: Visma-inställningarna (prisdecimaler, husavdrag, webbshop) som dess jobb läser.
             RegisterVAExcelPad.Controllers.ApplicationController.Init();
 
+            ApplicationController.Instance.AddModule(RegisterVAExcelPad.Modules.ModuleInfo.Instance);
+
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
             {
                 modulesMenu.DropDownItems.Add(module.Title, null, (s, e) => OpenModule(module));
@@ -100,9 +102,20 @@ namespace RegisterVALauncher
         public void OpenModule(IModuleInfo module)
         {
             Form gui = module.GUI;
+            // ExcelPads val "Inställningar" i rutinlistan öppnar inställningarna.
+            if (gui is RegisterVAExcelPad.MainGUI excelPad)
+            {
+                excelPad.OpenSettings -= ExcelPad_OpenSettings;
+                excelPad.OpenSettings += ExcelPad_OpenSettings;
+            }
             gui.MdiParent = this;
             gui.Show();
             gui.Activate();
+        }
+
+        void ExcelPad_OpenSettings(object sender, EventArgs e)
+        {
+            OpenSettings();
         }
 
         bool started;

@@ -25,6 +25,8 @@ namespace RegisterVALauncher
             VismaSettings = new VismaSettingsControl { Dock = DockStyle.Fill };
             VismaSettings.bindingsource.DataSource = Globals.Instance.Settings;
             AddPage("Visma", VismaSettings);
+            ExcelPad = new ExcelPadSettings();
+            AddPage("ExcelConnect-rutiner", ExcelPad);
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
             {
                 AddPage(module.Title, module.SettingsGUI);
@@ -46,6 +48,8 @@ namespace RegisterVALauncher
 
         public VismaSettingsControl VismaSettings { get; private set; }
 
+        public ExcelPadSettings ExcelPad { get; private set; }
+
         void AddPage(string title, Control page)
         {
             if (page == null)
@@ -62,7 +66,16 @@ namespace RegisterVALauncher
         {
             try
             {
+                // Fel i exportmappningarna eller prislistorna visas på ExcelConnect-sidan och
+                // dialogen förblir öppen.
+                if (!ExcelPad.ValidateSettings())
+                {
+                    Tabs.SelectedTab = (TabPage)ExcelPad.Parent;
+                    return;
+                }
                 Globals.Instance.Save();
+                ApplicationController.SaveMappings(Globals.Instance.ExportArticlesMappings, Globals.GetExportMappingsFile(nameof(Globals.ExportArticlesMappings)));
+                ApplicationController.SaveMappings(Globals.Instance.ExportPricelistsMappings, Globals.GetExportMappingsFile(nameof(Globals.ExportPricelistsMappings)));
                 ApplicationController.Instance.SaveModuleSettings();
                 DialogResult = DialogResult.OK;
             }

@@ -7,17 +7,10 @@ using BELNOLIO.Adk;
 using RegisterVACommon;
 using RegisterVACommon.Helpers;
 using System.Diagnostics;
-using E = RegisterVACommon.E;
-using ServerClientSettingsControl;
 using log4net;
 using BELNOLIOCommonClasses.Helpers;
-using RegisterVAExcelPad.Controls;
-using RegisterVACommon.Classes;
-using BELNOLIOCommonClasses.JobRunner;
-using RegisterVAExcelPad.Classes;
 using RegisterVAPluginLib;
 using BELNOLIOCommonClasses.Logging;
-using static RegisterVACommon.E;
 
 namespace RegisterVAExcelPad
 {
@@ -116,7 +109,7 @@ namespace RegisterVAExcelPad
         {
             // The controller is disposed when this block ends, so the ADK connection only lasts
             // for the time it takes to read the price lists.
-            using (var ac = new AdminController())
+            using (var ac = new RegisterVACommon.Controllers.ECAdminController())
             {
 
                 ac.ConnectToAdk();

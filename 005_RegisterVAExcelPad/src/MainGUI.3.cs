@@ -1,10 +1,8 @@
 using RegisterVAExcelPad.Attributes;
 using RegisterVAExcelPad.Controllers;
-using RegisterVAExcelPad.Decorators;
 using RegisterVAExcelPad.Exceptions;
 using RegisterVAExcelPad.Helpers;
 using RegisterVAExcelPad.Models;
-using RegisterVAExcelPad.Models.BO;
 using RegisterVAExcelPad.Models.History;
 using RegisterVAExcelPad.Models.Results;
 using RegisterVAExcelPad.Models.Visma.Conditions;

@@ -1,8 +1,6 @@
 using RegisterVACommon;
 using BELNOLIOCommonClasses.Helpers;
 using BELNOLIOCommonClasses.Logging;
-using BELNOLIOCommonClasses.Startup;
-using BELNOLIOCommonViews.GUI;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,7 +10,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using RegisterVACommon.Models;
 using RegisterVAExcelPad.Attributes;
 using System.Security.Cryptography;
 using RegisterVAExcelPad.Controllers;
@@ -21,6 +18,7 @@ using RegisterVAExcelPad.Models.Results;
 using RegisterVACommon.Controllers;
 using RegisterVACommon.Helpers;
 using RegisterVAExcelPad.Dialogs;
+using ApplicationController = RegisterVAExcelPad.Controllers.ApplicationController;
 
 namespace RegisterVAExcelPad
 {

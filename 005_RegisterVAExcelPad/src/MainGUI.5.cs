@@ -8,16 +8,13 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BELNOLIOCommonClasses.Logging;
-using BELNOLIOCommonClasses.WinForms.Win32API;
 using RegisterVACommon;
 using RegisterVACommon.Helpers;
 using RegisterVAExcelPad.Controllers;
 using RegisterVAExcelPad.Dialogs;
 using RegisterVAExcelPad.Helpers;
-using RegisterVAExcelPad.Models.Actions;
 using RegisterVAExcelPad.Models.History;
 using RegisterVAExcelPad.Models.Results;
-using RegisterVAExcelPad.Threads;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace RegisterVAExcelPad

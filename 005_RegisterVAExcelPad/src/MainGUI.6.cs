@@ -1,26 +1,12 @@
 using BELNOLIOCommonClasses;
-using BELNOLIOCommonClasses.Extensions;
 using BELNOLIOCommonClasses.Logging;
-using BELNOLIOCommonClasses.Mailing;
-using BELNOLIOCommonViews.Controllers;
-using BELNOLIOCommonViews.Helpers;
-using BELNOLIOCommonViews.Localization;
-using BELNOLIOCommonViews.ManagerForms.Login;
-using BELNOLIOCommonViews.Mailing;
 using RegisterVACommon;
 using RegisterVACommon.Controllers;
-using RegisterVACommon.Controls;
-using RegisterVACommon.Dialogs;
 using RegisterVACommon.E;
 using RegisterVACommon.Helpers;
-using RegisterVACommon.Models.FTP;
-using RegisterVACommon.Models.Results;
 using RegisterVAExcelPad.Controllers;
 using RegisterVAExcelPad.Dialogs;
-using RegisterVAExcelPad.Models.ExcelPad.STK;
 using RegisterVAExcelPad.Models.History;
-using RegisterVAExcelPad.Models.Procurements;
-using RegisterVAExcelPad.Models.Reports;
 using RegisterVAExcelPad.Models.Results;
 using System;
 using System.Data;
@@ -30,8 +16,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using static RegisterVACommon.Controls.UEMemEdit;
-using static RegisterVACommon.Dialogs.ExportToXMLDialog;
 using ApplicationController = RegisterVAExcelPad.Controllers.ApplicationController;
 
 namespace RegisterVAExcelPad

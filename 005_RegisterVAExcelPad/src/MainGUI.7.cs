@@ -1,23 +1,13 @@
 using BELNOLIOCommonClasses.Logging;
 using BELNOLIOCommonViews.Components;
-using BELNOLIOCommonViews.Components.DataGridRenderer;
-using BELNOLIOCommonViews.Extensions;
-using BELNOLIOCommonViews.Table;
 using RegisterVACommon;
 using RegisterVACommon.Attributes;
 using RegisterVACommon.Controllers;
-using RegisterVACommon.Dialogs;
-using RegisterVACommon.Events;
-using RegisterVACommon.Extensions;
 using RegisterVACommon.Helpers;
 using RegisterVAExcelPad.Controllers;
 using RegisterVAExcelPad.Dialogs;
-using RegisterVAExcelPad.Models.Filter;
-using RegisterVAExcelPad.Models.FilterData;
 using RegisterVAExcelPad.Models.History;
-using RegisterVAExcelPad.Models.Preview;
 using RegisterVAExcelPad.Models.Results;
-using RegisterVAPlugin.ExcelPad;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -28,6 +18,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using WeifenLuo.WinFormsUI.Docking;
+using ApplicationController = RegisterVAExcelPad.Controllers.ApplicationController;
 
 namespace RegisterVAExcelPad
 {

@@ -53,7 +53,7 @@ namespace RegisterVAExcelPad
         /// Fyller rutinlistan, binder historiken (den finns bara under sessionen) och sökfälten och
         /// följer ändringar i inställningarna.
         /// </summary>
-        private void InitModules()
+        private void MainGUI_Load(object sender, EventArgs e)
         {
             dgExportHistory.DataSource = articleexporthist = new BindingList<ArticleExportHistory>();
             dgImportHistory.DataSource = articleimporthist = new BindingList<ArticleImportHistory>();

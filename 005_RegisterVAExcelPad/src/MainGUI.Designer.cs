@@ -11,7 +11,6 @@ namespace RegisterVAExcelPad
         public MainGUI()
         {
             InitializeComponent();
-            InitModules();
         }
 
         private void InitializeComponent()
@@ -235,6 +234,7 @@ namespace RegisterVAExcelPad
             this.ClientSize = new Size(1100, 700);
             this.KeyPreview = true;
             this.KeyDown += Form1_KeyDown;
+            this.Load += MainGUI_Load;
         }
 
         private static Button Btn(string name, string text, EventHandler click)

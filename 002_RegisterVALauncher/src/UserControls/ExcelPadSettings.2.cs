@@ -1,10 +1,9 @@
 using BELNOLIOCommonClasses.Logging;
-using Nito.AsyncEx.Synchronous;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using static RegisterVACommon.DataTypes;
+using RegisterVACommon.DataTypes;
 
 namespace RegisterVALauncher.UserControls
 {
@@ -150,11 +149,9 @@ namespace RegisterVALauncher.UserControls
             {
                 RegisterVACommon.Globals.Instance.Settings.SetDefaultRulesArticles();
 
-                // SetDefaultRulesArticles changes the settings object directly. Assigning the same
-                // object again makes the bound controls re-read the values.
-                bindingSource.SuspendBinding();
-                bindingSource.DataSource = RegisterVACommon.Globals.Instance.Settings;
-                bindingSource.ResumeBinding();
+                // SetDefaultRulesArticles changes the settings object directly, so the bound
+                // controls re-read the values.
+                ReadBoundValues(this);
             }
             catch (Exception ex)
             {
@@ -332,10 +329,8 @@ namespace RegisterVALauncher.UserControls
 
                 RegisterVACommon.Globals.Instance.Settings.SetDefaultRulesPurchasePrices();
 
-                // Rebinds the same settings object so the controls show the defaults just written.
-                bindingSource.SuspendBinding();
-                bindingSource.DataSource = RegisterVACommon.Globals.Instance.Settings;
-                bindingSource.ResumeBinding();
+                // The controls re-read the settings so they show the defaults just written.
+                ReadBoundValues(this);
                 
             }
             catch (Exception ex)
@@ -425,7 +420,7 @@ namespace RegisterVALauncher.UserControls
 
                 // The custom column and the SQL field are editable only for the Custom key
                 // combination.
-                if (key != (int)ImportArticlesKeyKombination.Custom)
+                if (key != (int)E.ExcelPadImportArticlesKey.Custom)
                 {
                     cbImportArticlesCustomFieldExcelCol.Enabled = false;
                     tbImportArticlesCustomFieldSQL.Enabled = false;

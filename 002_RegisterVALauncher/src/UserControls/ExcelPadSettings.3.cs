@@ -23,6 +23,8 @@ namespace RegisterVALauncher.UserControls
                 tabImportPurchasePrices, tabExportDiscount, tabImportDiscount, tabImportInvoices, tabExportCustomers, tabImportVouchers,
                 tabImportAgreements, tabImportCustomers, tabImportSuppliers, tabExportSuppliers, tabCustomerArticleImport, tabCustomerArticleExport };
             routinePages = comboRoutine.Items.Cast<object>().Zip(pages, (routine, page) => new { routine, page }).ToDictionary(x => x.routine, x => x.page);
+            ucPricelists1.DataSource = Globals.Instance.PricelistSettings;
+            ucPricelists2.DataSource = Globals.Instance.PricelistSettings;
         }
 
         /// <summary>
@@ -31,6 +33,21 @@ namespace RegisterVALauncher.UserControls
         private void CheckLicense()
         {
             exportmappningenabled = Globals.GetExcelImExportLicense().GetFeatureAsBool("Exportmappningar");
+        }
+
+        /// <summary>
+        /// Kontrollerna under parent läser om sina bundna värden från inställningarna.
+        /// </summary>
+        private static void ReadBoundValues(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                foreach (Binding b in c.DataBindings)
+                {
+                    b.ReadValue();
+                }
+                ReadBoundValues(c);
+            }
         }
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)

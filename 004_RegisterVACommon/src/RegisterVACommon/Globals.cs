@@ -56,6 +56,17 @@ namespace RegisterVACommon
             return Path.Combine(GetProfileFolder(), "mappningar.xlsx");
         }
 
+        /// <summary>Filen i profilmappen där en lista med exportmappningar sparas.</summary>
+        public static string GetExportMappingsFile(string name)
+        {
+            return Path.Combine(GetProfileFolder(), name + ".xml");
+        }
+
+        static string PricelistSettingsFile
+        {
+            get { return Path.Combine(GetProfileFolder(), "Prislistor.xml"); }
+        }
+
         static string SettingsFile
         {
             get { return Path.Combine(GetProfileFolder(), "settings.xml"); }
@@ -80,6 +91,20 @@ namespace RegisterVACommon
                 }
             }
 
+            // Exportmappningarna och prislistornas inställningar har egna filer.
+            if (File.Exists(GetExportMappingsFile(nameof(ExportArticlesMappings))))
+            {
+                ExportArticlesMappings = MappingSettingItem.DeserializeFromXML(GetExportMappingsFile(nameof(ExportArticlesMappings)));
+            }
+            if (File.Exists(GetExportMappingsFile(nameof(ExportPricelistsMappings))))
+            {
+                ExportPricelistsMappings = MappingSettingItem.DeserializeFromXML(GetExportMappingsFile(nameof(ExportPricelistsMappings)));
+            }
+            if (File.Exists(PricelistSettingsFile))
+            {
+                PricelistSettings = PricelistSetting.DeserializeFromXML(PricelistSettingsFile);
+            }
+
             SettingsLoaded?.Invoke(this, EventArgs.Empty);
         }
 
@@ -89,6 +114,7 @@ namespace RegisterVACommon
             {
                 new XmlSerializer(typeof(StdAppSettings)).Serialize(s, Settings);
             }
+            PricelistSetting.SerializeToXML(PricelistSettings, PricelistSettingsFile);
         }
 
         public string GetCommonDataDir()

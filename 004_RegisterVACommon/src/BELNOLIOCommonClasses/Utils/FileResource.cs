@@ -13,7 +13,7 @@ namespace BELNOLIOCommonClasses.Utils
             Filename = Path.GetTempFileName();
         }
 
-        public string Filename { get; private set; }
+        public string Filename { get; set; }
 
         /// <summary>Byter filändelse, till exempel till ".xlsx" (filen flyttas om den finns).</summary>
         public void ChangeExtension(string extension)

@@ -1,5 +1,6 @@
 using BELNOLIO.Settings;
 using RegisterVACommon.E;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace RegisterVACommon.DataTypes
@@ -84,11 +85,92 @@ namespace RegisterVACommon.DataTypes
         public bool? ImportInvoicesChangeToCreditOnNegative { get => Get<bool?>(); set => Set(value); }
         public bool? ImportInvoicesRoundToMaxDecimals { get => Get<bool?>(); set => Set(value); }
         public InvoiceGroupBy? ImportInvoicesGroupBy { get => Get<InvoiceGroupBy?>(); set => Set(value); }
-        public bool? VouchersMapping { get => Get<bool?>(); set => Set(value); }
+        public bool? VouchersMapping { get => Get<bool?>(false); set => Set(value); }
         public string VoucherThousandsSeparator { get => Get<string>(); set => Set(value); }
         public string VouchersTransDat { get => Get<string>(); set => Set(value); }
         public string VouchersTransText { get => Get<string>(); set => Set(value); }
         public string VouchersVerSeries { get => Get<string>(); set => Set(value); }
         public string VouchersRowsStart { get => Get<string>(); set => Set(value); }
+
+        // ExcelPad-fönstret och inställningssidan: sökvägar, sökvillkor, val av blad, öppna Excel
+        // (E.ExcelPadOpenExcelAfterExportModes som int), export via FTP.
+        public string ArticlesDefaultImportPath { get => Get<string>(); set => Set(value); }
+        public string ArticlesExportDefaultPath { get => Get<string>(); set => Set(value); }
+        public string ArticlesExportDefFilter { get => Get<string>(); set => Set(value); }
+        public int ArticlesExportDefRegistry { get => Get<int>(); set => Set(value); }
+        public bool SelectSheetOnImport { get => Get<bool>(); set => Set(value); }
+        public int ExportArticlesOpenExcel { get => Get<int>(); set => Set(value); }
+        public string PricelistsDefaultPathExport { get => Get<string>(); set => Set(value); }
+        public string PricelistsExportDefFilter { get => Get<string>(); set => Set(value); }
+        public int PricelistsExportDefFilterReg { get => Get<int>(); set => Set(value); }
+        public string PricelistsExportSheet { get => Get<string>(); set => Set(value); }
+        public bool PricelistExportInactive { get => Get<bool>(); set => Set(value); }
+        public int PricelistsExportOpenExcel { get => Get<int>(); set => Set(value); }
+        public bool PricelistImportSelectSheet { get => Get<bool>(); set => Set(value); }
+        public string PurchasePricesDefaultPathExport { get => Get<string>(); set => Set(value); }
+        public string PurchasePricesDefaultPathImport { get => Get<string>(); set => Set(value); }
+        public string PurchasePricesExportDefFilter { get => Get<string>(); set => Set(value); }
+        public int PurchasePricesExportDefFilterReg { get => Get<int>(); set => Set(value); }
+        public int PurchasePricesExportOpenExcel { get => Get<int>(); set => Set(value); }
+        public bool PurchasePricesSelectSheetOnImport { get => Get<bool>(); set => Set(value); }
+        public int RulesExistsPurchasePrice { get => Get(3); set => Set(value); }
+        public int RulesNotExistsPurchasePrice { get => Get(3); set => Set(value); }
+        public string ManDelInDefaultImportPath { get => Get<string>(); set => Set(value); }
+        public string ManDelOutDefaultImportPath { get => Get<string>(); set => Set(value); }
+        public string DiscountDefaultPathExport { get => Get<string>(); set => Set(value); }
+        public string DiscountDefaultImportPath { get => Get<string>(); set => Set(value); }
+        public string DiscountExportSheet { get => Get<string>(); set => Set(value); }
+        public int DiscountExportOpenExcel { get => Get<int>(); set => Set(value); }
+        public bool DiscountSelectSheetOnImport { get => Get<bool>(); set => Set(value); }
+        public int DiscountUpdateMode { get => Get<int>(); set => Set(value); }
+        public string InvoicesDefaultPathImport { get => Get<string>(); set => Set(value); }
+        public bool InvoicesSelectSheetOnImport { get => Get<bool>(); set => Set(value); }
+        public string AgreementsDefaultPathImport { get => Get<string>(); set => Set(value); }
+        public bool AgreementsSelectSheetOnImport { get => Get<bool>(); set => Set(value); }
+        public string VouchersImportDefaultPathExport { get => Get<string>(); set => Set(value); }
+        public bool VouchersSelectSheetOnImport { get => Get<bool>(); set => Set(value); }
+        public string CustomersDefaultPathExport { get => Get<string>(); set => Set(value); }
+        public string CustomersDefaultPathImport { get => Get<string>(); set => Set(value); }
+        public int CustomersOpenExcel { get => Get<int>(); set => Set(value); }
+        public bool CustomersExportFTP { get => Get<bool>(); set => Set(value); }
+        public bool ImportCustomersSelectSheet { get => Get<bool>(); set => Set(value); }
+        public string SuppliersDefaultPathExport { get => Get<string>(); set => Set(value); }
+        public string SuppliersDefaultPathImport { get => Get<string>(); set => Set(value); }
+        public int SuppliersOpenExcel { get => Get<int>(); set => Set(value); }
+        public bool SuppliersExportFTP { get => Get<bool>(); set => Set(value); }
+        public bool ImportSuppliersSelectSheet { get => Get<bool>(); set => Set(value); }
+        public string ContactsDefaultPathExport { get => Get<string>(); set => Set(value); }
+        public string ContactsDefaultPathImport { get => Get<string>(); set => Set(value); }
+        public int ContactsOpenExcel { get => Get<int>(); set => Set(value); }
+        public bool ContactsExportFTP { get => Get<bool>(); set => Set(value); }
+        public bool ImportContactsSelectSheet { get => Get<bool>(); set => Set(value); }
+        public string CustomerArticlesDefaultPathExport { get => Get<string>(); set => Set(value); }
+        public string CustomerArticlesDefaultPathImport { get => Get<string>(); set => Set(value); }
+        public int CustomerArticlesOpenExcel { get => Get<int>(); set => Set(value); }
+        public bool CustomerArticlesExportFTP { get => Get<bool>(); set => Set(value); }
+        public bool ImportCustomerArticlesSelectSheet { get => Get<bool>(); set => Set(value); }
+
+        /// <summary>Artikelimportens regler får sina standardvärden.</summary>
+        public void SetDefaultRulesArticles()
+        {
+            SetDefaults("RulesExistsArticle", "RulesNotExistsArticle", "RulesExistsArticleGroup", "RulesNotExistsArticleGroup", "RulesExistsCountry",
+                "RulesNotExistsCountry", "RulesExistsAccount", "RulesNotExistsAccount", "RulesExistsPricelist", "RulesNotExistsPricelist",
+                "RulesExistsUnit", "RulesNotExistsUnit", "RulesExistsSupplier", "RulesNotExistsSupplier", "RulesExistsArticleNames", "RulesNotExistsArticleNames");
+        }
+
+        /// <summary>Inköpsprisimportens regler får sina standardvärden.</summary>
+        public void SetDefaultRulesPurchasePrices()
+        {
+            SetDefaults("RulesExistsPurchasePrice", "RulesNotExistsPurchasePrice");
+        }
+
+        void SetDefaults(params string[] names)
+        {
+            var defaults = new StdAppSettings();
+            foreach (var p in names.Select(n => GetType().GetProperty(n)))
+            {
+                p.SetValue(this, p.GetValue(defaults));
+            }
+        }
     }
 }

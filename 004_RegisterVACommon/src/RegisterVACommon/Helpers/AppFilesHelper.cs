@@ -47,6 +47,22 @@ namespace RegisterVACommon.Helpers
             MoveFile(file, Path.Combine(GetExportFolder(folder), Path.GetFileName(file)));
         }
 
+        /// <summary>
+        /// Flyttar en fil som programmet har gjort om till exportmappen Exports.
+        /// </summary>
+        public static void MoveToFolder(string file)
+        {
+            MoveToFolder(file, ExportWorkFolders.Exports);
+        }
+
+        /// <summary>
+        /// Exempelfilerna ligger i mappen Exempelfiler bredvid programmet.
+        /// </summary>
+        public static string GetExampleFilesFolder()
+        {
+            return Path.Combine(GetExecutingFolder(), "Exempelfiler");
+        }
+
         public static void MoveFile(string source, string target)
         {
             if (File.Exists(target))
