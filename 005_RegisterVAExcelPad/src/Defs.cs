@@ -93,9 +93,10 @@ namespace RegisterVAExcelPad
         public static readonly String SEARCH_BETWEEN_SEPARATOR = "..";
 
         /// <summary>
-        /// Folder name only; it is resolved relative to wherever the caller combines it.
+        /// The Plugins folder beside the program, where MEF's DirectoryCatalog looks for a
+        /// relative name too.
         /// </summary>
-        internal static readonly String PlUGINS_FOLDER = "Plugins";
+        internal static readonly String PlUGINS_FOLDER = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
 
         /// <summary>
         /// These are static fields, not readonly, so any code can reassign them and the change

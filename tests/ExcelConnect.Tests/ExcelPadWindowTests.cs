@@ -22,6 +22,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using RegisterVACommon.E;
 using Modules = RegisterVACommon.E.Modules;
 
 namespace ExcelConnect.Tests
@@ -77,9 +78,9 @@ namespace ExcelConnect.Tests
                             Shown.Add(text);
                         }
                         if (form.GetType().GetField("owner", Members)?.GetValue(form) is FileDialog dialog && File != null)
-                            Field<ComboBox>(dialog, "fileNameComboBox").Text = File;
-                        var answers = text != null && No.Contains(text) ? new[] { "No" } : new[] { "Yes", "OK", "Save", "Open", "Öppna" };
-                        var button = All(form).OfType<Button>().FirstOrDefault(b => answers.Contains(b.Text));
+                            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Members).GetValue(dialog)).Text = File;
+                        var answers = text != null && No.Contains(text) ? new[] { "No" } : new[] { "Save", "Open", "Yes", "OK", "Öppna" };
+                        var button = answers.Select(a => All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text == a)).FirstOrDefault(b => b != null);
                         form.BeginInvoke(new Action(() => button?.PerformClick()));
                     }
                 };
@@ -89,6 +90,16 @@ namespace ExcelConnect.Tests
             static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
             public void Dispose() => timer.Dispose();
+        }
+
+        /// <summary>The profile folder (settings, mapping files, export folders) in a new folder while it lives.</summary>
+        class TempProfile : IDisposable
+        {
+            readonly string old = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+            public TempProfile() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", TestFolders.NewFolder());
+
+            public void Dispose() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", old);
         }
 
         static MainGUI Window()
@@ -193,6 +204,255 @@ namespace ExcelConnect.Tests
                 Assert.Equal("Ny skruv", company.Scalar("select benaemn from art where artnr = 'A1'"));
                 Assert.Empty(dialogs.Messages);
             }
+        }
+
+        [Fact]
+        public void ResultsTreeIsSearchedAndExpandedAndExportedToExcel()
+        {
+            new TestCompany();
+            var result = new SaveToVismaResultsModel();
+            result.Items.Add(new SaveToVismaResultsModelItem("Artikeln skapades", MessageType.ACTION, ExcelPadRegistrys.ARTICLE, ExcelPadAddUpdateAction.ADD, "A1"));
+            result.Items.Add(new SaveToVismaResultsModelItem("Enheten KG finns inte", MessageType.ERROR, ExcelPadRegistrys.ARTICLE, ExcelPadAddUpdateAction.CANCEL, "B2"));
+            var file = Path.Combine(TestFolders.NewFolder(), "resultat.xlsx");
+            using (var dialogs = new Dialogs { File = file })
+            using (var w = Window())
+            {
+                // An import's handler shows its result so.
+                var tree = Field<TreeView>(w, "resTree");
+                tree.Nodes.Add(result.AsTree);
+                tree.Tag = result;
+                var tabs = Field<TabControl>(w, "tabControlModules");
+                tabs.SelectedTab = Field<TabPage>(w, "tabPageResultsTree");
+                var articles = tree.Nodes[0].Nodes[0];
+                TreeNode a1 = articles.Nodes[0], b2 = articles.Nodes[1];
+
+                Field<TextBox>(w, "tbresearch").Text = "b2";
+                Until(() => b2.IsExpanded);
+                Assert.True(articles.IsExpanded);
+                Assert.False(a1.IsExpanded);
+
+                tree.CollapseAll();
+                Field<Button>(w, "btnExpandErrors").PerformClick();
+                Assert.True(b2.IsExpanded && articles.IsExpanded);
+                Assert.False(a1.IsExpanded);
+
+                tree.SelectedNode = a1;
+                Field<Button>(w, "btnExpandTree").PerformClick();
+                Assert.True(a1.IsExpanded);
+
+                dialogs.No.Add("Vill du öppna filen?");
+                Field<Button>(w, "btnExportExcel").PerformClick();
+                Assert.Equal(new[] { "Vill du öppna filen?" }, dialogs.Messages);
+                using (var p = new ExcelPackage(new FileInfo(file)))
+                {
+                    var sheet = p.Workbook.Worksheets["Blad1"];
+                    Assert.Equal(new[] { "Nyckel", "Meddelande" }, new[] { sheet.Cells["A1"].Text, sheet.Cells["B1"].Text });
+                    Assert.Equal(new[] { "B2", "Enheten KG finns inte" }, new[] { sheet.Cells["A3"].Text, sheet.Cells["B3"].Text });
+                }
+            }
+        }
+
+        /// <summary>An import plugin and an EXPORT_DYNAMIC plugin whose conversion copies the file.</summary>
+        const string PluginSource = @"
+using System; using System.Collections.Generic; using System.ComponentModel.Composition; using System.IO; using System.Windows.Forms; using RegisterVAPluginLib;
+public class PluginControl : UserControl, IPluginControl
+{
+    public Button Go = new Button { Text = ""Kör"" };
+    public PluginControl() { Controls.Add(Go); }
+    public IButtonControl AcceptButton { get { return Go; } }
+    public object DataSource { get; set; }
+    public string SelectedFile { get; set; }
+}
+public class Filter { public string CustomerNr { get; set; } public KeyValuePair<int, string>[] Filters { get; set; } }
+public abstract class CopyPlugin : IPlugin, ITransformer
+{
+    public PluginControl Control = new PluginControl();
+    public abstract string Title { get; }
+    public abstract int Module { get; }
+    public string SettingsFilename { get { return Title + "".xml""; } }
+    public void LoadSettings(string path) { }
+    public void SaveSettings(string path) { }
+    public void Init(object settings) { }
+    public IPluginControl GetUserControl() { return Control; }
+    public string DestinationSheet { get { return ""Artiklar""; } }
+    public IEnumerable<TransformError> GetErrors() { return new TransformError[0]; }
+    public void ConvertFile(string source, string destination, string[] args) { File.Copy(source, destination, true); }
+}
+[Export(typeof(IPlugin))] public class ImportPlugin : CopyPlugin { public override string Title { get { return ""Testimport""; } } public override int Module { get { return IMPORT; } } }
+[Export(typeof(IPlugin))] public class ExportPlugin : CopyPlugin
+{
+    public ExportPlugin() { Control.DataSource = new Filter { CustomerNr = ""K1"", Filters = new[] { new KeyValuePair<int, string>(2, ""A1"") } }; }
+    public override string Title { get { return ""Testexport""; } }
+    public override int Module { get { return EXPORT; } }
+}";
+
+        [Fact]
+        public void PluginsFromThePluginsFolderAreListedAndRunTheirImportAndExport()
+        {
+            var company = new TestCompany();
+            company.Sql("insert into enhet (kod, text, decimaler) values ('ST', 'Styck', 0); insert into kund (kundnr, namn) values ('K1', 'Kunden AB');"
+                + "insert into art (artnr, benaemn, enhkod) values ('A1', 'Skruv', 'ST'); insert into art (artnr, benaemn, enhkod) values ('A2', 'Mutter', 'ST')");
+            var folder = TestFolders.NewFolder();
+            var source = PluginSource.Replace("IMPORT", ((int)Modules.IMPORT_ARTICLES).ToString()).Replace("EXPORT", ((int)Modules.EXPORT_DYNAMIC).ToString());
+            var plugins = Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins")).FullName;
+            var compiled = new CSharpCodeProvider().CompileAssemblyFromSource(new CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll",
+                "System.ComponentModel.Composition.dll", typeof(MainGUI).Assembly.Location }, Path.Combine(plugins, "Testplugin.dll")), source);
+            Assert.Empty(compiled.Errors);
+            var articles = Path.Combine(folder, "artiklar.xlsx");
+            using (var p = new ExcelPackage(new FileInfo(articles)))
+            {
+                var sheet = p.Workbook.Worksheets.Add("Artiklar");
+                sheet.Cells["A1"].Value = "Artikelnummer";
+                sheet.Cells["B1"].Value = "Benämning";
+                sheet.Cells["A2"].Value = "A1";
+                sheet.Cells["B2"].Value = "Ny skruv";
+                p.Save();
+            }
+            var csv = Path.Combine(folder, "priser.csv");
+            try
+            {
+                PluginContainer.Load();
+            }
+            finally
+            {
+                Directory.Delete(plugins, true);
+            }
+            using (new TempProfile())
+            using (var dialogs = new Dialogs { File = csv })
+            using (var w = Window())
+            {
+                var items = Field<ListView>(w, "lvModules").Items.Cast<ListViewItem>().Where(i => i.Group.Header == "Tillägg").ToArray();
+                Assert.Equal(new[] { "Testexport", "Testimport" }, items.Select(i => i.Text).OrderBy(t => t));
+                var tabs = Field<TabControl>(w, "tabControlModules");
+
+                var import = (dynamic)items.Single(i => i.Text == "Testimport").Tag;
+                import.Control.SelectedFile = articles;
+                Select(w, import);
+                Assert.Equal("Testimport", tabs.SelectedTab.Name);
+                ((Button)import.Control.Go).PerformClick();
+                var history = Field<BindingList<InvoiceImportHistory>>(w, "invoicesimporthist");
+                Until(() => history.Count == 1);
+                Assert.Equal("Ny skruv", company.Scalar("select benaemn from art where artnr = 'A1'"));
+
+                var export = (dynamic)items.Single(i => i.Text == "Testexport").Tag;
+                Select(w, export);
+                Select(w, export);
+                Assert.Equal("Testexport", tabs.SelectedTab.Name);
+                Assert.Equal(1, tabs.TabPages.Cast<TabPage>().Count(t => t.Name == "Testexport"));
+                ((Button)export.Control.Go).PerformClick();
+                Until(() => File.Exists(csv));
+                using (var p = new ExcelPackage(new FileInfo(csv)))
+                {
+                    var cells = p.Workbook.Worksheets[1].Cells.Select(c => c.Text).ToArray();
+                    Assert.Contains("A1", cells);
+                    Assert.DoesNotContain("A2", cells);
+                }
+                Assert.Empty(dialogs.Messages);
+            }
+        }
+
+        [Fact]
+        public void ExampleFileOfTheRoutineAndTheLogFolderAreOpened()
+        {
+            new TestCompany();
+            // The example workbook is a script here, so that opening it is seen: Mono runs an
+            // executable file instead of handing it to the desktop.
+            var examples = Directory.CreateDirectory(AppFilesHelper.GetExampleFilesFolder()).FullName;
+            var opened = Path.Combine(TestFolders.NewFolder(), "opened.txt");
+            var example = Path.Combine(examples, "Artiklar.xlsx");
+            File.WriteAllText(example, "#!/bin/sh\necho \"$0\" > " + opened + "\n");
+            Process.Start(new ProcessStartInfo("chmod", "+x " + example) { UseShellExecute = false }).WaitForExit();
+            try
+            {
+                using (var dialogs = new Dialogs())
+                using (var w = Window())
+                {
+                    Select(w, (int)Modules.IMPORT_ARTICLES);
+                    Field<Button>(w, "btnOpenExample").PerformClick();
+                    Until(() => File.Exists(opened) && File.ReadAllText(opened).Length > 0);
+                    Assert.Equal(example, File.ReadAllText(opened).Trim());
+
+                    // The log folder is the one log4net writes to (App.config); the desktop that
+                    // would show it is missing here.
+                    Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BELNOLIO", "ExcelConnect", "Logs"),
+                        AppFilesHelper.GetDefaultLogFolder());
+                    try
+                    {
+                        Field<Button>(w, "btnShowLog").PerformClick();
+                    }
+                    catch (System.ComponentModel.Win32Exception)
+                    {
+                    }
+                    Assert.Empty(dialogs.Messages);
+                }
+            }
+            finally
+            {
+                Directory.Delete(examples, true);
+            }
+        }
+
+        [Fact]
+        public void ExcelConnectPageSavesAndResetsSettingsAndRefusesDuplicates()
+        {
+            new TestCompany();
+            var settings = Globals.Instance.Settings;
+            using (new TempProfile())
+            {
+                using (var dialogs = new Dialogs())
+                using (var dialog = new SettingsDialog())
+                {
+                    dialog.Show();
+                    var page = dialog.ExcelPad;
+                    dialog.Tabs.SelectedTab = (TabPage)page.Parent;
+                    Application.DoEvents();
+                    var inner = Field<TabControl>(page, "tabModulesInner");
+                    var ok = (Button)dialog.AcceptButton;
+
+                    // The licence takes routines out of the list; the others still open their own pages.
+                    var routine = Field<ComboBox>(page, "comboRoutine");
+                    Assert.Equal(6, routine.Items.Count);
+                    routine.SelectedItem = "Export - Kundartiklar";
+                    Assert.Equal("tabCustomerArticleExport", inner.SelectedTab.Name);
+                    routine.SelectedItem = "Artiklar - Import";
+                    Application.DoEvents();
+                    Field<CheckBox>(page, "cbImportSelectSheet").Checked = true;
+                    Assert.True(settings.SelectSheetOnImport);
+
+                    settings.RulesExistsArticle = 0;
+                    Call(page, "btnResetRulesDef_Click", null, EventArgs.Empty);
+                    Assert.Equal(3, settings.RulesExistsArticle);
+                    Assert.Equal(3, Field<ComboBox>(page, "cbRulesArticlesExists").SelectedValue);
+
+                    var mapping = new MappingSettingItem { M1 = 0, M2 = 1, ExcelSheet = "Data", ExcelColumn = 1 };
+                    Globals.Instance.ExportArticlesMappings.AddRange(new[] { mapping, new MappingSettingItem { M1 = 0, M2 = 2, ExcelSheet = "Data", ExcelColumn = 1 } });
+                    ok.PerformClick();
+                    Assert.NotEqual(DialogResult.OK, dialog.DialogResult);
+                    Assert.Equal("tabExportArticles", inner.SelectedTab.Name);
+                    mapping.ExcelColumn = 2;
+
+                    Globals.Instance.PricelistSettings.AddRange(new[] { new PricelistSetting(1, "A"), new PricelistSetting(1, "B") });
+                    Assert.False(page.ValidateSettings());
+                    Application.DoEvents();
+                    var pricelists = Field<DataGridView>(Field<UserControl>(page, "ucPricelists1"), "grid");
+                    Assert.Equal(2, pricelists.Rows.Cast<DataGridViewRow>().Count(r => r.ErrorText != ""));
+                    Globals.Instance.PricelistSettings[1].Idx = 2;
+                    ok.PerformClick();
+                    Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                    Assert.Empty(dialogs.Messages);
+                }
+
+                // What OK saved is loaded back.
+                settings.SelectSheetOnImport = false;
+                Globals.Instance.ExportArticlesMappings.Clear();
+                Globals.Instance.PricelistSettings.Clear();
+                Globals.Instance.Load();
+                Assert.True(settings.SelectSheetOnImport);
+                Assert.Equal(new int?[] { 2, 1 }, Globals.Instance.ExportArticlesMappings.Select(m => m.ExcelColumn));
+                Assert.Equal(new[] { 1, 2 }, Globals.Instance.PricelistSettings.Select(p => p.Idx));
+            }
+            Globals.Instance.ExportArticlesMappings.Clear();
+            Globals.Instance.PricelistSettings.Clear();
         }
     }
 }

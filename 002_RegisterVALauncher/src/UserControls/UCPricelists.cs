@@ -16,12 +16,14 @@ namespace RegisterVALauncher.UserControls
     {
         private List<PricelistSetting> datasource;
         private readonly BindingSource bs = new BindingSource();
-        private readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = true };
+        private readonly HashSet<int> errors = new HashSet<int>();
+        private readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = true, AllowUserToAddRows = false };
         private readonly Button btnLoad = new Button { Text = "Hämta prislistor från Visma", AutoSize = true, Dock = DockStyle.Top };
 
         public UCPricelists()
         {
             grid.DataSource = bs;
+            grid.DataBindingComplete += (s, e) => MarkErrors();
             btnLoad.Click += BtnLoad_Click;
             Controls.Add(grid);
             Controls.Add(btnLoad);
@@ -60,13 +62,14 @@ namespace RegisterVALauncher.UserControls
             }
         }
 
+        /// <summary>
+        /// Tabellen läser om listan (den kan ha ändrats utanför) och tar bort felmarkeringarna.
+        /// </summary>
         public void ResetErrors()
         {
-            foreach (DataGridViewRow row in grid.Rows)
-            {
-                row.ErrorText = string.Empty;
-                row.DefaultCellStyle.BackColor = Color.Empty;
-            }
+            errors.Clear();
+            bs.ResetBindings(false);
+            MarkErrors();
         }
 
         /// <summary>
@@ -74,14 +77,20 @@ namespace RegisterVALauncher.UserControls
         /// </summary>
         public void AddErrors(IEnumerable<int> idxs)
         {
-            var dup = new HashSet<int>(idxs);
+            errors.UnionWith(idxs);
+            MarkErrors();
+        }
+
+        /// <summary>
+        /// Raderna visas först när tabellen syns, så markeringarna görs om när den har bundits.
+        /// </summary>
+        private void MarkErrors()
+        {
             foreach (DataGridViewRow row in grid.Rows)
             {
-                if (row.DataBoundItem is PricelistSetting pl && dup.Contains(pl.Idx))
-                {
-                    row.ErrorText = "Numret finns på flera prislistor";
-                    row.DefaultCellStyle.BackColor = Color.MistyRose;
-                }
+                var error = row.DataBoundItem is PricelistSetting pl && errors.Contains(pl.Idx);
+                row.ErrorText = error ? "Numret finns på flera prislistor" : string.Empty;
+                row.DefaultCellStyle.BackColor = error ? Color.MistyRose : Color.Empty;
             }
         }
     }
