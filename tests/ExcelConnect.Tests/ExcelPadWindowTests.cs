@@ -57,6 +57,7 @@ namespace ExcelConnect.Tests
         class Dialogs : IDisposable
         {
             public readonly List<string> Messages = new List<string>();
+            public readonly List<string> Titles = new List<string>();
             public readonly HashSet<string> No = new HashSet<string>();
             public string File;
             readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -71,6 +72,7 @@ namespace ExcelConnect.Tests
                         if (answered.TryGetValue(form, out var at) && DateTime.Now - at < TimeSpan.FromSeconds(1))
                             continue;
                         answered[form] = DateTime.Now;
+                        Titles.Add(form.Text);
                         var text = form.GetType().GetField("msgbox_text", Members)?.GetValue(form) as string;
                         if (text != null)
                         {
@@ -121,12 +123,16 @@ namespace ExcelConnect.Tests
         public void EachRoutineOfTheListOpensItsTabOrTheLicenceMessage()
         {
             new TestCompany();
+            using (new TempProfile())
             using (var dialogs = new Dialogs())
-            using (var w = Window())
+            using (var main = new MainForm())
             {
+                // The program's window opens the module's window; its "Inställningar" opens the settings.
+                main.Show();
+                main.OpenModule(RegisterVAExcelPad.Modules.ModuleInfo.Instance);
+                var w = (MainGUI)RegisterVAExcelPad.Modules.ModuleInfo.Instance.GUI;
+                Application.DoEvents();
                 var tabs = Field<TabControl>(w, "tabControlModules");
-                var settingsOpened = 0;
-                w.OpenSettings += (s, e) => settingsOpened++;
                 var free = new Dictionary<Modules, string> { { Modules.EXPORT_ARTICLES, "tabExportArticles" }, { Modules.IMPORT_ARTICLES, "tabImportArticles" },
                     { Modules.EXPORT_SALES_PRICES, "tabExportPricelists" }, { Modules.IMPORT_SALES_PRICES, "tabImportPricelists" } };
 
@@ -147,7 +153,8 @@ namespace ExcelConnect.Tests
                         Assert.Equal("tabPageResultsTree", tabs.SelectedTab.Name);
                     }
                 }
-                Assert.Equal(1, settingsOpened);
+                Assert.Equal(1, dialogs.Titles.Count(t => t == "Inställningar"));
+                w.Dispose();
             }
         }
 
