@@ -106,6 +106,7 @@ namespace RegisterVAExcelPad
             }
 
             Globals.Instance.Settings.PropertyChanged += Settings_PropertyChanged;
+            Disposed += (s, a) => Globals.Instance.Settings.PropertyChanged -= Settings_PropertyChanged;
             SetArticleCondRegistry();
             SetArticleCondText();
             SetPurchasepricesCondRegistry();

@@ -154,7 +154,12 @@ namespace ExcelConnect.Tests
                     }
                 }
                 Assert.Equal(1, dialogs.Titles.Count(t => t == "Inställningar"));
-                w.Dispose();
+
+                // A closed window opens again.
+                w.Close();
+                main.OpenModule(RegisterVAExcelPad.Modules.ModuleInfo.Instance);
+                Assert.True(RegisterVAExcelPad.Modules.ModuleInfo.Instance.GUI.Visible);
+                RegisterVAExcelPad.Modules.ModuleInfo.Instance.GUI.Dispose();
             }
         }
 

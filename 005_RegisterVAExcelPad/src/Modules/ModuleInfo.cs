@@ -42,9 +42,9 @@ namespace RegisterVAExcelPad.Modules
         {
             get
             {
-                // The main window is built on first use and then reused. Once it is disposed it is
-                // not rebuilt.
-                if (gui == null)
+                // The main window is built on first use and then reused; a closed (disposed) window is
+                // built anew.
+                if (gui == null || gui.IsDisposed)
                 {
                     gui = new MainGUI();
                 }
