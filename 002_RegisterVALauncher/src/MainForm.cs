@@ -65,6 +65,8 @@ namespace RegisterVALauncher
             ApplicationController.Instance.AddModule(RegisterVADataRenamer.Modules.DataRenamer.ModuleInfo.Instance);
             ApplicationController.Instance.AddModule(RegisterVASQLPad.Modules.SQLPad.ModuleInfo.Instance);
 
+            ApplicationController.Instance.AddModule(RegisterVAExcelPad.Modules.ModuleInfo.Instance);
+
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
             {
                 modulesMenu.DropDownItems.Add(module.Title, null, (s, e) => OpenModule(module));
@@ -106,6 +108,12 @@ namespace RegisterVALauncher
         public void OpenModule(IModuleInfo module)
         {
             Form gui = module.GUI;
+            // ExcelPads val "Inställningar" i rutinlistan öppnar inställningarna.
+            if (gui is RegisterVAExcelPad.MainGUI excelPad)
+            {
+                excelPad.OpenSettings -= ExcelPad_OpenSettings;
+                excelPad.OpenSettings += ExcelPad_OpenSettings;
+            }
             if (gui.MdiParent == null)
             {
                 gui.MdiParent = this;
@@ -121,6 +129,11 @@ namespace RegisterVALauncher
             }
             gui.Show();
             gui.Activate();
+        }
+
+        void ExcelPad_OpenSettings(object sender, EventArgs e)
+        {
+            OpenSettings();
         }
 
         bool started;

@@ -1,26 +1,12 @@
 using BELNOLIOCommonClasses;
-using BELNOLIOCommonClasses.Extensions;
 using BELNOLIOCommonClasses.Logging;
-using BELNOLIOCommonClasses.Mailing;
-using BELNOLIOCommonViews.Controllers;
-using BELNOLIOCommonViews.Helpers;
-using BELNOLIOCommonViews.Localization;
-using BELNOLIOCommonViews.ManagerForms.Login;
-using BELNOLIOCommonViews.Mailing;
 using RegisterVACommon;
 using RegisterVACommon.Controllers;
-using RegisterVACommon.Controls;
-using RegisterVACommon.Dialogs;
 using RegisterVACommon.E;
 using RegisterVACommon.Helpers;
-using RegisterVACommon.Models.FTP;
-using RegisterVACommon.Models.Results;
 using RegisterVAExcelPad.Controllers;
 using RegisterVAExcelPad.Dialogs;
-using RegisterVAExcelPad.Models.ExcelPad.STK;
 using RegisterVAExcelPad.Models.History;
-using RegisterVAExcelPad.Models.Procurements;
-using RegisterVAExcelPad.Models.Reports;
 using RegisterVAExcelPad.Models.Results;
 using System;
 using System.Data;
@@ -30,8 +16,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using static RegisterVACommon.Controls.UEMemEdit;
-using static RegisterVACommon.Dialogs.ExportToXMLDialog;
 using ApplicationController = RegisterVAExcelPad.Controllers.ApplicationController;
 
 namespace RegisterVAExcelPad
@@ -351,8 +335,9 @@ namespace RegisterVAExcelPad
         #region Vouchers
 
         /// <summary>
-        /// Always shows the sheet dialog for vouchers. Cancelling it imports without a sheet name,
-        /// whereas confirming with no sheet aborts.
+        /// Shows the sheet dialog for vouchers when VouchersSelectSheetOnImport is set. Without it,
+        /// or when it is cancelled, the default sheet is imported, whereas confirming with no sheet
+        /// aborts.
         /// </summary>
         private async void btnImportVouchers_Click(object sender, EventArgs e)
         {
@@ -399,7 +384,7 @@ namespace RegisterVAExcelPad
                     Path = path
                 })
                 {
-                    if (System.Windows.Forms.DialogResult.OK == dialog.ShowDialog())
+                    if (Globals.Instance.Settings.VouchersSelectSheetOnImport && System.Windows.Forms.DialogResult.OK == dialog.ShowDialog())
                     {
                         var sheet = dialog.Sheet;
                         if (string.IsNullOrEmpty(sheet))
@@ -501,7 +486,7 @@ namespace RegisterVAExcelPad
                 // fails here first.
                 var sheetsTemp = ApplicationController.GetExcelSheets(path);
 
-                if (Globals.Instance.Settings.SelectSheetOnImport)
+                if (Globals.Instance.Settings.AgreementsSelectSheetOnImport)
                 {
                     using (var dialog = new SelectExcelSheetDialog
                     {
@@ -624,7 +609,7 @@ namespace RegisterVAExcelPad
                 }
                 else
                 {
-                    resultsTemp = await ApplicationController.ImportCustomers(tbImportCustomersPath.Text);
+                    resultsTemp = await ApplicationController.ImportCustomers(tbImportCustomersPath.Text, null);
                 }
 
                 if (resultsTemp != null)
@@ -778,7 +763,7 @@ namespace RegisterVAExcelPad
                 }
                 else
                 {
-                    resultsTemp = await ApplicationController.ImportSuppliers(tbImportSuppliersPath.Text);
+                    resultsTemp = await ApplicationController.ImportSuppliers(tbImportSuppliersPath.Text, null);
                 }
 
                 if (resultsTemp != null)
@@ -870,7 +855,7 @@ namespace RegisterVAExcelPad
                 }
                 else
                 {
-                    resultsTemp = await ApplicationController.ImportContacts(tbImportContactsPath.Text);
+                    resultsTemp = await ApplicationController.ImportContacts(tbImportContactsPath.Text, null);
                 }
 
                 if (resultsTemp != null)

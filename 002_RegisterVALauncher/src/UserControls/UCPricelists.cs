@@ -1,0 +1,97 @@
+using BELNOLIOCommonClasses.Logging;
+using RegisterVACommon.DataTypes;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace RegisterVALauncher.UserControls
+{
+    /// <summary>
+    /// Prislistornas inställningar (nummer, kod, export, borttagen) i en tabell. Ändringarna görs
+    /// direkt i listan som ges som DataSource.
+    /// </summary>
+    public class UCPricelists : UserControl
+    {
+        private List<PricelistSetting> datasource;
+        private readonly BindingSource bs = new BindingSource();
+        private readonly HashSet<int> errors = new HashSet<int>();
+        private readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, AutoGenerateColumns = true, AllowUserToAddRows = false };
+        private readonly Button btnLoad = new Button { Text = "Hämta prislistor från Visma", AutoSize = true, Dock = DockStyle.Top };
+
+        public UCPricelists()
+        {
+            grid.DataSource = bs;
+            grid.DataBindingComplete += (s, e) => MarkErrors();
+            btnLoad.Click += BtnLoad_Click;
+            Controls.Add(grid);
+            Controls.Add(btnLoad);
+        }
+
+        public List<PricelistSetting> DataSource
+        {
+            get => datasource;
+            set
+            {
+                datasource = value;
+                bs.DataSource = (object)value ?? typeof(PricelistSetting);
+            }
+        }
+
+        /// <summary>
+        /// Lägger till Vismas prislistor som saknas i listan, med nästa lediga nummer.
+        /// </summary>
+        private void BtnLoad_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                foreach (var pl in RegisterVAExcelPad.Controllers.ApplicationController.LoadPricelistsFromVisma())
+                {
+                    if (!datasource.Any(x => string.Equals(x.Code, pl.Code, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        pl.Idx = datasource.Select(x => x.Idx).DefaultIfEmpty(0).Max() + 1;
+                        bs.Add(pl);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LogController.Instance.ItemError("Kunde inte hämta prislistor", ex);
+                MessageBox.Show("Kunde inte hämta prislistor: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Tabellen läser om listan (den kan ha ändrats utanför) och tar bort felmarkeringarna.
+        /// </summary>
+        public void ResetErrors()
+        {
+            errors.Clear();
+            bs.ResetBindings(false);
+            MarkErrors();
+        }
+
+        /// <summary>
+        /// Markerar raderna vars nummer förekommer flera gånger.
+        /// </summary>
+        public void AddErrors(IEnumerable<int> idxs)
+        {
+            errors.UnionWith(idxs);
+            MarkErrors();
+        }
+
+        /// <summary>
+        /// Raderna visas först när tabellen syns, så markeringarna görs om när den har bundits.
+        /// </summary>
+        private void MarkErrors()
+        {
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                var error = row.DataBoundItem is PricelistSetting pl && errors.Contains(pl.Idx);
+                row.ErrorText = error ? "Numret finns på flera prislistor" : string.Empty;
+                row.DefaultCellStyle.BackColor = error ? Color.MistyRose : Color.Empty;
+            }
+        }
+    }
+}
