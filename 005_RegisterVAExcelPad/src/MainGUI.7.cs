@@ -141,9 +141,39 @@ namespace RegisterVAExcelPad
 		{
 			// The FTP setting decides between the FTP export and the save-to-file export.
 			if (Globals.Instance.Settings.CustomerArticlesExportFTP)
-				await ExportSupplierFTP();
+				await ExportCustomerArticlesFTP();
 			else
 				await ExportCustomerArticles();
+		}
+
+		/// <summary>
+		/// Exports the customer articles to the send folder and sends it by FTP, as the customer
+		/// and supplier FTP exports do.
+		/// </summary>
+		private async Task ExportCustomerArticlesFTP()
+		{
+			var path = Path.Combine(AppFilesHelper.GetExportFolder(AppFilesHelper.ExportWorkFolders.Exports), "kundartiklar" + DateTime.Now.ToString(@"yyyyMMddHHmmss") + ".xlsx");
+			try
+			{
+				Cursor = Cursors.WaitCursor;
+				btnExportCustomerArticles.Enabled = false;
+				await ApplicationController.ExportCustomerArticles(path);
+				customerArticleExporthistory.Add(new CustomerArticleExportHistory(true, path));
+				AppFilesHelper.MoveToFolder(path, AppFilesHelper.ExportWorkFolders.FTP);
+				var send = RegisterVACommon.Controllers.ApplicationController.SendToFTP();
+				LogController.Instance.ItemInfo($"Skickade {send} filer till ftp");
+			}
+			catch (Exception ex)
+			{
+				LogController.Instance.ItemError("Kunde inte exportera kundartiklar till ftp", ex);
+				MessageBox.Show("Kunde inte exportera kundartiklar till ftp, se loggen för mer information");
+				customerArticleExporthistory.Add(new CustomerArticleExportHistory(false, path));
+			}
+			finally
+			{
+				Cursor = Cursors.Default;
+				btnExportCustomerArticles.Enabled = true;
+			}
 		}
 
 		private async Task ExportCustomerArticles()
