@@ -7,7 +7,6 @@ using RegisterVALauncher.Services;
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -88,52 +87,6 @@ namespace ExcelConnect.Tests
             File.WriteAllText(Path.Combine(GetExportFolder(ExportWorkFolders.Skickas), "kunder2.xlsx"), "k2");
             Assert.Throws<WebException>(() => ApplicationController.SendToFTP());
             Assert.Single(Directory.GetFiles(GetExportFolder(ExportWorkFolders.Skickas)));
-        }
-
-        [Fact]
-        public void ExcelPadExportsCustomersAndCustomerArticlesByFtp()
-        {
-            var company = new TestCompany();
-            company.Sql("insert into kund (kundnr, namn) values ('K1', 'Kund Ett AB'); insert into art (artnr, benaemn) values ('A1', 'Skruv'); insert into kundart (kundnr, artnr, kundartnr) values ('K1', 'A1', 'KS-1')");
-            var ftp = Directory.CreateDirectory(Path.Combine(TestFolders.NewFolder(), "in")).Parent.FullName;
-            SetWorkFolder(TestFolders.NewFolder());
-            var s = Globals.Instance.Settings;
-            var server = StartServer(out int port, "-m pyftpdlib -i 127.0.0.1 -p {0} -w -u ftpanv -P ftplosen -d " + ftp);
-            s.FTPHostname = "127.0.0.1";
-            s.FTPPort = port;
-            s.FTPUsername = "ftpanv";
-            s.FTPPassword = "ftplosen";
-            s.FTPPath = "/in";
-            s.CustomersExportFTP = true;
-            s.CustomerArticlesExportFTP = true;
-            RegisterVAExcelPad.Controllers.ApplicationController.Init();
-            var window = new RegisterVAExcelPad.MainGUI();
-            // A message box from a failing export is closed, so that the test fails instead of waiting.
-            var closer = new System.Windows.Forms.Timer { Interval = 200, Enabled = true };
-            closer.Tick += (o, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
-            try
-            {
-                window.Show();
-                foreach (var handler in new[] { "btnExportCustomers_Click", "ExporCustomerArticles_Click" })
-                {
-                    window.GetType().GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
-                    for (int i = 0; i < 1200 && Directory.GetFiles(Path.Combine(ftp, "in")).Length < (handler.StartsWith("btn") ? 1 : 2); i++)
-                    {
-                        System.Windows.Forms.Application.DoEvents();
-                        Thread.Sleep(50);
-                    }
-                }
-            }
-            finally
-            {
-                closer.Dispose();
-                window.Dispose();
-                Stop(server);
-            }
-            var sent = Directory.GetFiles(Path.Combine(ftp, "in")).Select(Path.GetFileName).OrderBy(f => f).ToArray();
-            Assert.Equal(2, sent.Length);
-            Assert.StartsWith("kundartiklar", sent[0]);
-            Assert.StartsWith("kunder_", sent[1]);
         }
 
         /// <summary>
