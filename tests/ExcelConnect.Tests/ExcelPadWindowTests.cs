@@ -28,17 +28,27 @@ using Modules = RegisterVACommon.E.Modules;
 namespace ExcelConnect.Tests
 {
     /// <summary>ExcelPad's window (MainGUI) and the launcher's ExcelConnect settings page, driven like a user.</summary>
-    public class ExcelPadWindowTests
+    public class ExcelPadWindowTests : IDisposable
     {
+        /// <summary>The closed windows go away before the next test, which may look at the display.</summary>
+        public void Dispose()
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
         const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
 
         static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Members).GetValue(o);
 
         static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Members).Invoke(o, args);
 
-        /// <summary>Runs the message loop until done (an async handler has finished).</summary>
         static List<string> Shown = new List<string>();
 
+        /// <summary>Runs the message loop until done (an async handler has finished).</summary>
         static void Until(Func<bool> done, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             var end = DateTime.Now.AddSeconds(60);
@@ -106,6 +116,13 @@ namespace ExcelConnect.Tests
 
         static MainGUI Window()
         {
+            // The handlers' awaits come back through Mono's WinForms context, which posts to one
+            // control, made on the first thread that used it. Tests run on changing threads (the
+            // program on one), so the control is made anew on this one.
+            var invoke = new Control();
+            invoke.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, invoke);
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             RegisterVAExcelPad.Controllers.ApplicationController.Init();
             var w = new MainGUI();
             w.Show();
@@ -160,6 +177,7 @@ namespace ExcelConnect.Tests
                 main.OpenModule(RegisterVAExcelPad.Modules.ModuleInfo.Instance);
                 Assert.True(RegisterVAExcelPad.Modules.ModuleInfo.Instance.GUI.Visible);
                 RegisterVAExcelPad.Modules.ModuleInfo.Instance.GUI.Dispose();
+                main.Close();
             }
         }
 
@@ -207,15 +225,52 @@ namespace ExcelConnect.Tests
 
                 company.Sql("update art set benaemn = 'Skruv' where artnr = 'A1'");
                 grid.Rows[0].Selected = true;
-                // A right click on the grid opens its menu (Mono sets the menu's source so).
-                var menu = Field<ContextMenuStrip>(w, "contextMenuStrip");
-                Call(menu, "SetSourceControl", grid);
-                menu.Show(grid, Point.Empty);
+                // A right click on the grid makes it the menu's source (Mono does it so).
+                Call(Field<ContextMenuStrip>(w, "contextMenuStrip"), "SetSourceControl", grid);
                 Field<ToolStripMenuItem>(w, "importeraFilIgenToolStripMenuItem").PerformClick();
                 Until(() => imported.Count == 2);
                 Assert.Equal("Ny skruv", company.Scalar("select benaemn from art where artnr = 'A1'"));
                 Assert.Empty(dialogs.Messages);
             }
+        }
+
+        [Fact]
+        public void CustomersAndCustomerArticlesExportedViaFtpArriveOnTheServer()
+        {
+            var company = new TestCompany();
+            company.Sql("insert into kund (kundnr, namn) values ('K1', 'Kund Ett AB'); insert into art (artnr, benaemn) values ('A1', 'Skruv');"
+                + "insert into kundart (kundnr, artnr, kundartnr) values ('K1', 'A1', 'KS-1')");
+            var ftp = Directory.CreateDirectory(Path.Combine(TestFolders.NewFolder(), "in")).FullName;
+            AppFilesHelper.SetWorkFolder(TestFolders.NewFolder());
+            var s = Globals.Instance.Settings;
+            var server = RemoteTests.StartServer(out int port, "-m pyftpdlib -i 127.0.0.1 -p {0} -w -u ftpanv -P ftplosen -d " + Path.GetDirectoryName(ftp));
+            s.FTPHostname = "127.0.0.1";
+            s.FTPPort = port;
+            s.FTPUsername = "ftpanv";
+            s.FTPPassword = "ftplosen";
+            s.FTPPath = "/in";
+            s.CustomersExportFTP = s.CustomerArticlesExportFTP = true;
+            try
+            {
+                using (var dialogs = new Dialogs())
+                using (var w = Window())
+                {
+                    // The routines' tabs are behind the licence; their buttons' handlers are not.
+                    Call(w, "btnExportCustomers_Click", null, EventArgs.Empty);
+                    Until(() => Field<BindingList<CustomerExportHistory>>(w, "customerexporthistory").Count == 1 && Directory.GetFiles(ftp).Length == 1);
+                    Call(w, "ExporCustomerArticles_Click", null, EventArgs.Empty);
+                    Until(() => Field<BindingList<CustomerArticleExportHistory>>(w, "customerArticleExporthistory").Count == 1 && Directory.GetFiles(ftp).Length == 2);
+                    Assert.Empty(dialogs.Messages);
+                }
+            }
+            finally
+            {
+                s.CustomersExportFTP = s.CustomerArticlesExportFTP = false;
+                RemoteTests.Stop(server);
+            }
+            var sent = Directory.GetFiles(ftp).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+            Assert.StartsWith("kundartiklar", sent[0]);
+            Assert.StartsWith("kunder_", sent[1]);
         }
 
         [Fact]

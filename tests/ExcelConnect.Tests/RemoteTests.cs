@@ -24,7 +24,7 @@ namespace ExcelConnect.Tests
     /// </summary>
     public class RemoteTests
     {
-        static Process StartServer(out int port, string args)
+        internal static Process StartServer(out int port, string args)
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -46,7 +46,7 @@ namespace ExcelConnect.Tests
         }
 
         /// <summary>timeout(1) hands the TERM on to the server.</summary>
-        static void Stop(Process p)
+        internal static void Stop(Process p)
         {
             Process.Start("kill", p.Id.ToString()).WaitForExit();
             p.WaitForExit();
