@@ -11,15 +11,12 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
+using static ExcelConnect.Tests.TestFolders;
+
 namespace ExcelConnect.Tests
 {
     public class DataRenamerTests
     {
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
         /// <summary>
         /// A company whose articles stand in art, pris, orderrad and a package table (artnr,
         /// paketartnr).

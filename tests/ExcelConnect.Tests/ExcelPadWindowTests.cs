@@ -25,6 +25,8 @@ using Xunit;
 using RegisterVACommon.E;
 using Modules = RegisterVACommon.E.Modules;
 
+using static ExcelConnect.Tests.TestFolders;
+
 namespace ExcelConnect.Tests
 {
     /// <summary>ExcelPad's window (MainGUI) and the launcher's ExcelConnect settings page, driven like a user.</summary>
@@ -41,10 +43,6 @@ namespace ExcelConnect.Tests
         }
 
         const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Members).GetValue(o);
-
-        static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Members).Invoke(o, args);
 
         static List<string> Shown = new List<string>();
 

@@ -14,20 +14,12 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
+using static ExcelConnect.Tests.TestFolders;
+
 namespace ExcelConnect.Tests
 {
     public class SqlPadTests
     {
-        static T Get<T>(object o, string name)
-        {
-            var type = o.GetType();
-            while (type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) == null)
-            {
-                type = type.BaseType;
-            }
-            return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
         /// <summary>
         /// Answers the modal dialogs that show while it lives, in turn; a dialog past the last
         /// step is cancelled. Seen holds each dialog's title and message.
@@ -70,28 +62,28 @@ namespace ExcelConnect.Tests
         /// <summary>Picks a file in an open or save dialog.</summary>
         static Action<Form> Choose(string file) => f =>
         {
-            var dialog = Get<FileDialog>(f, "owner");
-            Get<ComboBox>(dialog, "fileNameComboBox").Text = file;
-            Get<Button>(dialog, "openSaveButton").PerformClick();
+            var dialog = Field<FileDialog>(f, "owner");
+            Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
+            Field<Button>(dialog, "openSaveButton").PerformClick();
         };
 
         /// <summary>Fills in one of SQLPad's dialogs and presses its OK button.</summary>
         static Action<Form> Fill<T>(Action<T> fill) where T : Form => f =>
         {
             fill((T)f);
-            Get<Button>(f, "DoneBtn").PerformClick();
+            Field<Button>(f, "DoneBtn").PerformClick();
         };
 
         static void Click(MainGUI gui, string item)
         {
-            Get<ToolStripMenuItem>(gui, item).PerformClick();
+            Field<ToolStripMenuItem>(gui, item).PerformClick();
         }
 
         static DataTable Run(MainGUI gui, string sql)
         {
-            Get<TextBox>(gui, "ExpressionTB").Text = sql;
+            Field<TextBox>(gui, "ExpressionTB").Text = sql;
             Click(gui, "execSQLMenuItemToolStripMenuItem");
-            return (DataTable)Get<BindingSource>(gui, "ResultBS").DataSource;
+            return (DataTable)Field<BindingSource>(gui, "ResultBS").DataSource;
         }
 
         static MainGUI NewGui(TestCompany company)
@@ -122,7 +114,7 @@ namespace ExcelConnect.Tests
                 settings.Show();
                 settings.Tabs.SelectedTab = settings.Tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "SQLPad");
                 Assert.Same(ModuleInfo.Instance.SettingsGUI, settings.Tabs.SelectedTab.Controls[0]);
-                var negative = Get<CheckBox>(ModuleInfo.Instance.SettingsGUI, "AdjustNegativeStockItemsCB");
+                var negative = Field<CheckBox>(ModuleInfo.Instance.SettingsGUI, "AdjustNegativeStockItemsCB");
                 negative.Checked = !negative.Checked;
                 settings.AcceptButton.PerformClick();
                 Assert.Contains("<AdjustNegativeStockItems>" + negative.Checked.ToString().ToLower(), File.ReadAllText(ModuleInfo.Instance.SettingsFileName));
@@ -134,12 +126,12 @@ namespace ExcelConnect.Tests
         {
             using (var gui = NewGui(new TestCompany()))
             {
-                using (new Dialogs(Fill<ParamEditDialog>(d => Get<TextBox>(d, "ValueTB").Text = "A2")))
+                using (new Dialogs(Fill<ParamEditDialog>(d => Field<TextBox>(d, "ValueTB").Text = "A2")))
                 {
                     var result = Run(gui, "select artnr, benaemn from art where artnr = :nr");
                     Assert.Equal(new[] { "Mutter" }, result.Rows.Cast<DataRow>().Select(r => r["benaemn"]));
                 }
-                Assert.Equal("A2", Get<SqlPadAdminController>(gui, "admin").CachedParams.Single().Value);
+                Assert.Equal("A2", Field<SqlPadAdminController>(gui, "admin").CachedParams.Single().Value);
 
                 using (var dialogs = new Dialogs(Press(DialogResult.OK)))
                 {
@@ -156,7 +148,7 @@ namespace ExcelConnect.Tests
             using (var gui = NewGui(company))
             {
                 var result = Run(gui, "select artnr, benaemn from art order by artnr");
-                var rows = Get<BindingSource>(gui, "ResultBS");
+                var rows = Field<BindingSource>(gui, "ResultBS");
                 result.Rows[0]["benaemn"] = "Skruv M4";
                 rows.Position = 1;
                 result.Rows[1]["benaemn"] = "Mutter M4";
@@ -184,7 +176,7 @@ namespace ExcelConnect.Tests
                 Assert.Equal(new[] { "A1", "A2" }, sheet.Rows.Cast<DataRow>().Select(r => r["artnr"]));
                 Assert.Equal(new[] { "\"artnr\",\"benaemn\"", "\"A1\",\"Skruv\"", "\"A2\",\"Mutter\"" }, File.ReadAllLines(csv));
                 Assert.Equal(new[] { "artnr\tbenaemn", "A1\tSkruv", "A2\tMutter" }, File.ReadAllLines(txt));
-                var history = Get<ToolStripMenuItem>(gui, "filhistorikToolStripMenuItem").DropDownItems.Cast<ToolStripItem>();
+                var history = Field<ToolStripMenuItem>(gui, "filhistorikToolStripMenuItem").DropDownItems.Cast<ToolStripItem>();
                 Assert.Equal(new[] { "ut.txt", "ut.csv", "ut.xlsx" }, history.Select(i => i.Text).Take(3));
             }
         }
@@ -211,7 +203,7 @@ namespace ExcelConnect.Tests
 
                 // Saved cell by cell in a transaction: a bad cell on the second row leaves the first unchanged.
                 file = Sheet(new object[] { "artnr*", "ilager" }, new object[] { "A1", 5 }, new object[] { "A2", "många" });
-                var everyColumn = Fill<LessAnnoyingForm>(d => Get<CheckBox>(d, "UpdateEveryColumnCB").Checked = true);
+                var everyColumn = Fill<LessAnnoyingForm>(d => Field<CheckBox>(d, "UpdateEveryColumnCB").Checked = true);
                 using (var dialogs = new Dialogs(Choose(file), everyColumn, Press(DialogResult.OK)))
                 {
                     Click(gui, "importeraDataTillSqlresultatetToolStripMenuItem");
@@ -230,8 +222,8 @@ namespace ExcelConnect.Tests
                 Run(gui, "select artnr, benaemn, kortnamn from art where lagervara = 1");
                 var move = Fill<MoveFieldDataDialog>(d =>
                 {
-                    Get<ComboBox>(d, "SourceCB").SelectedItem = "benaemn";
-                    Get<ComboBox>(d, "DestCB").SelectedItem = "kortnamn";
+                    Field<ComboBox>(d, "SourceCB").SelectedItem = "benaemn";
+                    Field<ComboBox>(d, "DestCB").SelectedItem = "kortnamn";
                 });
                 using (new Dialogs(move))
                 {
@@ -254,7 +246,7 @@ namespace ExcelConnect.Tests
             using (var gui = NewGui(new TestCompany()))
             {
                 var file = NewFile("fraga.sql");
-                var editor = Get<TextBox>(gui, "ExpressionTB");
+                var editor = Field<TextBox>(gui, "ExpressionTB");
                 editor.Text = "select * from art";
                 using (new Dialogs(Choose(file)))
                 {
@@ -270,7 +262,7 @@ namespace ExcelConnect.Tests
                     Click(gui, "openSqlExprToolStripMenuItem");
                 }
                 Assert.Equal("select * from art", editor.Text);
-                Assert.Equal(new[] { "fraga", "Untitled2", "fraga" }, Get<Panel>(gui, "ToolbarPanel").Controls.Cast<Control>().Select(b => b.Text).Reverse());
+                Assert.Equal(new[] { "fraga", "Untitled2", "fraga" }, Field<Panel>(gui, "ToolbarPanel").Controls.Cast<Control>().Select(b => b.Text).Reverse());
                 Assert.False(gui.CurrentExpression.Modified);
             }
         }
@@ -281,7 +273,7 @@ namespace ExcelConnect.Tests
             using (var gui = NewGui(new TestCompany()))
             using (new Dialogs())
             {
-                var tree = Get<TreeView>(gui, "DbTreeView");
+                var tree = Field<TreeView>(gui, "DbTreeView");
                 var art = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "art");
                 Assert.Equal(new[] { "artnr", "benaemn" }, art.Nodes.Cast<TreeNode>().Take(2).Select(n => n.Text));
                 Assert.Equal("Char ()", art.Nodes[0].Nodes[0].Text);
@@ -306,11 +298,11 @@ namespace ExcelConnect.Tests
             using (var gui = NewGui(company))
             using (new Dialogs())
             {
-                var combo = Get<ComboBox>(gui, "ConnectionCombo");
+                var combo = Field<ComboBox>(gui, "ConnectionCombo");
                 combo.SelectedIndex = 1;
                 typeof(MainGUI).GetMethod("ConnectionCombo_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gui, new object[] { combo, EventArgs.Empty });
 
-                Assert.Equal(new[] { "foretag" }, Get<TreeView>(gui, "DbTreeView").Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "foretag" }, Field<TreeView>(gui, "DbTreeView").Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal("Testbolaget AB", Run(gui, "select namn from foretag").Rows[0][0]);
             }
         }

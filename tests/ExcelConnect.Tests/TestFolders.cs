@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace ExcelConnect.Tests
 {
@@ -12,6 +13,22 @@ namespace ExcelConnect.Tests
     /// </summary>
     static class TestFolders
     {
+        const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+
+        /// <summary>A field of o, its own or a base class's, whatever its access.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            var type = o.GetType();
+            while (type.GetField(name, Members) == null)
+            {
+                type = type.BaseType;
+            }
+            return (T)type.GetField(name, Members).GetValue(o);
+        }
+
+        /// <summary>Calls a method of o, whatever its access.</summary>
+        public static void Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, Members).Invoke(o, args);
+
         public static string NewFolder()
         {
             var dir = Path.Combine(Path.GetTempPath(), "ectest", Guid.NewGuid().ToString("N"));

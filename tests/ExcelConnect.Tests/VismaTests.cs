@@ -12,15 +12,12 @@ using System.Transactions;
 using System.Windows.Forms;
 using Xunit;
 
+using static ExcelConnect.Tests.TestFolders;
+
 namespace ExcelConnect.Tests
 {
     public class VismaTests
     {
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
-        }
-
         [Fact]
         public void VismaPageGetsCompanyNameOverAdkAndOverSql()
         {

@@ -127,7 +127,7 @@ namespace RegisterVACommon
             return CreateFolder(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BELNOLIO", "ExcelConnect"));
         }
 
-        static string CreateFolder(string folder)
+        internal static string CreateFolder(string folder)
         {
             Directory.CreateDirectory(folder);
             return folder;

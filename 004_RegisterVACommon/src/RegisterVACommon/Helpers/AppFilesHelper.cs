@@ -39,7 +39,7 @@ namespace RegisterVACommon.Helpers
         public static string GetExportFolder(ExportWorkFolders folder)
         {
             var name = folder == ExportWorkFolders.Skickas ? "Skickas" : folder.ToString();
-            return CreateFolder(Path.Combine(workFolder ?? Globals.GetProfileFolder(), "Export", name));
+            return Globals.CreateFolder(Path.Combine(workFolder ?? Globals.GetProfileFolder(), "Export", name));
         }
 
         public static void MoveToFolder(string file, ExportWorkFolders folder)
@@ -77,21 +77,15 @@ namespace RegisterVACommon.Helpers
             switch (folder)
             {
                 case ApplicationFolders.Logs:
-                    return CreateFolder(Path.Combine(Globals.GetProfileFolder(), "Logs"));
+                    return Globals.CreateFolder(Path.Combine(Globals.GetProfileFolder(), "Logs"));
                 default:
-                    return CreateFolder(Path.Combine(Path.GetTempPath(), "ExcelConnect"));
+                    return Globals.CreateFolder(Path.Combine(Path.GetTempPath(), "ExcelConnect"));
             }
         }
 
         public static string GetDefaultLogFolder()
         {
             return GetApplicationFolder(ApplicationFolders.Logs);
-        }
-
-        static string CreateFolder(string folder)
-        {
-            Directory.CreateDirectory(folder);
-            return folder;
         }
     }
 }
