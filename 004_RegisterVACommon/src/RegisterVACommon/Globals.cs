@@ -77,9 +77,10 @@ namespace RegisterVACommon
         /// </summary>
         public void Load()
         {
-            if (File.Exists(SettingsFile))
+            var settingsFile = SettingsFile;
+            if (File.Exists(settingsFile))
             {
-                using (var s = File.OpenRead(SettingsFile))
+                using (var s = File.OpenRead(settingsFile))
                 {
                     // Värdena förs över till samma objekt, så att bindningar och prenumeranter på
                     // PropertyChanged följer med.
@@ -92,17 +93,20 @@ namespace RegisterVACommon
             }
 
             // Exportmappningarna och prislistornas inställningar har egna filer.
-            if (File.Exists(GetExportMappingsFile(nameof(ExportArticlesMappings))))
+            var articlesMappingsFile = GetExportMappingsFile(nameof(ExportArticlesMappings));
+            if (File.Exists(articlesMappingsFile))
             {
-                ExportArticlesMappings = MappingSettingItem.DeserializeFromXML(GetExportMappingsFile(nameof(ExportArticlesMappings)));
+                ExportArticlesMappings = MappingSettingItem.DeserializeFromXML(articlesMappingsFile);
             }
-            if (File.Exists(GetExportMappingsFile(nameof(ExportPricelistsMappings))))
+            var pricelistsMappingsFile = GetExportMappingsFile(nameof(ExportPricelistsMappings));
+            if (File.Exists(pricelistsMappingsFile))
             {
-                ExportPricelistsMappings = MappingSettingItem.DeserializeFromXML(GetExportMappingsFile(nameof(ExportPricelistsMappings)));
+                ExportPricelistsMappings = MappingSettingItem.DeserializeFromXML(pricelistsMappingsFile);
             }
-            if (File.Exists(PricelistSettingsFile))
+            var pricelistSettingsFile = PricelistSettingsFile;
+            if (File.Exists(pricelistSettingsFile))
             {
-                PricelistSettings = PricelistSetting.DeserializeFromXML(PricelistSettingsFile);
+                PricelistSettings = PricelistSetting.DeserializeFromXML(pricelistSettingsFile);
             }
 
             SettingsLoaded?.Invoke(this, EventArgs.Empty);

@@ -34,8 +34,7 @@ namespace BELNOLIOCommonClasses.Helpers
         /// </summary>
         public static string GetDescription(this Enum value)
         {
-            var field = value.GetType().GetField(value.ToString());
-            return field?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
+            return AttributeHelper.GetAttribute<DescriptionAttribute>(value)?.Description ?? value.ToString();
         }
     }
 }

@@ -1,7 +1,5 @@
 using RegisterVACommon.Defs;
-using System;
 using System.IO;
-using System.Reflection;
 
 namespace RegisterVACommon.Helpers
 {
@@ -33,7 +31,7 @@ namespace RegisterVACommon.Helpers
 
         public static string GetExecutingFolder()
         {
-            return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
+            return Controllers.SetupController.GetExecutingFolder();
         }
 
         public static string GetExportFolder(ExportWorkFolders folder)

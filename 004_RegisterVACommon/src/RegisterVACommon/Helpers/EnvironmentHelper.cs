@@ -1,4 +1,3 @@
-using RegisterVACommon.Defs;
 using System.IO;
 
 namespace RegisterVACommon.Helpers
@@ -7,7 +6,7 @@ namespace RegisterVACommon.Helpers
     {
         public static string GetDefaultLogFilename()
         {
-            return Path.Combine(AppFilesHelper.GetApplicationFolder(ApplicationFolders.Logs), "ExcelConnect.log");
+            return Path.Combine(AppFilesHelper.GetDefaultLogFolder(), "ExcelConnect.log");
         }
     }
 }
