@@ -27,10 +27,7 @@ namespace BELNOLIO.Adk
 
         public AdkUtils(SqlSettings settings)
         {
-            Settings = settings;
         }
-
-        public SqlSettings Settings { get; private set; }
 
         /// <summary>
         /// Företagets databas är en SQL-databas.
@@ -45,7 +42,7 @@ namespace BELNOLIO.Adk
             int rc = Api.AdkOpen(commonFiles, companyFolder, user, password);
             if (rc != 0)
             {
-                throw new AdkConnectionException(string.Format("Visma Integration felkod {0}: {1}", rc, Api.AdkGetErrorText(rc)))
+                throw new AdkConnectionException(AdkRecord.ErrorText(rc))
                 {
                     Company = companyFolder,
                     CommonFiles = commonFiles

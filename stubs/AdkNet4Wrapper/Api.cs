@@ -176,7 +176,7 @@ namespace AdkNet4Wrapper
                     return Fail(ADKE_DATABASE_ERROR, ex.Message);
                 }
 
-                session = new Session(commonFilesPath, companyPath, dbPath, conn);
+                session = new Session(conn);
                 return ADKE_OK;
             }
         }
@@ -187,14 +187,6 @@ namespace AdkNet4Wrapper
             lock (Sync)
             {
                 CloseSession();
-            }
-        }
-
-        public static bool AdkIsOpen()
-        {
-            lock (Sync)
-            {
-                return session != null;
             }
         }
 
@@ -273,16 +265,6 @@ namespace AdkNet4Wrapper
                     return Fail(ADKE_INVALID_SORT_ORDER, "Sort order " + sortOrder + " does not apply to " + b.Table.Name);
                 b.SetKey(keys);
                 return ADKE_OK;
-            }
-        }
-
-        /// <summary>The key columns of the buffer's current sort order (primary key by default).</summary>
-        public static string[] AdkGetKeyFields(int h)
-        {
-            lock (Sync)
-            {
-                if (TryGetBuffer(h, out var b) != ADKE_OK) return new string[0];
-                return b.Key.Select(c => c.Name).ToArray();
             }
         }
 

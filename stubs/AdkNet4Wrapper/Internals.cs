@@ -39,7 +39,6 @@ namespace AdkNet4Wrapper
     internal sealed class ColumnInfo
     {
         public string Name;
-        public string DeclaredType;
         public Kind Kind;
         /// <summary>1-based position in the primary key, 0 when not part of it.</summary>
         public int PkOrder;
@@ -81,19 +80,13 @@ namespace AdkNet4Wrapper
 
     internal sealed class Session
     {
-        public readonly string CommonFilesPath;
-        public readonly string CompanyPath;
-        public readonly string DbPath;
         public readonly SqliteConnection Connection;
         public readonly Dictionary<int, RecordBuffer> Buffers = new Dictionary<int, RecordBuffer>();
         private readonly Dictionary<string, TableInfo> tables = new Dictionary<string, TableInfo>(StringComparer.OrdinalIgnoreCase);
         private int nextHandle = 1;
 
-        public Session(string commonFilesPath, string companyPath, string dbPath, SqliteConnection connection)
+        public Session(SqliteConnection connection)
         {
-            CommonFilesPath = commonFilesPath;
-            CompanyPath = companyPath;
-            DbPath = dbPath;
             Connection = connection;
         }
 
@@ -171,7 +164,6 @@ namespace AdkNet4Wrapper
                         info.Add(new ColumnInfo
                         {
                             Name = Convert.ToString(rd["name"], CultureInfo.InvariantCulture),
-                            DeclaredType = declared,
                             Kind = ColumnInfo.KindOf(declared),
                             PkOrder = Convert.ToInt32(rd["pk"], CultureInfo.InvariantCulture),
                         });
@@ -609,27 +601,29 @@ namespace AdkNet4Wrapper
 
         public object Get(ColumnInfo col) => values.TryGetValue(col.Name, out var v) ? v : null;
 
-        public object Get(string column)
+        /// <summary>"the columns equal the buffer's values" (KeyEquals); their parameters @p0 … go into args.</summary>
+        public string KeyWhere(ColumnInfo[] cols, List<object> args)
         {
-            var col = Table.Find(column);
-            return col == null ? null : Get(col);
+            args.AddRange(cols.Select(c => ValueConv.KeyParam(c, Get(c))));
+            return string.Join(" AND ", cols.Select((c, i) => ValueConv.KeyEquals(c, args[i], "@p" + i)));
         }
 
-        public bool Has(string column) => values.ContainsKey(column);
+        /// <summary>The columns with the buffer's values, for an error detail.</summary>
+        private string KeyText(ColumnInfo[] cols) => string.Join(", ", cols.Select(c => c.Name + "='" + Get(c) + "'"));
 
         // ---- cursor ------------------------------------------------------------------------------
 
         public Result Find(SqliteConnection conn)
         {
             if (Key == null || Key.Length == 0) return new Result(Api.ADKE_INVALID_SORT_ORDER, "table has no key");
-            var args = Key.Select(c => ValueConv.KeyParam(c, Get(c))).ToArray();
-            string where = string.Join(" AND ", Key.Select((c, i) => ValueConv.KeyEquals(c, args[i], "@p" + i)));
-            var found = Sql.Scalar(conn, "SELECT rowid FROM " + Sql.Q(Table.Name) + " WHERE " + where + " ORDER BY " + OrderBy() + " LIMIT 1", args);
+            var args = new List<object>();
+            string where = KeyWhere(Key, args);
+            var found = Sql.Scalar(conn, "SELECT rowid FROM " + Sql.Q(Table.Name) + " WHERE " + where + " ORDER BY " + OrderBy() + " LIMIT 1", args.ToArray());
             walk = null;
             if (found == null || !Load(conn, Convert.ToInt64(found, CultureInfo.InvariantCulture)))
             {
                 rowId = null;
-                return new Result(Api.ADKE_NOT_FOUND, string.Join(", ", Key.Select(c => c.Name + "='" + Get(c) + "'")));
+                return new Result(Api.ADKE_NOT_FOUND, KeyText(Key));
             }
             return Result.Ok;
         }
@@ -794,8 +788,8 @@ namespace AdkNet4Wrapper
             if (pk.Length == 0) return Result.Ok;
             // An unset INTEGER PRIMARY KEY is given by SQLite itself: nothing to compare.
             if (pk.Length == 1 && pk[0].Kind == Kind.Integer && Get(pk[0]) == null) return Result.Ok;
-            var args = pk.Select(c => ValueConv.KeyParam(c, Get(c))).ToList();
-            string where = string.Join(" AND ", pk.Select((c, i) => ValueConv.KeyEquals(c, args[i], "@p" + i)));
+            var args = new List<object>();
+            string where = KeyWhere(pk, args);
             if (exceptRowId != null)
             {
                 where += " AND rowid <> @p" + args.Count;
@@ -804,7 +798,7 @@ namespace AdkNet4Wrapper
             var hit = Sql.Scalar(conn, "SELECT rowid FROM " + Sql.Q(Table.Name) + " WHERE " + where + " LIMIT 1", args.ToArray());
             return hit == null
                 ? Result.Ok
-                : new Result(Api.ADKE_DUPLICATE_KEY, string.Join(", ", pk.Select(c => c.Name + "='" + Get(c) + "'")));
+                : new Result(Api.ADKE_DUPLICATE_KEY, KeyText(pk));
         }
 
         /// <summary>Visma keeps a change time: a DATETIME column named timestamp gets "now" unless it was set.</summary>

@@ -6,6 +6,7 @@
 // look-ups: a customer's price for an article and an article's VAT rate.
 
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Mono.Data.Sqlite;
@@ -61,11 +62,9 @@ namespace AdkNet4Wrapper
                 var col = b.Table.Find(n.Column);
                 if (col == null || !ValueConv.IsUnsetNumber(b.Get(col))) continue;
                 var scope = n.Scope.Select(b.Table.Find).Where(c => c != null).ToArray();
-                var args = scope.Select(c => ValueConv.KeyParam(c, b.Get(c))).ToArray();
-                string where = scope.Length == 0
-                    ? string.Empty
-                    : " WHERE " + string.Join(" AND ", scope.Select((c, i) => ValueConv.KeyEquals(c, args[i], "@p" + i)));
-                var max = Sql.Scalar(conn, "SELECT max(" + Sql.Q(col.Name) + ") FROM " + Sql.Q(table) + where, args);
+                var args = new List<object>();
+                string where = scope.Length == 0 ? string.Empty : " WHERE " + b.KeyWhere(scope, args);
+                var max = Sql.Scalar(conn, "SELECT max(" + Sql.Q(col.Name) + ") FROM " + Sql.Q(table) + where, args.ToArray());
                 double next = (max == null ? 0 : Convert.ToDouble(max, CultureInfo.InvariantCulture)) + 1;
                 b.Set(col, ValueConv.FromDouble(col, Math.Floor(next)).Value);
             }

@@ -10,12 +10,7 @@ namespace BELNOLIO.Adk.Models
     /// </summary>
     public abstract class AdkDocument<TRow> : AdkRecord where TRow : AdkDocumentRow, new()
     {
-        protected AdkDocument(string table) : base(table)
-        {
-            Table = table;
-        }
-
-        public string Table { get; private set; }
+        protected AdkDocument(string table) : base(table) { }
 
         protected override string KeyColumn => "doknr";
 

@@ -33,12 +33,16 @@ namespace BELNOLIO.Adk.Models
 
         protected AdkRecord(string table)
         {
+            Table = table;
             handle = Api.AdkCreateData(table);
             if (handle <= 0)
             {
                 Check(-handle);
             }
         }
+
+        /// <summary>Registrets tabell.</summary>
+        public string Table { get; }
 
         /// <summary>Nyckelkolumnen som MatchOnKeyField söker på.</summary>
         protected virtual string KeyColumn => null;
@@ -72,11 +76,17 @@ namespace BELNOLIO.Adk.Models
             return t == typeof(string) || t == typeof(double) || t == typeof(int) || t == typeof(long) || t == typeof(bool) || t == typeof(DateTime);
         }
 
+        /// <summary>Felkodens text, som felsökningen känner igen.</summary>
+        internal static string ErrorText(int rc)
+        {
+            return string.Format("Visma Integration felkod {0}: {1}", rc, Api.AdkGetErrorText(rc));
+        }
+
         protected static void Check(int rc)
         {
             if (rc != 0)
             {
-                throw new InvalidOperationException(string.Format("Visma Integration felkod {0}: {1}", rc, Api.AdkGetErrorText(rc)));
+                throw new InvalidOperationException(ErrorText(rc));
             }
         }
 

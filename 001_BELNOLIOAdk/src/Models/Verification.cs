@@ -10,8 +10,6 @@ namespace BELNOLIO.Adk.Models
     /// </summary>
     public class Verification : AdkRecord
     {
-        int rowCount;
-
         public Verification() : base("ver")
         {
         }
@@ -35,15 +33,15 @@ namespace BELNOLIO.Adk.Models
 
         public void AddRows(int count)
         {
-            rowCount += count;
-        }
-
-        public void LoadRows()
-        {
-            while (Rows.Count < rowCount)
+            for (int i = 0; i < count; i++)
             {
                 Rows.Add(new VerificationRow());
             }
+        }
+
+        /// <summary>En ny verifikation har de rader som AddRows gav den.</summary>
+        public void LoadRows()
+        {
         }
 
         public override void AddRecord()

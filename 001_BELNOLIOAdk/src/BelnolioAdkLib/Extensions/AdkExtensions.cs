@@ -46,7 +46,7 @@ namespace BelnolioAdkLib.Extensions
             string table;
             using (var record = (AdkRecord)Activator.CreateInstance(type))
             {
-                table = (string)type.GetProperty("Table").GetValue(record);
+                table = record.Table;
             }
             return "select " + (distinct ? "distinct " : string.Empty) + string.Join(", ", columns.Select(c => c.Item1 + " as " + c.Item2))
                 + " from " + table + (join == null ? string.Empty : " " + join) + (string.IsNullOrWhiteSpace(where) ? string.Empty : " where " + where);
