@@ -255,11 +255,9 @@ namespace RegisterVAExcelPad
                     result = await ApplicationController.ImportArticles(tbImportArticlesPath.Text);
                 }
 
-                resTree.Nodes.Clear();
-                resTree.Nodes.Add(result.AsTree);
-                tabControlModules.SelectedIndex = tabControlModules.TabPages.IndexOf(tabPageResultsTree);
-                articleimporthist.Add(new ArticleImportHistory(result, tbImportArticlesPath.Text));
-                resTree.Tag = result;
+                var hist = new ArticleImportHistory(result, tbImportArticlesPath.Text);
+                articleimporthist.Add(hist);
+                ShowResultsFor(hist);
             }
             catch (Exception ex)
             {

@@ -32,9 +32,8 @@ namespace RegisterVAExcelPad.Helpers
         {
             BuildActions();
             // Keys are upper-cased before they go into the set, so keys that differ only in case
-            // collapse to one entry. Callers must upper-case a key before testing it against the
-            // set.
-            return new HashSet<string>(Actions.Where(x => x.Key == r).SelectMany(x => x.Value).Where(x => x.Value == a).Select(x => x.Key.ToUpper()).Distinct().ToArray());
+            // collapse to one entry. The set ignores case, so a key is found whatever its case.
+            return new HashSet<string>(Actions.Where(x => x.Key == r).SelectMany(x => x.Value).Where(x => x.Value == a).Select(x => x.Key.ToUpper()).Distinct().ToArray(), StringComparer.OrdinalIgnoreCase);
         }
 
         /// <summary>

@@ -23,13 +23,10 @@ namespace RegisterVAExcelPad.Models.Visma
                 if (instance == null)
                 {
                     instance = new ArticleAccountingModel();
-                    var items = new List<ArticleAccountingLookupModel>();
+                    List<ArticleAccountingLookupModel> items;
                     using (var a = new ArticleAccounting())
                     {
-                        for (bool more = a.AdkNavFirst(); more; more = a.AdkNavNext())
-                        {
-                            items.Add(new ArticleAccountingLookupModel { Code = a.Code, Text = a.Text });
-                        }
+                        items = AdkWalk.All(a, x => new ArticleAccountingLookupModel { Code = x.Code, Text = x.Text });
                     }
                     instance.Cache = items.GroupBy(x => x.Code?.ToUpper()).ToDictionary(x => x.Key, x => x.First());
                 }

@@ -201,9 +201,9 @@ namespace RegisterVAExcelPad.Models.Visma
 
             List<ContactModel> contacts;
 
-            contacts = contactModel.ToList().Where(x => lupdate.Contains(x.Id?.ToUpper())).ToList<ContactModel>();
+            contacts = contactModel.ToList().Where(x => lupdate.Contains(x.Id)).ToList<ContactModel>();
 
-            List<ContactModel> contactToAdd = contactModel.ToList().Where(x => ladd.Contains(x.Id?.ToUpper())).ToList<ContactModel>();
+            List<ContactModel> contactToAdd = contactModel.ToList().Where(x => ladd.Contains(x.Id)).ToList<ContactModel>();
 
             if (contacts != null && contacts.Any())
             {

@@ -145,8 +145,8 @@ namespace RegisterVAExcelPad.Models.Visma
 
 			// Rows whose key is in the UPDATE set go to the match-and-update loop. Rows whose key
 			// is in the ADD set go to AddNewCustomerArticle. A row in neither set is not saved.
-			var createOnly = customerArticlesModel.ToList().Where(x => update.Contains(x.GetKey()?.ToUpper())).ToList();
-			var updateOnly = customerArticlesModel.ToList().Where(x => add.Contains(x.GetKey()?.ToUpper())).ToList();
+			var createOnly = customerArticlesModel.ToList().Where(x => update.Contains(x.GetKey())).ToList();
+			var updateOnly = customerArticlesModel.ToList().Where(x => add.Contains(x.GetKey())).ToList();
 			
 
             // Försök uppdatera

@@ -641,8 +641,8 @@ namespace RegisterVAExcelPad.Models.Visma
             // A row is routed by its customer number alone, through the sets that
             // ImportActionsHelper holds. A number found in both the update set and the add set is
             // processed by both paths, update first.
-            List<CustomerModel> dc = customerModel.ToList().Where(x => update.Contains(x.Number?.ToUpper())).ToList();
-            List<CustomerModel> AddNew = customerModel.ToList().Where(x => add.Contains(x.Number?.ToUpper())).ToList();
+            List<CustomerModel> dc = customerModel.ToList().Where(x => update.Contains(x.Number)).ToList();
+            List<CustomerModel> AddNew = customerModel.ToList().Where(x => add.Contains(x.Number)).ToList();
 
             if (dc != null && dc.Any())
             {
@@ -835,18 +835,16 @@ namespace RegisterVAExcelPad.Models.Visma
         /// </summary>
         internal static List<CustomerModel> GetAll()
         {
-            var items = new List<CustomerModel>();
             using (BELNOLIO.Adk.Models.Customer vismaCustomer = new BELNOLIO.Adk.Models.Customer())
             {
                 vismaCustomer.AdkSortOrder = AdkNet4Wrapper.Api.ADK_SORT_ORDER.SORT_NUMBER;
-                for (bool more = vismaCustomer.AdkNavFirst(); more; more = vismaCustomer.AdkNavNext())
+                return AdkWalk.All(vismaCustomer, c =>
                 {
                     var item = new CustomerModel();
-                    item.CreateFrom(vismaCustomer);
-                    items.Add(item);
-                }
+                    item.CreateFrom(c);
+                    return item;
+                });
             }
-            return items;
         }
 
         /// <summary>

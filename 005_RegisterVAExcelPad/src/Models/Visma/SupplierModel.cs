@@ -307,8 +307,8 @@ namespace RegisterVAExcelPad.Models.Visma
 
             // Rows are sorted by exact match of Number against the action sets chosen in the
             // settings. A number that is in both the update and create sets ends up in both lists.
-            var to_update = supplierModel.ToList().Where(x => update.Contains(x.Number?.ToUpper())).ToList();
-            var to_add = supplierModel.ToList().Where(x => add.Contains(x.Number?.ToUpper())).ToList();
+            var to_update = supplierModel.ToList().Where(x => update.Contains(x.Number)).ToList();
+            var to_add = supplierModel.ToList().Where(x => add.Contains(x.Number)).ToList();
 
             if (to_update != null && to_update.Any())
             {
