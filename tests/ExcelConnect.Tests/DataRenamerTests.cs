@@ -1,4 +1,3 @@
-using OfficeOpenXml;
 using RegisterVADataRenamer.Modules.DataRenamer;
 using RegisterVADataRenamer.Modules.DataRenamer.Controllers;
 using RegisterVADataRenamer.Modules.DataRenamer.Dialogs;
@@ -65,7 +64,7 @@ namespace ExcelConnect.Tests
                     }
                 };
                 timer.Start();
-                typeof(MainGUI).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gui, new object[] { null, EventArgs.Empty });
+                Call(gui, handler, null, EventArgs.Empty);
             }
             return titles;
         }
@@ -78,18 +77,7 @@ namespace ExcelConnect.Tests
 
         static string Sheet(params string[] rows)
         {
-            var file = Path.Combine(TestFolders.NewFolder(), "oversattning.xlsx");
-            using (var p = new ExcelPackage())
-            {
-                var s = p.Workbook.Worksheets.Add("Blad1");
-                for (int r = 0; r < rows.Length; r++)
-                {
-                    s.Cells[r + 1, 1].Value = rows[r].Split(';')[0];
-                    s.Cells[r + 1, 2].Value = rows[r].Split(';')[1];
-                }
-                p.SaveAs(new FileInfo(file));
-            }
-            return file;
+            return Workbook(("Blad1", rows.Select(r => r.Split(';').Cast<object>().ToArray()).ToArray()));
         }
 
         [Fact]

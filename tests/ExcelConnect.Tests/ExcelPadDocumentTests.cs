@@ -1,4 +1,3 @@
-using OfficeOpenXml;
 using RegisterVACommon;
 using RegisterVACommon.E;
 using RegisterVAExcelPad.Controllers;
@@ -33,14 +32,7 @@ namespace ExcelConnect.Tests
         static double Stock(TestCompany company, string article) => Convert.ToDouble(company.Scalar("select ilager from art where artnr = @p0", article));
 
         /// <summary>Column column's texts of the first sheet, from row 1 down.</summary>
-        static string[] Column(string path, int column)
-        {
-            using (var package = new ExcelPackage(new FileInfo(path)))
-            {
-                var sheet = package.Workbook.Worksheets.First();
-                return Enumerable.Range(1, sheet.Dimension.End.Row).Select(r => sheet.Cells[r, column].Text).ToArray();
-            }
-        }
+        static string[] Column(string path, int column) => TestFolders.Sheet(path).Select(r => r[column - 1]).ToArray();
 
         [Fact]
         public async Task ImportInvoicesCreatesTheDocumentsWithTheirRowsAndWritesTheirNumbersBackIntoTheFile()

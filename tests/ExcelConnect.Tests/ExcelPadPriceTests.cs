@@ -1,4 +1,3 @@
-using OfficeOpenXml;
 using RegisterVACommon;
 using RegisterVACommon.E;
 using RegisterVACommon.DataTypes;
@@ -9,25 +8,14 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
+using static ExcelConnect.Tests.TestFolders;
+
 namespace ExcelConnect.Tests
 {
     /// <summary>ExcelPad's prices (E3–E6, E10, E11), through its ApplicationController.</summary>
     public class ExcelPadPriceTests
     {
-        static string Workbook(params (string Name, object[][] Rows)[] sheets) => TestFolders.Workbook(sheets);
-
-        /// <summary>The first sheet of a file as rows of cell texts, the header first.</summary>
-        static string[][] Read(string path)
-        {
-            using (var package = new ExcelPackage(new FileInfo(path)))
-            {
-                var sheet = package.Workbook.Worksheets.First();
-                return Enumerable.Range(1, sheet.Dimension.End.Row)
-                    .Select(r => Enumerable.Range(1, sheet.Dimension.End.Column).Select(c => sheet.Cells[r, c].Text).ToArray()).ToArray();
-            }
-        }
-
-        /// <summary>The data rows of a file read by Read, as the cells under the headers joined by ";".</summary>
+        /// <summary>The data rows of a file read by Sheet, as the cells under the headers joined by ";".</summary>
         static string[] Columns(string[][] rows, params string[] headers)
         {
             return rows.Skip(1).Select(r => string.Join(";", headers.Select(h => r[System.Array.IndexOf(rows[0], h)]))).ToArray();
@@ -152,10 +140,10 @@ namespace ExcelConnect.Tests
             await ApplicationController.ExportDiscountAgreements(discounts);
 
             // A register without a pattern exports everything; a supplier number only its prices.
-            Assert.Equal(new[] { "A1;L1;X1;5.000;0.000;SANT;5.500", "A1;L1;;4.500;10.000;FALSKT;", "A2;L2;Y2;8.000;0.000;SANT;" }, Columns(Read(purchase),
+            Assert.Equal(new[] { "A1;L1;X1;5.000;0.000;SANT;5.500", "A1;L1;;4.500;10.000;FALSKT;", "A2;L2;Y2;8.000;0.000;SANT;" }, Columns(Sheet(purchase),
                 "Artikelnummer", "Leverantörsnummer", "Leverantörens artikelnummer", "Pris", "Antal", "Grundpris", "Nytt pris"));
-            Assert.Equal(3, Read(l1).Length);
-            Assert.Equal(new[] { "H;R1;;", "R;R1;;A1", "R;R1;TRÄ;", "H;R2;;", "R;R2;;A3" }, Read(discounts).Skip(1).Select(r => string.Join(";", r[0], r[2], r[7], r[9])));
+            Assert.Equal(3, Sheet(l1).Length);
+            Assert.Equal(new[] { "H;R1;;", "R;R1;;A1", "R;R1;TRÄ;", "H;R2;;", "R;R2;;A3" }, Sheet(discounts).Skip(1).Select(r => string.Join(";", r[0], r[2], r[7], r[9])));
             var prices = company.Rows("inkpris", PurchasePrice);
             var agreements = company.Rows("rabavt", Agreement);
             var agreementRows = company.Rows("rabrad", AgreementRow);
@@ -182,7 +170,7 @@ namespace ExcelConnect.Tests
 
             // Articles without a customer price are left out; the customer's price is its list's less the agreement's discount.
             Assert.Equal(new[] { "A1;72.000;80.000;100.000;10.000", "A2;38.000;40.000;100.000;5.000", "A3;60.000;60.000;100.000;" },
-                Columns(Read(file), "Artikelnummer", "Kundpris", "Pris kundens prislista", "Pris vald prislista", "Rabatt enligt rabattavtal"));
+                Columns(Sheet(file), "Artikelnummer", "Kundpris", "Pris kundens prislista", "Pris vald prislista", "Rabatt enligt rabattavtal"));
 
             // A test run takes only the first ten articles, here in the columns the mappings give.
             Globals.Instance.Settings.ExportPricelistsMappingsMode = 1;
@@ -199,9 +187,10 @@ namespace ExcelConnect.Tests
                 Globals.Instance.Settings.ExportPricelistsMappingsMode = 0;
                 Globals.Instance.ExportPricelistsMappings.Clear();
             }
-            Assert.Equal(new[] { "A1;72.000", "A2;38.000", "A3;60.000", "B10;" }, Columns(Read(mapped), "Artikelnummer", "Ert pris").Take(4));
-            Assert.Equal(new[] { "Artikelnummer", "Ert pris" }, Read(mapped)[0]);
-            Assert.Equal(11, Read(mapped).Length);
+            var rows = Sheet(mapped);
+            Assert.Equal(new[] { "A1;72.000", "A2;38.000", "A3;60.000", "B10;" }, Columns(rows, "Artikelnummer", "Ert pris").Take(4));
+            Assert.Equal(new[] { "Artikelnummer", "Ert pris" }, rows[0]);
+            Assert.Equal(11, rows.Length);
         }
 
         [Fact]
@@ -224,7 +213,7 @@ namespace ExcelConnect.Tests
             }
 
             // A2 has no base price in list B: its first tier is still tier 1, in the template's columns.
-            Assert.Equal(new[] { "A1;B;80.000;10.000;70.000;;", "A2;B;;10.000;35.000;20.000;30.000", "A3;B;;;;;" }, Columns(Read(file), "Artikelnummer",
+            Assert.Equal(new[] { "A1;B;80.000;10.000;70.000;;", "A2;B;;10.000;35.000;20.000;30.000", "A3;B;;;;;" }, Columns(Sheet(file), "Artikelnummer",
                 "Prislista 3", "Pris Prislista 3", "Prislista 3 Staffling 1", "Pris Prislista 3 Staffling 1", "Prislista 3 Staffling 2", "Pris Prislista 3 Staffling 2"));
         }
     }

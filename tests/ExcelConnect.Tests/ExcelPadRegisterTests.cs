@@ -1,4 +1,3 @@
-using OfficeOpenXml;
 using RegisterVACommon;
 using RegisterVACommon.E;
 using RegisterVAExcelPad.Controllers;
@@ -22,13 +21,8 @@ namespace ExcelConnect.Tests
         /// <summary>The headers and the data rows (as text) of the first sheet of an exported file.</summary>
         static (string[] Headers, string[][] Rows) Read(string path)
         {
-            using (var package = new ExcelPackage(new FileInfo(path)))
-            {
-                var sheet = package.Workbook.Worksheets.First();
-                var columns = Enumerable.Range(1, sheet.Dimension.End.Column);
-                return (columns.Select(c => sheet.Cells[1, c].Text).ToArray(),
-                    Enumerable.Range(2, sheet.Dimension.End.Row - 1).Select(r => columns.Select(c => sheet.Cells[r, c].Text).ToArray()).ToArray());
-            }
+            var rows = TestFolders.Sheet(path);
+            return (rows[0], rows.Skip(1).ToArray());
         }
 
 

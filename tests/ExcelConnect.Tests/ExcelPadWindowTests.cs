@@ -88,7 +88,7 @@ namespace ExcelConnect.Tests
                             Shown.Add(text);
                         }
                         if (form.GetType().GetField("owner", Members)?.GetValue(form) is FileDialog dialog && File != null)
-                            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Members).GetValue(dialog)).Text = File;
+                            Field<ComboBox>(dialog, "fileNameComboBox").Text = File;
                         var answers = text != null && No.Contains(text) ? new[] { "No" } : new[] { "Save", "Open", "Yes", "OK", "Öppna" };
                         var button = answers.Select(a => All(form).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text == a)).FirstOrDefault(b => b != null);
                         form.BeginInvoke(new Action(() => button?.PerformClick()));
@@ -100,16 +100,6 @@ namespace ExcelConnect.Tests
             static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
             public void Dispose() => timer.Dispose();
-        }
-
-        /// <summary>The profile folder (settings, mapping files, export folders) in a new folder while it lives.</summary>
-        class TempProfile : IDisposable
-        {
-            readonly string old = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-
-            public TempProfile() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", TestFolders.NewFolder());
-
-            public void Dispose() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", old);
         }
 
         static MainGUI Window()
@@ -241,12 +231,7 @@ namespace ExcelConnect.Tests
             var ftp = Directory.CreateDirectory(Path.Combine(TestFolders.NewFolder(), "in")).FullName;
             AppFilesHelper.SetWorkFolder(TestFolders.NewFolder());
             var s = Globals.Instance.Settings;
-            var server = RemoteTests.StartServer(out int port, "-m pyftpdlib -i 127.0.0.1 -p {0} -w -u ftpanv -P ftplosen -d " + Path.GetDirectoryName(ftp));
-            s.FTPHostname = "127.0.0.1";
-            s.FTPPort = port;
-            s.FTPUsername = "ftpanv";
-            s.FTPPassword = "ftplosen";
-            s.FTPPath = "/in";
+            var server = RemoteTests.StartFtp(Path.GetDirectoryName(ftp));
             s.CustomersExportFTP = s.CustomerArticlesExportFTP = true;
             try
             {
@@ -363,16 +348,7 @@ public abstract class CopyPlugin : IPlugin, ITransformer
             var compiled = new CSharpCodeProvider().CompileAssemblyFromSource(new CompilerParameters(new[] { "System.dll", "System.Windows.Forms.dll",
                 "System.ComponentModel.Composition.dll", typeof(MainGUI).Assembly.Location }, Path.Combine(plugins, "Testplugin.dll")), source);
             Assert.Empty(compiled.Errors);
-            var articles = Path.Combine(folder, "artiklar.xlsx");
-            using (var p = new ExcelPackage(new FileInfo(articles)))
-            {
-                var sheet = p.Workbook.Worksheets.Add("Artiklar");
-                sheet.Cells["A1"].Value = "Artikelnummer";
-                sheet.Cells["B1"].Value = "Benämning";
-                sheet.Cells["A2"].Value = "A1";
-                sheet.Cells["B2"].Value = "Ny skruv";
-                p.Save();
-            }
+            var articles = Workbook(("Artiklar", new[] { new object[] { "Artikelnummer", "Benämning" }, new object[] { "A1", "Ny skruv" } }));
             var csv = Path.Combine(folder, "priser.csv");
             try
             {

@@ -24,7 +24,7 @@ namespace ExcelConnect.Tests
     /// </summary>
     public class RemoteTests
     {
-        internal static Process StartServer(out int port, string args)
+        static Process StartServer(out int port, string args)
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -52,20 +52,27 @@ namespace ExcelConnect.Tests
             p.WaitForExit();
         }
 
+        /// <summary>pyftpdlib serving root to ftpanv/ftplosen, and the settings pointed at its folder /in.</summary>
+        internal static Process StartFtp(string root)
+        {
+            var server = StartServer(out int port, "-m pyftpdlib -i 127.0.0.1 -p {0} -w -u ftpanv -P ftplosen -d " + root);
+            var s = Globals.Instance.Settings;
+            s.FTPHostname = "127.0.0.1";
+            s.FTPPort = port;
+            s.FTPUsername = "ftpanv";
+            s.FTPPassword = "ftplosen";
+            s.FTPPath = "/in";
+            return server;
+        }
+
         [Fact]
         public void SendToFtpUploadsAndMovesEachFileAndLeavesThemWhenTheServerIsDown()
         {
             var root = TestFolders.NewFolder();
             var ftp = Directory.CreateDirectory(Path.Combine(root, "ftp", "in")).Parent.FullName;
             SetWorkFolder(Path.Combine(root, "arbete"));
-            var s = Globals.Instance.Settings;
-            var server = StartServer(out int port, "-m pyftpdlib -i 127.0.0.1 -p {0} -w -u ftpanv -P ftplosen -d " + ftp);
-            s.FTPHostname = "127.0.0.1";
-            s.FTPPort = port;
-            s.FTPUsername = "ftpanv";
-            s.FTPPassword = "ftplosen";
-            s.FTPPath = "/in";
-            s.FTPPassiveMode = true;
+            var server = StartFtp(ftp);
+            Globals.Instance.Settings.FTPPassiveMode = true;
             // ExcelPad moves its exports to FTP and SKICKA.
             File.WriteAllText(Path.Combine(root, "kunder.xlsx"), "k");
             File.WriteAllText(Path.Combine(root, "lev.xlsx"), "l");
@@ -95,19 +102,19 @@ namespace ExcelConnect.Tests
         /// </summary>
         static async Task WithBackOffice(Guid secret, Func<string, Task> job)
         {
-            var config = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             var folder = TestFolders.NewFolder();
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "home"));
-            var server = StartServer(out int port, Path.Combine(TestFolders.RepoRoot, "stubs", "backoffice", "backoffice.py") + " {0} " + folder + " 556677-8899 " + secret);
-            try
+            using (new TestFolders.TempProfile(Path.Combine(folder, "home")))
             {
-                Globals.Instance.Settings.BackOfficeUrl = "http://127.0.0.1:" + port;
-                await job(folder);
-            }
-            finally
-            {
-                Stop(server);
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
+                var server = StartServer(out int port, Path.Combine(TestFolders.RepoRoot, "stubs", "backoffice", "backoffice.py") + " {0} " + folder + " 556677-8899 " + secret);
+                try
+                {
+                    Globals.Instance.Settings.BackOfficeUrl = "http://127.0.0.1:" + port;
+                    await job(folder);
+                }
+                finally
+                {
+                    Stop(server);
+                }
             }
         }
 

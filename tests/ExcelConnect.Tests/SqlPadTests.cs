@@ -1,4 +1,3 @@
-using OfficeOpenXml;
 using RegisterVACommon.Controllers;
 using RegisterVALauncher;
 using RegisterVASQLPad.Modules.SQLPad;
@@ -290,17 +289,13 @@ namespace ExcelConnect.Tests
         public void QueriesRunOnTheCommonFilesDatabaseWhenChosen()
         {
             var company = new TestCompany();
-            using (var db = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(company.CommonFiles, "gemensam.db")))
-            {
-                db.Open();
-                VismaTests.Execute(db, "insert into foretag values (?, 'Testbolaget AB')", company.CompanyPath);
-            }
+            company.CommonSql("insert into foretag values (@p0, 'Testbolaget AB')", company.CompanyPath);
             using (var gui = NewGui(company))
             using (new Dialogs())
             {
                 var combo = Field<ComboBox>(gui, "ConnectionCombo");
                 combo.SelectedIndex = 1;
-                typeof(MainGUI).GetMethod("ConnectionCombo_SelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gui, new object[] { combo, EventArgs.Empty });
+                Call(gui, "ConnectionCombo_SelectionChangeCommitted", combo, EventArgs.Empty);
 
                 Assert.Equal(new[] { "foretag" }, Field<TreeView>(gui, "DbTreeView").Nodes.Cast<TreeNode>().Select(n => n.Text));
                 Assert.Equal("Testbolaget AB", Run(gui, "select namn from foretag").Rows[0][0]);

@@ -1,5 +1,6 @@
 using Mono.Data.Sqlite;
 using RegisterVACommon;
+using System;
 using System.IO;
 using Xunit;
 
@@ -35,7 +36,8 @@ namespace ExcelConnect.Tests
             s.CompanySQLAuthMode = BELNOLIO.Adk.IntegrationSqlAuthModes.Windows;
         }
 
-        static void Run(string file, string sql, params object[] values)
+        /// <summary>Runs sql (parameters @p0, @p1 …) on the database file through run.</summary>
+        static object Exec(string file, string sql, object[] values, Func<SqliteCommand, object> run)
         {
             using (var c = new SqliteConnection("Data Source=" + file))
             {
@@ -46,15 +48,23 @@ namespace ExcelConnect.Tests
                     {
                         cmd.Parameters.AddWithValue("@p" + i, values[i]);
                     }
-                    cmd.ExecuteNonQuery();
+                    return run(cmd);
                 }
             }
         }
+
+        static void Run(string file, string sql, params object[] values) => Exec(file, sql, values, cmd => cmd.ExecuteNonQuery());
 
         /// <summary>Runs sql (parameters @p0, @p1 …) on the company database.</summary>
         public void Sql(string sql, params object[] values)
         {
             Run(Path.Combine(CompanyPath, "foretag.db"), sql, values);
+        }
+
+        /// <summary>Runs sql (parameters @p0, @p1 …) on the common-files database.</summary>
+        public void CommonSql(string sql, params object[] values)
+        {
+            Run(Path.Combine(CommonFiles, "gemensam.db"), sql, values);
         }
 
         /// <summary>The rows of a table as text (row is the SQL of one row), for comparing before and after.</summary>
@@ -66,18 +76,7 @@ namespace ExcelConnect.Tests
         /// <summary>The first column of the first row of sql on the company database.</summary>
         public object Scalar(string sql, params object[] values)
         {
-            using (var c = new SqliteConnection("Data Source=" + Path.Combine(CompanyPath, "foretag.db")))
-            {
-                c.Open();
-                using (var cmd = new SqliteCommand(sql, c))
-                {
-                    for (int i = 0; i < values.Length; i++)
-                    {
-                        cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                    }
-                    return cmd.ExecuteScalar();
-                }
-            }
+            return Exec(Path.Combine(CompanyPath, "foretag.db"), sql, values, cmd => cmd.ExecuteScalar());
         }
     }
 }

@@ -92,16 +92,35 @@ namespace ExcelConnect.Tests
             return target;
         }
 
+        /// <summary>The first sheet of a file as rows of cell texts, the header first.</summary>
+        public static string[][] Sheet(string path)
+        {
+            using (var package = new ExcelPackage(new FileInfo(path)))
+            {
+                var sheet = package.Workbook.Worksheets.First();
+                return Enumerable.Range(1, sheet.Dimension.End.Row)
+                    .Select(r => Enumerable.Range(1, sheet.Dimension.End.Column).Select(c => sheet.Cells[r, c].Text).ToArray()).ToArray();
+            }
+        }
+
+        /// <summary>The profile folder (settings, logs, mapping files, export folders) in folder (else a new one) while it lives.</summary>
+        public class TempProfile : IDisposable
+        {
+            readonly string old = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+            public TempProfile(string folder = null) => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder ?? NewFolder());
+
+            public void Dispose() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", old);
+        }
+
         /// <summary>Starts the program under Mono with its own home folder.</summary>
         public static Process Start(string programFolder, string home, string workingFolder, params string[] args)
         {
-            var psi = new ProcessStartInfo("mono", "ExcelConnect.exe " + string.Join(" ", args))
+            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(programFolder, "ExcelConnect.exe") + "\" " + string.Join(" ", args))
             {
                 WorkingDirectory = workingFolder,
                 UseShellExecute = false
             };
-            psi.FileName = "mono";
-            psi.Arguments = "\"" + Path.Combine(programFolder, "ExcelConnect.exe") + "\" " + string.Join(" ", args);
             psi.EnvironmentVariables["HOME"] = home;
             psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
             return Process.Start(psi);

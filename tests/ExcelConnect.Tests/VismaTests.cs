@@ -59,7 +59,7 @@ namespace ExcelConnect.Tests
         }
 
         /// <summary>Runs sql with positional parameters; gives the first column of the first row.</summary>
-        internal static object Execute(DbConnection connection, string sql, params object[] values)
+        static object Execute(DbConnection connection, string sql, params object[] values)
         {
             using (var cmd = connection.CreateCommand())
             {
