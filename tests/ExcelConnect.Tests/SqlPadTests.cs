@@ -141,6 +141,47 @@ namespace ExcelConnect.Tests
         }
 
         [Fact]
+        public void ParameterChosenAsHeltalReachesTheQueryAsAnInteger()
+        {
+            using (var gui = NewGui(new TestCompany()))
+            {
+                var integer = Fill<ParamEditDialog>(d =>
+                {
+                    Field<TextBox>(d, "ValueTB").Text = "5";
+                    Field<RadioButton>(d, "IntRB").Checked = true;
+                });
+                using (new Dialogs(integer))
+                {
+                    Assert.Equal("integer", Run(gui, "select typeof(:n)").Rows[0][0]);
+                }
+            }
+        }
+
+        [Fact]
+        public void QueryAfterAnImportShowsItsOwnColumnsAndRowsInTheGrid()
+        {
+            using (var gui = NewGui(new TestCompany()))
+            {
+                var grid = Field<DataGridView>(gui, "ResultGridView");
+                Run(gui, "select artnr, benaemn, enhkod, ilager from art");
+                var file = Sheet(new object[] { "artnr*", "benaemn" }, new object[] { "A1", "Skruv M4" });
+                using (new Dialogs(Choose(file), Press(DialogResult.OK), Press(DialogResult.OK)))
+                {
+                    Click(gui, "importeraDataTillSqlresultatetToolStripMenuItem");
+                }
+
+                using (var dialogs = new Dialogs())
+                {
+                    Run(gui, "select artnr from art where lagervara = 1 order by artnr");
+                    Application.DoEvents();
+                    Assert.Empty(dialogs.Seen);
+                }
+                Assert.Equal(new[] { "artnr" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.DataPropertyName));
+                Assert.Equal(new object[] { "A1", "A2" }, grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[0].Value));
+            }
+        }
+
+        [Fact]
         public void EditedRowsAreWrittenBackWhenTheGridMovesOn()
         {
             var company = new TestCompany();

@@ -269,6 +269,9 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
                     }
 
                     this.ResultBS.DataSource = adapter;
+                    // Mono's grid does not rebuild its columns when the list changes: rebound as after an import.
+                    this.ResultGridView.DataSource = null;
+                    this.ResultGridView.DataSource = this.ResultBS;
                     this.ResultBS.PositionChanged += this.ResultBS_PositionChanged;
                     // The grid starts on the first row, so an edit there is saved on the first move.
                     this.lastrow = (this.ResultBS.Current as DataRowView)?.Row;

@@ -80,8 +80,10 @@ namespace RegisterVASQLPad.Modules.SQLPad.Models
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
+        public event EventHandler SelectedDataTypeChanged;
         private void FirepropertyChanged(string propName)
         {
+            SelectedDataTypeChanged?.Invoke(this, EventArgs.Empty);
             if (PropertyChanged != null)
             {
                 PropertyChanged(this, new PropertyChangedEventArgs(propName));
