@@ -336,7 +336,8 @@ namespace AdkNet4Wrapper
         /// <summary>
         /// Inserts the buffer (loaded and set values) as a new row and positions on it. Document
         /// numbers left unset (or 0) are given the next free number and written back to the
-        /// buffer; manual deliveries move art.ilager. ADKE_DUPLICATE_KEY on an existing key.
+        /// buffer; invoice and order rows get their amount and their head its total excluding VAT;
+        /// manual deliveries move art.ilager. ADKE_DUPLICATE_KEY on an existing key.
         /// </summary>
         public static int AdkAdd(int h) => Run(h, "AdkAdd", b => b.Add(session.Connection));
 

@@ -2,7 +2,8 @@
 // company database <companyPath>/foretag.db, shared with the OleDb stand-in.
 //
 // This file: the small parts of Visma Administration's own logic that the jobs rely on when they
-// write through the ADK — document and row numbers, stock moved by manual deliveries — and two
+// write through the ADK — document and row numbers, invoice and order row amounts and their
+// head's total, stock moved by manual deliveries — and two
 // look-ups: a customer's price for an article and an article's VAT rate.
 
 using System;
@@ -37,6 +38,9 @@ namespace AdkNet4Wrapper
         private const string DeliveryIn = "maninlev";
         private const string DeliveryOut = "manutlev";
 
+        /// <summary>Document rows whose amount Visma computes, and the head that sums them.</summary>
+        private static readonly (string Rows, string Head)[] Documents = { ("faktrad", "fakthuv"), ("orderrad", "orderhuv") };
+
         public static Result BeforeAdd(SqliteConnection conn, RecordBuffer b)
         {
             string table = b.Table.Name;
@@ -48,6 +52,14 @@ namespace AdkNet4Wrapper
                 var datum = b.Table.Find("datum");
                 if (datum != null && b.Get(datum) == null) b.Set(datum, ValueConv.DateText(DateTime.Today));
             }
+
+            // A new invoice without a type is an invoice (F).
+            var fakttyp = Is(table, "fakthuv") ? b.Table.Find("fakttyp") : null;
+            if (fakttyp != null && string.IsNullOrEmpty(b.Get(fakttyp) as string)) b.Set(fakttyp, "F");
+
+            // An article row's amount: quantity × price less the row discount (per cent).
+            if (Documents.Any(d => Is(d.Rows, table)) && ArtnrParam(b).Length > 0)
+                b.Set(b.Table.Find("belopp"), Value(b, "antal1") * Value(b, "apris") * (1 - Value(b, "rabatt") / 100));
 
             // A purchase price without a quantity is the supplier's base price (grund), else a tier.
             if (Is(table, "inkpris"))
@@ -83,6 +95,10 @@ namespace AdkNet4Wrapper
                 var art = ArtnrParam(b);
                 Sql.Exec(conn, "UPDATE art SET ilager = ifnull(ilager, 0) + @p0 WHERE ifnull(artnr,'') = @p1 COLLATE NOCASE", qty, art);
             }
+            // The head's total excluding VAT is the sum of its rows' amounts.
+            foreach (var d in Documents.Where(x => Is(x.Rows, table)))
+                Sql.Exec(conn, "UPDATE " + d.Head + " SET exklmoms = (SELECT total(belopp) FROM " + d.Rows + " WHERE doknr = @p0) WHERE doknr = @p0",
+                    b.Get(b.Table.Find("doknr")));
             return Result.Ok;
         }
 
@@ -107,6 +123,13 @@ namespace AdkNet4Wrapper
             if (col == null) return string.Empty;
             ValueConv.ToStr(col, b.Get(col), out var s);
             return s;
+        }
+
+        private static double Value(RecordBuffer b, string column)
+        {
+            var col = b.Table.Find(column);
+            ValueConv.ToDouble(col, b.Get(col), out var v);
+            return v;
         }
 
         private static bool Is(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);

@@ -41,8 +41,8 @@ namespace ExcelConnect.Tests
             company.Sql("insert into kund (kundnr, namn) values ('K1', 'Kund Ett'), ('K2', 'Kund Två')");
             var day = new DateTime(2024, 5, 2);
             var invoices = Workbook("Fakturor",
-                new object[] { "Id", "Kundnummer", "Fakturadatum", "Artikelnummer", "Antal", "À-pris", "Ert referensnummer", "Valutakurs", "Text 3" },
-                new object[] { "F1", "K1", day, "A1", 2, 10, "R-1", 1.5, "Tack" },
+                new object[] { "Id", "Kundnummer", "Fakturadatum", "Artikelnummer", "Antal", "À-pris", "Ert referensnummer", "Valutakurs", "Text 3", "Rabatt" },
+                new object[] { "F1", "K1", day, "A1", 2, 10, "R-1", 1.5, "Tack", 10 },
                 new object[] { "F1", "K1", day, "B2", 1, 5 },
                 new object[] { "F2", "K2", day, "A1", 3, 10 });
 
@@ -52,7 +52,9 @@ namespace ExcelConnect.Tests
             Assert.Equal("1,2", company.Scalar("select group_concat(doknr) from (select doknr from fakthuv order by doknr)"));
             Assert.Equal("1:1:A1:2.0,1:2:B2:1.0,2:1:A1:3.0", company.Scalar("select group_concat(r) from (select doknr || ':' || radnr || ':' || artnr || ':' || antal1 as r from faktrad order by doknr, radnr)"));
             Assert.Equal("K1|2024-05-02|R-1|1.5|Tack", company.Scalar("select kundnr || '|' || date(fktdat) || '|' || erref_nr || '|' || valutakurs || '|' || text3 from fakthuv where doknr = 1"));
-            Assert.Equal(new[] { "Resultat fakturanr.", "1", "1", "2" }, Column(invoices, 10));
+            Assert.Equal(new[] { "Resultat fakturanr.", "1", "1", "2" }, Column(invoices, 11));
+            // The checksum beside it: the invoices' totals excluding VAT, 2 × 10 less 10 % + 1 × 5 + 3 × 10.
+            Assert.Equal("53", Column(invoices, 12)[0]);
 
             // One "O" makes the file orders; a file imported before keeps its result column.
             var orders = Workbook("Order",

@@ -69,6 +69,8 @@ namespace BELNOLIO.Adk.Models
                 r.Row_number = ++nr;
                 r.AddRecord();
             }
+            // Visma computes the head's totals from its rows: read the head back.
+            MatchOnKeyField(Document_number.ToString());
         }
 
         public override void UpdateRecord()
