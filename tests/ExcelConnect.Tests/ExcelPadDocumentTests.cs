@@ -132,13 +132,14 @@ namespace ExcelConnect.Tests
             settings.VouchersImportDataSheet = "Verifikat";
             var mapped = Workbook("Blad1",
                 new object[] { "Datum", "2024-03-01" }, new object[] { "Text", "Kontantköp" }, new object[] { "Serie", "A" }, new object[0],
-                new object[] { "Konto", "Debet", "Kredit" },
-                new object[] { "1930", "2 500" },
+                new object[] { "Konto", "Debet", "Kredit", "Text" },
+                new object[] { "1930", "2 500", null, "Bankinsättning" },
                 new object[] { "3010", null, "2 500" });
             result = await ApplicationController.ImportVouchers(mapped, "Blad1");
             settings.VouchersMapping = false;
             settings.VouchersImportDataSheet = null;
             Assert.False(result.CancelBeforeImport);
+            Assert.Equal("Bankinsättning", company.Scalar("select info from verrad where ver_serie = 'A' and ver_nr = 2 and konto = '1930'"));
 
             Assert.Equal("A1:2024-02-01:Kassa|A2:2024-03-01:Kontantköp|B1:2024-02-02:Hyra", company.Scalar("select group_concat(r, '|') from (select ver_serie || ver_nr || ':' || date(tdatum) || ':' || info as r from ver where aar_id = '1' order by 1)"));
             Assert.Equal("A1:1930:125000,A1:2611:-25000,A1:3010:-100000,A2:1930:250000,A2:3010:-250000,B1:1930:-40000,B1:4010:40000",

@@ -23,10 +23,10 @@ namespace BELNOLIOCommonClasses.Helpers
             return Enum.GetValues(enumType).Cast<Enum>().Select(e => new KeyValuePair<int, string>(Convert.ToInt32(e), GetDescription(e))).ToArray();
         }
 
-        /// <summary>Beskrivningen i egenskapens Description-attribut, annars namnet.</summary>
+        /// <summary>The description in the property's Description attribute, else null.</summary>
         public static string GetDescription(PropertyInfo property)
         {
-            return property.GetCustomAttribute<DescriptionAttribute>()?.Description ?? property.Name;
+            return property.GetCustomAttribute<DescriptionAttribute>()?.Description;
         }
 
         /// <summary>
