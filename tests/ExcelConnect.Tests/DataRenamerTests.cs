@@ -141,16 +141,26 @@ namespace ExcelConnect.Tests
             using (var main = new MainForm())
             {
                 var gui = Open(main);
-                Assert.Equal(new[] { "Hitta fält i databasen" }, Run(gui, "findfieldsInDbToolStripMenuItem_Click", d =>
+                Action<Form> find = d =>
                 {
+                    if (d.Text == "Ta bort befintliga fält")
+                    {
+                        d.DialogResult = DialogResult.No;
+                        return;
+                    }
                     Field<TextBox>(d, "SearchForTB").Text = "ArtNr";
                     d.DialogResult = DialogResult.OK;
-                }));
+                };
+                Assert.Equal(new[] { "Hitta fält i databasen" }, Run(gui, "findfieldsInDbToolStripMenuItem_Click", find));
                 var found = Columns(gui);
                 Assert.Contains("art.artnr", found);
                 Assert.Contains("paket.paketartnr", found);
                 Assert.Contains("inkpris.levartnr", found);
                 Assert.DoesNotContain("art.benaemn", found);
+
+                // Found again, the earlier ones kept ("Nej"): each column stays listed once.
+                Assert.Equal(new[] { "Hitta fält i databasen", "Ta bort befintliga fält" }, Run(gui, "findfieldsInDbToolStripMenuItem_Click", find));
+                Assert.Equal(found, Columns(gui));
                 Close(main);
             }
         }

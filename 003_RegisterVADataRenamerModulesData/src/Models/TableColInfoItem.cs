@@ -12,5 +12,16 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Models
         public string ColumnName { get; set; }
 
         public OleDbType DataType { get; set; }
+
+        /// <summary>The same column of the same table, as MainGUI's Distinct compares them.</summary>
+        public override bool Equals(object obj)
+        {
+            return obj is TableColInfoItem other && TableName == other.TableName && ColumnName == other.ColumnName;
+        }
+
+        public override int GetHashCode()
+        {
+            return (TableName, ColumnName).GetHashCode();
+        }
     }
 }
