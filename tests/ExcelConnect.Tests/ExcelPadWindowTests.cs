@@ -134,6 +134,8 @@ namespace ExcelConnect.Tests
             {
                 // The program's window opens the module's window; its "Inställningar" opens the settings.
                 main.Show();
+                // The start loaded the company's settings: its Ftg.ini, then the variant and price decimals.
+                Assert.NotNull(RegisterVAExcelPad.Models.Visma.VismaSettings.Instance.Price4Decimals);
                 main.OpenModule(RegisterVAExcelPad.Modules.ModuleInfo.Instance);
                 var w = (MainGUI)RegisterVAExcelPad.Modules.ModuleInfo.Instance.GUI;
                 Application.DoEvents();

@@ -26,6 +26,7 @@ namespace ExcelConnect.Tests
             Directory.CreateDirectory(CommonFiles);
             Run(Path.Combine(CommonFiles, "gemensam.db"), File.ReadAllText(Path.Combine(TestFolders.RepoRoot, "stubs", "gemensam.sql")));
             Run(Path.Combine(CompanyPath, "foretag.db"), File.ReadAllText(Path.Combine(TestFolders.RepoRoot, "stubs", "foretag.sql")));
+            File.Copy(Path.Combine(TestFolders.RepoRoot, "stubs", "Ftg.ini"), Path.Combine(CompanyPath, "Ftg.ini"));
             Sql("insert into adk_login (anvandare, losenord) values ('integ', 'hemligt'); update prm set namn = @p0", name);
 
             var s = Globals.Instance.Settings;
