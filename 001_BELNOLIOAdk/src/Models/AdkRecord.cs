@@ -213,8 +213,11 @@ namespace BELNOLIO.Adk.Models
             Check(Api.AdkUpdate(handle));
         }
 
+        /// <summary>Deletes the record with the keys in the buffer.</summary>
         public virtual void Delete()
         {
+            WriteFields();
+            Check(Api.AdkFind(handle));
             Check(Api.AdkDeleteRecord(handle));
         }
 

@@ -7,15 +7,6 @@ namespace BELNOLIO.Adk.Models
     {
         public CustomerDiscountRow() : base("rabrad") { }
 
-        /// <summary>Raden med egenskapernas kod och artikel eller artikelgrupp (sorteringsordningens nyckel).</summary>
-        public bool MatchOnKeyFields()
-        {
-            SetKey("kod", Code);
-            SetKey("artnr", ArticleNumber);
-            SetKey("artgrp", ArticleGroup);
-            return Find();
-        }
-
         [AdkField("kod")] public string Code { get; set; }
         [AdkField("artnr")] public string ArticleNumber { get; set; }
         [AdkField("artgrp")] public string ArticleGroup { get; set; }

@@ -72,11 +72,10 @@ namespace RegisterVAExcelPad.Models.Visma
                 {
                     try
                     {
-                        // The buffer is cleared and positioned on the record with this row's code
-                        // before it is deleted.
+                        // The buffer is cleared before each deletion so that only the code from
+                        // this row identifies the record to remove.
                         adk.ResetStruct();
-                        if (!adk.MatchOnKeyField(m.Code))
-                            throw new InvalidOperationException("Rabattavtalet finns inte");
+                        adk.Code = m.Code;
                         adk.Delete();
                         list.Add(new SaveToVismaResultsModelItem(
                             $@"Raderade rabattavtal {m.Key}", E.MessageType.ACTION, E.ExcelPadRegistrys.RabattavtalR, E.ExcelPadAddUpdateAction.DELETE, m.Key));

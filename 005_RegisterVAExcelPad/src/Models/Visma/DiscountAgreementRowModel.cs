@@ -303,8 +303,6 @@ namespace RegisterVAExcelPad.Models.Visma
                             f.ArticleNumber = i.ArticleNumber;
                         }
                         f.Code = i.Code;
-                        if (!f.MatchOnKeyFields())
-                            throw new InvalidOperationException("Rabattavtalsraden finns inte");
                         f.Delete();
                         r.Add(new SaveToVismaResultsModelItem("Raderade rabattavtalsrad " + i.ToString(),
                                 MessageType.ACTION, ExcelPadRegistrys.GRP_DISCOUNT_AGREEMENT_ROW, AddUpdateAction.Remove, i.Key));
