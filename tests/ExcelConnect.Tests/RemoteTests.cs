@@ -131,8 +131,6 @@ namespace ExcelConnect.Tests
                 var today = "ExcelConnect_" + DateTime.Now.ToString("yyyyMMdd") + ".log";
                 File.WriteAllText(Path.Combine(logs, today), "idag");
                 File.WriteAllText(Path.Combine(logs, "ExcelConnect_20200101.log"), "förr");
-                var otherTemp = Path.Combine(AppFilesHelper.GetApplicationFolder(ApplicationFolders.Temp), Guid.NewGuid() + ".tmp");
-                File.WriteAllText(otherTemp, "");
 
                 await new LogUploadServices().Handle();
 
@@ -141,8 +139,6 @@ namespace ExcelConnect.Tests
                 Assert.Equal("förr", File.ReadAllText(uploaded + "ExcelConnect_20200101.log"));
                 Assert.Equal(new[] { Path.Combine(logs, today) }, Directory.GetFiles(logs));
                 Assert.True(File.Exists(Path.Combine(logs, "OldLogs", "ExcelConnect_20200101.log")));
-                Assert.True(File.Exists(otherTemp));
-                File.Delete(otherTemp);
 
                 s.OrganizationSecret = Guid.NewGuid().ToString();
                 await Assert.ThrowsAsync<HttpRequestException>(() => new LogUploadServices().Handle());

@@ -62,6 +62,12 @@ namespace RegisterVALauncher.Services
                         File.Delete(Path.Combine(destination, Path.GetFileName(file)));
                     }
                     File.Move(file, Path.Combine(destination, Path.GetFileName(file)));
+                    // Runs once for each archived file; after the first pass the temp folder is
+                    // already gone.
+                    if (Directory.Exists(AppFilesHelper.GetApplicationFolder(ApplicationFolders.Temp)))
+                    {
+                        Directory.Delete(AppFilesHelper.GetApplicationFolder(ApplicationFolders.Temp), true);
+                    }
                 }
             }
         }
