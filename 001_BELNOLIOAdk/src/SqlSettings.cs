@@ -5,8 +5,5 @@ namespace BELNOLIO.Adk
     /// </summary>
     public class SqlSettings
     {
-        public IntegrationSqlAuthModes AuthMode { get; set; }
-        public string Username { get; set; }
-        public string Password { get; set; }
     }
 }

@@ -101,7 +101,7 @@ namespace AdkNet4Wrapper
         public const int ADKE_REFERENCE_NOT_FOUND = 1011;
         /// <summary>Manual delivery of an article that is not a stock article.</summary>
         public const int ADKE_NOT_STOCK_GOODS = 1012;
-        /// <summary>Any other SQLite failure; AdkGetLastErrorDetail() has the message.</summary>
+        /// <summary>Any other SQLite failure.</summary>
         public const int ADKE_DATABASE_ERROR = 1013;
 
         private static readonly Dictionary<int, string> ErrorTexts = new Dictionary<int, string>
@@ -138,7 +138,6 @@ namespace AdkNet4Wrapper
 
         private static readonly object Sync = new object();
         private static Session session;
-        private static string lastErrorDetail = string.Empty;
 
         /// <summary>
         /// Opens the company in companyPath. 116: the company folder or its foretag.db is missing;
@@ -150,7 +149,6 @@ namespace AdkNet4Wrapper
             lock (Sync)
             {
                 CloseSession();
-                lastErrorDetail = string.Empty;
 
                 if (string.IsNullOrWhiteSpace(companyPath) || !Directory.Exists(companyPath))
                     return Fail(ADKE_COMPANY_NOT_FOUND, "Company folder not found: " + companyPath);
@@ -195,15 +193,6 @@ namespace AdkNet4Wrapper
         {
             if (code < 0) code = -code; // AdkCreateData returns minus the code
             return ErrorTexts.TryGetValue(code, out var text) ? text : "Okänt fel " + code;
-        }
-
-        /// <summary>Details of the last failing call (SQLite message, offending field ...), or "".</summary>
-        public static string AdkGetLastErrorDetail()
-        {
-            lock (Sync)
-            {
-                return lastErrorDetail;
-            }
         }
 
         // ------------------------------------------------------------------------------------
@@ -359,7 +348,6 @@ namespace AdkNet4Wrapper
 
         private static int Fail(int code, string detail)
         {
-            lastErrorDetail = detail ?? string.Empty;
             return code;
         }
 

@@ -14,7 +14,7 @@ using Mono.Data.Sqlite;
 
 namespace AdkNet4Wrapper
 {
-    /// <summary>Outcome of a buffer operation: an Api error code and a detail for AdkGetLastErrorDetail.</summary>
+    /// <summary>Outcome of a buffer operation: an Api error code and a detail.</summary>
     internal readonly struct Result
     {
         public readonly int Code;

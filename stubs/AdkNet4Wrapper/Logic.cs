@@ -186,7 +186,7 @@ namespace AdkNet4Wrapper
         /// <summary>
         /// The VAT rate (per cent) of an article: its accounting code art.kontkod → artkont.momskod
         /// (0 = no VAT, 1..4 = prm2.moms1..moms4; 1 when the article has no code or the code is
-        /// unknown). ADKE_REFERENCE_NOT_FOUND: no such article.
+        /// unknown). ADKE_REFERENCE_NOT_FOUND: no such article; ADKE_NOT_FOUND: no rate in prm2.
         /// </summary>
         public static int AdkGetVatPercentOnArticle(string articleNumber, out double percent)
         {
@@ -212,9 +212,9 @@ namespace AdkNet4Wrapper
                     }
                     if (vatCode <= 0 || vatCode > 4) { percent = 0; return ADKE_OK; }
 
-                    double[] defaults = { 0, 25, 12, 6, 0 };
                     var rate = Sql.Scalar(conn, "SELECT +moms" + vatCode.ToString(CultureInfo.InvariantCulture) + " FROM prm2 ORDER BY rowid LIMIT 1");
-                    percent = rate == null ? defaults[vatCode] : Number(rate);
+                    if (rate == null) return Fail(ADKE_NOT_FOUND, "no VAT rate " + vatCode + " in prm2");
+                    percent = Number(rate);
                     return ADKE_OK;
                 }
                 catch (Exception ex)

@@ -130,7 +130,6 @@ namespace ExcelConnect.Tests
                     var result = Run(gui, "select artnr, benaemn from art where artnr = :nr");
                     Assert.Equal(new[] { "Mutter" }, result.Rows.Cast<DataRow>().Select(r => r["benaemn"]));
                 }
-                Assert.Equal("A2", Field<SqlPadAdminController>(gui, "admin").CachedParams.Single().Value);
 
                 using (var dialogs = new Dialogs(Press(DialogResult.OK)))
                 {

@@ -39,7 +39,6 @@ namespace RegisterVASQLPad.Modules.SQLPad.Controllers
         public SqlPadAdminController()
         {
             cachedparams = new List<OleDbParameter>();
-            CachedParams = cachedparams;
 
             // The subscription keeps this instance reachable from the global settings object; it
             // is never removed here.
