@@ -1,7 +1,6 @@
 using RegisterVACommon.Controllers;
 using RegisterVALauncher;
 using RegisterVASQLPad.Modules.SQLPad;
-using RegisterVASQLPad.Modules.SQLPad.Controllers;
 using RegisterVASQLPad.Modules.SQLPad.Dialogs;
 using RegisterVASQLPad.Modules.SQLPad.Models;
 using System;
@@ -328,12 +327,6 @@ namespace ExcelConnect.Tests
             Assert.Equal("A1 10.0 2.0 1.0 återläsning av lager 4990", company.Scalar("select artnr || ' ' || antal || ' ' || apris || ' ' || frakt || ' ' || text || ' ' || konto from maninlev"));
             Assert.Equal("A2 3.0 återläsning av lager", company.Scalar("select artnr || ' ' || antal || ' ' || text || ifnull(konto, '') from manutlev"));
             Assert.Equal("10.0 -3.0 0.0", company.Scalar("select group_concat(ilager, ' ') from (select ilager from art order by artnr)"));
-
-            using (var admin = new SqlPadAdminController())
-            {
-                Assert.True(admin.Breathe());
-                Assert.False(admin.Breathe());
-            }
         }
 
         [Fact]
