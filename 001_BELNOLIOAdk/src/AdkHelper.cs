@@ -4,10 +4,10 @@ using System;
 
 namespace BELNOLIO.Adk
 {
-    /// <summary>Visma Administrations egen logik genom ADK: kundpris, momssats, bokföringsår.</summary>
+    /// <summary>Visma Administration's own logic through the ADK: customer price, VAT rate, booking year.</summary>
     public static class AdkHelper
     {
-        /// <summary>Kundens pris för en artikel, eller null när det inte finns något pris.</summary>
+        /// <summary>The customer's price for an article, or null when there is no price.</summary>
         public static double? AdkGetPrice(string customerNumber, string articleNumber)
         {
             return Api.AdkGetPrice(customerNumber, articleNumber, 1, out double price) == 0 ? price : (double?)null;
@@ -18,7 +18,7 @@ namespace BELNOLIO.Adk
             return Api.AdkGetVatPercentOnArticle(articleNumber, out double percent) == 0 ? percent : (double?)null;
         }
 
-        /// <summary>Id för bokföringsåret som dagen ligger i, eller null.</summary>
+        /// <summary>Id of the booking year that day lies in, or null.</summary>
         public static string GetBookingYear(DateTime day)
         {
             using (var year = new BookingYear())

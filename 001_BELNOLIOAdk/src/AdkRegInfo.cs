@@ -4,8 +4,8 @@ using System;
 namespace BELNOLIO.Adk
 {
     /// <summary>
-    /// Läser installationsmappen för Visma Administration i registret. Finns den inte där
-    /// (till exempel utan Windows-register) blir svaret null.
+    /// Reads Visma Administration's installation folder from the registry. If it is not there
+    /// (for example without a Windows registry) the answer is null.
     /// </summary>
     public static class AdkRegInfo
     {

@@ -10,8 +10,8 @@ using System.IO;
 namespace BELNOLIO.Adk
 {
     /// <summary>
-    /// ADK-sessionen mot Visma Administration och SQL-anslutningarna till företagets databas och
-    /// de gemensamma filernas databas.
+    /// The ADK session with Visma Administration and the SQL connections to the company's database and
+    /// the common files' database.
     /// </summary>
     public class AdkUtils : IDisposable
     {
@@ -30,7 +30,7 @@ namespace BELNOLIO.Adk
         }
 
         /// <summary>
-        /// Företagets databas är en SQL-databas.
+        /// The company's database is an SQL database.
         /// </summary>
         public static bool IsSqlVersion
         {
@@ -55,7 +55,7 @@ namespace BELNOLIO.Adk
             Api.AdkClose();
         }
 
-        /// <summary>Varianten av Visma Administration som företaget körs i.</summary>
+        /// <summary>The variant of Visma Administration that the company runs in.</summary>
         public VariantModel GetVariant()
         {
             using (var prm = new Prm())
@@ -98,7 +98,7 @@ namespace BELNOLIO.Adk
         }
 
         /// <summary>
-        /// Anslutningssträngen till företagets databas, med lösenordet dolt om inte
+        /// The connection string to the company's database, with the password hidden unless
         /// includePassword.
         /// </summary>
         public static string GetCurrentCompanyConnectionString(bool includePassword)

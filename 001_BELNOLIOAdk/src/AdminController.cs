@@ -7,8 +7,8 @@ using System.Data.OleDb;
 namespace BELNOLIO.Adk
 {
     /// <summary>
-    /// En ADK-session mot företaget och inloggningen i egenskaperna, samt SQL på företagets
-    /// databas.
+    /// An ADK session with the company and the login in the properties, and SQL on the company's
+    /// database.
     /// </summary>
     public class AdminController : IDisposable
     {
@@ -22,7 +22,7 @@ namespace BELNOLIO.Adk
         public string SqlPassword { get; set; }
         public IntegrationSqlAuthModes CompanySQLAuthMode { get; set; }
 
-        /// <summary>Den senast anslutna sessionen.</summary>
+        /// <summary>The session connected last.</summary>
         public static AdminController Instance { get; private set; }
 
         public DataModelManager DataModelManager { get; } = new DataModelManager();
@@ -41,7 +41,7 @@ namespace BELNOLIO.Adk
             LogController.Instance.OpenAdmin();
             var a = new AdkUtils();
             a.ConnectAdk(CommonFiles, CompanyPath, CompanyUsername, CompanyPassword);
-            // SQL mot samma företag som sessionen (AdkUtils.GetSQLHelper).
+            // SQL on the same company as the session (AdkUtils.GetSQLHelper).
             AdkUtils.InitDefaultSQLHelper(CompanyPath, CompanySQLAuthMode, SqlUserName, SqlPassword);
             adk = a;
             Instance = this;
@@ -77,9 +77,9 @@ namespace BELNOLIO.Adk
         }
 
         /// <summary>
-        /// Kör sql på företagets databas, eller på sqlHelpers databas om den anges. En select ger
-        /// raderna, med en kommandobyggare på adapter så att ändrade rader kan sparas; annan sql
-        /// ger en tom tabell.
+        /// Runs sql on the company's database, or on sqlHelper's database if it is given. A select gives
+        /// the rows, with a command builder on adapter so that changed rows can be saved; other sql
+        /// gives an empty table.
         /// </summary>
         public static DataTable ExecSqlAndReturnTable(string sql, OleDbParameter[] parameters, out OleDbDataAdapter adapter, ODBCHelper sqlHelper = null)
         {
@@ -116,7 +116,7 @@ namespace BELNOLIO.Adk
             }
             finally
             {
-                // Stängs men tas inte bort: adapterns kommando öppnar den igen när ändringar sparas.
+                // Closed but not disposed: the adapter's command opens it again when changes are saved.
                 helper.Connection.Close();
             }
         }

@@ -6,8 +6,8 @@ using System.Reflection;
 namespace BELNOLIO.Adk
 {
     /// <summary>
-    /// Laddar Vismas ADK-omslag (adkDll) från programmappen i inställningarna eller från
-    /// registrets programmapp när det inte finns bredvid programmet.
+    /// Loads Visma's ADK wrapper (adkDll) from the program folder in the settings, or from the
+    /// registry's program folder when it is not beside the program.
     /// </summary>
     public static class AssemblyLocator
     {

@@ -5,7 +5,7 @@ using System.Data.OleDb;
 
 namespace BELNOLIO.Adk
 {
-    /// <summary>Företagets datamodell: de fria fälten på artiklar.</summary>
+    /// <summary>The company's data model: the free fields on articles.</summary>
     public class DataModelManager
     {
         List<ExtendedField> extendedFields;

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk
 {
-    /// <summary>Ett fritt fält (extfalt) i ett register.</summary>
+    /// <summary>A free field (extfalt) in a register.</summary>
     public class ExtendedField
     {
         public int Id { get; set; }

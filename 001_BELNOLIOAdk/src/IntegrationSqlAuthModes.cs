@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace BELNOLIO.Adk
 {
     /// <summary>
-    /// Hur programmet loggar in på företagets SQL-databas.
+    /// How the program logs in to the company's SQL database.
     /// </summary>
     public enum IntegrationSqlAuthModes
     {

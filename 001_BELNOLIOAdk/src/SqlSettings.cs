@@ -1,7 +1,7 @@
 namespace BELNOLIO.Adk
 {
     /// <summary>
-    /// Inloggning på företagets SQL-databas för en ADK-session.
+    /// Login to the company's SQL database for an ADK session.
     /// </summary>
     public class SqlSettings
     {

@@ -13,7 +13,7 @@ using System.Windows.Forms;
 namespace RegisterVALauncher
 {
     /// <summary>
-    /// Programmets huvudfönster. Modulernas fönster visas som MDI-fönster i det.
+    /// The program's main window. The modules' windows are shown as MDI windows in it.
     /// </summary>
     public class MainForm : Form
     {
@@ -84,8 +84,8 @@ namespace RegisterVALauncher
         }
 
         /// <summary>
-        /// Kör felsökningens kontroller och visar meddelandet från den första som inte går igenom,
-        /// med länken till hjälpen.
+        /// Runs the diagnostics' checks and shows the message of the first one that does not pass,
+        /// with the link to the help.
         /// </summary>
         public void RunDiagnostics()
         {
@@ -108,7 +108,7 @@ namespace RegisterVALauncher
         public void OpenModule(IModuleInfo module)
         {
             Form gui = module.GUI;
-            // ExcelPads val "Inställningar" i rutinlistan öppnar inställningarna.
+            // ExcelPad's entry "Inställningar" in the routine list opens the settings.
             if (gui is RegisterVAExcelPad.MainGUI excelPad)
             {
                 excelPad.OpenSettings -= ExcelPad_OpenSettings;
@@ -117,7 +117,7 @@ namespace RegisterVALauncher
             if (gui.MdiParent == null)
             {
                 gui.MdiParent = this;
-                // Modulernas fönster skapas en gång: stängs det döljs det, så att det kan öppnas igen.
+                // The modules' windows are created once: a closed one is hidden, so that it can be opened again.
                 gui.FormClosing += (s, e) =>
                 {
                     if (e.CloseReason == CloseReason.UserClosing)
@@ -139,8 +139,8 @@ namespace RegisterVALauncher
         bool started;
 
         /// <summary>
-        /// Med /nogui och ikonen i meddelandefältet har Program.Main dolt fönstret och tagit bort
-        /// det från aktivitetsfältet: då förblir det dolt när programmet startar.
+        /// With /nogui and the icon in the notification area, Program.Main has hidden the window and
+        /// removed it from the taskbar: it then stays hidden when the program starts.
         /// </summary>
         protected override void SetVisibleCore(bool value)
         {
@@ -168,7 +168,7 @@ namespace RegisterVALauncher
             started = true;
 
             var args = Environment.GetCommandLineArgs().Skip(1).ToArray();
-            // ExcelPad: Visma-inställningarna (prisdecimaler, husavdrag, webbshop) som dess jobb läser.
+            // ExcelPad: the Visma settings (price decimals, house-work deduction, web shop) that its jobs read.
             RegisterVAExcelPad.Controllers.ApplicationController.Init();
 
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)
@@ -176,7 +176,7 @@ namespace RegisterVALauncher
                 module.HandleCommandLineParams(new CommandLineParams(args));
             }
 
-            // Med /shutdown avslutas programmet när modulerna har tagit hand om kommandoraden.
+            // With /shutdown the program exits once the modules have handled the command line.
             if (args.Contains("/shutdown"))
             {
                 BeginInvoke(new Action(Close));

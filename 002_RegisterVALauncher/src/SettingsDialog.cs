@@ -10,8 +10,8 @@ using System.Windows.Forms;
 namespace RegisterVALauncher
 {
     /// <summary>
-    /// Inställningar: Visma-sidan och modulernas sidor. Ändringarna skrivs direkt i
-    /// inställningarna; OK sparar dem, Avbryt läser in de sparade igen.
+    /// Settings: the Visma page and the modules' pages. Changes are written straight into the
+    /// settings; OK saves them, Avbryt reads the saved ones back in.
     /// </summary>
     public class SettingsDialog : Form
     {
@@ -66,8 +66,8 @@ namespace RegisterVALauncher
         {
             try
             {
-                // Fel i exportmappningarna eller prislistorna visas på ExcelConnect-sidan och
-                // dialogen förblir öppen.
+                // Errors in the export mappings or the price lists are shown on the ExcelConnect page and
+                // the dialog stays open.
                 if (!ExcelPad.ValidateSettings())
                 {
                     Tabs.SelectedTab = (TabPage)ExcelPad.Parent;

@@ -28,7 +28,7 @@ namespace RegisterVAExcelPad
             this.contextMenuStrip.Items.AddRange(new ToolStripItem[] { visaFilIMappToolStripMenuItem, öppnaFilToolStripMenuItem, importeraFilIgenToolStripMenuItem });
             this.contextMenuStrip.Opening += contextMenuStrip_Opening;
 
-            // Modullistan till vänster, med grupperna och bildnycklarna som Add använder.
+            // The module list on the left, with the groups and image keys that Add uses.
             this.imageList = new ImageList(this.components);
             foreach (var key in new[] { "uploadImage1.png", "downloadImage1.png", "0-32.png", "full-folder-48.png" })
             {
@@ -55,7 +55,7 @@ namespace RegisterVAExcelPad
 
             this.labelHeader = new Label { Name = "labelHeader", Dock = DockStyle.Top, Height = 30, Font = new Font(Font.FontFamily, 12F, FontStyle.Bold), Text = "ExcelConnect" };
 
-            // Artiklar
+            // Articles
             this.comboBoxSearchRegistrys = new ComboBox { Name = "comboBoxSearchRegistrys", DropDownStyle = ComboBoxStyle.DropDownList, Width = 200 };
             this.tbExportArticlesSearchText = new TextBox { Name = "tbExportArticlesSearchText", Width = 200 };
             this.btnExportArticles = Btn("btnExportArticles", "Exportera", btnExportArticles_Click);
@@ -69,7 +69,7 @@ namespace RegisterVAExcelPad
             this.dgImportHistory.CellClick += DGImportHistory_CellClick;
             this.tabImportArticles = Page("tabImportArticles", "Importera artiklar", dgImportHistory, tbImportArticlesPath, btnImportArticlesSelectFile, btnImportArticles);
 
-            // Försäljningspriser
+            // Sales prices
             this.tbExportPricelistsSearchText = new TextBox { Name = "tbExportPricelistsSearchText", Width = 150 };
             this.comboPricelistsRegistrys = new ComboBox { Name = "comboPricelistsRegistrys", DropDownStyle = ComboBoxStyle.DropDownList, Width = 150 };
             this.exportCustomerPricesPriceSourceCB = new ComboBox { Name = "exportCustomerPricesPriceSourceCB", DropDownStyle = ComboBoxStyle.DropDownList, Width = 180 };
@@ -90,7 +90,7 @@ namespace RegisterVAExcelPad
             this.dgImportPricelistsHist = Grid("dgImportPricelistsHist", false);
             this.tabImportPricelists = Page("tabImportPricelists", "Importera försäljningspriser", dgImportPricelistsHist, tbImportPricelistsPath, btnImportPricelistsSelectFile, btnImportPricelists);
 
-            // Inköpspriser
+            // Purchase prices
             this.cbExportPurchasePricesCond = new ComboBox { Name = "cbExportPurchasePricesCond", DropDownStyle = ComboBoxStyle.DropDownList, Width = 200 };
             this.tbExportPurchasePricesSearchCond = new TextBox { Name = "tbExportPurchasePricesSearchCond", Width = 200 };
             this.btnExportPurchasePrices = Btn("btnExportPurchasePrices", "Exportera", btnExportPurchasePrices_Click);
@@ -106,7 +106,7 @@ namespace RegisterVAExcelPad
             this.dgImportPurchasePricesHist.DataError += DgImportPurchasePricesHist_DataError;
             this.tabImportPurchasePrices = Page("tabImportPurchasePrices", "Importera inköpspriser", dgImportPurchasePricesHist, tbImportPurchasePrices, btnSelectImportPurchasePrices, btnImportPurchasePrices);
 
-            // Lager
+            // Stock
             this.tbManualDelInPath = PathBox("tbManualDelInPath");
             this.btnSelectFileManDelIn = Btn("btnSelectFileManDelIn", "Välj fil...", btnSelectFileManDelIn_Click);
             this.manualDeliveryInDateTimePicker = new DateTimePicker { Name = "manualDeliveryInDateTimePicker", Format = DateTimePickerFormat.Short, Width = 110 };
@@ -128,7 +128,7 @@ namespace RegisterVAExcelPad
             this.dgHistoryClearStock.DataError += DgHistoryClearStock_DataError;
             this.tabClearStock = Page("tabClearStock", "Nollställ lager", dgHistoryClearStock, new Label { Text = "Datum", AutoSize = true }, dtClearStock, btnClearStock);
 
-            // Rabattavtal
+            // Discount agreements
             this.tbImportDiscount = PathBox("tbImportDiscount");
             this.btnSelectImportDiscount = Btn("btnSelectImportDiscount", "Välj fil...", button1_Click_3);
             this.btnImportDiscount = Btn("btnImportDiscount", "Importera", btnImportDiscount_Click);
@@ -142,7 +142,7 @@ namespace RegisterVAExcelPad
             this.tabExportDiscountAgreements = Page("tabExportDiscountAgreements", "Exportera rabattavtal", dgExportDiscountAgreements, btnExportDiscount);
             this.tabExportDiscountAgreements.Click += tabExportDiscountAgreements_Click;
 
-            // Order / Faktura
+            // Orders / invoices
             this.tbImportInvoicesPath = PathBox("tbImportInvoicesPath");
             this.btnImportInvoicesSelectFile = Btn("btnImportInvoicesSelectFile", "Välj fil...", BtnImportInvoicesSelectFile_Click);
             this.btnImportInvoice = Btn("btnImportInvoice", "Importera", BtnImportInvoices_Click);
@@ -155,7 +155,7 @@ namespace RegisterVAExcelPad
             this.btnImportAgreements = Btn("btnImportAgreements", "Importera", BtnImportAgreements_Click);
             this.tabImportAgreements = Page("tabImportAgreements", "Importera avtal", null, tbImportAgreementsPath, btnImportAgreementsSelectFile, btnImportAgreements);
 
-            // Kunder
+            // Customers
             this.btnExportCustomers = Btn("btnExportCustomers", "Exportera", btnExportCustomers_Click);
             this.dgExportCustomers = Grid("dgExportCustomers", false);
             this.tabExportCustomers = Page("tabExportCustomers", "Exportera kunder", dgExportCustomers, btnExportCustomers);
@@ -167,7 +167,7 @@ namespace RegisterVAExcelPad
             this.dbviewImportCustomersHistory.CellClick += dbviewImportCustomersHistory_CellClick;
             this.TabImportCustomers = Page("TabImportCustomers", "Importera kunder", dbviewImportCustomersHistory, tbImportCustomersPath, btImportCustomersChooseFile, btnImportCustomers);
 
-            // Leverantörer
+            // Suppliers
             this.btnExportSuppliers = Btn("btnExportSuppliers", "Exportera", btnExportSuppliers_Click);
             this.dgExportSuppliers = Grid("dgExportSuppliers", false);
             this.tabExportSuppliers = Page("tabExportSuppliers", "Exportera leverantörer", dgExportSuppliers, btnExportSuppliers);
@@ -179,14 +179,14 @@ namespace RegisterVAExcelPad
             this.dbviewImportSuppliersHistory.CellClick += dbviewImportSuppliersHistory_CellClick;
             this.tabImportSuppliers = Page("tabImportSuppliers", "Importera leverantörer", dbviewImportSuppliersHistory, tbImportSuppliersPath, btImportSuppliersChooseFile, btnImportSuppliers);
 
-            // Verifikat
+            // Vouchers
             this.tbImportVouchersPath = PathBox("tbImportVouchersPath");
             this.btnSelectVouchers = Btn("btnSelectVouchers", "Välj fil...", btnSelectVouchers_Click);
             this.btnImportVouchers = Btn("btnImportVouchers", "Importera", btnImportVouchers_Click);
             this.dgVouchers = Grid("dgVouchers", false);
             this.tabImportVouchers = Page("tabImportVouchers", "Importera verifikat", dgVouchers, tbImportVouchersPath, btnSelectVouchers, btnImportVouchers);
 
-            // Kontakter
+            // Contacts
             this.btnExportContacts = Btn("btnExportContacts", "Exportera", btnExportContacts_Click);
             this.dgExportContacts = Grid("dgExportContacts", false);
             this.tabExportContacts = Page("tabExportContacts", "Exportera kontakter", dgExportContacts, btnExportContacts);
@@ -198,7 +198,7 @@ namespace RegisterVAExcelPad
             this.dbviewImportContactsHistory.CellClick += dbviewImportContactsHistory_CellClick;
             this.tabImportContacts = Page("tabImportContacts", "Importera kontakter", dbviewImportContactsHistory, tbImportContactsPath, btImportContactsChooseFile, btnImportContacts);
 
-            // Kundartiklar
+            // Customer articles
             this.btnExportCustomerArticles = Btn("btnExportCustomerArticles", "Exportera", ExporCustomerArticles_Click);
             this.dgExportCustomerArticles = Grid("dgExportCustomerArticles", false);
             this.tabExportCustomerArticles = Page("tabExportCustomerArticles", "Exportera kundartiklar", dgExportCustomerArticles, btnExportCustomerArticles);
@@ -208,7 +208,7 @@ namespace RegisterVAExcelPad
             this.dgImportCustomerArticles = Grid("dgImportCustomerArticles", false);
             this.tabImportCustomerArticles = Page("tabImportCustomerArticles", "Importera kundartiklar", dgImportCustomerArticles, tbImportCustomerArticlesPath, ImportCustomerArticles);
 
-            // Resultatet
+            // The result
             this.resTree = new TreeView { Name = "resTree", Dock = DockStyle.Fill };
             this.tbresearch = new TextBox { Name = "tbresearch", Width = 200 };
             this.tbresearch.TextChanged += tbresearch_TextChanged;
@@ -250,7 +250,7 @@ namespace RegisterVAExcelPad
         }
 
         /// <summary>
-        /// En historiktabell. Hela rader markeras, en i taget, så att snabbmenyn hittar radens fil.
+        /// A history table. Whole rows are selected, one at a time, so that the context menu finds the row's file.
         /// </summary>
         private DataGridView Grid(string name, bool resultsButton)
         {
@@ -265,7 +265,7 @@ namespace RegisterVAExcelPad
         }
 
         /// <summary>
-        /// En flik med rutinens fält och knappar överst och historiken under.
+        /// A tab with the routine's fields and buttons at the top and the history below.
         /// </summary>
         private static TabPage Page(string name, string text, DataGridView grid, params Control[] controls)
         {

@@ -20,12 +20,12 @@ namespace RegisterVAExcelPad
     public partial class MainGUI
     {
         /// <summary>
-        /// Den senast valda rutinen i listan, som E.Modules. Exempelfilerna hör till den.
+        /// The routine chosen last in the list, as E.Modules. The example files belong to it.
         /// </summary>
         private int lastidx;
 
         /// <summary>
-        /// Valet "Inställningar" i listan; värdprogrammet öppnar sina inställningar.
+        /// The entry "Inställningar" in the list; the host program opens its settings.
         /// </summary>
         public event EventHandler OpenSettings;
 
@@ -50,8 +50,8 @@ namespace RegisterVAExcelPad
         private BindingList<VouchersImportHistory> voucherimporthistory;
 
         /// <summary>
-        /// Fyller rutinlistan, binder historiken (den finns bara under sessionen) och sökfälten och
-        /// följer ändringar i inställningarna.
+        /// Fills the routine list, binds the history (it exists only during the session) and the search
+        /// fields, and follows changes in the settings.
         /// </summary>
         private void MainGUI_Load(object sender, EventArgs e)
         {
@@ -86,8 +86,8 @@ namespace RegisterVAExcelPad
                 cb.DisplayMember = "Value";
             }
 
-            // Artiklarna, försäljningspriserna och exempelfilerna kräver ingen licens; de övriga
-            // visas som avstängda när licensen saknar rutinens funktion.
+            // The articles, the sales prices and the example files need no licence; the others are
+            // shown disabled when the licence lacks the routine's feature.
             var license = Globals.GetExcelImExportLicense();
             var free = new[] { E.Modules.EXPORT_ARTICLES, E.Modules.IMPORT_ARTICLES, E.Modules.EXPORT_SALES_PRICES, E.Modules.IMPORT_SALES_PRICES, E.Modules.EXAMPLEFILES };
             foreach (var m in new[] { E.Modules.EXPORT_ARTICLES, E.Modules.IMPORT_ARTICLES, E.Modules.MANUAL_DELIVERY_IN, E.Modules.MANUAL_DELIVERY_OUT, E.Modules.CLEARSTOCK,
@@ -124,7 +124,7 @@ namespace RegisterVAExcelPad
         }
 
         /// <summary>
-        /// En post per insticksmodul; posten bär modulen i Tag.
+        /// One entry per plugin; the entry carries the plugin in Tag.
         /// </summary>
         private void AddPlugins()
         {
@@ -148,8 +148,8 @@ namespace RegisterVAExcelPad
         }
 
         /// <summary>
-        /// Förbereder spardialogen för en Excelfil: en inställning med filändelse blir filnamnet,
-        /// en befintlig mapp blir startmappen.
+        /// Prepares the save dialog for an Excel file: a setting with a file extension becomes the file
+        /// name, an existing folder becomes the start folder.
         /// </summary>
         private void SetExportPath(string path)
         {
@@ -168,7 +168,7 @@ namespace RegisterVAExcelPad
         }
 
         /// <summary>
-        /// Exporterar artiklarna i det valda sökregistret som matchar söktexten.
+        /// Exports the articles in the chosen search register that match the search text.
         /// </summary>
         private async void btnExportArticles_Click(object sender, EventArgs e)
         {
@@ -219,7 +219,7 @@ namespace RegisterVAExcelPad
         }
 
         /// <summary>
-        /// Importerar artiklarna i filen; med SelectSheetOnImport väljer användaren bladet.
+        /// Imports the articles in the file; with SelectSheetOnImport the user picks the sheet.
         /// </summary>
         private async void btnImportArticles_Click(object sender, EventArgs e)
         {

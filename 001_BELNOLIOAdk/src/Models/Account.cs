@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret konton (tabellen konto).</summary>
+    /// <summary>Visma's register of accounts (table konto).</summary>
     public class Account : AdkRecord
     {
         public Account() : base("konto") { }

@@ -4,9 +4,9 @@ using System.Linq;
 namespace BELNOLIO.Adk.Models
 {
     /// <summary>
-    /// Ett dokument (faktura, order, avtal): huvudet med sina rader. Raderna har huvudets
-    /// dokumentnummer och ett radnummer; AddRecord sparar huvudet (som då får sitt nummer) och
-    /// sedan raderna, UpdateRecord huvudet och raderna.
+    /// A document (invoice, order, agreement): the head with its rows. The rows have the head's
+    /// document number and a row number; AddRecord saves the head (which then gets its number) and
+    /// then the rows, UpdateRecord the head and the rows.
     /// </summary>
     public abstract class AdkDocument<TRow> : AdkRecord where TRow : AdkDocumentRow, new()
     {
@@ -18,7 +18,7 @@ namespace BELNOLIO.Adk.Models
 
         public TRow[] rows { get; private set; } = new TRow[0];
 
-        /// <summary>Nya, tomma rader att fylla innan AddRecord.</summary>
+        /// <summary>New, empty rows to fill in before AddRecord.</summary>
         public void AddRows(int count)
         {
             foreach (var r in rows)
@@ -33,10 +33,10 @@ namespace BELNOLIO.Adk.Models
             }).ToArray();
         }
 
-        /// <summary>Läser dokumentets rader i radnummerordning.</summary>
+        /// <summary>Reads the document's rows in row-number order.</summary>
         public void LoadRows()
         {
-            // Ett nytt dokument (utan nummer) har de rader som AddRows gav det.
+            // A new document (without a number) has the rows that AddRows gave it.
             if (Document_number == 0)
             {
                 return;
@@ -81,7 +81,7 @@ namespace BELNOLIO.Adk.Models
         }
     }
 
-    /// <summary>En rad i ett dokument, nycklad på dokumentnummer och radnummer.</summary>
+    /// <summary>A row in a document, keyed on document number and row number.</summary>
     public abstract class AdkDocumentRow : AdkRecord
     {
         protected AdkDocumentRow(string table) : base(table)

@@ -7,8 +7,8 @@ using System.Reflection;
 namespace BELNOLIO.Adk.Models
 {
     /// <summary>
-    /// Kolumnen i företagets databas som en egenskap i en ADK-post håller. Utan attributet är
-    /// kolumnen egenskapens namn med gemener.
+    /// The column in the company's database that a property of an ADK record holds. Without the
+    /// attribute the column is the property's name in lower case.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
     public class AdkFieldAttribute : Attribute
@@ -22,8 +22,8 @@ namespace BELNOLIO.Adk.Models
     }
 
     /// <summary>
-    /// En post i ett register i Visma Administration genom ADK: egenskaperna skrivs till
-    /// ADK-bufferten före varje anrop och läses från den efter.
+    /// A record in a register of Visma Administration through the ADK: the properties are written to
+    /// the ADK buffer before each call and read from it after.
     /// </summary>
     public abstract class AdkRecord : IDisposable
     {
@@ -41,13 +41,13 @@ namespace BELNOLIO.Adk.Models
             }
         }
 
-        /// <summary>Registrets tabell.</summary>
+        /// <summary>The register's table.</summary>
         public string Table { get; }
 
-        /// <summary>Nyckelkolumnen som MatchOnKeyField söker på.</summary>
+        /// <summary>The key column that MatchOnKeyField searches on.</summary>
         protected virtual string KeyColumn => null;
 
-        /// <summary>Sorteringsordningen (ett värde ur någon av ADK:s sorteringsuppräkningar).</summary>
+        /// <summary>The sort order (a value from one of the ADK's sort-order enums).</summary>
         public Enum AdkSortOrder
         {
             set { Check(Api.AdkSetSortOrder(handle, Convert.ToInt32(value))); }
@@ -76,7 +76,7 @@ namespace BELNOLIO.Adk.Models
             return t == typeof(string) || t == typeof(double) || t == typeof(int) || t == typeof(long) || t == typeof(bool) || t == typeof(DateTime);
         }
 
-        /// <summary>Felkodens text, som felsökningen känner igen.</summary>
+        /// <summary>The error code's text, which the diagnostics recognise.</summary>
         internal static string ErrorText(int rc)
         {
             return string.Format("Visma Integration felkod {0}: {1}", rc, Api.AdkGetErrorText(rc));
@@ -90,7 +90,7 @@ namespace BELNOLIO.Adk.Models
             }
         }
 
-        /// <summary>Skriver egenskaperna som har ett värde till bufferten.</summary>
+        /// <summary>Writes the properties that have a value to the buffer.</summary>
         protected void WriteFields()
         {
             foreach (var f in Fields)
@@ -118,7 +118,7 @@ namespace BELNOLIO.Adk.Models
             }
         }
 
-        /// <summary>Läser alla egenskaper från bufferten.</summary>
+        /// <summary>Reads all properties from the buffer.</summary>
         protected void ReadFields()
         {
             foreach (var f in Fields)
@@ -154,7 +154,7 @@ namespace BELNOLIO.Adk.Models
             Check(Api.AdkSetStr(handle, column, value));
         }
 
-        /// <summary>Letar upp posten med nycklarna i bufferten och läser in den.</summary>
+        /// <summary>Looks up the record with the keys in the buffer and reads it in.</summary>
         protected bool Find()
         {
             if (Api.AdkFind(handle) != 0)
@@ -221,7 +221,7 @@ namespace BELNOLIO.Adk.Models
             Check(Api.AdkDeleteRecord(handle));
         }
 
-        /// <summary>Fält nummer field i registret, som text.</summary>
+        /// <summary>Field number field of the register, as text.</summary>
         public string AsString(int field)
         {
             Api.AdkGetStr(handle, Api.AdkGetFieldNames(handle)[field], out string value);

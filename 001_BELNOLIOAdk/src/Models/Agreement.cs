@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret avtal (tabellen avtal).</summary>
+    /// <summary>Visma's register of agreements (table avtal).</summary>
     public class Agreement : AdkDocument<AgreementRow>
     {
         public Agreement() : base("avtal") { }

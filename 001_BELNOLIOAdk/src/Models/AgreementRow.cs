@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret avtalsrader (tabellen avtalrad).</summary>
+    /// <summary>Visma's register of agreement rows (table avtalrad).</summary>
     public class AgreementRow : AdkDocumentRow
     {
         public AgreementRow() : base("avtalrad") { }

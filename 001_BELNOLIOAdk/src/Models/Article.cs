@@ -5,14 +5,14 @@ using System.Linq;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret artiklar (tabellen art).</summary>
+    /// <summary>Visma's register of articles (table art).</summary>
     public class Article : AdkRecord
     {
         public Article() : base("art") { }
 
         protected override string KeyColumn => "artnr";
 
-        // De fria fälten (extfalt) har sina värden i extvarde, per artikel; id är fältets id.
+        // The free fields (extfalt) have their values in extvarde, per article; id is the field's id.
 
         public int GetExtFieldId(ExtendedField field)
         {

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret artikelkonteringar (tabellen artkont).</summary>
+    /// <summary>Visma's register of article accounting codes (table artkont).</summary>
     public class ArticleAccounting : AdkRecord
     {
         public ArticleAccounting() : base("artkont") { }

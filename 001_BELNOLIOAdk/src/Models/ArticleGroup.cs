@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret artikelgrupper (tabellen artgrp).</summary>
+    /// <summary>Visma's register of article groups (table artgrp).</summary>
     public class ArticleGroup : AdkRecord
     {
         public ArticleGroup() : base("artgrp") { }

@@ -2,12 +2,12 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret artikelbenämningar på språk (tabellen artspr).</summary>
+    /// <summary>Visma's register of article names in languages (table artspr).</summary>
     public class ArticleName : AdkRecord
     {
         public ArticleName() : base("artspr") { }
 
-        /// <summary>Artikelns benämningar på språket.</summary>
+        /// <summary>The article's names in the language.</summary>
         public bool MatchOnArtNoAndLanguage(string articleNumber, string languageCode)
         {
             SetKey("artnr", articleNumber);

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret bokföringsår (tabellen bokfar).</summary>
+    /// <summary>Visma's register of booking years (table bokfar).</summary>
     public class BookingYear : AdkRecord
     {
         public BookingYear() : base("bokfar") { }

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret kontakter (tabellen kontakt).</summary>
+    /// <summary>Visma's register of contacts (table kontakt).</summary>
     public class Contact : AdkRecord
     {
         public Contact() : base("kontakt") { }

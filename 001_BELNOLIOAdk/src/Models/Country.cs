@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret länder (tabellen land).</summary>
+    /// <summary>Visma's register of countries (table land).</summary>
     public class Country : AdkRecord
     {
         public Country() : base("land") { }

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret kunder (tabellen kund).</summary>
+    /// <summary>Visma's register of customers (table kund).</summary>
     public class Customer : AdkRecord
     {
         public Customer() : base("kund") { }

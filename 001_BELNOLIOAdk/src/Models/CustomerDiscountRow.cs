@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret rader i rabattavtal (tabellen rabrad).</summary>
+    /// <summary>Visma's register of discount agreement rows (table rabrad).</summary>
     public class CustomerDiscountRow : AdkRecord
     {
         public CustomerDiscountRow() : base("rabrad") { }

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret kundartiklar (tabellen kundart).</summary>
+    /// <summary>Visma's register of customer articles (table kundart).</summary>
     public class Customer_Article : AdkRecord
     {
         public Customer_Article() : base("kundart") { }

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret rabattavtal (tabellen rabavt).</summary>
+    /// <summary>Visma's register of discount agreements (table rabavt).</summary>
     public class DiscountAgreement : AdkRecord
     {
         public DiscountAgreement() : base("rabavt") { }

@@ -1,7 +1,7 @@
 namespace BELNOLIO.Adk.Models
 {
     /// <summary>
-    /// En inventeringspost: det inventerade antalet av en artikel.
+    /// A stock-take record: the counted quantity of an article.
     /// </summary>
     public class Inventory : AdkRecord
     {

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret fakturor (tabellen fakthuv).</summary>
+    /// <summary>Visma's register of invoices (table fakthuv).</summary>
     public class Invoice : SalesDocument<InvoiceRow>
     {
         public Invoice() : base("fakthuv") { }

@@ -1,6 +1,6 @@
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret fakturarader (tabellen faktrad).</summary>
+    /// <summary>Visma's register of invoice rows (table faktrad).</summary>
     public class InvoiceRow : SalesDocumentRow
     {
         public InvoiceRow() : base("faktrad") { }

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Det som manuella in- och utleveranser har gemensamt.</summary>
+    /// <summary>What manual deliveries in and out have in common.</summary>
     public abstract class ManualDelivery : AdkRecord
     {
         protected ManualDelivery(string table) : base(table) { }

@@ -1,6 +1,6 @@
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret manuella inleveranser (tabellen maninlev).</summary>
+    /// <summary>Visma's register of manual deliveries in (table maninlev).</summary>
     public class ManualDeliveryIn : ManualDelivery
     {
         public ManualDeliveryIn() : base("maninlev") { }

@@ -1,6 +1,6 @@
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret manuella utleveranser (tabellen manutlev).</summary>
+    /// <summary>Visma's register of manual deliveries out (table manutlev).</summary>
     public class ManualDeliveryOut : ManualDelivery
     {
         public ManualDeliveryOut() : base("manutlev") { }

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret order (tabellen orderhuv).</summary>
+    /// <summary>Visma's register of orders (table orderhuv).</summary>
     public class Order : SalesDocument<OrderRow>
     {
         public Order() : base("orderhuv") { }

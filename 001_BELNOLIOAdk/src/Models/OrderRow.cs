@@ -1,6 +1,6 @@
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret orderrader (tabellen orderrad).</summary>
+    /// <summary>Visma's register of order rows (table orderrad).</summary>
     public class OrderRow : SalesDocumentRow
     {
         public OrderRow() : base("orderrad") { }

@@ -2,12 +2,12 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret priser i prislistor (tabellen pris).</summary>
+    /// <summary>Visma's register of prices in price lists (table pris).</summary>
     public class PriceItem : AdkRecord
     {
         public PriceItem() : base("pris") { }
 
-        /// <summary>Grundpriset (utan antal) för artikeln i prislistan.</summary>
+        /// <summary>The base price (without a quantity) of the article in the price list.</summary>
         public bool MatchOnArtNoAndPriceList(string articleNumber, string priceList)
         {
             SetKey("artnr", articleNumber);
@@ -17,7 +17,7 @@ namespace BELNOLIO.Adk.Models
 
         [AdkField("artnr")] public string ArticleNumber { get; set; }
         [AdkField("prisl")] public string PriceList { get; set; }
-        /// <summary>Stafflingens antal; grundpriset har inget (0 läses och sparas som inget).</summary>
+        /// <summary>The tier's quantity; the base price has none (0 is read and saved as none).</summary>
         [AdkField("antal")] public double? Quantity { get => quantity; set => quantity = value == 0 ? null : value; }
         double? quantity;
         [AdkField("pris")] public double Price { get; set; }

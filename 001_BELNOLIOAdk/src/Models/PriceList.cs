@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret prislistor (tabellen prislista).</summary>
+    /// <summary>Visma's register of price lists (table prislista).</summary>
     public class PriceList : AdkRecord
     {
         public PriceList() : base("prislista") { }

@@ -1,7 +1,7 @@
 namespace BELNOLIO.Adk.Models
 {
     /// <summary>
-    /// Företagets parametrar; fält 0 är företagets namn.
+    /// The company's parameters; field 0 is the company's name.
     /// </summary>
     public class Prm : AdkRecord
     {

@@ -1,7 +1,7 @@
 namespace BELNOLIO.Adk.Models
 {
     /// <summary>
-    /// Företagets momssatser.
+    /// The company's VAT rates.
     /// </summary>
     public class Prm2 : AdkRecord
     {

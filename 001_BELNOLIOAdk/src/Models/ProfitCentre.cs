@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret resultatenheter (tabellen resenh).</summary>
+    /// <summary>Visma's register of profit centres (table resenh).</summary>
     public class ProfitCentre : AdkRecord
     {
         public ProfitCentre() : base("resenh") { }

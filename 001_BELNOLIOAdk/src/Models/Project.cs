@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret projekt (tabellen projekt).</summary>
+    /// <summary>Visma's register of projects (table projekt).</summary>
     public class Project : AdkRecord
     {
         public Project() : base("projekt") { }

@@ -2,12 +2,12 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret inköpspriser (tabellen inkpris).</summary>
+    /// <summary>Visma's register of purchase prices (table inkpris).</summary>
     public class PurchasePrice : AdkRecord
     {
         public PurchasePrice() : base("inkpris") { }
 
-        /// <summary>Grundpriset (utan antal) för artikeln hos leverantören.</summary>
+        /// <summary>The base price (without a quantity) of the article at the supplier.</summary>
         public bool MatchOnArtNoAndSupplierNo(string articleNumber, string supplierNumber)
         {
             SetKey("artnr", articleNumber);
@@ -17,7 +17,7 @@ namespace BELNOLIO.Adk.Models
 
         [AdkField("artnr")] public string ArticleNumber { get; set; }
         [AdkField("levnr")] public string SupplierNumber { get; set; }
-        /// <summary>Stafflingens antal; grundpriset har inget (0 läses och sparas som inget).</summary>
+        /// <summary>The tier's quantity; the base price has none (0 is read and saved as none).</summary>
         [AdkField("antal")] public double? Quantity { get => quantity; set => quantity = value == 0 ? null : value; }
         double? quantity;
         [AdkField("levartnr")] public string SupplierArticleNumber { get; set; }

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Det som fakturor och order har gemensamt i huvudet och på raderna.</summary>
+    /// <summary>What invoices and orders have in common in the head and on the rows.</summary>
     public abstract class SalesDocument<TRow> : AdkDocument<TRow> where TRow : SalesDocumentRow, new()
     {
         protected SalesDocument(string table) : base(table) { }

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret leverantörer (tabellen lev).</summary>
+    /// <summary>Visma's register of suppliers (table lev).</summary>
     public class Supplier : AdkRecord
     {
         public Supplier() : base("lev") { }

@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret enheter (tabellen enhet).</summary>
+    /// <summary>Visma's register of units (table enhet).</summary>
     public class Unit : AdkRecord
     {
         public Unit() : base("enhet") { }

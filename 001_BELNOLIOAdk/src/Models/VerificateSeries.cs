@@ -2,7 +2,7 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret verifikationsserier (tabellen verserie).</summary>
+    /// <summary>Visma's register of verification series (table verserie).</summary>
     public class VerificateSeries : AdkRecord
     {
         public VerificateSeries() : base("verserie") { }

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 namespace BELNOLIO.Adk.Models
 {
     /// <summary>
-    /// Visma-registret verifikationer (tabellen ver) med sina rader. AddRows och LoadRows ger
-    /// raderna att fylla i; AddRecord lägger till verifikationen, som får nästa nummer i serien,
-    /// och sedan raderna.
+    /// Visma's register of verifications (table ver) with their rows. AddRows and LoadRows give the
+    /// rows to fill in; AddRecord adds the verification, which gets the next number in the series,
+    /// and then the rows.
     /// </summary>
     public class Verification : AdkRecord
     {
@@ -39,7 +39,7 @@ namespace BELNOLIO.Adk.Models
             }
         }
 
-        /// <summary>En ny verifikation har de rader som AddRows gav den.</summary>
+        /// <summary>A new verification has the rows that AddRows gave it.</summary>
         public void LoadRows()
         {
         }

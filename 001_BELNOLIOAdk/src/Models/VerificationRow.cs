@@ -3,8 +3,8 @@ using System;
 namespace BELNOLIO.Adk.Models
 {
     /// <summary>
-    /// Visma-registret verifikationsrader (tabellen verrad). Beloppet är i kronor; databasen håller
-    /// det i hundradelar.
+    /// Visma's register of verification rows (table verrad). The amount is in kronor; the database
+    /// holds it in hundredths.
     /// </summary>
     public class VerificationRow : AdkRecord
     {
@@ -65,7 +65,7 @@ namespace BELNOLIO.Adk.Models
             }
         }
 
-        /// <summary>Lägger till raden i verifikationen head; utan datum får den verifikationens.</summary>
+        /// <summary>Adds the row to the verification head; without a date it gets the verification's.</summary>
         internal void AddTo(Verification head)
         {
             Aar_id = head.Aar_id;

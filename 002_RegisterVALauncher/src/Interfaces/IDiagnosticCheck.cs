@@ -3,7 +3,7 @@ using RegisterVALauncher.Models;
 namespace RegisterVALauncher.Interfaces
 {
     /// <summary>
-    /// En kontroll i felsökningen, med ett meddelande och en länk till hjälp när den inte går igenom.
+    /// A check in the diagnostics, with a message and a link to help when it does not pass.
     /// </summary>
     public interface IDiagnosticCheck
     {

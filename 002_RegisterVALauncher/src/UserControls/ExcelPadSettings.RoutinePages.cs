@@ -11,8 +11,8 @@ namespace RegisterVALauncher.UserControls
         private bool exportmappningenabled;
 
         /// <summary>
-        /// Fliken för varje rutin i comboRoutine. Licensen kan ta bort rutiner ur listan, så sidan
-        /// slås upp genom rutinen och inte genom dess plats i listan.
+        /// The tab of each routine in comboRoutine. The licence can remove routines from the list, so the
+        /// page is looked up by the routine and not by its place in the list.
         /// </summary>
         private readonly Dictionary<object, TabPage> routinePages;
 
@@ -28,7 +28,7 @@ namespace RegisterVALauncher.UserControls
         }
 
         /// <summary>
-        /// Egna exportmappningar kräver en licens. Licensen läses bara, inget annat öppnas.
+        /// Custom export mappings need a licence. Only the licence is read; nothing else is opened.
         /// </summary>
         private void CheckLicense()
         {
@@ -36,7 +36,7 @@ namespace RegisterVALauncher.UserControls
         }
 
         /// <summary>
-        /// Kontrollerna under parent läser om sina bundna värden från inställningarna.
+        /// The controls under parent read their bound values from the settings again.
         /// </summary>
         private static void ReadBoundValues(Control parent)
         {

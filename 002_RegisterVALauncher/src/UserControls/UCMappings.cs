@@ -10,8 +10,8 @@ namespace RegisterVALauncher.UserControls
     public delegate void OnDeleteItem(object sender, Guid guid);
 
     /// <summary>
-    /// Redigerar en lista med exportmappningar: en UCMappingItem per rad, en knapp för en ny rad.
-    /// Ändringarna görs direkt i listan som ges som DataSource.
+    /// Edits a list of export mappings: one UCMappingItem per row, a button for a new row.
+    /// The changes are made directly in the list given as DataSource.
     /// </summary>
     public class UCMappings : UserControl
     {
@@ -43,7 +43,7 @@ namespace RegisterVALauncher.UserControls
             var row = new UCMappingItem { DataSource = item, Dock = DockStyle.Top };
             row.OnDeleteItemHandler += Row_OnDeleteItem;
             rows.Controls.Add(row);
-            // Dock Top lägger den senast tillagda överst; raderna ska stå i listans ordning.
+            // Dock Top puts the one added last on top; the rows are to stand in the list's order.
             row.BringToFront();
         }
 
@@ -75,7 +75,7 @@ namespace RegisterVALauncher.UserControls
         }
 
         /// <summary>
-        /// Markerar raderna med fel och lägger felen i mappningarnas Error.
+        /// Marks the rows with errors and puts the errors in the mappings' Error.
         /// </summary>
         public void AddErrors(Dictionary<Guid, List<string>> errors)
         {

@@ -9,8 +9,8 @@ using System.Windows.Forms;
 namespace RegisterVALauncher.UserControls
 {
     /// <summary>
-    /// Prislistornas inställningar (nummer, kod, export, borttagen) i en tabell. Ändringarna görs
-    /// direkt i listan som ges som DataSource.
+    /// The price lists' settings (number, code, export, removed) in a table. The changes are made
+    /// directly in the list given as DataSource.
     /// </summary>
     public class UCPricelists : UserControl
     {
@@ -40,7 +40,7 @@ namespace RegisterVALauncher.UserControls
         }
 
         /// <summary>
-        /// Lägger till Vismas prislistor som saknas i listan, med nästa lediga nummer.
+        /// Adds Visma's price lists that are missing from the list, with the next free number.
         /// </summary>
         private void BtnLoad_Click(object sender, EventArgs e)
         {
@@ -63,7 +63,7 @@ namespace RegisterVALauncher.UserControls
         }
 
         /// <summary>
-        /// Tabellen läser om listan (den kan ha ändrats utanför) och tar bort felmarkeringarna.
+        /// The table reads the list again (it may have changed elsewhere) and removes the error marks.
         /// </summary>
         public void ResetErrors()
         {
@@ -73,7 +73,7 @@ namespace RegisterVALauncher.UserControls
         }
 
         /// <summary>
-        /// Markerar raderna vars nummer förekommer flera gånger.
+        /// Marks the rows whose number occurs more than once.
         /// </summary>
         public void AddErrors(IEnumerable<int> idxs)
         {
@@ -82,7 +82,7 @@ namespace RegisterVALauncher.UserControls
         }
 
         /// <summary>
-        /// Raderna visas först när tabellen syns, så markeringarna görs om när den har bundits.
+        /// The rows are shown only once the table is visible, so the marks are made again when it has been bound.
         /// </summary>
         private void MarkErrors()
         {

@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace RegisterVALauncher.UserControls
 {
     /// <summary>
-    /// Cellerna som verifikatimporten läser när filen mappas: transaktionsdatum, text, serie och
-    /// cellen där raderna börjar.
+    /// The cells that the voucher import reads when the file is mapped: transaction date, text, series and
+    /// the cell where the rows start.
     /// </summary>
     public class UCVoucherMappings : UserControl
     {

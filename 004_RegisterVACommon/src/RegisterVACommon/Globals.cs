@@ -12,7 +12,7 @@ using System.Xml.Serialization;
 namespace RegisterVACommon
 {
     /// <summary>
-    /// Programmets gemensamma tillstånd: inställningarna och mapparna de sparas i.
+    /// The program's shared state: the settings and the folders they are saved in.
     /// </summary>
     public class Globals
     {
@@ -44,19 +44,19 @@ namespace RegisterVACommon
 
         public List<PricelistSetting> PricelistSettings { get; set; } = new List<PricelistSetting>();
 
-        /// <summary>Licensen för import och export; den ger ingen funktion.</summary>
+        /// <summary>The licence for import and export; it grants no feature.</summary>
         public static ProductLicense GetExcelImExportLicense()
         {
             return new ProductLicense();
         }
 
-        /// <summary>Arbetsboken med kolumnmappningarna (gammalt namn, nytt namn) för importerna.</summary>
+        /// <summary>The workbook with the column mappings (old name, new name) for the imports.</summary>
         public string GetMappingFile()
         {
             return Path.Combine(GetProfileFolder(), "mappningar.xlsx");
         }
 
-        /// <summary>Filen i profilmappen där en lista med exportmappningar sparas.</summary>
+        /// <summary>The file in the profile folder where a list of export mappings is saved.</summary>
         public static string GetExportMappingsFile(string name)
         {
             return Path.Combine(GetProfileFolder(), name + ".xml");
@@ -73,7 +73,7 @@ namespace RegisterVACommon
         }
 
         /// <summary>
-        /// Läser inställningarna från profilmappen; utan fil behålls de som finns.
+        /// Reads the settings from the profile folder; without a file the current ones are kept.
         /// </summary>
         public void Load()
         {
@@ -82,8 +82,8 @@ namespace RegisterVACommon
             {
                 using (var s = File.OpenRead(settingsFile))
                 {
-                    // Värdena förs över till samma objekt, så att bindningar och prenumeranter på
-                    // PropertyChanged följer med.
+                    // The values are copied into the same object, so that bindings and subscribers to
+                    // PropertyChanged follow along.
                     var loaded = (StdAppSettings)new XmlSerializer(typeof(StdAppSettings)).Deserialize(s);
                     foreach (var p in typeof(StdAppSettings).GetProperties().Where(p => p.CanWrite && p.GetCustomAttribute<XmlIgnoreAttribute>() == null))
                     {
@@ -92,7 +92,7 @@ namespace RegisterVACommon
                 }
             }
 
-            // Exportmappningarna och prislistornas inställningar har egna filer.
+            // The export mappings and the price lists' settings have their own files.
             var articlesMappingsFile = GetExportMappingsFile(nameof(ExportArticlesMappings));
             if (File.Exists(articlesMappingsFile))
             {
@@ -138,8 +138,8 @@ namespace RegisterVACommon
         }
 
         /// <summary>
-        /// Värde ur appSettings i programmets config-fil. Saknas nyckeln blir svaret null om
-        /// allowMissing, annars ett fel.
+        /// A value from appSettings in the program's config file. Without the key the answer is null if
+        /// allowMissing, otherwise an error.
         /// </summary>
         public static string GetHardWiredSetting(string key, bool allowMissing)
         {

@@ -4,13 +4,13 @@ using System.Windows.Forms;
 namespace RegisterVAPluginLib
 {
     /// <summary>
-    /// En insticksmodul som laddas med MEF från mappen Plugins.
+    /// A plugin, loaded with MEF from the folder Plugins.
     /// </summary>
     public interface IPlugin
     {
         string Title { get; }
 
-        /// <summary>Rutinen modulen hör till, värdet av E.Modules.</summary>
+        /// <summary>The routine the plugin belongs to, a value of E.Modules.</summary>
         int Module { get; }
 
         string SettingsFilename { get; }
@@ -21,7 +21,7 @@ namespace RegisterVAPluginLib
 
         void Init(object settings);
 
-        /// <summary>Modulens kontroll (en UserControl) med knappen som startar rutinen.</summary>
+        /// <summary>The plugin's control (a UserControl) with the button that starts the routine.</summary>
         IPluginControl GetUserControl();
     }
 
@@ -31,12 +31,12 @@ namespace RegisterVAPluginLib
 
         object DataSource { get; }
 
-        /// <summary>Filen som valts i kontrollen, tom om ingen är vald.</summary>
+        /// <summary>The file chosen in the control, empty if none is chosen.</summary>
         string SelectedFile { get; }
     }
 
     /// <summary>
-    /// Omvandlar mellan insticksmodulens filformat och ExcelPads arbetsbok.
+    /// Converts between the plugin's file format and ExcelPad's workbook.
     /// </summary>
     public interface ITransformer
     {
@@ -44,7 +44,7 @@ namespace RegisterVAPluginLib
 
         IEnumerable<TransformError> GetErrors();
 
-        /// <summary>Bladet i arbetsboken som omvandlingen skriver.</summary>
+        /// <summary>The sheet of the workbook that the conversion writes.</summary>
         string DestinationSheet { get; }
     }
 

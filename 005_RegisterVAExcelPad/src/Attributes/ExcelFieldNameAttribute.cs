@@ -3,9 +3,9 @@ using System;
 namespace RegisterVAExcelPad.Attributes
 {
     /// <summary>
-    /// Kolumnrubriken i Excel för ett ExcelFields-värde, dess plats bland standardfälten (Order),
-    /// om rubriken byggs från ett mönster (Dynamic) och vilken licensnivå fältet hör till (Version,
-    /// 0 = alla licenser).
+    /// The Excel column header of an ExcelFields value, its place among the standard fields (Order),
+    /// whether the header is built from a pattern (Dynamic) and which licence level the field belongs to
+    /// (Version, 0 = all licences).
     /// </summary>
     [AttributeUsage(AttributeTargets.Field)]
     public class ExcelFieldNameAttribute : Attribute

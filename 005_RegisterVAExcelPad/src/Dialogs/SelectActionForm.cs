@@ -8,8 +8,8 @@ using System.Windows.Forms;
 namespace RegisterVAExcelPad.Dialogs
 {
     /// <summary>
-    /// Frågar vad importen ska göra med posterna i listan. Action är valet; stängs fönstret utan
-    /// val avbryts importen.
+    /// Asks what the import is to do with the records in the list. Action is the choice; if the window
+    /// is closed without a choice, the import is cancelled.
     /// </summary>
     public class SelectActionForm : Form
     {
@@ -35,7 +35,7 @@ namespace RegisterVAExcelPad.Dialogs
         }
     }
 
-    /// <summary>Poster i filen som redan finns i Visma.</summary>
+    /// <summary>Records in the file that already exist in Visma.</summary>
     public class SelectExistsActionForm : SelectActionForm
     {
         public SelectExistsActionForm(ExistsVismaModelItem[] items, ExcelPadRegistrys registry)
@@ -45,7 +45,7 @@ namespace RegisterVAExcelPad.Dialogs
         }
     }
 
-    /// <summary>Poster i filen som saknas i Visma.</summary>
+    /// <summary>Records in the file that are missing in Visma.</summary>
     public class SelectNotExistsActionForm : SelectActionForm
     {
         public SelectNotExistsActionForm(ExistsVismaModelItem[] items, ExcelPadRegistrys registry)

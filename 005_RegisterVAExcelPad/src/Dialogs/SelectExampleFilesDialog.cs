@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace RegisterVAExcelPad.Dialogs
 {
     /// <summary>
-    /// Väljer en av modulens exempelfiler.
+    /// Picks one of the module's example files.
     /// </summary>
     public class SelectExampleFilesDialog : Form
     {
@@ -28,7 +28,7 @@ namespace RegisterVAExcelPad.Dialogs
             set { lbFiles.DataSource = value; }
         }
 
-        /// <summary>Den valda filens namn, null om ingen är vald.</summary>
+        /// <summary>The chosen file's name, null if none is chosen.</summary>
         public string FileName => lbFiles.SelectedItem as string;
     }
 }

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace RegisterVAExcelPad.Dialogs
 {
     /// <summary>
-    /// Väljer ett blad (eller flera, med multiSelect) ur en Excelfils blad.
+    /// Picks a sheet (or several, with multiSelect) among an Excel file's sheets.
     /// </summary>
     public class SelectExcelSheetDialog : Form
     {
@@ -42,10 +42,10 @@ namespace RegisterVAExcelPad.Dialogs
             set { labelPath.Text = value; }
         }
 
-        /// <summary>Det valda bladet, null om inget är valt.</summary>
+        /// <summary>The chosen sheet, null if none is chosen.</summary>
         public string Sheet => lbSheets.SelectedItem as string;
 
-        /// <summary>De valda bladen.</summary>
+        /// <summary>The chosen sheets.</summary>
         public IEnumerable<string> Sheets => lbSheets.SelectedItems.Cast<string>().ToArray();
     }
 }

@@ -2,7 +2,7 @@ using System;
 
 namespace RegisterVAExcelPad.Exceptions
 {
-    /// <summary>Filen saknar kolumnerna som behövs.</summary>
+    /// <summary>The file lacks the columns that are needed.</summary>
     public class ColumnsMissingException : Exception
     {
         public ColumnsMissingException(string message) : base(message)
@@ -14,7 +14,7 @@ namespace RegisterVAExcelPad.Exceptions
         }
     }
 
-    /// <summary>Det finns inga rader att exportera.</summary>
+    /// <summary>There are no rows to export.</summary>
     public class EmptyDataException : Exception
     {
         public EmptyDataException(string message) : base(message)
@@ -22,7 +22,7 @@ namespace RegisterVAExcelPad.Exceptions
         }
     }
 
-    /// <summary>Användaren avbröt; meddelandet visas som det är.</summary>
+    /// <summary>The user cancelled; the message is shown as it is.</summary>
     public class CancelException : Exception
     {
         public CancelException(string message) : base(message)

@@ -16,7 +16,7 @@ namespace BelnolioAdkLib.Extensions
 
     public static class AdkExtensions
     {
-        /// <summary>Artikelgrupperna efter kod med versaler.</summary>
+        /// <summary>The article groups by their code in upper case.</summary>
         public static Dictionary<string, ArticleGroupLookupModel> ToDictCode(this ArticleGroup group)
         {
             return ArticleGroupsHelper.GetAll(group).GroupBy(x => x.Code.ToUpper()).ToDictionary(x => x.Key, x => x.First());
@@ -38,8 +38,8 @@ namespace BelnolioAdkLib.Extensions
         }
 
         /// <summary>
-        /// En select ur registrets tabell: kolumnerna (uttryck, namn), med distinct, join och
-        /// villkor om de ges.
+        /// A select from the register's table: the columns (expression, name), with distinct, join and
+        /// condition if they are given.
         /// </summary>
         public static string ToSQL(this Type type, string where, Tuple<string, string>[] columns, string join, bool distinct)
         {

@@ -1,13 +1,13 @@
 namespace BelnolioAdkLib.Extensions
 {
-    /// <summary>En artikelgrupp (artgrp).</summary>
+    /// <summary>An article group (artgrp).</summary>
     public class ArticleGroupLookupModel
     {
         public string Code { get; set; }
         public string Text { get; set; }
     }
 
-    /// <summary>En enhet och hur många decimaler antal i den får ha (enhet).</summary>
+    /// <summary>A unit and how many decimals a quantity in it may have (enhet).</summary>
     public class UnitLookupModel
     {
         public string Code { get; set; }
@@ -15,7 +15,7 @@ namespace BelnolioAdkLib.Extensions
         public int Decimals { get; set; }
     }
 
-    /// <summary>Ett land (land).</summary>
+    /// <summary>A country (land).</summary>
     public class CountryLM
     {
         public string Code { get; set; }

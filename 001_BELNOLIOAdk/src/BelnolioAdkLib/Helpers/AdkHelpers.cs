@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace BelnolioAdkLib.Helpers
 {
-    /// <summary>Går igenom alla poster i ett register genom ADK.</summary>
+    /// <summary>Walks through all records of a register through the ADK.</summary>
     internal static class AdkWalk
     {
         internal static List<T> All<R, T>(R record, Func<R, T> create) where R : AdkRecord

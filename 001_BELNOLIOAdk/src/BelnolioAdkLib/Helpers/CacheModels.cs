@@ -3,7 +3,7 @@ using System.Data;
 
 namespace BelnolioAdkLib.Helpers
 {
-    // Modeller som hjälparna fyller, från en ADK-post eller en rad ur företagets databas.
+    // Models that the helpers fill, from an ADK record or a row of the company's database.
 
     public interface IArticleCacheModel
     {
@@ -28,7 +28,7 @@ namespace BelnolioAdkLib.Helpers
         void CreateFrom(DataRow row);
     }
 
-    /// <summary>Modeller som kontakthjälparen lämnar.</summary>
+    /// <summary>Models that the contact helper returns.</summary>
     public interface IContactHelper
     {
     }

@@ -1,13 +1,13 @@
 namespace BelnolioAdkLib.Helpers
 {
-    /// <summary>Ett språk i Visma (sprak).</summary>
+    /// <summary>A language in Visma (sprak).</summary>
     public class LanguageLookupModel
     {
         public string Code { get; set; }
         public bool IsISO { get; set; }
     }
 
-    /// <summary>En artikels benämningar på ett språk (artspr).</summary>
+    /// <summary>An article's names in a language (artspr).</summary>
     public class ArticleNameLM
     {
         public string ArticleNo { get; set; }
@@ -16,21 +16,21 @@ namespace BelnolioAdkLib.Helpers
         public string Name2 { get; set; }
     }
 
-    /// <summary>Ett projekt (projekt).</summary>
+    /// <summary>A project (projekt).</summary>
     public class ProjectLookupModel
     {
         public string Code { get; set; }
         public bool Active { get; set; }
     }
 
-    /// <summary>En resultatenhet ett bokföringsår (resenh).</summary>
+    /// <summary>A profit centre in a booking year (resenh).</summary>
     public class ProfitCentreLM
     {
         public string Code { get; set; }
         public string Year { get; set; }
     }
 
-    /// <summary>En artikelkontering (artkont).</summary>
+    /// <summary>An article accounting code (artkont).</summary>
     public class ArticleAccountingLookupModel
     {
         public string Code { get; set; }

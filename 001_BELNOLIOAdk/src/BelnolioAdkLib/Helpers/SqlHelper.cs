@@ -5,7 +5,7 @@ using System.Data.OleDb;
 
 namespace BelnolioAdkLib.Helpers
 {
-    /// <summary>Kör en select på företagets databas och låter T fylla sig från varje rad.</summary>
+    /// <summary>Runs a select on the company's database and lets T fill itself from each row.</summary>
     internal static class SqlHelper
     {
         internal static DataTable Select(string sql, params object[] values)
@@ -52,7 +52,7 @@ namespace BelnolioAdkLib.Helpers
             return SqlHelper.Rows<T>(sql, (t, r) => t.CreateFrom(r));
         }
 
-        /// <summary>Kunderna med numren som finns, lästa genom ADK.</summary>
+        /// <summary>The customers with the numbers that exist, read through the ADK.</summary>
         public static IEnumerable<T> Get(string[] numbers)
         {
             var fill = typeof(T).GetMethod("CreateFrom", new[] { typeof(BELNOLIO.Adk.Models.Customer) });
@@ -133,18 +133,18 @@ namespace BelnolioAdkLib.Helpers
         }
     }
 
-    /// <summary>Priser i prislistorna; grundpriset (utan antal) har antal 0.</summary>
+    /// <summary>Prices in the price lists; the base price (without a quantity) has quantity 0.</summary>
     public static class PricelistItemHelper<T> where T : IPriceListItemCacheModel, new()
     {
         const string Select = "select artnr as ArticleNumber, prisl as PriceList, isnull(antal, 0) as Quantity, pris as Price, bas as Base, procent as PerCent, aendat as DateOfChange, timestamp as TimeStamp from pris";
 
-        /// <summary>Grundpriserna.</summary>
+        /// <summary>The base prices.</summary>
         public static List<T> GetFromPriceListSQL()
         {
             return SqlHelper.Rows<T>(Select + " where antal is null", (t, r) => t.CreateFrom(r));
         }
 
-        /// <summary>Stafflingarna, och med includeBase även grundpriserna.</summary>
+        /// <summary>The quantity tiers, and with includeBase the base prices as well.</summary>
         public static List<T> GetFromPriceListSQLWithQty(bool includeBase)
         {
             return SqlHelper.Rows<T>(Select + (includeBase ? string.Empty : " where not antal is null"), (t, r) => t.CreateFrom(r));
@@ -161,7 +161,7 @@ namespace BelnolioAdkLib.Helpers
             return GetFromPurchasePricesSQLAdvanced(null, null, null);
         }
 
-        /// <summary>Inköpspriserna som uppfyller where, med extra kolumner (uttryck, namn) ur join.</summary>
+        /// <summary>The purchase prices that satisfy where, with extra columns (expression, name) from join.</summary>
         public static List<T> GetFromPurchasePricesSQLAdvanced(string where, System.Tuple<string, string>[] extraColumns, string join)
         {
             var sql = Select;
@@ -201,7 +201,7 @@ namespace BelnolioAdkLib.Helpers
             return SqlHelper.Rows<T>(sql, (t, r) => t.CreateFrom(r));
         }
 
-        /// <summary>De aktiva konton som får bokas manuellt det bokföringsår dagen ligger i.</summary>
+        /// <summary>The active accounts that may be booked manually in the booking year that day lies in.</summary>
         public static IEnumerable<T> GetActiveForYear(System.DateTime day)
         {
             return SqlHelper.Rows<T>("select AAR_ID, KONTO, RESENH, PROJEKT, SUBKONTO, KVANTINST, RADINFO from konto where EJ_AKTIVT = 0 and EJ_MAN = 0 and AAR_ID = ?",

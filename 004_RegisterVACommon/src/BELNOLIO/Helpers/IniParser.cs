@@ -4,7 +4,7 @@ using System.IO;
 
 namespace BELNOLIO.Helpers
 {
-    /// <summary>Läser en ini-fil: [sektion] och nyckel=värde, utan hänsyn till versaler.</summary>
+    /// <summary>Reads an ini file: [section] and key=value, ignoring case.</summary>
     public class IniParser
     {
         readonly Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -34,7 +34,7 @@ namespace BELNOLIO.Helpers
             }
         }
 
-        /// <summary>Värdet, eller null när nyckeln saknas i sektionen.</summary>
+        /// <summary>The value, or null when the key is missing from the section.</summary>
         public string GetSetting(string section, string key)
         {
             return settings.TryGetValue(section + "\\" + key, out var value) ? value : null;

@@ -5,7 +5,7 @@ using System.Net;
 namespace BELNOLIO.Helpers
 {
     /// <summary>
-    /// Hämtar programmets manual till en lokal mapp.
+    /// Fetches the program's manual into a local folder.
     /// </summary>
     public static class ManualDownloadHelper
     {

@@ -1,7 +1,7 @@
 namespace BELNOLIO.License
 {
     /// <summary>
-    /// Programmets licens. Licensregistret nås inte, så ingen funktion är licensierad.
+    /// The program's licence. The licence registry is not reached, so no feature is licensed.
     /// </summary>
     public class ProductLicense
     {

@@ -7,8 +7,8 @@ using System.Xml.Serialization;
 namespace BELNOLIO.Settings
 {
     /// <summary>
-    /// Inställningar för anslutningen till Visma Administration. Varje ändring meddelas genom
-    /// PropertyChanged, så bundna kontroller läser om värdet.
+    /// Settings for the connection to Visma Administration. Each change is announced through
+    /// PropertyChanged, so that bound controls read the value again.
     /// </summary>
     public class CommonBelnolioSettings : INotifyPropertyChanged
     {

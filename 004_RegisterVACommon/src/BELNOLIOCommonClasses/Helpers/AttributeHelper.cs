@@ -6,7 +6,7 @@ namespace BELNOLIOCommonClasses.Helpers
 {
     public static class AttributeHelper
     {
-        /// <summary>Värdets attribut av typen T, eller null.</summary>
+        /// <summary>The value's attribute of type T, or null.</summary>
         public static T GetAttribute<T>(Enum value) where T : Attribute
         {
             return value.GetType().GetField(value.ToString())?.GetCustomAttribute<T>();

@@ -4,7 +4,7 @@ using System.Linq;
 namespace BELNOLIOCommonClasses.Helpers
 {
     /// <summary>
-    /// Programmets kommandorad, som lämnas till modulerna.
+    /// The program's command line, which is handed to the modules.
     /// </summary>
     public class CommandLineParams
     {

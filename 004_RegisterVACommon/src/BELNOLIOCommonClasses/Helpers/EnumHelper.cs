@@ -9,28 +9,28 @@ namespace BELNOLIOCommonClasses.Helpers
     public static class EnumHelper
     {
         /// <summary>
-        /// Uppräkningens värden med sina beskrivningar, till exempel som lista i en ComboBox
-        /// (Key är värdet, Value texten).
+        /// The enum's values with their descriptions, for example as the list of a ComboBox
+        /// (Key is the value, Value the text).
         /// </summary>
         public static List<KeyValuePair<Enum, string>> ToList(Type enumType)
         {
             return Enum.GetValues(enumType).Cast<Enum>().Select(e => new KeyValuePair<Enum, string>(e, GetDescription(e))).ToList();
         }
 
-        /// <summary>Uppräkningens värden som heltal med sina beskrivningar.</summary>
+        /// <summary>The enum's values as integers with their descriptions.</summary>
         public static KeyValuePair<int, string>[] ToKeyValuePair(Type enumType)
         {
             return Enum.GetValues(enumType).Cast<Enum>().Select(e => new KeyValuePair<int, string>(Convert.ToInt32(e), GetDescription(e))).ToArray();
         }
 
-        /// <summary>Beskrivningen i egenskapens Description-attribut, annars namnet.</summary>
+        /// <summary>The description in the property's Description attribute, otherwise the name.</summary>
         public static string GetDescription(PropertyInfo property)
         {
             return property.GetCustomAttribute<DescriptionAttribute>()?.Description ?? property.Name;
         }
 
         /// <summary>
-        /// Beskrivningen i värdets Description-attribut, annars namnet.
+        /// The description in the value's Description attribute, otherwise the name.
         /// </summary>
         public static string GetDescription(this Enum value)
         {

@@ -3,7 +3,7 @@ using BELNOLIOCommonClasses.Logging;
 namespace BELNOLIOCommonClasses.Helpers
 {
     /// <summary>
-    /// Miljöinformation för felsökning; varje värde skrivs till loggen.
+    /// Environment information for diagnostics; each value is written to the log.
     /// </summary>
     public static class EnvInfo
     {

@@ -3,7 +3,7 @@ using System.Diagnostics;
 namespace BELNOLIOCommonClasses.Helpers
 {
     /// <summary>
-    /// Öppnar en fil eller mapp med det program som systemet har för den.
+    /// Opens a file or folder with the program the system has for it.
     /// </summary>
     public static class ShellHelper
     {

@@ -4,7 +4,7 @@ namespace BELNOLIOCommonClasses.Helpers
 {
     public static class StringExtensions
     {
-        /// <summary>Bara bokstäverna och siffrorna i texten.</summary>
+        /// <summary>Only the letters and digits of the text.</summary>
         public static string RemoveNonAlphaNumeric(this string text)
         {
             return new string((text ?? string.Empty).Where(char.IsLetterOrDigit).ToArray());

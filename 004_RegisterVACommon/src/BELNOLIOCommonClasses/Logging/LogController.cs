@@ -4,8 +4,8 @@ using System;
 namespace BELNOLIOCommonClasses.Logging
 {
     /// <summary>
-    /// Programmets logg över log4net. Kategorier, meddelanden och förlopp skrivs som rader i
-    /// loggen.
+    /// The program's log over log4net. Categories, messages and progress are written as lines in the
+    /// log.
     /// </summary>
     public class LogController
     {
@@ -26,7 +26,7 @@ namespace BELNOLIOCommonClasses.Logging
         }
 
         /// <summary>
-        /// Läser log4net-inställningarna i programmets config-fil.
+        /// Reads the log4net settings in the program's config file.
         /// </summary>
         public static void Init()
         {

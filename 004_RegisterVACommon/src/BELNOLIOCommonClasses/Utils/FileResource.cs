@@ -4,7 +4,7 @@ using System.IO;
 namespace BELNOLIOCommonClasses.Utils
 {
     /// <summary>
-    /// En temporär fil som tas bort när objektet tas bort.
+    /// A temporary file that is deleted when the object is disposed.
     /// </summary>
     public class FileResource : IDisposable
     {
@@ -15,7 +15,7 @@ namespace BELNOLIOCommonClasses.Utils
 
         public string Filename { get; set; }
 
-        /// <summary>Byter filändelse, till exempel till ".xlsx" (filen flyttas om den finns).</summary>
+        /// <summary>Changes the file extension, for example to ".xlsx" (the file is moved if it exists).</summary>
         public void ChangeExtension(string extension)
         {
             var name = Path.ChangeExtension(Filename, extension);

@@ -7,8 +7,8 @@ using System.Windows.Forms;
 namespace BELNOLIOCommonViews.Components
 {
     /// <summary>
-    /// En GroupBox med en radioknapp för varje värde i uppräkningen som ges som DataSource (en
-    /// Type). Selected är det valda värdet som heltal och kan bindas åt båda hållen.
+    /// A GroupBox with a radio button for each value of the enum given as DataSource (a Type).
+    /// Selected is the chosen value as an integer and can be bound both ways.
     /// </summary>
     public class RadioGroupBox : GroupBox
     {
@@ -28,7 +28,7 @@ namespace BELNOLIOCommonViews.Components
                 {
                     return;
                 }
-                // Värden med flera namn får en knapp; texten är beskrivningen av det första namnet.
+                // Values with several names get one button; its text is the description of the first name.
                 var top = 18;
                 foreach (var v in Enum.GetValues(enumType).Cast<Enum>().GroupBy(Convert.ToInt32))
                 {

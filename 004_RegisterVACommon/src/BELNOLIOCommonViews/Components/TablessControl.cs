@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace BELNOLIOCommonViews.Components
 {
     /// <summary>
-    /// En TabControl utan synliga flikar: sidorna byts bara genom SelectedIndex.
+    /// A TabControl without visible tabs: the pages are switched only through SelectedIndex.
     /// </summary>
     public class TablessControl : TabControl
     {

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 namespace RegisterVACommon.DataTypes
 {
     /// <summary>
-    /// Programmets inställningar. Sparas som XML i profilmappen av Globals.
+    /// The program's settings. Saved as XML in the profile folder by Globals.
     /// </summary>
     public class StdAppSettings : CommonBelnolioSettings
     {
@@ -22,8 +22,8 @@ namespace RegisterVACommon.DataTypes
         public string OrganizationSecret { get => Get<string>(); set => Set(value); }
         public string BackOfficeUrl { get => Get("https://backoffice.example"); set => Set(value); }
 
-        // ExcelPad: blad, importregler (E.ExcelPadIfExistsRules/ExcelPadIfNotExistsRules som int,
-        // 1 = fråga), lägen och inställningar för artiklar, priser, fakturor och verifikat.
+        // ExcelPad: sheets, import rules (E.ExcelPadIfExistsRules/ExcelPadIfNotExistsRules as int,
+        // 1 = ask), modes and settings for articles, prices, invoices and vouchers.
         public string ArticleImportDataSheet { get => Get<string>(); set => Set(value); }
         public string ArticleExportDataSheet { get => Get<string>(); set => Set(value); }
         public string CustomerImportDataSheet { get => Get<string>(); set => Set(value); }
@@ -93,8 +93,8 @@ namespace RegisterVACommon.DataTypes
         public string VouchersVerSeries { get => Get<string>(); set => Set(value); }
         public string VouchersRowsStart { get => Get<string>(); set => Set(value); }
 
-        // ExcelPad-fönstret och inställningssidan: sökvägar, sökvillkor, val av blad, öppna Excel
-        // (E.ExcelPadOpenExcelAfterExportModes som int), export via FTP.
+        // The ExcelPad window and the settings page: paths, search conditions, choice of sheet, open Excel
+        // (E.ExcelPadOpenExcelAfterExportModes as int), export via FTP.
         public string ArticlesDefaultImportPath { get => Get<string>(); set => Set(value); }
         public string ArticlesExportDefaultPath { get => Get<string>(); set => Set(value); }
         public string ArticlesExportDefFilter { get => Get<string>(); set => Set(value); }
@@ -151,7 +151,7 @@ namespace RegisterVACommon.DataTypes
         public bool CustomerArticlesExportFTP { get => Get<bool>(); set => Set(value); }
         public bool ImportCustomerArticlesSelectSheet { get => Get<bool>(); set => Set(value); }
 
-        /// <summary>Artikelimportens regler får sina standardvärden.</summary>
+        /// <summary>The article import's rules get their default values.</summary>
         public void SetDefaultRulesArticles()
         {
             SetDefaults("RulesExistsArticle", "RulesNotExistsArticle", "RulesExistsArticleGroup", "RulesNotExistsArticleGroup", "RulesExistsCountry",
@@ -159,7 +159,7 @@ namespace RegisterVACommon.DataTypes
                 "RulesExistsUnit", "RulesNotExistsUnit", "RulesExistsSupplier", "RulesNotExistsSupplier", "RulesExistsArticleNames", "RulesNotExistsArticleNames");
         }
 
-        /// <summary>Inköpsprisimportens regler får sina standardvärden.</summary>
+        /// <summary>The purchase-price import's rules get their default values.</summary>
         public void SetDefaultRulesPurchasePrices()
         {
             SetDefaults("RulesExistsPurchasePrice", "RulesNotExistsPurchasePrice");

@@ -1,5 +1,5 @@
-// E: programmets uppräkningar. Koden når dem som E.X (alias nedan, i varje fil), som
-// RegisterVACommon.E.X och genom using RegisterVACommon.E.
+// E: the program's enums. The code reaches them as E.X (alias below, in each file), as
+// RegisterVACommon.E.X and through using RegisterVACommon.E.
 global using E = RegisterVACommon.E;
 
 using RegisterVACommon.Attributes;
@@ -9,8 +9,8 @@ using System.ComponentModel;
 namespace RegisterVACommon.E
 {
     /// <summary>
-    /// Registren i resultat och importregler. Namn för samma register har samma värde, så att
-    /// reglerna (ImportActionsHelper) når importen (mediatorerna och modellernas Save).
+    /// The registers in results and import rules. Names for the same register have the same value, so
+    /// that the rules (ImportActionsHelper) reach the import (the mediators and the models' Save).
     /// </summary>
     public enum ExcelPadRegistrys
     {
@@ -103,8 +103,8 @@ namespace RegisterVACommon.E
     }
 
     /// <summary>
-    /// Vad som görs med en post. Namn för samma handling har samma värde; UNKNOWN (0) är
-    /// handlingen för resultat som byggs utan en, NONE döljs i resultatträdet.
+    /// What is done with a record. Names for the same action have the same value; UNKNOWN (0) is the
+    /// action of results built without one, NONE is hidden in the result tree.
     /// </summary>
     public enum ExcelPadAddUpdateAction
     {
@@ -171,7 +171,7 @@ namespace RegisterVACommon.E
         DOES_NOT_EXIST,
     }
 
-    /// <summary>Regel när en post i filen finns i Visma (1 = fråga).</summary>
+    /// <summary>Rule when a record in the file exists in Visma (1 = ask).</summary>
     public enum ExcelPadIfExistsRules
     {
         [Description("Ignorera")] IGNORE = 0,
@@ -180,7 +180,7 @@ namespace RegisterVACommon.E
         [Description("Uppdatera alla fält")] UPDATE_AS_FULL = 3,
     }
 
-    /// <summary>Regel när en post i filen saknas i Visma (1 = fråga, 3 = meddela).</summary>
+    /// <summary>Rule when a record in the file is missing in Visma (1 = ask, 3 = report).</summary>
     public enum ExcelPadIfNotExistsRules
     {
         [Description("Hoppa över")] SKIP = 0,
@@ -207,7 +207,7 @@ namespace RegisterVACommon.E
         [Description("Korta av med varning")] SHORTEN = 1,
     }
 
-    /// <summary>Artikelexportens kolumner (ExportArticlesMappingMode): 1 = mappningen, 2 = standardfälten.</summary>
+    /// <summary>The article export's columns (ExportArticlesMappingMode): 1 = the mapping, 2 = the standard fields.</summary>
     public enum ExcelPadMappingsmode
     {
         [Description("Alla fält")] ALL = 0,
@@ -215,14 +215,14 @@ namespace RegisterVACommon.E
         [Description("Standardfält")] STANDARD = 2,
     }
 
-    /// <summary>För långa texter vid import (ArticlesLongTextMode m.fl.).</summary>
+    /// <summary>Texts that are too long on import (ArticlesLongTextMode and others).</summary>
     public enum ExcelPadLongTexts
     {
         [Description("Avbryt importen")] ERROR = 0,
         [Description("Korta av med varning")] SHORTEN = 1,
     }
 
-    /// <summary>Vad artikelimporten känner igen artikeln på (ArticlesImportKey).</summary>
+    /// <summary>What the article import recognises the article by (ArticlesImportKey).</summary>
     public enum ExcelPadImportArticlesKey
     {
         [Description("Artikelnummer")] ArticleNo = 0,
@@ -255,7 +255,7 @@ namespace RegisterVACommon.E
         [Description("Fråga")] AskIfUserWantsToOpenExcel = Ask,
     }
 
-    /// <summary>Sökregister för artikelexporten; kolumnen i art som villkoret gäller.</summary>
+    /// <summary>Search registers of the article export; the column in art that the condition applies to.</summary>
     public enum ExcelPadArticleSearchRegistry
     {
         [Description("Alla")] NONE = 0,
@@ -344,8 +344,8 @@ namespace RegisterVACommon.E
     }
 
     /// <summary>
-    /// ExcelPads moduler (listan i fönstret, exempelfiler, licensfunktioner) och, från
-    /// ArticleGroup, inställningssidans licensfunktioner.
+    /// ExcelPad's modules (the list in the window, example files, licence features) and, from
+    /// ArticleGroup on, the settings page's licence features.
     /// </summary>
     public enum Modules
     {

@@ -3,9 +3,9 @@ using RegisterVAExcelPad.Attributes;
 namespace RegisterVACommon.E
 {
     /// <summary>
-    /// Fälten i Excel-filerna. Namnet före första "_" är registret (modellens Prefix); ExcelFieldName
-    /// är kolumnrubriken som importen läser och exporten skriver. Order och Version 0 är
-    /// artiklarnas standardfält; dynamiska fält får sina rubriker från mönstren i Defs.
+    /// The fields of the Excel files. The name before the first "_" is the register (the model's Prefix);
+    /// ExcelFieldName is the column header that the import reads and the export writes. Order and
+    /// Version 0 are the articles' standard fields; dynamic fields get their headers from the patterns in Defs.
     /// </summary>
     public enum ExcelFields
     {

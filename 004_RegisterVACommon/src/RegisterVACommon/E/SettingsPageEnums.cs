@@ -2,13 +2,13 @@ using System.ComponentModel;
 
 namespace RegisterVACommon.E
 {
-    /// <summary>Registret som kundprisexportens sökvärde gäller (PricelistsExportDefFilterReg).</summary>
+    /// <summary>The register that the customer-price export's search value applies to (PricelistsExportDefFilterReg).</summary>
     public enum ExcelPadPricelistSearchRegistry
     {
         [Description("Kundnummer")] CustomerNo = 0,
     }
 
-    /// <summary>Hur rabattavtalens rader importeras (DiscountUpdateMode).</summary>
+    /// <summary>How the discount agreements' rows are imported (DiscountUpdateMode).</summary>
     public enum ExcelPadDiscountRowModes
     {
         [Description("Uppdatera raderna i filen")] UPDATE = 0,

@@ -4,13 +4,13 @@ using System.IO;
 namespace RegisterVACommon.Helpers
 {
     /// <summary>
-    /// Programmets mappar: arbetsmappen med exportmapparna, loggmappen och temporära mappen.
+    /// The program's folders: the working folder with the export folders, the log folder and the temp folder.
     /// </summary>
     public static class AppFilesHelper
     {
         /// <summary>
-        /// Exportmappar under arbetsmappen. FTP och SKICKA är samma mapp som Skickas, den som
-        /// skickas med FTP.
+        /// Export folders under the working folder. FTP and SKICKA are the same folder as Skickas, the one
+        /// sent by FTP.
         /// </summary>
         public enum ExportWorkFolders
         {
@@ -46,7 +46,7 @@ namespace RegisterVACommon.Helpers
         }
 
         /// <summary>
-        /// Flyttar en fil som programmet har gjort om till exportmappen Exports.
+        /// Moves a file that the program has converted to the export folder Exports.
         /// </summary>
         public static void MoveToFolder(string file)
         {
@@ -54,7 +54,7 @@ namespace RegisterVACommon.Helpers
         }
 
         /// <summary>
-        /// Exempelfilerna ligger i mappen Exempelfiler bredvid programmet.
+        /// The example files are in the folder Exempelfiler beside the program.
         /// </summary>
         public static string GetExampleFilesFolder()
         {

@@ -6,7 +6,7 @@ namespace RegisterVACommon.Helpers
 {
     public static class ColumnHelper
     {
-        /// <summary>De count första kolumnnumren (från 1) som ingen mappning redan använder.</summary>
+        /// <summary>The first count column numbers (from 1) that no mapping uses yet.</summary>
         public static int[] GetNextCols(MappingSettingItem[] existing, int count)
         {
             var used = new HashSet<int>(existing.Where(x => x.ExcelColumn.HasValue).Select(x => x.ExcelColumn.Value));

@@ -5,7 +5,7 @@ using WeifenLuo.WinFormsUI.Docking;
 namespace RegisterVACommon.Interfaces
 {
     /// <summary>
-    /// En modul som programmet visar: fönster, inställningssida och inställningsfil.
+    /// A module that the program shows: window, settings page and settings file.
     /// </summary>
     public interface IModuleInfo
     {

@@ -6,11 +6,11 @@ namespace RegisterVACommon.Properties
     {
         public static Settings Default { get; } = (Settings)Synchronized(new Settings());
 
-        /// <summary>Under så många artiklar läser exporten alla artiklar i följd i stället för att söka var och en.</summary>
+        /// <summary>Below this many articles the export reads all articles in sequence instead of looking up each one.</summary>
         [ApplicationScopedSetting, DefaultSettingValue("1000")]
         public int ThresholdStrategy => (int)this["ThresholdStrategy"];
 
-        /// <summary>Från så många artiklar räknas inga kundpriser i exporten av kundprislistor.</summary>
+        /// <summary>From this many articles on, the export of customer price lists computes no customer prices.</summary>
         [ApplicationScopedSetting, DefaultSettingValue("5000")]
         public int PriceListMaxItemCount => (int)this["PriceListMaxItemCount"];
     }

@@ -9,7 +9,7 @@ using System.Linq;
 namespace RegisterVAExcelPad.Models.Visma
 {
     /// <summary>
-    /// Artikelkonteringarna. Cache (efter kod med versaler) laddas vid första anropet av
+    /// The article accounting codes. Cache (by code in upper case) is loaded at the first call of
     /// Instance.
     /// </summary>
     public class ArticleAccountingModel
@@ -39,8 +39,8 @@ namespace RegisterVAExcelPad.Models.Visma
         public List<ArticleAccountingModelItem> Items { get; set; } = new List<ArticleAccountingModelItem>();
 
         /// <summary>
-        /// Skapar eller uppdaterar konteringarna; en ny kontering får koden som benämning, som
-        /// enheter och artikelgrupper.
+        /// Creates or updates the accounting codes; a new one gets its code as its name, as units and
+        /// article groups do.
         /// </summary>
         internal static SaveToVismaResultsModelItem[] Save(ArticleAccountingModelItem[] items)
         {

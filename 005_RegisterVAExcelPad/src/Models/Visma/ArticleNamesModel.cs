@@ -9,8 +9,8 @@ using System.Linq;
 namespace RegisterVAExcelPad.Models.Visma
 {
     /// <summary>
-    /// Artiklarnas benämningar på andra språk. Cache (efter ArticleNameModel.Key, utan hänsyn
-    /// till versaler) laddas vid första anropet av Instance.
+    /// The articles' names in other languages. Cache (by ArticleNameModel.Key, ignoring case) is
+    /// loaded at the first call of Instance.
     /// </summary>
     public class ArticleNamesModel
     {
@@ -36,7 +36,7 @@ namespace RegisterVAExcelPad.Models.Visma
         public List<ArticleNameModel> Items { get; set; } = new List<ArticleNameModel>();
 
         /// <summary>
-        /// Skapar eller uppdaterar benämningarna; tomma benämningar ändrar inget.
+        /// Creates or updates the names; empty names change nothing.
         /// </summary>
         internal static SaveToVismaResultsModelItem[] Save(ArticleNameModel[] items)
         {
@@ -77,7 +77,7 @@ namespace RegisterVAExcelPad.Models.Visma
         }
     }
 
-    /// <summary>En artikels benämning (Text1) och benämning 2 (Text2) på språket Code.</summary>
+    /// <summary>An article's name (Text1) and name 2 (Text2) in the language Code.</summary>
     public class ArticleNameModel
     {
         public string ArticleNr { get; set; }

@@ -8,14 +8,14 @@ using System.Linq;
 
 namespace RegisterVAExcelPad.Models.Visma
 {
-    /// <summary>Verifikationer från filen, en rad per verifikationsrad.</summary>
+    /// <summary>Verifications from the file, one row per verification row.</summary>
     public class VouchersModel
     {
         public List<VouchersModelItem> Items { get; set; } = new List<VouchersModelItem>();
 
         /// <summary>
-        /// Skapar en verifikation per Key med dess rader; verifikationen får nästa nummer i
-        /// serien. Beloppet är debet minus kredit.
+        /// Creates one verification per Key with its rows; the verification gets the next number in the
+        /// series. The amount is debit minus credit.
         /// </summary>
         internal static SaveToVismaResultsModelItem[] Save(VouchersModelItem[] items)
         {
@@ -62,7 +62,7 @@ namespace RegisterVAExcelPad.Models.Visma
         }
     }
 
-    /// <summary>En verifikationsrad med sin verifikations huvud; rader med samma Key hör ihop.</summary>
+    /// <summary>A verification row with its verification's head; rows with the same Key belong together.</summary>
     public class VouchersModelItem
     {
         [Visma(ExcelFields.VOUCHER_GROUP_ID)]

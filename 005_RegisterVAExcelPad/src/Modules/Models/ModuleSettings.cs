@@ -4,8 +4,8 @@ using System.Xml.Serialization;
 namespace RegisterVAExcelPad.Modules.Models
 {
     /// <summary>
-    /// Modulens egna inställningar, sparade som XML i ModuleInfo.Instance.SettingsFileName.
-    /// ExcelConnects inställningar i övrigt ligger i Globals.Instance.Settings.
+    /// The module's own settings, saved as XML in ModuleInfo.Instance.SettingsFileName.
+    /// ExcelConnect's other settings are in Globals.Instance.Settings.
     /// </summary>
     public class ModuleSettings
     {
@@ -24,7 +24,7 @@ namespace RegisterVAExcelPad.Modules.Models
         }
 
         /// <summary>
-        /// Läser filen; finns den inte skrivs de nuvarande inställningarna först.
+        /// Reads the file; if there is none, the current settings are written first.
         /// </summary>
         public static ModuleSettings Load()
         {

@@ -1,6 +1,6 @@
 namespace BelnolioAdkLib.Adk.Models
 {
-    /// <summary>Vilken variant av Visma Administration företaget körs i.</summary>
+    /// <summary>Which variant of Visma Administration the company runs in.</summary>
     public class VariantModel
     {
         public enum Variants

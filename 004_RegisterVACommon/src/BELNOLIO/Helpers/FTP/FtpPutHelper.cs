@@ -5,7 +5,7 @@ using System.Net;
 namespace BELNOLIO.Helpers.FTP
 {
     /// <summary>
-    /// Laddar upp filer till FTP-servern i Settings.
+    /// Uploads files to the FTP server in Settings.
     /// </summary>
     public class FtpPutHelper
     {

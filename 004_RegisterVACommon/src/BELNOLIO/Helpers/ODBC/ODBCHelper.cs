@@ -4,7 +4,7 @@ using System.Data.OleDb;
 namespace BELNOLIO.Helpers.ODBC
 {
     /// <summary>
-    /// En anslutning till en databas, öppnad direkt om openConnection.
+    /// A connection to a database, opened at once if openConnection.
     /// </summary>
     public class ODBCHelper : IDisposable
     {

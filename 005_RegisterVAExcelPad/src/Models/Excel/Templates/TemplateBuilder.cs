@@ -9,10 +9,10 @@ using System.Linq;
 namespace RegisterVAExcelPad.Models.Excel.Templates
 {
     /// <summary>
-    /// Bygger exportmallen när ingen mappning används: modellens standardfält i tur och ordning,
-    /// och för artiklar (ARTICLE_PRICELISTS_QTY_ALL) sedan varje prislistas kod, grundpris och
-    /// stafflingar samt varje språks kod och benämningar. Stafflingarna numreras från 1, som
-    /// exportens data gör.
+    /// Builds the export template when no mapping is used: the model's standard fields in turn,
+    /// and for articles (ARTICLE_PRICELISTS_QTY_ALL) then each price list's code, base price and
+    /// tiers, and each language's code and names. The tiers are numbered from 1, as the export's
+    /// data is.
     /// </summary>
     public class TemplateBuilder
     {

@@ -8,7 +8,7 @@ using System.Web.Script.Serialization;
 namespace Belnolio.BackOffice.Client.Token
 {
     /// <summary>
-    /// Hämtar en token från back office för organisationsnumret och dess hemlighet.
+    /// Fetches a token from the back office for the organisation number and its secret.
     /// </summary>
     public class TokenService
     {
