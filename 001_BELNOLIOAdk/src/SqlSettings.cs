@@ -1,12 +1,9 @@
 namespace BELNOLIO.Adk
 {
     /// <summary>
-    /// Inloggning på företagets SQL-databas för en ADK-session.
+    /// Login to the company's SQL database for an ADK session.
     /// </summary>
     public class SqlSettings
     {
-        public IntegrationSqlAuthModes AuthMode { get; set; }
-        public string Username { get; set; }
-        public string Password { get; set; }
     }
 }

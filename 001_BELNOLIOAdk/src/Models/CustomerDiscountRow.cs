@@ -2,19 +2,10 @@ using System;
 
 namespace BELNOLIO.Adk.Models
 {
-    /// <summary>Visma-registret rader i rabattavtal (tabellen rabrad).</summary>
+    /// <summary>Visma's register of discount agreement rows (table rabrad).</summary>
     public class CustomerDiscountRow : AdkRecord
     {
         public CustomerDiscountRow() : base("rabrad") { }
-
-        /// <summary>Raden med egenskapernas kod och artikel eller artikelgrupp (sorteringsordningens nyckel).</summary>
-        public bool MatchOnKeyFields()
-        {
-            SetKey("kod", Code);
-            SetKey("artnr", ArticleNumber);
-            SetKey("artgrp", ArticleGroup);
-            return Find();
-        }
 
         [AdkField("kod")] public string Code { get; set; }
         [AdkField("artnr")] public string ArticleNumber { get; set; }
