@@ -5,7 +5,6 @@ using RegisterVACommon.Interfaces;
 using RegisterVALauncher.Interfaces;
 using RegisterVALauncher.Models;
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -49,11 +48,30 @@ namespace RegisterVALauncher
             modulesMenu = new ToolStripMenuItem("Moduler");
             var helpMenu = new ToolStripMenuItem("Hjälp");
             helpMenu.DropDownItems.Add("Felsökning", null, (s, e) => RunDiagnostics());
-            helpMenu.DropDownItems.Add("Manual", null, (s, e) => ApplicationController.DownloadAndOpenManual());
+            helpMenu.DropDownItems.Add("Manual", null, (s, e) =>
+            {
+                try
+                {
+                    ApplicationController.DownloadAndOpenManual();
+                }
+                catch (Exception ex)
+                {
+                    LogController.Instance.ItemError("Kunde inte öppna manualen", ex);
+                    MessageBox.Show(this, "Kunde inte öppna manualen: " + ex.Message, "Manual");
+                }
+            });
             helpMenu.DropDownItems.Add("Skicka loggar", null, async (s, e) =>
             {
-                await new Services.LogUploadServices().Handle();
-                MessageBox.Show(this, "Loggarna har skickats.", "Skicka loggar");
+                try
+                {
+                    await new Services.LogUploadServices().Handle();
+                    MessageBox.Show(this, "Loggarna har skickats.", "Skicka loggar");
+                }
+                catch (Exception ex)
+                {
+                    LogController.Instance.ItemError("Kunde inte skicka loggarna", ex);
+                    MessageBox.Show(this, "Kunde inte skicka loggarna: " + ex.Message, "Skicka loggar");
+                }
             });
             menu.Items.AddRange(new ToolStripItem[] { fileMenu, modulesMenu, helpMenu });
             MainMenuStrip = menu;
@@ -97,7 +115,15 @@ namespace RegisterVALauncher
                     MessageBox.Show(this, result.CustomMessage, "Felsökning");
                     if (result.HelpResourceUrl != null)
                     {
-                        Process.Start(result.HelpResourceUrl);
+                        try
+                        {
+                            ShellHelper.ShellExec(result.HelpResourceUrl);
+                        }
+                        catch (Exception ex)
+                        {
+                            LogController.Instance.ItemError("Kunde inte öppna hjälpen", ex);
+                            MessageBox.Show(this, "Kunde inte öppna hjälpen: " + ex.Message, "Felsökning");
+                        }
                     }
                     return;
                 }

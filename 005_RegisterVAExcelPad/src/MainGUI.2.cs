@@ -324,7 +324,7 @@ namespace RegisterVAExcelPad
                     case (int)E.Modules.EXAMPLEFILES:
                         // Showing examples opens the examples folder through the shell and does
                         // not change the selected tab.
-                        Process.Start(AppFilesHelper.GetExampleFilesFolder());
+                        ShellHelper.ShellExec(AppFilesHelper.GetExampleFilesFolder());
                         break;
 
                     case (int)E.Modules.EXPORT_SALES_PRICES:

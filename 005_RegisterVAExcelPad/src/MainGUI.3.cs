@@ -481,13 +481,13 @@ namespace RegisterVAExcelPad
                     switch (openexcel)
                     {
                         case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.AlwaysOpenExcel:
-                            System.Diagnostics.Process.Start(filename);
+                            ShellHelper.ShellExec(filename);
                             break;
                         case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.AskIfUserWantsToOpenExcel:
                             var drquest = MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo);
                             if (DialogResult.Yes == drquest)
                             {
-                                System.Diagnostics.Process.Start(filename);
+                                ShellHelper.ShellExec(filename);
                             }
                             break;
                     }

@@ -321,7 +321,7 @@ namespace RegisterVAExcelPad
                 try
                 {
                     // Opens the file with the program associated with its type.
-                    System.Diagnostics.Process.Start(path);
+                    ShellHelper.ShellExec(path);
                 }
                 catch
                 {
@@ -435,7 +435,7 @@ namespace RegisterVAExcelPad
                     await ApplicationController.ExportPurchasePrices(path, cond, model);
 
                     // The success entry is added before Excel is opened. An error from
-                    // Process.Start then also adds a failure entry for the same path.
+                    // ShellExec then also adds a failure entry for the same path.
                     purchasepricesexporthist.Add(new ExportPurchasePricesHistory(true, path));
 
                     // Whether Excel opens depends on the setting. Values other than Always and Ask
@@ -443,14 +443,14 @@ namespace RegisterVAExcelPad
                     switch ((RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes)Globals.Instance.Settings.PurchasePricesExportOpenExcel)
                     {
                         case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.Always:
-                            Process.Start(path);
+                            ShellHelper.ShellExec(path);
                             break;
                         case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.Ask:
 
                             var askres = MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo);
                             if (DialogResult.Yes == askres)
                             {
-                                Process.Start(path);
+                                ShellHelper.ShellExec(path);
                             }
                             break;
                     }
@@ -749,14 +749,14 @@ namespace RegisterVAExcelPad
                         switch ((RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes)Globals.Instance.Settings.DiscountExportOpenExcel)
                         {
                             case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.Always:
-                                Process.Start(path);
+                                ShellHelper.ShellExec(path);
                                 break;
                             case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.Ask:
 
                                 var askres = MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo);
                                 if (DialogResult.Yes == askres)
                                 {
-                                    Process.Start(path);
+                                    ShellHelper.ShellExec(path);
                                 }
                                 break;
                         }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using BELNOLIOCommonClasses.Helpers;
 using BELNOLIOCommonClasses.Logging;
 using RegisterVACommon;
 using RegisterVACommon.Helpers;
@@ -262,9 +263,9 @@ namespace RegisterVAExcelPad
 
                 if (DialogResult.Yes == open)
                 {
-                    // Process.Start on a file name opens it with the application registered for
+                    // ShellExec on a file name opens it with the application registered for
                     // .xlsx.
-                    Process.Start(dialog.FileName);
+                    ShellHelper.ShellExec(dialog.FileName);
                 }
             }
             catch (Exception ex)
@@ -289,7 +290,7 @@ namespace RegisterVAExcelPad
                     return;
                 }
                 // Starting a directory path opens it in the shell's file browser.
-                Process.Start(Path.GetDirectoryName(path));
+                ShellHelper.ShellExec(Path.GetDirectoryName(path));
             }
             catch (Exception ex)
             {
@@ -381,7 +382,7 @@ namespace RegisterVAExcelPad
                 {
                     return;
                 }
-                Process.Start(path);
+                ShellHelper.ShellExec(path);
             }
             catch (Exception ex)
             {
@@ -662,14 +663,14 @@ namespace RegisterVAExcelPad
                             case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.Never:
                                 break;
                             case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.Always:
-                                Process.Start(path);
+                                ShellHelper.ShellExec(path);
                                 break;
                             case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.Prompt:
                                 {
                                     var res = MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo);
                                     if (DialogResult.Yes == res)
                                     {
-                                        Process.Start(path);
+                                        ShellHelper.ShellExec(path);
                                     }
                                 }
                                 break;

@@ -1,4 +1,5 @@
 using BELNOLIOCommonClasses;
+using BELNOLIOCommonClasses.Helpers;
 using BELNOLIOCommonClasses.Logging;
 using RegisterVACommon;
 using RegisterVACommon.Controllers;
@@ -68,13 +69,13 @@ namespace RegisterVAExcelPad
                             case ExcelPadOpenExcelAfterExportModes.Yes:
                                 // Opens the exported file with the application Windows has
                                 // associated with its extension.
-                                Process.Start(path);
+                                ShellHelper.ShellExec(path);
                                 break;
                             case ExcelPadOpenExcelAfterExportModes.Ask:
                                 DialogResult result2 = MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo);
                                 if (DialogResult.Yes == result2)
                                 {
-                                    Process.Start(path);
+                                    ShellHelper.ShellExec(path);
                                 }
                                 break;
                             case ExcelPadOpenExcelAfterExportModes.No:
@@ -173,13 +174,13 @@ namespace RegisterVAExcelPad
                         switch ((ExcelPadOpenExcelAfterExportModes)Globals.Instance.Settings.ContactsOpenExcel)
                         {
                             case ExcelPadOpenExcelAfterExportModes.Yes:
-                                Process.Start(path);
+                                ShellHelper.ShellExec(path);
                                 break;
                             case ExcelPadOpenExcelAfterExportModes.Ask:
                                 DialogResult result2 = MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo);
                                 if (DialogResult.Yes == result2)
                                 {
-                                    Process.Start(path);
+                                    ShellHelper.ShellExec(path);
                                 }
                                 break;
                             case ExcelPadOpenExcelAfterExportModes.No:

@@ -1,3 +1,4 @@
+using BELNOLIOCommonClasses.Helpers;
 using BELNOLIOCommonClasses.Logging;
 using BELNOLIOCommonViews.Components;
 using RegisterVACommon;
@@ -31,7 +32,7 @@ namespace RegisterVAExcelPad
 			var folder = AppFilesHelper.GetDefaultLogFolder();
 			// The log folder is opened through the shell only if it exists.
 			if (Directory.Exists(folder))
-				Process.Start(folder);
+				ShellHelper.ShellExec(folder);
 			else
 				MessageBox.Show("Kan inte hitta loggfil " + folder, "Visa loggfil", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
@@ -204,14 +205,14 @@ namespace RegisterVAExcelPad
 						switch ((E.ExcelPadOpenExcelAfterExportModes)Globals.Instance.Settings.CustomerArticlesOpenExcel)
 						{
 							case E.ExcelPadOpenExcelAfterExportModes.OpenAutomatic:
-								Process.Start(path);
+								ShellHelper.ShellExec(path);
 								break;
 							case E.ExcelPadOpenExcelAfterExportModes.AskUser:
 
 								var res = MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo);
 								if (DialogResult.Yes == res)
 								{
-									Process.Start(path);
+									ShellHelper.ShellExec(path);
 								}
 								break;
 							default:

@@ -189,12 +189,12 @@ namespace RegisterVAExcelPad
                     switch ((E.ExcelPadOpenExcelAfterExportModes)Globals.Instance.Settings.ExportArticlesOpenExcel)
                     {
                         case E.ExcelPadOpenExcelAfterExportModes.Always:
-                            Process.Start(path);
+                            ShellHelper.ShellExec(path);
                             break;
                         case E.ExcelPadOpenExcelAfterExportModes.Ask:
                             if (DialogResult.Yes == MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo))
                             {
-                                Process.Start(path);
+                                ShellHelper.ShellExec(path);
                             }
                             break;
                     }

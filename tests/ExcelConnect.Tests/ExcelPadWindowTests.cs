@@ -14,7 +14,6 @@ using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -47,7 +46,7 @@ namespace ExcelConnect.Tests
         static List<string> Shown = new List<string>();
 
         /// <summary>Runs the message loop until done (an async handler has finished).</summary>
-        static void Until(Func<bool> done, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
+        internal static void Until(Func<bool> done, [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
         {
             var end = DateTime.Now.AddSeconds(60);
             while (!done())
@@ -62,7 +61,7 @@ namespace ExcelConnect.Tests
         /// Answers the modal dialogs a handler opens: a file dialog gets File typed in, message boxes
         /// are answered Yes/OK (No for the texts in No); every message text is kept.
         /// </summary>
-        class Dialogs : IDisposable
+        internal class Dialogs : IDisposable
         {
             public readonly List<string> Messages = new List<string>();
             public readonly List<string> Titles = new List<string>();
@@ -104,6 +103,16 @@ namespace ExcelConnect.Tests
 
         static MainGUI Window()
         {
+            HandlersReturnHere();
+            RegisterVAExcelPad.Controllers.ApplicationController.Init();
+            var w = new MainGUI();
+            w.Show();
+            Application.DoEvents();
+            return w;
+        }
+
+        internal static void HandlersReturnHere()
+        {
             // The handlers' awaits come back through Mono's WinForms context, which posts to one
             // control, made on the first thread that used it. Tests run on changing threads (the
             // program on one), so the control is made anew on this one.
@@ -111,11 +120,6 @@ namespace ExcelConnect.Tests
             invoke.CreateControl();
             typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, invoke);
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            RegisterVAExcelPad.Controllers.ApplicationController.Init();
-            var w = new MainGUI();
-            w.Show();
-            Application.DoEvents();
-            return w;
         }
 
         static void Select(MainGUI w, object tag)
@@ -177,6 +181,8 @@ namespace ExcelConnect.Tests
                 + "insert into art (artnr, benaemn, enhkod) values ('A1', 'Skruv', 'ST'); insert into art (artnr, benaemn, enhkod) values ('A2', 'Mutter', 'ST')");
             var file = Path.Combine(TestFolders.NewFolder(), "artiklar.xlsx");
             Globals.Instance.Settings.ArticlesExportDefaultPath = file;
+            Globals.Instance.Settings.ExportArticlesOpenExcel = (int)ExcelPadOpenExcelAfterExportModes.Ask;
+            using (var opener = new XdgOpen())
             using (var dialogs = new Dialogs())
             using (var w = Window())
             {
@@ -185,6 +191,7 @@ namespace ExcelConnect.Tests
                 var exported = Field<BindingList<ArticleExportHistory>>(w, "articleexporthist");
                 Until(() => exported.Count == 1);
                 Assert.Equal("OK", exported[0].ResultsDisplay);
+                Assert.Equal(new[] { file }, opener.Opened(1));
 
                 using (var p = new ExcelPackage(new FileInfo(file)))
                 {
@@ -202,7 +209,7 @@ namespace ExcelConnect.Tests
                 Assert.Equal("tabPageResultsTree", tabs.SelectedTab.Name);
                 Assert.Same(imported[0].ResultModel, tree.Tag);
 
-                // E26: the row's results button shows its result again; the menu imports the file again.
+                // E26: the row's results button shows its result again; the menu opens the file and its folder and imports the file again.
                 tabs.SelectedIndex = 0;
                 tree.Nodes.Clear();
                 var grid = Field<DataGridView>(w, "dgImportHistory");
@@ -215,10 +222,14 @@ namespace ExcelConnect.Tests
                 grid.Rows[0].Selected = true;
                 // A right click on the grid makes it the menu's source (Mono does it so).
                 Call(Field<ContextMenuStrip>(w, "contextMenuStrip"), "SetSourceControl", grid);
+                Field<ToolStripMenuItem>(w, "öppnaFilToolStripMenuItem").PerformClick();
+                Assert.Equal(file, opener.Opened(2)[1]);
+                Field<ToolStripMenuItem>(w, "visaFilIMappToolStripMenuItem").PerformClick();
+                Assert.Equal(Path.GetDirectoryName(file), opener.Opened(3)[2]);
                 Field<ToolStripMenuItem>(w, "importeraFilIgenToolStripMenuItem").PerformClick();
                 Until(() => imported.Count == 2);
                 Assert.Equal("Ny skruv", company.Scalar("select benaemn from art where artnr = 'A1'"));
-                Assert.Empty(dialogs.Messages);
+                Assert.Equal(new[] { "Öppna Excel?" }, dialogs.Messages);
             }
         }
 
@@ -393,37 +404,26 @@ public abstract class CopyPlugin : IPlugin, ITransformer
         }
 
         [Fact]
-        public void ExampleFileOfTheRoutineAndTheLogFolderAreOpened()
+        public void ExampleFilesAndTheLogFolderAreHandedToTheDesktop()
         {
             new TestCompany();
-            // The example workbook is a script here, so that opening it is seen: Mono runs an
-            // executable file instead of handing it to the desktop.
             var examples = Directory.CreateDirectory(AppFilesHelper.GetExampleFilesFolder()).FullName;
-            var opened = Path.Combine(TestFolders.NewFolder(), "opened.txt");
             var example = Path.Combine(examples, "Artiklar.xlsx");
-            File.WriteAllText(example, "#!/bin/sh\necho \"$0\" > " + opened + "\n");
-            Process.Start(new ProcessStartInfo("chmod", "+x " + example) { UseShellExecute = false }).WaitForExit();
+            File.WriteAllText(example, "");
             try
             {
+                using (var opener = new XdgOpen())
                 using (var dialogs = new Dialogs())
                 using (var w = Window())
                 {
+                    Select(w, (int)Modules.EXAMPLEFILES);
+                    Assert.Equal(new[] { examples }, opener.Opened(1));
                     Select(w, (int)Modules.IMPORT_ARTICLES);
                     Field<Button>(w, "btnOpenExample").PerformClick();
-                    Until(() => File.Exists(opened) && File.ReadAllText(opened).Length > 0);
-                    Assert.Equal(example, File.ReadAllText(opened).Trim());
-
-                    // The log folder is the one log4net writes to (App.config); the desktop that
-                    // would show it is missing here.
-                    Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BELNOLIO", "ExcelConnect", "Logs"),
-                        AppFilesHelper.GetDefaultLogFolder());
-                    try
-                    {
-                        Field<Button>(w, "btnShowLog").PerformClick();
-                    }
-                    catch (System.ComponentModel.Win32Exception)
-                    {
-                    }
+                    Assert.Equal(example, opener.Opened(2)[1]);
+                    // The log folder is the one log4net writes to (App.config).
+                    Field<Button>(w, "btnShowLog").PerformClick();
+                    Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BELNOLIO", "ExcelConnect", "Logs"), opener.Opened(3)[2]);
                     Assert.Empty(dialogs.Messages);
                 }
             }

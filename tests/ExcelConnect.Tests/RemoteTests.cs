@@ -1,17 +1,18 @@
-using BELNOLIO.Helpers;
 using RegisterVACommon;
 using RegisterVACommon.Controllers;
 using RegisterVACommon.Defs;
 using RegisterVACommon.Helpers;
+using RegisterVALauncher;
 using RegisterVALauncher.Services;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using Xunit;
 using static RegisterVACommon.Helpers.AppFilesHelper;
 
@@ -118,6 +119,10 @@ namespace ExcelConnect.Tests
             }
         }
 
+        /// <summary>Clicks an item of the main window's Hjälp menu.</summary>
+        static void Help(MainForm main, string item) => main.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single(i => i.Text == "Hjälp")
+            .DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == item).PerformClick();
+
         [Fact]
         public Task HandleUploadsEachLogAndArchivesOldOnesAndAWrongSecretIsRefused()
         {
@@ -144,26 +149,43 @@ namespace ExcelConnect.Tests
                 Assert.True(File.Exists(otherTemp));
                 File.Delete(otherTemp);
 
+                // Hjälp > Skicka loggar with a wrong secret: the back office refuses and the user is told.
                 s.OrganizationSecret = Guid.NewGuid().ToString();
-                await Assert.ThrowsAsync<HttpRequestException>(() => new LogUploadServices().Handle());
+                ExcelPadWindowTests.HandlersReturnHere();
+                using (var dialogs = new ExcelPadWindowTests.Dialogs())
+                using (var main = new MainForm())
+                {
+                    Help(main, "Skicka loggar");
+                    ExcelPadWindowTests.Until(() => dialogs.Messages.Count == 1);
+                    Assert.StartsWith("Kunde inte skicka loggarna: ", dialogs.Messages[0]);
+                }
             });
         }
 
         [Fact]
-        public Task ManualIsFetchedIntoTheCommonDataFolder()
+        public async Task HelpManualIsFetchedIntoTheCommonDataFolderAndOpenedAndABackOfficeDownIsTold()
         {
-            return WithBackOffice(Guid.NewGuid(), folder =>
+            using (var opener = new TestFolders.XdgOpen())
+            using (var dialogs = new ExcelPadWindowTests.Dialogs())
+            using (var main = new MainForm())
             {
-                Directory.CreateDirectory(Path.Combine(folder, "manual"));
-                File.WriteAllText(Path.Combine(folder, "manual", "ExcelConnect.pdf"), "%PDF manual");
+                await WithBackOffice(Guid.NewGuid(), folder =>
+                {
+                    Directory.CreateDirectory(Path.Combine(folder, "manual"));
+                    File.WriteAllText(Path.Combine(folder, "manual", "ExcelConnect.pdf"), "%PDF manual");
 
-                // What DownloadAndOpenManual fetches before the shell opens it.
-                var file = ManualDownloadHelper.Download(Globals.Instance.GetCommonDataDir());
+                    Help(main, "Manual");
 
-                Assert.Equal(Path.Combine(folder, "home", "BELNOLIO", "Common", "ExcelConnect.pdf"), file);
-                Assert.Equal("%PDF manual", File.ReadAllText(file));
-                return Task.CompletedTask;
-            });
+                    var file = Assert.Single(opener.Opened(1));
+                    Assert.Equal(Path.Combine(folder, "home", "BELNOLIO", "Common", "ExcelConnect.pdf"), file);
+                    Assert.Equal("%PDF manual", File.ReadAllText(file));
+                    return Task.CompletedTask;
+                });
+
+                // The back office is down now.
+                Help(main, "Manual");
+                Assert.StartsWith("Kunde inte öppna manualen: ", dialogs.Messages.Single());
+            }
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace ExcelConnect.Tests
 {
@@ -111,6 +112,33 @@ namespace ExcelConnect.Tests
             public TempProfile(string folder = null) => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder ?? NewFolder());
 
             public void Dispose() => Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", old);
+        }
+
+        /// <summary>A recording xdg-open first on PATH while it lives: it keeps each path handed to it.</summary>
+        public class XdgOpen : IDisposable
+        {
+            readonly string old = Environment.GetEnvironmentVariable("PATH");
+            readonly string folder = NewFolder();
+            string Record => Path.Combine(folder, "opened");
+
+            public XdgOpen()
+            {
+                File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" >> " + Record + "\n");
+                Run("chmod", "+x " + Path.Combine(folder, "xdg-open"));
+                Environment.SetEnvironmentVariable("PATH", folder + ":" + old);
+            }
+
+            /// <summary>The paths handed on, once there are count of them (xdg-open runs beside the program).</summary>
+            public string[] Opened(int count)
+            {
+                for (int i = 0; i < 300 && (!File.Exists(Record) || File.ReadAllLines(Record).Length < count); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                return File.Exists(Record) ? File.ReadAllLines(Record) : new string[0];
+            }
+
+            public void Dispose() => Environment.SetEnvironmentVariable("PATH", old);
         }
 
         /// <summary>Starts the program under Mono with its own home folder.</summary>

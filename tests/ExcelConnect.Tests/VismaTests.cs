@@ -2,6 +2,7 @@ using BELNOLIO.Adk;
 using BELNOLIO.Adk.Models;
 using RegisterVACommon;
 using RegisterVACommon.Controllers;
+using RegisterVALauncher;
 using RegisterVALauncher.Models;
 using RegisterVALauncher.UserControls;
 using System;
@@ -44,10 +45,16 @@ namespace ExcelConnect.Tests
             var settings = Globals.Instance.Settings;
             Assert.True(new AdkConnectionCheck().Execute().PassedValidation);
 
+            // Hjälp > Felsökning shows the check's message and hands its guide to the desktop.
             settings.CompanyPassword = "fel";
-            var result = new AdkConnectionCheck().Execute();
-            Assert.False(result.PassedValidation);
-            Assert.EndsWith("#676", result.HelpResourceUrl);
+            using (var opener = new XdgOpen())
+            using (var dialogs = new ExcelPadWindowTests.Dialogs())
+            using (var main = new MainForm())
+            {
+                main.RunDiagnostics();
+                Assert.EndsWith("#676", Assert.Single(opener.Opened(1)));
+                Assert.Single(dialogs.Messages);
+            }
 
             settings.CompanyPassword = "hemligt";
             settings.CommonFiles = Path.Combine(company.CommonFiles, "saknas");

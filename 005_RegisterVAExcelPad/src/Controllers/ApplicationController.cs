@@ -1,3 +1,4 @@
+using BELNOLIOCommonClasses.Helpers;
 using BELNOLIOCommonClasses.Logging;
 using BELNOLIOCommonClasses.Utils;
 using RegisterVAExcelPad.Exceptions;
@@ -97,9 +98,9 @@ string sheet)
         {
             try
             {
-                // Process.Start opens the path with whatever program the shell has associated with
+                // ShellExec opens the path with whatever program the shell has associated with
                 // it.
-                Process.Start(path);
+                ShellHelper.ShellExec(path);
             }
             catch (Exception e) {
                 LogController.Instance.ItemError("Kunde inte öppna Excel-fil, försäkra dig om att den inte redan är öppen", e);

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 
 namespace BELNOLIOCommonClasses.Helpers
@@ -9,7 +10,11 @@ namespace BELNOLIOCommonClasses.Helpers
     {
         public static void ShellExec(string path)
         {
-            Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
+            // Mono would run the path as a program: on Unix the desktop's opener gets it.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start(new ProcessStartInfo("xdg-open", "\"" + path + "\"") { UseShellExecute = false });
+            else
+                Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
         }
     }
 }

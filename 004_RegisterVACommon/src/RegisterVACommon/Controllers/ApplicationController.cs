@@ -139,7 +139,7 @@ namespace RegisterVACommon.Controllers
             try
             {
                 var localpath = BELNOLIO.Helpers.ManualDownloadHelper.Download(RegisterVACommon.Globals.Instance.GetCommonDataDir());
-                System.Diagnostics.Process.Start(localpath);
+                BELNOLIOCommonClasses.Helpers.ShellHelper.ShellExec(localpath);
             }
             catch (Exception ex)
             {
