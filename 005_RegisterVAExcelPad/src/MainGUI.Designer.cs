@@ -259,7 +259,8 @@ namespace RegisterVAExcelPad
                 ContextMenuStrip = this.contextMenuStrip };
             if (resultsButton)
             {
-                grid.Columns.Add(new DataGridViewButtonColumn { Name = "colResults", HeaderText = string.Empty, Text = "Visa resultat", UseColumnTextForButtonValue = true });
+                grid.Columns.Add(new DataGridViewButtonColumn { Name = "colResults", HeaderText = string.Empty, Text = "Visa resultat", UseColumnTextForButtonValue = true,
+                    AutoSizeMode = DataGridViewAutoSizeColumnMode.None, Width = 100 });
             }
             return grid;
         }

@@ -213,6 +213,7 @@ namespace ExcelConnect.Tests
                 tabs.SelectedIndex = 0;
                 tree.Nodes.Clear();
                 var grid = Field<DataGridView>(w, "dgImportHistory");
+                Assert.True(grid.Columns["colResults"].Width > TextRenderer.MeasureText("Visa resultat", grid.Font).Width);
                 Call(w, "DGImportHistory_CellClick", grid, new DataGridViewCellEventArgs(grid.Columns["colResults"].Index, 0));
                 Assert.Equal("tabPageResultsTree", tabs.SelectedTab.Name);
                 Assert.Single(tree.Nodes.Cast<TreeNode>());
