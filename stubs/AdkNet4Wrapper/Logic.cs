@@ -57,9 +57,12 @@ namespace AdkNet4Wrapper
             var fakttyp = Is(table, "fakthuv") ? b.Table.Find("fakttyp") : null;
             if (fakttyp != null && string.IsNullOrEmpty(b.Get(fakttyp) as string)) b.Set(fakttyp, "F");
 
-            // An article row's amount: quantity × price less the row discount (per cent).
+            // An article row's amount: quantity × price less the row discount, an amount where the
+            // row's rabbelopp is set, else per cent.
             if (Documents.Any(d => Is(d.Rows, table)) && ArtnrParam(b).Length > 0)
-                b.Set(b.Table.Find("belopp"), Value(b, "antal1") * Value(b, "apris") * (1 - Value(b, "rabatt") / 100));
+                b.Set(b.Table.Find("belopp"), Value(b, "rabbelopp") != 0
+                    ? Value(b, "antal1") * Value(b, "apris") - Value(b, "rabatt")
+                    : Value(b, "antal1") * Value(b, "apris") * (1 - Value(b, "rabatt") / 100));
 
             // A purchase price without a quantity is the supplier's base price (grund), else a tier.
             if (Is(table, "inkpris"))

@@ -1,5 +1,6 @@
 using RegisterVACommon;
 using RegisterVACommon.E;
+using RegisterVACommon.Helpers;
 using RegisterVAExcelPad.Controllers;
 using System;
 using System.IO;
@@ -41,10 +42,10 @@ namespace ExcelConnect.Tests
             company.Sql("insert into kund (kundnr, namn) values ('K1', 'Kund Ett'), ('K2', 'Kund Två')");
             var day = new DateTime(2024, 5, 2);
             var invoices = Workbook("Fakturor",
-                new object[] { "Id", "Kundnummer", "Fakturadatum", "Artikelnummer", "Antal", "À-pris", "Ert referensnummer", "Valutakurs", "Text 3", "Rabatt" },
+                new object[] { "Id", "Kundnummer", "Fakturadatum", "Artikelnummer", "Antal", "À-pris", "Ert referensnummer", "Valutakurs", "Text 3", "Rabatt", "Rabatt i belopp" },
                 new object[] { "F1", "K1", day, "A1", 2, 10, "R-1", 1.5, "Tack", 10 },
                 new object[] { "F1", "K1", day, "B2", 1, 5 },
-                new object[] { "F2", "K2", day, "A1", 3, 10 });
+                new object[] { "F2", "K2", day, "A1", 3, 10, null, null, null, 4, "Sant" });
 
             var result = await ApplicationController.ImportInvoices(invoices);
 
@@ -52,9 +53,9 @@ namespace ExcelConnect.Tests
             Assert.Equal("1,2", company.Scalar("select group_concat(doknr) from (select doknr from fakthuv order by doknr)"));
             Assert.Equal("1:1:A1:2.0,1:2:B2:1.0,2:1:A1:3.0", company.Scalar("select group_concat(r) from (select doknr || ':' || radnr || ':' || artnr || ':' || antal1 as r from faktrad order by doknr, radnr)"));
             Assert.Equal("K1|2024-05-02|R-1|1.5|Tack", company.Scalar("select kundnr || '|' || date(fktdat) || '|' || erref_nr || '|' || valutakurs || '|' || text3 from fakthuv where doknr = 1"));
-            Assert.Equal(new[] { "Resultat fakturanr.", "1", "1", "2" }, Column(invoices, 11));
-            // The checksum beside it: the invoices' totals excluding VAT, 2 × 10 less 10 % + 1 × 5 + 3 × 10.
-            Assert.Equal("53", Column(invoices, 12)[0]);
+            Assert.Equal(new[] { "Resultat fakturanr.", "1", "1", "2" }, Column(invoices, 12));
+            // The checksum beside it: the invoices' totals excluding VAT, 2 × 10 less 10 % + 1 × 5 + 3 × 10 less 4.
+            Assert.Equal("49", Column(invoices, 13)[0]);
 
             // One "O" makes the file orders; a file imported before keeps its result column.
             var orders = Workbook("Order",
@@ -192,6 +193,28 @@ namespace ExcelConnect.Tests
             Assert.Equal(0L, company.Scalar("select count(*) from art where lagervara = 1 and ilager <> 0"));
             Assert.Equal(1L, company.Scalar("select count(*) from manutlev where date(datum) = '2024-12-31' and artnr = 'A1' and antal = 2"));
             Assert.Equal(1L, company.Scalar("select count(*) from maninlev where date(datum) = '2024-12-31' and artnr = 'B2' and antal = 4"));
+        }
+
+        [Fact]
+        public async Task ShippedExamplesImportThroughTheirRoutines()
+        {
+            var company = new TestCompany();
+            ApplicationController.Init();
+            string Example(string name)
+            {
+                var copy = Path.Combine(TestFolders.NewFolder(), name);
+                File.Copy(Path.Combine(AppFilesHelper.GetExampleFilesFolder(), name), copy);
+                return copy;
+            }
+
+            var result = await ApplicationController.ImportArticles(Example("Artiklar.xlsx"), null);
+            Assert.False(result.CancelBeforeImport);
+            Assert.Equal("1001 Skruv 5x50|1002 Mutter M5", company.Rows("art", "artnr || ' ' || benaemn"));
+
+            // The delivery out reads the text example as the delivery in reads text.
+            await ApplicationController.ImportManualDeliveryOut(Example("ManUt.txt"), new DateTime(2025, 1, 20));
+            Assert.Equal(-20, Stock(company, "1001"));
+            Assert.Equal(-10, Stock(company, "1002"));
         }
     }
 }

@@ -410,29 +410,39 @@ public abstract class CopyPlugin : IPlugin, ITransformer
         public void ExampleFilesAndTheLogFolderAreHandedToTheDesktop()
         {
             new TestCompany();
-            var examples = Directory.CreateDirectory(AppFilesHelper.GetExampleFilesFolder()).FullName;
+            var examples = AppFilesHelper.GetExampleFilesFolder();
+            // Every example a routine names ships beside the program.
+            var named = Enum.GetValues(typeof(Modules)).Cast<Modules>().Select(m => m.GetType().GetField(m.ToString()).GetCustomAttribute<ModuleAttribute>())
+                .Where(a => a != null && a.HasExample).SelectMany(a => a.ExampleFiles).Distinct().ToList();
+            Assert.Equal(16, named.Count);
+            Assert.All(named, f => Assert.True(File.Exists(Path.Combine(examples, f)), f));
+
             var example = Path.Combine(examples, "Artiklar.xlsx");
-            File.WriteAllText(example, "");
-            try
+            using (var opener = new XdgOpen())
+            using (var dialogs = new Dialogs())
+            using (var w = Window())
             {
-                using (var opener = new XdgOpen())
-                using (var dialogs = new Dialogs())
-                using (var w = Window())
+                Select(w, (int)Modules.EXAMPLEFILES);
+                Assert.Equal(new[] { examples }, opener.Opened(1));
+                Select(w, (int)Modules.IMPORT_ARTICLES);
+                Field<Button>(w, "btnOpenExample").PerformClick();
+                Assert.Equal(example, opener.Opened(2)[1]);
+                // The log folder is the one log4net writes to (App.config).
+                Field<Button>(w, "btnShowLog").PerformClick();
+                Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BELNOLIO", "ExcelConnect", "Logs"), opener.Opened(3)[2]);
+                Assert.Empty(dialogs.Messages);
+
+                // A file that is not there is not handed on: the user is told.
+                File.Move(example, example + ".borta");
+                try
                 {
-                    Select(w, (int)Modules.EXAMPLEFILES);
-                    Assert.Equal(new[] { examples }, opener.Opened(1));
-                    Select(w, (int)Modules.IMPORT_ARTICLES);
                     Field<Button>(w, "btnOpenExample").PerformClick();
-                    Assert.Equal(example, opener.Opened(2)[1]);
-                    // The log folder is the one log4net writes to (App.config).
-                    Field<Button>(w, "btnShowLog").PerformClick();
-                    Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BELNOLIO", "ExcelConnect", "Logs"), opener.Opened(3)[2]);
-                    Assert.Empty(dialogs.Messages);
                 }
-            }
-            finally
-            {
-                Directory.Delete(examples, true);
+                finally
+                {
+                    File.Move(example + ".borta", example);
+                }
+                Assert.Equal(new[] { "Kunde inte öppna fil" }, dialogs.Messages);
             }
         }
 

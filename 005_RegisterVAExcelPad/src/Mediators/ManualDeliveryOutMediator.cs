@@ -52,7 +52,11 @@ namespace RegisterVAExcelPad.Mediators
         public void LoadFromExcel(string path)
         {
             this.ExcelModel = new ExcelManInOutFileModel();
-            this.ExcelModel.LoadFromExcel(path, "", false);
+            // A .txt file is delimited text, as for the delivery in.
+            if (path.EndsWith(".txt"))
+                this.ExcelModel.LoadFromCSV(path, new string[] { "\t", ";" });
+            else
+                this.ExcelModel.LoadFromExcel(path, "", false);
         }
 
         /// <summary>
