@@ -43,8 +43,8 @@ namespace RegisterVALauncher.Models
                     };
                 }
 
-                // An AdkConnectionException matching none of these codes falls through and is
-                // reported as passed.
+                // An AdkConnectionException matching none of these codes is reported as failed
+                // with its message and no help link.
                 if (e.ToString().Contains("Visma Integration felkod 116"))
                 {
                     return new DiagnosticsResult
@@ -54,6 +54,13 @@ namespace RegisterVALauncher.Models
                         CustomMessage = "Felaktig sökväg till företaget, förslag på hur detta kan åtgärdas finns i guiden som kommer öppnas"
                     };
                 }
+
+                return new DiagnosticsResult
+                {
+                    HelpResourceUrl = null,
+                    PassedValidation = false,
+                    CustomMessage = e.Message
+                };
             }
             catch (Exception e)
             {
