@@ -3031,10 +3031,11 @@ namespace RegisterVALauncher.UserControls
             // 
             // tbStandardFilePathImportCustomerArticle
             // 
-            tbStandardFilePathImportCustomerArticle.Location = new System.Drawing.Point(130, 6);
+            tbStandardFilePathImportCustomerArticle.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            tbStandardFilePathImportCustomerArticle.Location = new System.Drawing.Point(130, 33);
             tbStandardFilePathImportCustomerArticle.Name = "tbStandardFilePathImportCustomerArticle";
-            tbStandardFilePathImportCustomerArticle.Size = new System.Drawing.Size(134, 20);
-            tbStandardFilePathImportCustomerArticle.TabIndex = 14;
+            tbStandardFilePathImportCustomerArticle.Size = new System.Drawing.Size(707, 20);
+            tbStandardFilePathImportCustomerArticle.TabIndex = 16;
             // 
             // ckbChooseSheetImportCustomerArticle
             // 
@@ -3048,11 +3049,10 @@ namespace RegisterVALauncher.UserControls
             // 
             // tbStandardSheetImportCustomerArticle
             // 
-            tbStandardSheetImportCustomerArticle.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-            tbStandardSheetImportCustomerArticle.Location = new System.Drawing.Point(130, 33);
+            tbStandardSheetImportCustomerArticle.Location = new System.Drawing.Point(130, 6);
             tbStandardSheetImportCustomerArticle.Name = "tbStandardSheetImportCustomerArticle";
-            tbStandardSheetImportCustomerArticle.Size = new System.Drawing.Size(707, 20);
-            tbStandardSheetImportCustomerArticle.TabIndex = 16;
+            tbStandardSheetImportCustomerArticle.Size = new System.Drawing.Size(134, 20);
+            tbStandardSheetImportCustomerArticle.TabIndex = 14;
             // 
             // label72
             // 
@@ -3212,18 +3212,18 @@ namespace RegisterVALauncher.UserControls
             // 
             // tbCustomerArticlesExportSheet
             // 
-            tbCustomerArticlesExportSheet.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
-            tbCustomerArticlesExportSheet.Location = new System.Drawing.Point(148, 56);
+            tbCustomerArticlesExportSheet.Location = new System.Drawing.Point(148, 30);
             tbCustomerArticlesExportSheet.Name = "tbCustomerArticlesExportSheet";
-            tbCustomerArticlesExportSheet.Size = new System.Drawing.Size(689, 20);
-            tbCustomerArticlesExportSheet.TabIndex = 49;
+            tbCustomerArticlesExportSheet.Size = new System.Drawing.Size(134, 20);
+            tbCustomerArticlesExportSheet.TabIndex = 48;
             // 
             // tbCustomerArticlesExportDefaultPathExport
             // 
-            tbCustomerArticlesExportDefaultPathExport.Location = new System.Drawing.Point(148, 30);
+            tbCustomerArticlesExportDefaultPathExport.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            tbCustomerArticlesExportDefaultPathExport.Location = new System.Drawing.Point(148, 56);
             tbCustomerArticlesExportDefaultPathExport.Name = "tbCustomerArticlesExportDefaultPathExport";
-            tbCustomerArticlesExportDefaultPathExport.Size = new System.Drawing.Size(134, 20);
-            tbCustomerArticlesExportDefaultPathExport.TabIndex = 48;
+            tbCustomerArticlesExportDefaultPathExport.Size = new System.Drawing.Size(689, 20);
+            tbCustomerArticlesExportDefaultPathExport.TabIndex = 49;
             // 
             // filedialog
             // 
