@@ -142,7 +142,7 @@ namespace RegisterVALauncher.UserControls
                 BELNOLIOCommonClasses.Helpers.EnvInfo.Add("ODBC", AdkUtils.GetCurrentCompanyConnectionString(false));
 
                 // Only errors from the name query go to the result box; errors from the setup
-                // above are not caught here.
+                // above are shown in a message box by the outer catch.
                 try
                 {
                     tbSQLResult.Text = AdkUtils.GetCompanyNameFromSQL();
@@ -155,6 +155,10 @@ namespace RegisterVALauncher.UserControls
                 {
                     tbSQLResult.Text = ex.Message;
                 }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(String.Format("Ett fel uppstod: {0:s}", ex.Message));
             }
             finally
             {
