@@ -338,6 +338,7 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Controllers
 
 				using (var transaction = new TransactionScope(TransactionScopeOption.Required, transOptions))
 				{
+					_odbchelper.Connection.EnlistTransaction(Transaction.Current);
 					string[] tablenames = GetAllTables();
 					// Constraints on every table are switched off first so that changing a key
 					// value is not refused by foreign keys that still point at the old value.
