@@ -36,10 +36,11 @@ namespace RegisterVACommon.Controllers
                         return;
                     }
 
-                    // The field is set before connecting, so if ConnectAdk throws, ConnectedToAdk
-                    // still reports true and a later ConnectToAdk returns early without retrying.
-                    db = new AdkUtils((SqlSettings)null);
-                    ConnectToAdk(db);
+                    // The field is set only after connecting, so if ConnectAdk throws, ConnectedToAdk
+                    // stays false and a later ConnectToAdk tries again.
+                    var adkDb = new AdkUtils((SqlSettings)null);
+                    ConnectToAdk(adkDb);
+                    db = adkDb;
                 }
                 catch (Exception ex)
                 {
