@@ -13,7 +13,7 @@ namespace RegisterVACommon.Controllers
         public string AppConfigFilename { get; set; }
         /// <summary>
         /// Applies setup.xml to the saved settings and rewrites the app config file. Every failure
-        /// is logged at debug level and swallowed, so the caller cannot tell that setup failed.
+        /// is logged as an error and rethrown, so the caller can tell that setup failed.
         /// </summary>
         public static void Setup()
         {
@@ -53,7 +53,8 @@ namespace RegisterVACommon.Controllers
             }
             catch (Exception ex)
             {
-                BELNOLIOCommonClasses.Logging.LogController.Log.Debug("Setup", ex);
+                BELNOLIOCommonClasses.Logging.LogController.Log.Error("Setup", ex);
+                throw;
             }
         }
 
