@@ -285,7 +285,7 @@ namespace RegisterVACommon.DataTypes
         }
 
         /// <summary>
-        /// Returns 0 when Equals holds and -1 for every other pair, whatever the argument order.
+        /// Returns 0 when Equals holds; otherwise orders by M1 to M4, an unset level before a set one.
         /// </summary>
         public int Compare(MappingSettingItem x, MappingSettingItem y)
         {
@@ -294,7 +294,11 @@ namespace RegisterVACommon.DataTypes
                 return 0;
             }
 
-            return -1;
+            int result = Nullable.Compare(x.m1, y.m1);
+            if (result == 0) result = Nullable.Compare(x.m2, y.m2);
+            if (result == 0) result = Nullable.Compare(x.m3, y.m3);
+            if (result == 0) result = Nullable.Compare(x.m4, y.m4);
+            return result;
         }
 
         /// <summary>
