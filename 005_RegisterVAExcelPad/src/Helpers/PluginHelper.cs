@@ -34,10 +34,12 @@ namespace RegisterVAExcelPad.Helpers
 
             var ex = Path.GetFileNameWithoutExtension(frompath);
 
-            // The pattern matches every file starting with the bare name, so "Foo.dll" also moves
-            // "Foo.pdb" and "FooBar.dll" to backup.
+            // Only files whose bare name equals the plug-in's are moved, so "Foo.dll" also moves
+            // "Foo.pdb" to backup but leaves "FooBar.dll".
             foreach (var filetomove in Directory.GetFiles(folder, $"{ex}*"))
             {
+                if (!String.Equals(Path.GetFileNameWithoutExtension(filetomove), ex, StringComparison.OrdinalIgnoreCase))
+                    continue;
                 // The second-resolution timestamp keeps repeated imports from colliding in the
                 // backup folder, unless two run within the same second.
                 File.Move(filetomove, Path.Combine(folderbackup, DateTime.Now.ToString("bkp_yyyyMMddHHmmss_") + Path.GetFileName(filetomove)));
