@@ -126,7 +126,7 @@ namespace RegisterVAExcelPad.Helpers
                         if ((onlyIfDifferent && v != destVal) || !onlyIfDifferent)
                         {
                             var dt = v.Value;
-                            ReflectionHelper.SetValueByReflection(dst, desA, destType, dt);
+                            ReflectionHelper.SetValueByReflection(dst, desA, typeof(DateTime), dt);
                             hasSetValue = true;
                         }
                     }
@@ -228,7 +228,7 @@ namespace RegisterVAExcelPad.Helpers
                                 }
                             }
 
-                            ReflectionHelper.SetValueByReflection(dst, desA, destType, d);
+                            ReflectionHelper.SetValueByReflection(dst, desA, typeof(double), d);
                             hasSetValue = true;
                         }
                     }
