@@ -244,7 +244,7 @@ namespace RegisterVAExcelPad.Helpers
 
                 // The template item is cloned so that the position, title, fixed value and sheet
                 // set below do not change the item kept on the shared tree node.
-                ITemplateItem templateCandidate = (ITemplateItem)treeNode.TemplateItem.Clone();
+                ITemplateItem templateCandidate = (ITemplateItem)treeNode.TemplateItem?.Clone();
                 if (templateCandidate == null)
                 {
                     BELNOLIOCommonClasses.Logging.LogController.Instance.ItemError($"Kunde inte lägga till template item för {map.Guid}. Hittade intern mappning");
