@@ -123,8 +123,8 @@ namespace RegisterVAExcelPad
                                 // CustomerNr and Filters are read by reflection. The plugin's
                                 // DataSource must expose both, with Filters typed as
                                 // KeyValuePair<int, string>[]. Otherwise the lookup or cast
-                                // throws, and like any failure in this block it is only logged,
-                                // with no message to the user.
+                                // throws, and like any failure in this block it is logged and
+                                // reported to the user.
                                 string custnr = cntrl.DataSource.GetType().GetProperty("CustomerNr").GetValue(cntrl.DataSource, null)?.ToString();
                                 var src = cntrl.DataSource;
                                 var filters = (KeyValuePair<int, string>[])cntrl.DataSource.GetType().GetProperty("Filters").GetValue(cntrl.DataSource, null);
@@ -193,6 +193,7 @@ namespace RegisterVAExcelPad
                             catch (Exception ex)
                             {
                                 LogController.Instance.ItemError("Unable to export QuavaNex file", ex);
+                                MessageBox.Show("Kunde inte exportera, se loggen för mer information.");
                             }
 
                             break;
@@ -257,14 +258,14 @@ namespace RegisterVAExcelPad
                                 {
                                     // The global zero-invoice flag is switched off only for this
                                     // supplier import. The finally block sets it back to true
-                                    // whatever it held before. A failure here is logged but not
-                                    // shown, and res stays null, so no tree or history entry is
-                                    // produced.
+                                    // whatever it held before. A failure here is logged and passed
+                                    // on to the outer catch, which shows it.
                                     RegisterVACommon.Globals.Instance.Settings.ImportInvoiceIgnoreZeroInvoices = false;
                                     res = await ApplicationController.ImportInvoices(fri.Filename, sheetname, false);
                                 }catch (Exception ex)
                                 {
                                     LogController.Instance.ItemError("Kunde inte importerar fakturor", ex);
+                                    throw;
                                 }
                                 finally
                                 {
@@ -284,15 +285,13 @@ namespace RegisterVAExcelPad
 
                         // need to save settings so they are not lost when when application is closed:
                         string settingsfile = RegisterVACommon.Globals.Instance.GetCommonDataDir() + "\\plugins\\" + plugin.SettingsFilename;
-                        // Reached only when no exception escaped the import switch. A failing
-                        // supplier-invoice import is caught inside its case, so the settings are
-                        // still saved then.
+                        // Reached only when no exception escaped the import switch.
                         plugin.SaveSettings(settingsfile);
                         // The converted workbook is moved while still inside the using, before the
                         // FileResource is disposed.
                         AppFilesHelper.MoveToFolder(fri.Filename);
                     }
-                    // res is null when the supplier-invoice import failed. In that case the tree
+                    // res is null when an import returned no result. In that case the tree
                     // and history are left as they were.
                     if (res != null)
                     {
