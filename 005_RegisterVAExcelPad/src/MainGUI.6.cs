@@ -107,7 +107,7 @@ namespace RegisterVAExcelPad
                             {
                                 Cursor = Cursors.Default;
                                 btnExportSuppliers.Enabled = true;
-                                this.SuspendLayout();
+                                this.ResumeLayout();
                             }));
                         }
                         catch (Exception ex)
@@ -212,7 +212,7 @@ namespace RegisterVAExcelPad
                             {
                                 Cursor = Cursors.Default;
                                 btnExportContacts.Enabled = true;
-                                this.SuspendLayout();
+                                this.ResumeLayout();
                             }));
                         }
                         catch (Exception ex)
@@ -302,7 +302,7 @@ namespace RegisterVAExcelPad
                         {
                             Cursor = Cursors.Default;
                             btnExportContacts.Enabled = true;
-                            this.SuspendLayout();
+                            this.ResumeLayout();
                         }));
                     }
                     catch (Exception ex)
