@@ -202,12 +202,16 @@ namespace ExcelConnect.Tests
 
             Globals.Instance.PricelistSettings.AddRange(new[] { new PricelistSetting(1, "A"), new PricelistSetting(3, "B") });
             PricelistSettings.Instance = null;
+            // The standard fields drop the tier columns that are empty in every row.
+            var mode = Globals.Instance.Settings.ExportArticlesMappingMode;
+            Globals.Instance.Settings.ExportArticlesMappingMode = 2;
             try
             {
                 await ApplicationController.ExportArticles(file);
             }
             finally
             {
+                Globals.Instance.Settings.ExportArticlesMappingMode = mode;
                 Globals.Instance.PricelistSettings.Clear();
                 PricelistSettings.Instance = null;
             }
@@ -215,6 +219,7 @@ namespace ExcelConnect.Tests
             // A2 has no base price in list B: its first tier is still tier 1, in the template's columns.
             Assert.Equal(new[] { "A1;B;80.000;10.000;70.000;;", "A2;B;;10.000;35.000;20.000;30.000", "A3;B;;;;;" }, Columns(Sheet(file), "Artikelnummer",
                 "Prislista 3", "Pris Prislista 3", "Prislista 3 Staffling 1", "Pris Prislista 3 Staffling 1", "Prislista 3 Staffling 2", "Pris Prislista 3 Staffling 2"));
+            Assert.DoesNotContain("Prislista 3 Staffling 3", Sheet(file)[0]);
         }
     }
 }

@@ -217,10 +217,11 @@ namespace RegisterVAExcelPad.Mediators
             {
                 LogController.Instance.ItemError($"Följande prislistor är inte mappade: {string.Join(",", missing)}");
                 LogController.Instance.ItemInfo("Automappar ej mappade prislistor");
-                // Unmapped price lists are numbered from 1 in the order GetMissing returns them.
-                // Example: missing {"X","Y"} become X→1 and Y→2, whatever indexes already exist in
-                // the mapping.
-                var temps = missing.Select((x, y) => new KeyValuePair<string, int>(x, y + 1)).ToArray();
+                // Unmapped price lists are numbered after the highest index already in the mapping,
+                // in the order GetMissing returns them.
+                // Example: with indexes 1 and 2 mapped, missing {"X","Y"} become X→3 and Y→4.
+                var start = PricelistSettings.Instance.PricelistIndicies.DefaultIfEmpty(0).Max();
+                var temps = missing.Select((x, y) => new KeyValuePair<string, int>(x, start + y + 1)).ToArray();
                 PricelistSettings.Instance.AddTemporary(temps);
             }
 
@@ -333,6 +334,7 @@ namespace RegisterVAExcelPad.Mediators
                 this.ExcelModel.LoadFromExcel(path, Globals.Instance.Settings.ArticleImportDataSheet, false);
 
                 var removed = new List<string>();
+                var kept = new HashSet<string>();
                 // Only the first data row's keys are used to find the stagger columns, so there
                 // must be at least one data row. First() throws on an empty sheet.
                 var staggercols = ExcelModel.DataItems.First().Dict
@@ -342,9 +344,8 @@ namespace RegisterVAExcelPad.Mediators
                     .Select(a => a.Key).ToList();
 
                 foreach (var dataItem in ExcelModel.DataItems) {
-                    // A column stays in the removed list only if the last row that has it is
-                    // empty. The Remove calls take out just one occurrence each, so earlier
-                    // duplicate adds can remain.
+                    // A column is removed only if it is empty in every row; any filled row
+                    // keeps it.
                     foreach (var stagger in staggercols) {
                         var column = columns.FirstOrDefault(col => col.ColumnIdentifier == stagger);
                         if (column != null) {
@@ -352,12 +353,13 @@ namespace RegisterVAExcelPad.Mediators
                                 removed.Add(column.ColumnName);
                                 removed.Add("Pris " + column.ColumnName);
                             } else {
-                                removed.Remove(column.ColumnName);
-                                removed.Remove("Pris " + column.ColumnName);
+                                kept.Add(column.ColumnName);
+                                kept.Add("Pris " + column.ColumnName);
                             }
                         }
                     }
                 }
+                removed = removed.Where(r => !kept.Contains(r)).Distinct().ToList();
 
                 if (removed.Any()) {
                     this.ExcelModel.RemoveColumns(path, removed);
