@@ -193,6 +193,11 @@ namespace ExcelConnect.Tests
             Assert.Equal(0L, company.Scalar("select count(*) from art where lagervara = 1 and ilager <> 0"));
             Assert.Equal(1L, company.Scalar("select count(*) from manutlev where date(datum) = '2024-12-31' and artnr = 'A1' and antal = 2"));
             Assert.Equal(1L, company.Scalar("select count(*) from maninlev where date(datum) = '2024-12-31' and artnr = 'B2' and antal = 4"));
+
+            // An article listed twice in the file is cleared once.
+            company.Sql("update art set ilager = 3 where artnr = 'A1'");
+            await ApplicationController.ClearStock(clearDay, Workbook("Artiklar", new object[] { "Artikelnummer" }, new object[] { "A1" }, new object[] { "A1" }));
+            Assert.Equal(0, Stock(company, "A1"));
         }
 
         [Fact]

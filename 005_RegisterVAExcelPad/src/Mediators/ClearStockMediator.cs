@@ -26,6 +26,7 @@ namespace RegisterVAExcelPad.Mediators
         public Dictionary<string, BelnolioAdkLib.Extensions.UnitLookupModel> Units { get; private set; }
         public DateTime? SelectedDate { get; set; }
         private Dictionary<string, ArticleLM> cache = null;
+        private string sheetName = null;
 
 
         public virtual void Dispose()
@@ -39,8 +40,8 @@ namespace RegisterVAExcelPad.Mediators
         }
 
         /// <summary>
-        /// Reads article numbers from column 1 of the first worksheet, skipping the first used row,
-        /// which is taken as the header. Blank cells are ignored. A sheet with no cells leaves
+        /// Reads article numbers from column 1 of the first worksheet, or of the sheet named in
+        /// the overload below, skipping the first used row, which is taken as the header. Blank cells are ignored. A sheet with no cells leaves
         /// Dimension null, which throws here.
         /// </summary>
         public void LoadFromExcel(string path)
@@ -52,7 +53,7 @@ namespace RegisterVAExcelPad.Mediators
                 {
                 using (ExcelPackage package = new OfficeOpenXml.ExcelPackage(fs))
                 {
-                    var worksheet = package.Workbook.Worksheets.First();
+                    var worksheet = string.IsNullOrEmpty(this.sheetName) ? package.Workbook.Worksheets.First() : package.Workbook.Worksheets[this.sheetName];
 
 
                     for (int i = worksheet.Dimension.Start.Row + 1; i <= worksheet.Dimension.End.Row; i++)
@@ -77,7 +78,15 @@ namespace RegisterVAExcelPad.Mediators
 
         public void LoadFromExcel(string path, string sheet)
         {
-            LoadFromExcel(path);
+            this.sheetName = sheet;
+            try
+            {
+                LoadFromExcel(path);
+            }
+            finally
+            {
+                this.sheetName = null;
+            }
         }
 
         /// <summary>
@@ -126,6 +135,7 @@ namespace RegisterVAExcelPad.Mediators
             LogController.Instance.ProgressEventBegin("Beräknar", this.Articles.Count());
 
             List<Insandouts> newLines = new List<Insandouts>();
+            HashSet<string> processedArticles = new HashSet<string>();
             int i = 0;
             foreach (string articleNo in this.Articles)
             {
@@ -135,6 +145,10 @@ namespace RegisterVAExcelPad.Mediators
                 }
                 i++;
 
+                if (processedArticles.Add(articleNo) == false)
+                {
+                    continue;
+                }
 
                 ArticleLM ma = null;
                 if (cache.TryGetValue(articleNo, out ma) == false)
