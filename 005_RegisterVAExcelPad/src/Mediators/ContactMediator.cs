@@ -88,14 +88,14 @@ namespace RegisterVAExcelPad.Mediators
             try
             {
                 LogController.Instance.CategoryOpen("Laddar data från Visma Administration");
-                // On failure Contacts keeps its previous value, and the error is only logged at
-                // debug level.
+                // On failure the error is logged and rethrown, so no export runs on stale data.
                 Contacts = BelnolioAdkLib.Helpers.ContactHelper<ContactModel>.GetAll();
 
             }
             catch (Exception ex)
             {
-                LogController.Log.Debug("Kunde inte ladda kontaktdata från Admin", ex);
+                LogController.Instance.ItemError("Kunde inte ladda kontaktdata från Admin", ex);
+                throw;
             }
         }
 
@@ -250,12 +250,13 @@ namespace RegisterVAExcelPad.Mediators
                     try
                     {
                         // A failed save is logged here and not rethrown, so the caller still gets
-                        // resModel with the messages gathered before the import.
+                        // resModel with the messages gathered before the import and an error item.
                         ImportContacts(resModel, contactsModel, actionsHelper);
                     }
                     catch (Exception ex)
                     {
                         LogController.Instance.ItemError("Misslyckades att importera kontakter", ex);
+                        resModel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera kontakter", E.MessageType.ERROR, RegisterVACommon.E.ExcelPadRegistrys.VISMA_CONTACT, string.Empty, ex.Message));
                     }
                 }
                 catch (Exception ex)
