@@ -249,7 +249,7 @@ namespace RegisterVAExcelPad.Mediators
                         // When several rows match, the first one in load order is used.
                         item.CustomerDiscountAtDiscountAgreement = rowModels.FirstOrDefault()?.Rowdiscount;
                     }
-                    else if (dictByArticleGroup.TryGetValue(item.Group, out DiscountAgreementRowModel[] rowsByArticleGroup))
+                    else if (item.Group != null && dictByArticleGroup.TryGetValue(item.Group, out DiscountAgreementRowModel[] rowsByArticleGroup))
                     {
                         item.CustomerDiscountAtDiscountAgreement = rowsByArticleGroup.FirstOrDefault()?.Rowdiscount;
                     }
