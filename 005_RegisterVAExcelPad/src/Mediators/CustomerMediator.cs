@@ -92,8 +92,8 @@ namespace RegisterVAExcelPad.Mediators
         }
 
         /// <summary>
-        /// Load failures are only logged at debug level and not rethrown, so Customers keeps its
-        /// earlier value (null on first use) and callers must check it.
+        /// Load failures are logged and rethrown; Customers then keeps its earlier value (null on
+        /// first use).
         /// </summary>
         public void LoadFromVisma()
         {
@@ -105,8 +105,8 @@ namespace RegisterVAExcelPad.Mediators
             }
             catch (Exception exc)
             {
-                LogController.Log.Debug("Kunde inte ladda kunddata från Admin", exc);
-                    
+                LogController.Instance.ItemError("Kunde inte ladda kunddata från Admin", exc);
+                throw;
             }
         }
 
@@ -279,13 +279,14 @@ namespace RegisterVAExcelPad.Mediators
                 {
                     try
                     {
-                        // Save failures are logged and swallowed, so the method still returns
-                        // resmodel and the outer handler never sees them.
+                        // Save failures are logged and added to resmodel as an error item, so the
+                        // method still returns resmodel and the outer handler never sees them.
                         ImportCustomers(resmodel, customersModel, actionsHelper);
                     }
                     catch (Exception exc)
                     {
                         LogController.Instance.ItemError("Misslyckades att importera kunder", exc);
+                        resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera kunder: " + exc.Message, E.MessageType.ERROR, E.ExcelPadRegistrys.CUSTOMERS, string.Empty, null));
                     }
                     
                 }
