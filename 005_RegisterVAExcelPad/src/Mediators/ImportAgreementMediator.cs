@@ -155,12 +155,12 @@ namespace RegisterVAExcelPad.Mediators {
 
                 // Import
                 try {
-                    // An exception from saving is logged and swallowed here, so SaveToVisma still
-                    // returns the result model, with whatever items were added before the failure.
+                    // An exception from saving is logged here and rethrown to the caller.
                     try {
                         ImportAgreements(returnmodel, agreementmodel);
                     } catch (Exception ex) {
                         LogController.Instance.ItemError("Misslyckades att importera avtal", ex);
+                        throw;
                     }
                 } catch (Exception ex) {
                     LogController.Instance.ItemError("Kunde inte importera data till Visma.", ex);
