@@ -91,12 +91,13 @@ namespace RegisterVAExcelPad.Mediators
             try
             {
                 LogController.Instance.CategoryOpen("Laddar data från Visma Administration");
-                // Errors are only logged at debug level, and Suppliers keeps its previous value.
+                // Errors are logged and passed on to the caller.
                 Suppliers = SupplierHelper<SupplierModel>.GetAll();
             }
             catch (Exception e)
             {
-                LogController.Log.Debug("Kunde inte ladda leverantördata från Admin", e);
+                LogController.Instance.ItemError("Kunde inte ladda leverantördata från Admin", e);
+                throw;
             }
         }
 
@@ -241,8 +242,7 @@ namespace RegisterVAExcelPad.Mediators
 
                 try
                 {
-                    // A failure while saving is logged and swallowed here. The caller still gets
-                    // resmodel with the existence and validation items gathered so far.
+                    // A failure while saving is logged here and passed on to the caller.
                     try
                     {
                         ImportSuppliers(resmodel, suppliersModel, actionhelper);
@@ -250,6 +250,7 @@ namespace RegisterVAExcelPad.Mediators
                     catch (Exception ex)
                     {
                         LogController.Instance.ItemError("Misslyckades att importera leverantörer", ex);
+                        throw;
                     }
 
                 }
