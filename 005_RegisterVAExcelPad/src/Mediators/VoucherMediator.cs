@@ -264,13 +264,18 @@ namespace RegisterVAExcelPad.Mediators
                 {
                     try
                     {
-                        // A save failure is only logged and the partial result is returned. The
+                        // A save failure is logged and added to the result as an error item. The
                         // outer catch never sees it.
                         ImportVouchers(resmodel, vouchermodel);
                     }
                     catch (Exception ex)
                     {
                         LogController.Instance.ItemError("Misslyckades att importera verifikat", ex);
+                        resmodel.Items.Add(
+                            new SaveToVismaResultsModelItem(
+                                "Misslyckades att importera verifikat: " + ex.Message,
+                                MessageType.ERROR,
+                                ExcelPadRegistrys.VOUCHER, "Import", null));
                     }
                 }
                 catch (Exception ex)
