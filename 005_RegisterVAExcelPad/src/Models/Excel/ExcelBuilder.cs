@@ -615,7 +615,7 @@ namespace RegisterVAExcelPad.Models.Excel
             try
             {
                 // The file is always decoded as UTF-8, whatever encoding it was saved with.
-                using (Microsoft.VisualBasic.FileIO.TextFieldParser tfp = new Microsoft.VisualBasic.FileIO.TextFieldParser(new System.IO.FileStream(path, System.IO.FileMode.Open), System.Text.Encoding.GetEncoding("utf-8")))
+                using (Microsoft.VisualBasic.FileIO.TextFieldParser tfp = new Microsoft.VisualBasic.FileIO.TextFieldParser(new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite), System.Text.Encoding.GetEncoding("utf-8")))
                 {
                     // Quoted fields may contain the delimiter.
                     tfp.HasFieldsEnclosedInQuotes = true;
