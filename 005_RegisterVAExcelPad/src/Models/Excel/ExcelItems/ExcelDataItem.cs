@@ -94,8 +94,7 @@ namespace RegisterVAExcelPad.Models.Excel.ExcelItems
                 return null;
             }
             object val;
-            // Lookups upper-case the key, but Append stores keys as given, so values set with
-            // lower-case keys are never found.
+            // Lookups upper-case the key, matching the upper-cased keys that Append stores.
             if (Dict.TryGetValue(identifier.ToUpper(), out val))
             {
                 if (val == null)
@@ -243,6 +242,7 @@ namespace RegisterVAExcelPad.Models.Excel.ExcelItems
         private void Append(string identifier, object v)
         {
             // First write wins: a second SetValue for the same key is ignored, not overwritten.
+            identifier = identifier.ToUpper();
             if (!Dict.ContainsKey(identifier))
             {
                 Dict.Add(identifier, v);
