@@ -76,8 +76,8 @@ namespace RegisterVAExcelPad.Models.Excel
 
         /// <summary>
         /// Reads column 1 as the old name and column 2 as the new name for every used row, starting
-        /// at the first row of the used range. The header row written by SerializeToExcel is
-        /// therefore read back as a mapping too.
+        /// after the first row of the used range. The header row written by SerializeToExcel is
+        /// therefore skipped.
         /// </summary>
         public static List<ExcelMappning> DeserializeFromExcel(string filename)
         {
@@ -93,7 +93,7 @@ namespace RegisterVAExcelPad.Models.Excel
                         var ws = excel.Workbook.Worksheets[1];
                         // Dimension is null on an empty sheet, so an empty sheet raises an
                         // exception here. It is logged and rethrown.
-                        for (int r = ws.Dimension.Start.Row; r <= ws.Dimension.End.Row; r++)
+                        for (int r = ws.Dimension.Start.Row + 1; r <= ws.Dimension.End.Row; r++)
                         {
                             ExcelMappning item = new ExcelMappning();
                             item.OldExcelName = ws.Cells[r, 1].Text;
