@@ -108,14 +108,16 @@ namespace RegisterVAExcelPad.Models.Excel.Templates
         }
 
         /// <summary>
-        /// Copies Position by reference and leaves Title, Sheet and FixedValue unset, so a clone
-        /// loses them.
+        /// Copies Position by reference. Title, Sheet and FixedValue are copied into the clone.
         /// </summary>
         public override object Clone()
         {
             return new PricelistQtyItem
             {
                 ExcelField = this.ExcelField,
+                Title = this.Title,
+                Sheet = this.Sheet,
+                FixedValue = this.FixedValue,
                 Position = this.Position,
                 Pricelist = this.Pricelist,
                 Qtyidx = this.Qtyidx,
@@ -161,13 +163,16 @@ namespace RegisterVAExcelPad.Models.Excel.Templates
         }
 
         /// <summary>
-        /// Title, Sheet and FixedValue are not copied into the clone.
+        /// Title, Sheet and FixedValue are copied into the clone.
         /// </summary>
         public override object Clone()
         {
             return new PricelistCodeItem
             {
                 ExcelField = this.ExcelField,
+                Title = this.Title,
+                Sheet = this.Sheet,
+                FixedValue = this.FixedValue,
                 Position = this.Position,
                 Pricelist = this.Pricelist,
             };
@@ -217,13 +222,16 @@ namespace RegisterVAExcelPad.Models.Excel.Templates
         }
 
         /// <summary>
-        /// Title, Sheet and FixedValue are not copied into the clone.
+        /// Title, Sheet and FixedValue are copied into the clone.
         /// </summary>
         public override object Clone()
         {
             return new LanguageCodeItem
             {
                 ExcelField = this.ExcelField,
+                Title = this.Title,
+                Sheet = this.Sheet,
+                FixedValue = this.FixedValue,
                 Position = this.Position,
                 LanguageCode = this.LanguageCode
             };
@@ -263,13 +271,16 @@ namespace RegisterVAExcelPad.Models.Excel.Templates
         }
 
         /// <summary>
-        /// Title, Sheet and FixedValue are not copied into the clone.
+        /// Title, Sheet and FixedValue are copied into the clone.
         /// </summary>
         public override object Clone()
         {
             return new LanguageName1Item
             {
                 ExcelField = this.ExcelField,
+                Title = this.Title,
+                Sheet = this.Sheet,
+                FixedValue = this.FixedValue,
                 Position = this.Position,
                 LanguageCode = this.LanguageCode
             };
@@ -307,13 +318,16 @@ namespace RegisterVAExcelPad.Models.Excel.Templates
         }
 
         /// <summary>
-        /// Title, Sheet and FixedValue are not copied into the clone.
+        /// Title, Sheet and FixedValue are copied into the clone.
         /// </summary>
         public override object Clone()
         {
             return new LanguageName2Item
             {
                 ExcelField = this.ExcelField,
+                Title = this.Title,
+                Sheet = this.Sheet,
+                FixedValue = this.FixedValue,
                 Position = this.Position,
                 LanguageCode = this.LanguageCode
             };
@@ -365,13 +379,16 @@ namespace RegisterVAExcelPad.Models.Excel.Templates
         }
 
         /// <summary>
-        /// Title, Sheet and FixedValue are not copied into the clone.
+        /// Title, Sheet and FixedValue are copied into the clone.
         /// </summary>
         public override object Clone()
         {
             return new PricelistPriceQtyItem
             {
                 ExcelField = this.ExcelField,
+                Title = this.Title,
+                Sheet = this.Sheet,
+                FixedValue = this.FixedValue,
                 Position = this.Position,
                 PriceListIdx = this.PriceListIdx,
                 QtyIdx = this.QtyIdx,
