@@ -70,15 +70,17 @@ namespace RegisterVAExcelPad.Models.Excel.Templates
         }
 
         /// <summary>
-        /// Only Position and ExcelField are copied; Title, Sheet and FixedValue are lost in the
-        /// clone.
+        /// Position, ExcelField, Title, Sheet and FixedValue are copied to the clone.
         /// </summary>
         public object Clone()
         {
             return new StaticExportTemplateItem
             {
                 Position = this.Position,
-                ExcelField = this.ExcelField
+                ExcelField = this.ExcelField,
+                Title = this.Title,
+                Sheet = this.Sheet,
+                FixedValue = this.FixedValue
             };
         }
     }
