@@ -289,7 +289,7 @@ namespace RegisterVAExcelPad.Models.Visma
                 }
 
                 // Beräkna tröskelvärde
-                decimal treshold = (decimal)Math.Min(keys.Length, firstSpeed * noOfArticles / findSpeed);
+                decimal treshold = (decimal)Math.Min(noOfArticles, firstSpeed * noOfArticles / findSpeed);
 
                 LogController.Instance.ItemInfo($"Lägsta tröskelvärde för find är {treshold} artiklar. " + $" I detta urval finns {keys.Length} artiklar");
                 if (keys.Length < treshold)
