@@ -28,15 +28,16 @@ namespace RegisterVAExcelPad.Models.Visma
             {
                 if (instance == null)
                 {
-                    instance = new CountryModel();
+                    CountryModel model = new CountryModel();
                     using (Country vmodel = new Country())
                     {
                         List<CountryLM> all = vmodel.GetAll();
                         // Keys are upper-cased codes, and only the first country is kept when
                         // codes differ only by case; a country with a null code would make
                         // ToDictionary throw.
-                        instance.Cache = all.GroupBy(x => x.Code?.ToUpper()).ToDictionary(x => x.Key, x => x.First());
+                        model.Cache = all.GroupBy(x => x.Code?.ToUpper()).ToDictionary(x => x.Key, x => x.First());
                     }
+                    instance = model;
                 }
                 return instance;
             }
