@@ -384,7 +384,7 @@ namespace RegisterVAExcelPad.Models.Visma
         public int? PrintOption_order { get; set; }
 
         [Description("Utskriftsval order extradokument")]
-        [Attributes.Visma(ExcelFields.CUSTOMER_PRINTOPTION_ORDER, false)]
+        [Attributes.Visma(ExcelFields.CUSTOMER_PRINTOPTION_ORDER_EX, false)]
         public int? PrintOption_order_ex { get; set; }
 
         [Description("Utskriftsval leveransbesked")]
@@ -1006,7 +1006,6 @@ namespace RegisterVAExcelPad.Models.Visma
             dirty |= rflh.SetValue(item, vismaCustomer, "Interest_invoice", l);
             dirty |= rflh.SetValue(item, vismaCustomer, "Note_of_outstanding_orders", l);
             dirty |= rflh.SetValue(item, vismaCustomer, "Export", l);
-            dirty |= rflh.SetValue(item, vismaCustomer, "Invoice_discount", l);
             dirty |= rflh.SetValue(item, vismaCustomer, "Summary_invoice", l);
             dirty |= rflh.SetValue(item, vismaCustomer, "Eu_customer", l);
             dirty |= rflh.SetValue(item, vismaCustomer, "Document_path", l);
