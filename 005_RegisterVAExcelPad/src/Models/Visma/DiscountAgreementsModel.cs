@@ -42,6 +42,7 @@ namespace RegisterVAExcelPad.Models.Visma
                     catch (Exception e)
                     {
                         LogController.Instance.ItemError("Kunde inte hämta ut cache för rabattavtal", e);
+                        instance = null;
                         throw;
                     }                   
 
