@@ -155,7 +155,11 @@ namespace RegisterVAExcelPad.Models.Visma
                 Base = quantity <= 0
             };
 
-            Items.Add(newitem);
+            // Once the article index is built, the row goes into it too.
+            if (artnrToPriceListItems == null)
+                Items.Add(newitem);
+            else
+                AddItemToDict(newitem);
             return newitem;
         }
 
