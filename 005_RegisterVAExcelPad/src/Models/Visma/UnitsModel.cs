@@ -24,7 +24,7 @@ namespace RegisterVAExcelPad.Models.Visma
             {
                 if (instance == null)
                 {
-                    instance = new UnitsModel();
+                    var created = new UnitsModel();
                     // The ADK unit object is disposed once the list is read, so the cache holds
                     // copies, not live records.
                     using (BELNOLIO.Adk.Models.Unit u = new BELNOLIO.Adk.Models.Unit())
@@ -32,9 +32,10 @@ namespace RegisterVAExcelPad.Models.Visma
                         var items = UnitHelperExtension.GetAll(u);
                         // Codes are matched case-insensitively by upper-casing. Duplicate codes
                         // after upper-casing keep the first one read, so "st" and "ST" collapse to
-                        // one entry. A null code becomes a null key, which ToDictionary rejects.
-                        instance.Cache = items.GroupBy(x => x.Code?.ToUpper()).ToDictionary(x=>x.Key, x=>x.First());
+                        // one entry. Units with a null code are left out of the cache.
+                        created.Cache = items.Where(x => x.Code != null).GroupBy(x => x.Code.ToUpper()).ToDictionary(x=>x.Key, x=>x.First());
                     }
+                    instance = created;
                 }
                 return instance;
             }
@@ -144,9 +145,9 @@ namespace RegisterVAExcelPad.Models.Visma
                     {
                         try
                         {
-                            // A new unit always gets its code as its text, which overwrites any
-                            // Text taken from the row above.
-                            u.Text = _gr.Code;
+                            // A new unit whose row has no text gets its code as its text.
+                            if (string.IsNullOrEmpty(_gr.Text))
+                                u.Text = _gr.Code;
                             u.AddRecord();
                             list.Add(new SaveToVismaResultsModelItem("Skapade enhet " + _gr.Code, RegisterVACommon.E.MessageType.ACTION, ExcelPadRegistrys.RK01_UNITS, ExcelPadAddUpdateAction.ADD, _gr.Code));
                         }
