@@ -1,5 +1,6 @@
 using BELNOLIO.Adk;
 using RegisterVACommon;
+using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Linq;
@@ -57,10 +58,10 @@ namespace RegisterVAExcelPad.Validators
             }
 
             // Compare and find difference
-            var articleNumbersExistingHashSet = res.ToHashSet();
-            // This comparison is case-sensitive, and duplicate inputs stay duplicated in the
-            // result.
-            res = articlesNumbers.Where(x => !articleNumbersExistingHashSet.Contains(x)).ToList();
+            var articleNumbersExistingHashSet = new HashSet<string>(res, StringComparer.OrdinalIgnoreCase);
+            // This comparison is case-insensitive on trimmed values, and duplicate inputs stay
+            // duplicated in the result.
+            res = articlesNumbers.Where(x => !articleNumbersExistingHashSet.Contains((x ?? string.Empty).Trim())).ToList();
 
             return (!res.Any(), res);
 
