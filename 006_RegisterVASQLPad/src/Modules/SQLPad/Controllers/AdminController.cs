@@ -90,6 +90,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Controllers
                 if (_odbchelper != null)
                 {
                     _odbchelper.Dispose();
+                    _odbchelper = null;
                 }
 
                 // Both helpers are initialised from the current settings before one of them is
