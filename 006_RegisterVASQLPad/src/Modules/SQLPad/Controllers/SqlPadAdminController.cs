@@ -86,11 +86,12 @@ namespace RegisterVASQLPad.Modules.SQLPad.Controllers
         {
             try
             {
-                // The old helper is disposed but not cleared, so if the switch below hits Salary
-                // or an unknown type the disposed helper stays in place.
+                // The old helper is disposed and cleared, so if the switch below hits Salary
+                // or an unknown type EnsureSqlConnection builds a fresh one on next use.
                 if (_odbchelper != null)
                 {
                     _odbchelper.Dispose();
+                    _odbchelper = null;
                 }
 
                 AdkUtils.InitDefaultSQLHelper(
