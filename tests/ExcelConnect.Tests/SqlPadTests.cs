@@ -199,8 +199,10 @@ namespace ExcelConnect.Tests
         [Fact]
         public void ResultIsExportedAsExcelCsvAndTabTextAndListedInFileHistory()
         {
-            using (var gui = NewGui(new TestCompany()))
+            var company = new TestCompany();
+            using (var gui = NewGui(company))
             {
+                company.Sql("update art set benaemn = 'Mutter \"M4\"' where artnr = 'A2'");
                 Run(gui, "select artnr, benaemn from art where lagervara = 1 order by artnr");
                 string xlsx = NewFile("ut.xlsx"), csv = NewFile("ut.csv"), txt = NewFile("ut.txt");
                 using (new Dialogs(Choose(xlsx), Choose(csv), Choose(txt)))
@@ -212,8 +214,9 @@ namespace ExcelConnect.Tests
 
                 var sheet = ExcelController.LoadSheetIntoTable(xlsx, "Data", "A1", true);
                 Assert.Equal(new[] { "A1", "A2" }, sheet.Rows.Cast<DataRow>().Select(r => r["artnr"]));
-                Assert.Equal(new[] { "\"artnr\",\"benaemn\"", "\"A1\",\"Skruv\"", "\"A2\",\"Mutter\"" }, File.ReadAllLines(csv));
-                Assert.Equal(new[] { "artnr\tbenaemn", "A1\tSkruv", "A2\tMutter" }, File.ReadAllLines(txt));
+                // A quote inside a value is doubled in the CSV file.
+                Assert.Equal(new[] { "\"artnr\",\"benaemn\"", "\"A1\",\"Skruv\"", "\"A2\",\"Mutter \"\"M4\"\"\"" }, File.ReadAllLines(csv));
+                Assert.Equal(new[] { "artnr\tbenaemn", "A1\tSkruv", "A2\tMutter \"M4\"" }, File.ReadAllLines(txt));
                 var history = Field<ToolStripMenuItem>(gui, "filhistorikToolStripMenuItem").DropDownItems.Cast<ToolStripItem>();
                 Assert.Equal(new[] { "ut.txt", "ut.csv", "ut.xlsx" }, history.Select(i => i.Text).Take(3));
             }

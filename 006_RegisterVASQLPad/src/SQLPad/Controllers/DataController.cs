@@ -59,9 +59,9 @@ namespace RegisterVASQLPad.SQLPad.Controllers
                     switch (txtFormat)
                     {
                         case TextFormat.CSV:
-                            // CSV quotes every header and value, but embedded double quotes are
-                            // not doubled, so a value containing a quote breaks the field.
-                            columns.Add("\"" + dc.ColumnName + "\"");
+                            // CSV quotes every header and value, and embedded double quotes are
+                            // doubled.
+                            columns.Add("\"" + dc.ColumnName.Replace("\"", "\"\"") + "\"");
                             break;
                         case TextFormat.TabSeparated:
                             columns.Add(dc.ColumnName);
@@ -84,7 +84,7 @@ namespace RegisterVASQLPad.SQLPad.Controllers
                             case TextFormat.CSV:
                                 // Only trailing whitespace is trimmed; leading whitespace is kept,
                                 // and DBNull becomes an empty string.
-                                colVal = string.Format("\"{0}\"", Convert.ToString(row[dc.ColumnName]).TrimEnd());
+                                colVal = string.Format("\"{0}\"", Convert.ToString(row[dc.ColumnName]).TrimEnd().Replace("\"", "\"\""));
                                 break;
                             case TextFormat.TabSeparated:
                                 colVal = Convert.ToString(row[dc.ColumnName]).TrimEnd();
