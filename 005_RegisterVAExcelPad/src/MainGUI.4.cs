@@ -81,7 +81,7 @@ namespace RegisterVAExcelPad
                         {
                             this.Cursor = Cursors.Default;
                             btnImportManDelOut.Enabled = true;
-                            this.SuspendLayout();
+                            this.ResumeLayout();
                         }));
 
                     }
@@ -162,7 +162,7 @@ namespace RegisterVAExcelPad
                         {
                             this.Cursor = Cursors.Default;
                             btnImportManDelIn.Enabled = true;
-                            this.SuspendLayout();
+                            this.ResumeLayout();
                         }));
 
                     }
@@ -242,7 +242,7 @@ namespace RegisterVAExcelPad
                         {
                             this.Cursor = Cursors.Default;
                             btnImportManDelIn.Enabled = true;
-                            this.SuspendLayout();
+                            this.ResumeLayout();
                         }));
 
                     }
@@ -475,7 +475,7 @@ namespace RegisterVAExcelPad
                         {
                             this.Cursor = Cursors.Default;
                             btnExportPurchasePrices.Enabled = true;
-                            this.SuspendLayout();
+                            this.ResumeLayout();
                         }));
 
                     }
@@ -593,7 +593,7 @@ namespace RegisterVAExcelPad
                         this.Cursor = Cursors.Default;
                         tbImportPurchasePrices.Text = string.Empty;
                         btnImportPurchasePrices.Enabled = true;
-                        this.SuspendLayout();
+                        this.ResumeLayout();
                     }));
 
                 }
@@ -782,7 +782,7 @@ namespace RegisterVAExcelPad
                             {
                                 this.Cursor = Cursors.Default;
                                 btnExportDiscount.Enabled = true;
-                                this.SuspendLayout();
+                                this.ResumeLayout();
                             }));
 
                         }

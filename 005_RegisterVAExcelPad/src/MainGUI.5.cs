@@ -114,7 +114,7 @@ namespace RegisterVAExcelPad
                         // The path is cleared after every run, successful or not, so the next
                         // click asks for a file again.
                         this.tbImportPricelistsPath.Text = string.Empty;
-                        SuspendLayout();
+                        ResumeLayout();
                     }));
                 }
                 catch (Exception ex)
@@ -595,7 +595,7 @@ namespace RegisterVAExcelPad
                         {
                             this.Cursor = Cursors.Default;
                             this.btnExportCustomers.Enabled = true;
-                            SuspendLayout();
+                            ResumeLayout();
                         }));
                     }
                     catch (Exception ex)
@@ -611,9 +611,8 @@ namespace RegisterVAExcelPad
             }
             finally
             {
-                // This outer finally also queues a reset and is the one that calls ResumeLayout,
-                // so the cursor and button come back even when the work fails before the inner
-                // try.
+                // This outer finally also queues a reset, so the cursor and button come back even
+                // when the work fails before the inner try.
                 try
                 {
                     this.BeginInvoke(new Action(() =>
@@ -696,7 +695,7 @@ namespace RegisterVAExcelPad
                             {
                                 this.Cursor = Cursors.Default;
                                 this.btnExportCustomers.Enabled = true;
-                                SuspendLayout();
+                                ResumeLayout();
                             }));
                         }
                         catch (Exception ex)
@@ -780,7 +779,7 @@ namespace RegisterVAExcelPad
                         {
                             this.Cursor = Cursors.Default;
                             this.btnExportSuppliers.Enabled = true;
-                            SuspendLayout();
+                            ResumeLayout();
                         }));
                     }
                     catch (Exception ex)
