@@ -516,11 +516,12 @@ namespace RegisterVAExcelPad.Mediators
                         try {
                             // Each side registry is reduced to one item per code, taking the first
                             // row, and empty codes are dropped. A failure in one registry is
-                            // logged and the next one still runs.
+                            // logged and reported as an error item, and the next one still runs.
                             artgroupmodel.Items = artgroupmodel.Items.GroupBy(x => x.Code).Where(x => !string.IsNullOrEmpty(x.Key)).Select(x => x.First()).ToList();
                             ImportArticleGroups(resmodel, artgroupmodel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera artikelgrupper", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera artikelgrupper: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.ARTICLEGROUPS, string.Empty, null));
                         }
 
                         try {
@@ -528,6 +529,7 @@ namespace RegisterVAExcelPad.Mediators
                             ImportUnits(resmodel, unitsModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera enheter", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera enheter: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.UNITS, string.Empty, null));
                         }
 
                         try {
@@ -535,6 +537,7 @@ namespace RegisterVAExcelPad.Mediators
                             this.ImportAccountingCodes(resmodel, accountingModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera konteringar", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera konteringar: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.ACCOUNTINGCODES, string.Empty, null));
                         }
 
                         try {
@@ -542,6 +545,7 @@ namespace RegisterVAExcelPad.Mediators
                             this.ImportCountryCodes(resmodel, countryModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera landskoder", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera landskoder: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.COUNTRYCODES, string.Empty, null));
                         }
                         #endregion
                         #region Artiklar
@@ -550,6 +554,7 @@ namespace RegisterVAExcelPad.Mediators
                             this.ImportArticles(resmodel, artmodel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera artiklar", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera artiklar: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.ARTICLES, string.Empty, null));
                             
                         }
 
@@ -561,6 +566,7 @@ namespace RegisterVAExcelPad.Mediators
                             this.ImportPurchasePrices(resmodel, purchaseModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera inköpspriser", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera inköpspriser: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.PURCHASEPRICES, string.Empty, null));
                             
                         }
 
@@ -571,12 +577,14 @@ namespace RegisterVAExcelPad.Mediators
                             ImportPricelistItems(resmodel, pricelistmodel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera prislistor", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera prislistor: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.PRICELIST, string.Empty, null));
                         }
 
                         try {
                             this.ImportArticleNames(resmodel, articlenamesModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera språk", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera språk: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.LANGUAGECODES, string.Empty, null));
                         }
                         #endregion
                     } catch (Exception ex) {

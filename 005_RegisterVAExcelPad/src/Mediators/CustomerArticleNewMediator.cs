@@ -88,9 +88,9 @@ namespace RegisterVAExcelPad.Mediators
             }
             catch (Exception ex)
             {
-                // Load failures are only written at debug level and are not rethrown.
-                // CustomerArticles then keeps its previous value, which may be null.
-                LogController.Log.Debug("Kunde inte ladda kundartikel data från Admin", ex);
+                // Load failures are logged and rethrown, so no export runs on stale data.
+                LogController.Instance.ItemError("Kunde inte ladda kundartikel data från Admin", ex);
+                throw;
             }
         }
 
@@ -239,13 +239,14 @@ namespace RegisterVAExcelPad.Mediators
                 {
                     try
                     {
-                        // Errors from saving are logged and swallowed here. The result model is
-                        // still returned, holding whatever items Save added before it failed.
+                        // Errors from saving are logged and added to the result model as an error
+                        // item, beside whatever items Save added before it failed.
                         ImportCustomerArticles(resmodel, customerArticlesModel, actionshelper);
                     }
                     catch (Exception ex)
                     {
                         LogController.Instance.ItemError("Misslyckades att importera kundartikel", ex);
+                        resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera kundartikel: " + ex.Message, E.MessageType.ERROR, E.ExcelPadRegistrys.CUSTOMER_ARTICLE, string.Empty, null));
                     }
                 }
                 catch (Exception ex)

@@ -180,14 +180,14 @@ namespace RegisterVAExcelPad.Mediators
           // Perform actions
           try
           {
-            // Save failures are logged and swallowed, so SaveToVisma still returns res.
-            // Per-document errors are left in res.Items.
+            // Save failures are logged and added to res as an error item, so SaveToVisma still
+            // returns res. Per-document errors are left in res.Items.
             ImportOrdersInvoices(res, invmodel, rulesHelper);
           }
           catch (Exception ex)
           {
             LogController.Instance.ItemError("Misslyckades att importera fakturor", ex);
-            // Inte så mkt att göra
+            res.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera fakturor: " + ex.Message, E.MessageType.ERROR, E.ExcelPadRegistrys.FAKTURA, string.Empty, null));
           }
         }
         catch (Exception ex)

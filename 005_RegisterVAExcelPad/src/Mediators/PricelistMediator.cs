@@ -154,9 +154,9 @@ namespace RegisterVAExcelPad.Mediators
 
 				try
 				{
-					// A failure in either import step is only logged. Control then reaches the
-					// return below, so the caller gets whatever results were collected up to that
-					// point.
+					// A failure in either import step is logged and added as an error item.
+					// Control then reaches the return below, so the caller gets whatever results
+					// were collected up to that point.
 					try
 					{
 						// Heads are saved before their tier rows, so a newly created list exists
@@ -167,6 +167,7 @@ namespace RegisterVAExcelPad.Mediators
 					catch (Exception ex)
 					{
 						LogController.Instance.ItemError("Misslyckades att importera prislistor", ex);
+						resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera prislistor: " + ex.Message, E.MessageType.ERROR, ExcelPadRegistrys.PRICELIST_HEAD, string.Empty, null));
 					}
 
 					return resmodel;
