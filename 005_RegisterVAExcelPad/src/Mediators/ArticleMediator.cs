@@ -217,10 +217,11 @@ namespace RegisterVAExcelPad.Mediators
             {
                 LogController.Instance.ItemError($"Följande prislistor är inte mappade: {string.Join(",", missing)}");
                 LogController.Instance.ItemInfo("Automappar ej mappade prislistor");
-                // Unmapped price lists are numbered from 1 in the order GetMissing returns them.
-                // Example: missing {"X","Y"} become X→1 and Y→2, whatever indexes already exist in
-                // the mapping.
-                var temps = missing.Select((x, y) => new KeyValuePair<string, int>(x, y + 1)).ToArray();
+                // Unmapped price lists are numbered after the highest index already in the mapping,
+                // in the order GetMissing returns them.
+                // Example: with indexes 1 and 2 mapped, missing {"X","Y"} become X→3 and Y→4.
+                var start = PricelistSettings.Instance.PricelistIndicies.DefaultIfEmpty(0).Max();
+                var temps = missing.Select((x, y) => new KeyValuePair<string, int>(x, start + y + 1)).ToArray();
                 PricelistSettings.Instance.AddTemporary(temps);
             }
 
@@ -333,6 +334,7 @@ namespace RegisterVAExcelPad.Mediators
                 this.ExcelModel.LoadFromExcel(path, Globals.Instance.Settings.ArticleImportDataSheet, false);
 
                 var removed = new List<string>();
+                var kept = new HashSet<string>();
                 // Only the first data row's keys are used to find the stagger columns, so there
                 // must be at least one data row. First() throws on an empty sheet.
                 var staggercols = ExcelModel.DataItems.First().Dict
@@ -342,9 +344,8 @@ namespace RegisterVAExcelPad.Mediators
                     .Select(a => a.Key).ToList();
 
                 foreach (var dataItem in ExcelModel.DataItems) {
-                    // A column stays in the removed list only if the last row that has it is
-                    // empty. The Remove calls take out just one occurrence each, so earlier
-                    // duplicate adds can remain.
+                    // A column is removed only if it is empty in every row; any filled row
+                    // keeps it.
                     foreach (var stagger in staggercols) {
                         var column = columns.FirstOrDefault(col => col.ColumnIdentifier == stagger);
                         if (column != null) {
@@ -352,12 +353,13 @@ namespace RegisterVAExcelPad.Mediators
                                 removed.Add(column.ColumnName);
                                 removed.Add("Pris " + column.ColumnName);
                             } else {
-                                removed.Remove(column.ColumnName);
-                                removed.Remove("Pris " + column.ColumnName);
+                                kept.Add(column.ColumnName);
+                                kept.Add("Pris " + column.ColumnName);
                             }
                         }
                     }
                 }
+                removed = removed.Where(r => !kept.Contains(r)).Distinct().ToList();
 
                 if (removed.Any()) {
                     this.ExcelModel.RemoveColumns(path, removed);
@@ -514,11 +516,12 @@ namespace RegisterVAExcelPad.Mediators
                         try {
                             // Each side registry is reduced to one item per code, taking the first
                             // row, and empty codes are dropped. A failure in one registry is
-                            // logged and the next one still runs.
+                            // logged and reported as an error item, and the next one still runs.
                             artgroupmodel.Items = artgroupmodel.Items.GroupBy(x => x.Code).Where(x => !string.IsNullOrEmpty(x.Key)).Select(x => x.First()).ToList();
                             ImportArticleGroups(resmodel, artgroupmodel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera artikelgrupper", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera artikelgrupper: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.ARTICLEGROUPS, string.Empty, null));
                         }
 
                         try {
@@ -526,6 +529,7 @@ namespace RegisterVAExcelPad.Mediators
                             ImportUnits(resmodel, unitsModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera enheter", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera enheter: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.UNITS, string.Empty, null));
                         }
 
                         try {
@@ -533,6 +537,7 @@ namespace RegisterVAExcelPad.Mediators
                             this.ImportAccountingCodes(resmodel, accountingModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera konteringar", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera konteringar: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.ACCOUNTINGCODES, string.Empty, null));
                         }
 
                         try {
@@ -540,6 +545,7 @@ namespace RegisterVAExcelPad.Mediators
                             this.ImportCountryCodes(resmodel, countryModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera landskoder", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera landskoder: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.COUNTRYCODES, string.Empty, null));
                         }
                         #endregion
                         #region Artiklar
@@ -548,6 +554,7 @@ namespace RegisterVAExcelPad.Mediators
                             this.ImportArticles(resmodel, artmodel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera artiklar", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera artiklar: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.ARTICLES, string.Empty, null));
                             
                         }
 
@@ -559,6 +566,7 @@ namespace RegisterVAExcelPad.Mediators
                             this.ImportPurchasePrices(resmodel, purchaseModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera inköpspriser", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera inköpspriser: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.PURCHASEPRICES, string.Empty, null));
                             
                         }
 
@@ -569,12 +577,14 @@ namespace RegisterVAExcelPad.Mediators
                             ImportPricelistItems(resmodel, pricelistmodel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera prislistor", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera prislistor: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.PRICELIST, string.Empty, null));
                         }
 
                         try {
                             this.ImportArticleNames(resmodel, articlenamesModel, actionhelper);
                         } catch (Exception ex) {
                             LogController.Instance.ItemError("Misslyckades att importera språk", ex);
+                            resmodel.Items.Add(new SaveToVismaResultsModelItem("Misslyckades att importera språk: " + ex.Message, MessageType.ERROR, ExcelPadRegistrys.LANGUAGECODES, string.Empty, null));
                         }
                         #endregion
                     } catch (Exception ex) {
