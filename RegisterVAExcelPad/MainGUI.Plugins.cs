@@ -483,8 +483,8 @@ namespace RegisterVAExcelPad
                             ShellHelper.ShellExec(filename);
                             break;
                         case RegisterVACommon.E.ExcelPadOpenExcelAfterExportModes.AskIfUserWantsToOpenExcel:
-                            var drquest = MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo);
-                            if (DialogResult.Yes == drquest)
+                            var openExcelAnswer = MessageBox.Show("Öppna Excel?", "Öppna Excel?", MessageBoxButtons.YesNo);
+                            if (DialogResult.Yes == openExcelAnswer)
                             {
                                 ShellHelper.ShellExec(filename);
                             }

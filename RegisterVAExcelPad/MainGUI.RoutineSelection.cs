@@ -121,15 +121,15 @@ namespace RegisterVAExcelPad
               }).ToList();
 
 
-                var xx = priceLists.ToList();
+                var priceSources = priceLists.ToList();
                 // Only the price-source combo gets the extra "Kund" entry as its first item. The
                 // entry is inserted into a copy, so the list bound to the extra price-list combo
                 // does not contain it.
-                xx.Insert(0, new Models.Gui.PriceListViewModel() { Code = "Kund", Text = "Kundens prislista" });
+                priceSources.Insert(0, new Models.Gui.PriceListViewModel() { Code = "Kund", Text = "Kundens prislista" });
 
                 // Each combo gets its own array. Two combos sharing one data source would share
                 // the same currency manager and move their selections together.
-                exportCustomerPricesPriceSourceCB.DataSource = xx.ToArray();
+                exportCustomerPricesPriceSourceCB.DataSource = priceSources.ToArray();
                 exportCustomerExtraPriceListCB.DataSource = priceLists.ToArray();
 
                 // DisplayMember and ValueMember are bound by property name as strings. Renaming

@@ -75,9 +75,9 @@ namespace RegisterVACommon.Controllers
             try
             {
                 var model = new SetupModel();
-                var sxdata = XDocument.Load(filename);
+                var setupXml = XDocument.Load(filename);
 
-                model.VismaSetupConfig = VismaSetupConfig.CreateFrom(sxdata);
+                model.VismaSetupConfig = VismaSetupConfig.CreateFrom(setupXml);
 
                 return model;
             }
@@ -124,21 +124,21 @@ namespace RegisterVACommon.Controllers
                 this.appconfigxmldata.Save(s.Filename);
                 // A date suffix in yyyyMMdd form is added, then ".old". There is one backup per
                 // day, and a second run on the same day replaces it.
-                var fileFooBarBackup = AppConfigFilename + DateTime.Now.ToString("yyyyMMdd") + ".old";
-                if (File.Exists(fileFooBarBackup))
+                var configBackupFile = AppConfigFilename + DateTime.Now.ToString("yyyyMMdd") + ".old";
+                if (File.Exists(configBackupFile))
                 {
                     try
                     {
-                        File.Delete(fileFooBarBackup);
+                        File.Delete(configBackupFile);
                     }
                     catch (Exception e)
                     {
-                        BELNOLIOCommonClasses.Logging.LogController.Log.Debug($"Failed to rename file {fileFooBarBackup} to .old", e);
+                        BELNOLIOCommonClasses.Logging.LogController.Log.Debug($"Failed to rename file {configBackupFile} to .old", e);
                     }
                 }
                 // File.Move throws if the target exists, which is why the old backup is deleted
                 // above; if that delete failed, this throws.
-                File.Move(AppConfigFilename, fileFooBarBackup);
+                File.Move(AppConfigFilename, configBackupFile);
                 this.appconfigxmldata.Save(AppConfigFilename);
             }
         }

@@ -65,18 +65,18 @@ namespace RegisterVAExcelPad.Helpers
                     return false;
                 }
 
-                var desA = GetAdkProp(propname);
+                var destProp = GetAdkProp(propname);
                 // The source property name can differ from the destination name; without it, both
                 // sides are looked up by propname.
-                var scrA = GetLocalProp(!string.IsNullOrWhiteSpace(sourcePropName) ? sourcePropName : propname);
-                var destType = desA?.PropertyType;
-                if (null == desA || null == scrA)
+                var sourceProp = GetLocalProp(!string.IsNullOrWhiteSpace(sourcePropName) ? sourcePropName : propname);
+                var destType = destProp?.PropertyType;
+                if (null == destProp || null == sourceProp)
                 {
                     return false;
                 }
 
-                var sourceValue = scrA.GetValue(src);
-                var destValue = desA.GetValue(dst);
+                var sourceValue = sourceProp.GetValue(src);
+                var destValue = destProp.GetValue(dst);
 
                 // A null source never overwrites the destination, whatever onlyIfDifferent says.
                 if (sourceValue == null)
@@ -98,7 +98,7 @@ namespace RegisterVAExcelPad.Helpers
                     // so this method cannot clear a string on the destination.
                     if (!string.IsNullOrEmpty(v) && ((onlyIfDifferent && v != destVal) || !onlyIfDifferent))
                     {
-                        ReflectionHelper.SetValueByReflection(dst, desA, destType, v);
+                        ReflectionHelper.SetValueByReflection(dst, destProp, destType, v);
                         hasSetValue = true;
                     }
                 }
@@ -111,7 +111,7 @@ namespace RegisterVAExcelPad.Helpers
                     if (v.HasValue && ((onlyIfDifferent && v.Value != destVal) || !onlyIfDifferent))
                     {
                         var dt = v.Value;
-                        ReflectionHelper.SetValueByReflection(dst, desA, destType, dt);
+                        ReflectionHelper.SetValueByReflection(dst, destProp, destType, dt);
                         hasSetValue = true;
                     }
 
@@ -126,7 +126,7 @@ namespace RegisterVAExcelPad.Helpers
                         if ((onlyIfDifferent && v != destVal) || !onlyIfDifferent)
                         {
                             var dt = v.Value;
-                            ReflectionHelper.SetValueByReflection(dst, desA, typeof(DateTime), dt);
+                            ReflectionHelper.SetValueByReflection(dst, destProp, typeof(DateTime), dt);
                             hasSetValue = true;
                         }
                     }
@@ -147,7 +147,7 @@ namespace RegisterVAExcelPad.Helpers
                             var d = v.Value;
                             // Only source properties that carry a Visma attribute are checked for
                             // precision; all others are written unrounded.
-                            if (AttrDict.TryGetValue(scrA, out var attr))
+                            if (AttrDict.TryGetValue(sourceProp, out var attr))
                             {
                                 int[] bits = Decimal.GetBits((decimal)v.Value);
 
@@ -184,7 +184,7 @@ namespace RegisterVAExcelPad.Helpers
                             }
 
 
-                            ReflectionHelper.SetValueByReflection(dst, desA, destType, d);
+                            ReflectionHelper.SetValueByReflection(dst, destProp, destType, d);
                             hasSetValue = true;
                         }
                     }
@@ -199,7 +199,7 @@ namespace RegisterVAExcelPad.Helpers
                         {
 
                             var d = v.Value;
-                            if (AttrDict.TryGetValue(scrA, out var attr))
+                            if (AttrDict.TryGetValue(sourceProp, out var attr))
                             {
                                 int[] bits = Decimal.GetBits((decimal)v.Value);
 
@@ -228,7 +228,7 @@ namespace RegisterVAExcelPad.Helpers
                                 }
                             }
 
-                            ReflectionHelper.SetValueByReflection(dst, desA, typeof(double), d);
+                            ReflectionHelper.SetValueByReflection(dst, destProp, typeof(double), d);
                             hasSetValue = true;
                         }
                     }
@@ -241,7 +241,7 @@ namespace RegisterVAExcelPad.Helpers
                     {
                         if ((onlyIfDifferent && v != destVal) || !onlyIfDifferent)
                         {
-                            ReflectionHelper.SetValueByReflection(dst, desA, destType, v.Value);
+                            ReflectionHelper.SetValueByReflection(dst, destProp, destType, v.Value);
                             hasSetValue = true;
                         }
 
@@ -254,7 +254,7 @@ namespace RegisterVAExcelPad.Helpers
                     if (v.HasValue)
                     { if ((onlyIfDifferent && v != destVal) || !onlyIfDifferent)
                         {
-                            ReflectionHelper.SetValueByReflection(dst, desA, destType, v.Value);
+                            ReflectionHelper.SetValueByReflection(dst, destProp, destType, v.Value);
                             hasSetValue = true;
                         }
 

@@ -337,15 +337,15 @@ namespace RegisterVAExcelPad.Helpers
                 Tree.AddNode(pricelist, 0, "Kod", new PricelistCodeItem(pl));
                 Tree.AddNode(pricelist, 1, "Grundpris", new PricelistPriceQtyItem(E.ExcelFields.PRICELIST_PRICELIST_PRICE, pl, 0));
 
-                var szsprice = Tree.AddNode(pricelist, 2, "Stafflingar", null);
-                var szspriceall = Tree.AddNode(pricelist, 3, "Stafflingar Pris", null);
+                var qtyTiersNode = Tree.AddNode(pricelist, 2, "Stafflingar", null);
+                var qtyTierPricesNode = Tree.AddNode(pricelist, 3, "Stafflingar Pris", null);
 
                 // Quantity breaks run from 1 to 30, and their node keys run from 0 to 29 (q - 1).
                 // So a tree key sits one below the quantity number passed to the item.
                 for (int q = 1; q <= 30; q++)
                 {
-                    Tree.AddNode(szsprice, q - 1, "Staffling " + q, new PricelistQtyItem(pl, q));
-                    Tree.AddNode(szspriceall, q - 1, "Staffling " + q, new PricelistPriceQtyItem(E.ExcelFields.PRICELIST_PRICELIST_PRICE_QTY, pl, q));
+                    Tree.AddNode(qtyTiersNode, q - 1, "Staffling " + q, new PricelistQtyItem(pl, q));
+                    Tree.AddNode(qtyTierPricesNode, q - 1, "Staffling " + q, new PricelistPriceQtyItem(E.ExcelFields.PRICELIST_PRICELIST_PRICE_QTY, pl, q));
                 }
             }
 
@@ -429,13 +429,13 @@ namespace RegisterVAExcelPad.Helpers
                 Tree.AddNode(pricelist, 0, "Kod", new PricelistCodeItem(pl));
                 Tree.AddNode(pricelist, 1, "Grundpris", new PricelistPriceQtyItem(E.ExcelFields.PRICELIST_PRICELIST_PRICE, pl, 0));
 
-                var szsprice = Tree.AddNode(pricelist, 2, "Stafflingar", null);
-                var szspriceall = Tree.AddNode(pricelist, 3, "Stafflingar Pris", null);
+                var qtyTiersNode = Tree.AddNode(pricelist, 2, "Stafflingar", null);
+                var qtyTierPricesNode = Tree.AddNode(pricelist, 3, "Stafflingar Pris", null);
 
                 for (int q = 1; q <= 30; q++)
                 {
-                    Tree.AddNode(szsprice, q - 1, "Staffling " + q, new PricelistQtyItem(pl, q));
-                    Tree.AddNode(szspriceall, q - 1, "Staffling " + q, new PricelistPriceQtyItem(E.ExcelFields.PRICELIST_PRICELIST_PRICE_QTY, pl, q));
+                    Tree.AddNode(qtyTiersNode, q - 1, "Staffling " + q, new PricelistQtyItem(pl, q));
+                    Tree.AddNode(qtyTierPricesNode, q - 1, "Staffling " + q, new PricelistPriceQtyItem(E.ExcelFields.PRICELIST_PRICELIST_PRICE_QTY, pl, q));
                 }
             }
 

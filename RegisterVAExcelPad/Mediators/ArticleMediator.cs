@@ -742,16 +742,16 @@ namespace RegisterVAExcelPad.Mediators
                 // Suppliers the user chose to skip make every purchase price row for that supplier
                 // skipped. The supplier number is upper-cased to match the keys from the helper.
                 var suppnonexistent = actionHelper.Get(ExcelPadRegistrys.SUPPLIERNR, ExcelPadAddUpdateAction.DONOTHING).Where(x => !string.IsNullOrEmpty(x));
-                var sparglaargument = purchaseModel.Items.Where(x => !string.IsNullOrEmpty(x.SupplierNumber)).Where(x => suppnonexistent.Contains(x.SupplierNumber.ToUpper())).ToArray();
-                if (sparglaargument != null) {
-                    foreach (var spargla in sparglaargument) {
-                        resmodel.Items.Add(new SaveToVismaResultsModelItem($"Hoppade inköpspris {spargla.ToString()} eftersom att inte leverantörens hittades", MessageType.ACTION, ExcelPadRegistrys.PURCHASEPRICES, spargla.Key, spargla));
+                var skippedPurchasePrices = purchaseModel.Items.Where(x => !string.IsNullOrEmpty(x.SupplierNumber)).Where(x => suppnonexistent.Contains(x.SupplierNumber.ToUpper())).ToArray();
+                if (skippedPurchasePrices != null) {
+                    foreach (var skippedPrice in skippedPurchasePrices) {
+                        resmodel.Items.Add(new SaveToVismaResultsModelItem($"Hoppade inköpspris {skippedPrice.ToString()} eftersom att inte leverantörens hittades", MessageType.ACTION, ExcelPadRegistrys.PURCHASEPRICES, skippedPrice.Key, skippedPrice));
                     }
                 }
 
                 // Rows with no supplier or no article number are dropped silently, with no result
                 // message.
-                var toSave = purchaseModel.Items.Except(sparglaargument).Where(x => (
+                var toSave = purchaseModel.Items.Except(skippedPurchasePrices).Where(x => (
                     !string.IsNullOrEmpty(x.SupplierNumber) && !string.IsNullOrEmpty(x.ArticleNumber)));
 
                 LogController.Instance.ItemInfo($"Inköpspriser: Skapar/uppdaterar {toSave.Count()} ");
@@ -1708,9 +1708,9 @@ namespace RegisterVAExcelPad.Mediators
         }
 
         private List<Tuple<int, int, Double>> LoadQtys(ExcelDataItem row) {
-            var idfstseta = this.ExcelModel.FieldToIdentifier.Where(x => x.Key == ExcelFields.PRICELIST_PRICELIST_QTY);
+            var fieldIdentifiers = this.ExcelModel.FieldToIdentifier.Where(x => x.Key == ExcelFields.PRICELIST_PRICELIST_QTY);
             List<Tuple<int, int, Double>> qtys = new List<Tuple<int, int, Double>>();
-            foreach (var item in idfstseta) {
+            foreach (var item in fieldIdentifiers) {
                 foreach (var val in item.Value) {
                     try {
                         // Gets the values of the special strings saved in cell so we know where to put date and where to get date from excel.
@@ -1732,9 +1732,9 @@ namespace RegisterVAExcelPad.Mediators
         }
 
         private List<Tuple<int, int, Double>> LoadQtyPrices(ExcelDataItem row) {
-            var idfstseta = this.ExcelModel.FieldToIdentifier.Where(x => x.Key == ExcelFields.PRICELIST_PRICELIST_PRICE_QTY || x.Key == ExcelFields.PRICELIST_PRICELIST_PRICE);
+            var fieldIdentifiers = this.ExcelModel.FieldToIdentifier.Where(x => x.Key == ExcelFields.PRICELIST_PRICELIST_PRICE_QTY || x.Key == ExcelFields.PRICELIST_PRICELIST_PRICE);
             List<Tuple<int, int, Double>> qtyprices = new List<Tuple<int, int, Double>>();
-            foreach (var item in idfstseta) {
+            foreach (var item in fieldIdentifiers) {
                 foreach (var val in item.Value) {
                     try {
                         // Gets the values of the special strings saved in cell so we know where to put date and where to get date from excel.
@@ -1756,9 +1756,9 @@ namespace RegisterVAExcelPad.Mediators
         }
 
         private List<Tuple<int, string>> LoadPriceCodes(ExcelDataItem row) {
-            var idfstseta = this.ExcelModel.FieldToIdentifier.Where(x => x.Key == ExcelFields.PRICELIST_CODE);
+            var fieldIdentifiers = this.ExcelModel.FieldToIdentifier.Where(x => x.Key == ExcelFields.PRICELIST_CODE);
             List<Tuple<int, string>> pricecodes = new List<Tuple<int, string>>();
-            foreach (var item in idfstseta) {
+            foreach (var item in fieldIdentifiers) {
                 foreach (var val in item.Value) {
                     try {
                         // Gets the values of the special strings saved in cell so we know where to put date and where to get date from excel.

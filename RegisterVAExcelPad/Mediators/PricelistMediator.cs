@@ -431,11 +431,11 @@ namespace RegisterVAExcelPad.Mediators
 
 				// Codes are matched case-insensitively. When several agreements share a code, only
 				// the first one decides whether it is deleted.
-				var dictt = dm.GroupBy(x => x.Code.ToUpper()).ToDictionary(x => x.Key, x => x.FirstOrDefault());
+				var byCode = dm.GroupBy(x => x.Code.ToUpper()).ToDictionary(x => x.Key, x => x.FirstOrDefault());
 				foreach (string c in update)
 				{
 					DiscountAgreementModel dm2;
-					if (dictt.TryGetValue(c.ToUpper(), out dm2))
+					if (byCode.TryGetValue(c.ToUpper(), out dm2))
 					{
 						if (dm2.Delete)
 						{

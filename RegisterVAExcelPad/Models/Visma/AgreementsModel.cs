@@ -31,13 +31,13 @@ namespace RegisterVAExcelPad.Models.Visma
 
             // Rows sharing an agreement number are saved together as one record. Rows with a null
             // or empty number are dropped without any result.
-            var grouppedl = agreements.GroupBy(w => w.Number).Where(x => !string.IsNullOrEmpty(x.Key));
+            var agreementsByNumber = agreements.GroupBy(w => w.Number).Where(x => !string.IsNullOrEmpty(x.Key));
 
             LogController.Instance.ProgressStatusEvent("Uppdaterar avtal");
             // The total is the number of agreement groups, and the step runs before any skip so
             // the bar still reaches the end.
-            LogController.Instance.ProgressEventBegin(grouppedl.Count());
-            foreach (var agreement in grouppedl)
+            LogController.Instance.ProgressEventBegin(agreementsByNumber.Count());
+            foreach (var agreement in agreementsByNumber)
             {
                 // Header fields (seller, department, project) come only from the first row of the
                 // group. Differing values on later rows are ignored.

@@ -103,21 +103,21 @@ namespace RegisterVAExcelPad.Models.Visma
             if (gr == null || gr.Length == 0) return retut.ToArray();
 
             SetReflectionHelper reflectionHelper = new SetReflectionHelper(typeof(ArticleGroupItemModel), typeof(BELNOLIO.Adk.Models.ArticleGroup));
-            using (BELNOLIO.Adk.Models.ArticleGroup accProj = new BELNOLIO.Adk.Models.ArticleGroup())
+            using (BELNOLIO.Adk.Models.ArticleGroup articleGroup = new BELNOLIO.Adk.Models.ArticleGroup())
             {
                 // Records are sought by the key field alone, which the Code lookup below depends
                 // on.
-                accProj.AdkSortOrder = AdkNet4Wrapper.Api.ADK_SORT_ORDER.ADK_SORT_BY_FIELD_ONLY;
+                articleGroup.AdkSortOrder = AdkNet4Wrapper.Api.ADK_SORT_ORDER.ADK_SORT_BY_FIELD_ONLY;
 
                 foreach (var item in gr)
                 {
                     bool changed = false;
-                    bool exisitng = false;
+                    bool existingGroup = false;
                     try
                     {
                         // A lookup failure is reported and the row is skipped, because whether to
                         // add or update cannot be decided.
-                        exisitng = accProj.MatchOnKeyField(item.Code);
+                        existingGroup = articleGroup.MatchOnKeyField(item.Code);
                     }
                     catch (Exception ex)
                     {
@@ -129,23 +129,23 @@ namespace RegisterVAExcelPad.Models.Visma
                     // A new record starts from a reset struct, so values from the previous row are
                     // not carried over. A new record always counts as changed, even when Text is
                     // equal.
-                    if (!exisitng)
+                    if (!existingGroup)
                     {
                         changed = true;
-                        accProj.ResetStruct();
-                        reflectionHelper.SetValue(item, accProj, "Code", retut);
+                        articleGroup.ResetStruct();
+                        reflectionHelper.SetValue(item, articleGroup, "Code", retut);
                     }
 
                     // SetValue reports whether it changed the record, so an existing group whose
                     // Text already matches is not written again.
-                    changed |= reflectionHelper.SetValue(item, accProj, "Text", retut);
+                    changed |= reflectionHelper.SetValue(item, articleGroup, "Text", retut);
                     if (changed)
                     {
-                        if (exisitng)
+                        if (existingGroup)
                         {
                             try
                             {
-                                accProj.UpdateRecord();
+                                articleGroup.UpdateRecord();
                                 retut.Add(new Results.SaveToVismaResultsModelItem("Uppdaterade artikelgrupp " + item.Code, E.MessageType.ACTION, RegisterVACommon.E.ExcelPadRegistrys.NONE, RegisterVACommon.E.ExcelPadAddUpdateAction.UPDATE, item.Code));
                             }
                             catch
@@ -160,9 +160,9 @@ namespace RegisterVAExcelPad.Models.Visma
                             {
                                 // A group cannot be created without a name, so the code is used as
                                 // its text when none was given.
-                                if (string.IsNullOrWhiteSpace(accProj.Text))
-                                    accProj.Text = item.Code;
-                                accProj.AddRecord();
+                                if (string.IsNullOrWhiteSpace(articleGroup.Text))
+                                    articleGroup.Text = item.Code;
+                                articleGroup.AddRecord();
                                 retut.Add(new Results.SaveToVismaResultsModelItem("Skapade artikelgrupp " + item.Code, E.MessageType.ACTION, RegisterVACommon.E.ExcelPadRegistrys.NONE, RegisterVACommon.E.ExcelPadAddUpdateAction.INSERT, item.Code));
                             }
                             catch

@@ -289,10 +289,10 @@ namespace RegisterVAExcelPad.Models.Visma
                 }
 
                 // Beräkna tröskelvärde
-                decimal treshold = (decimal)Math.Min(noOfArticles, firstSpeed * noOfArticles / findSpeed);
+                decimal threshold = (decimal)Math.Min(noOfArticles, firstSpeed * noOfArticles / findSpeed);
 
-                LogController.Instance.ItemInfo($"Lägsta tröskelvärde för find är {treshold} artiklar. " + $" I detta urval finns {keys.Length} artiklar");
-                if (keys.Length < treshold)
+                LogController.Instance.ItemInfo($"Lägsta tröskelvärde för find är {threshold} artiklar. " + $" I detta urval finns {keys.Length} artiklar");
+                if (keys.Length < threshold)
                     return ArticleSearchStrategies.UsingFind;
                 else
                     return ArticleSearchStrategies.UsingNext;
@@ -306,9 +306,9 @@ namespace RegisterVAExcelPad.Models.Visma
 
         private int GetTotArticles()
         {
-            using (ODBCHelper vaar = AdkUtils.GetSQLHelper(true))
+            using (ODBCHelper sqlHelper = AdkUtils.GetSQLHelper(true))
             {
-                using (OleDb.OleDbCommand cmd = new OleDb.OleDbCommand("select count(*) from art", vaar.Connection))
+                using (OleDb.OleDbCommand cmd = new OleDb.OleDbCommand("select count(*) from art", sqlHelper.Connection))
                 {
                     // The count is read as an int. A provider that returns a different numeric
                     // type makes the cast throw.
@@ -626,14 +626,14 @@ namespace RegisterVAExcelPad.Models.Visma
                     Globals.Instance.Settings.CompanySQLPassword);
             List<string> artnrs = new List<string>();
 
-            using (ODBCHelper vaar = AdkUtils.GetSQLHelper(true))
+            using (ODBCHelper sqlHelper = AdkUtils.GetSQLHelper(true))
             {
                 using (OleDb.OleDbCommand cmd = new OleDb.OleDbCommand(
                     "select" + " " +
                         "artnr AS Number" + " " +
                     "from art " + " " +
                     "where " + condtxt,
-                    vaar.Connection))
+                    sqlHelper.Connection))
                 {
                     using (DataTable dataTable = new DataTable())
                     {
@@ -672,7 +672,7 @@ namespace RegisterVAExcelPad.Models.Visma
                     Globals.Instance.Settings.CompanySQLAuthMode,
                     Globals.Instance.Settings.CompanySQLUsername,
                     Globals.Instance.Settings.CompanySQLPassword);
-            using (ODBCHelper vaar = AdkUtils.GetSQLHelper(true))
+            using (ODBCHelper sqlHelper = AdkUtils.GetSQLHelper(true))
             {
                 System.Text.StringBuilder qry = new System.Text.StringBuilder();
                 qry
@@ -766,7 +766,7 @@ namespace RegisterVAExcelPad.Models.Visma
                     ;
                 using (OleDb.OleDbCommand cmd = new OleDb.OleDbCommand(
                     qry.ToString() + (string.IsNullOrEmpty(cond) ? string.Empty : " where (" + cond + " )"),
-                    vaar.Connection))
+                    sqlHelper.Connection))
                 {
                     using (DataTable dataTable = new DataTable())
                     {

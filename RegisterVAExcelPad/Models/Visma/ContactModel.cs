@@ -105,15 +105,15 @@ namespace RegisterVAExcelPad.Models.Visma
                 if (instance == null)
                 {
                     instance = new ContactModel();
-                    var avtalar = BelnolioAdkLib.Helpers.ContactHelper<ContactModelItem>.GetAll();
+                    var allContacts = BelnolioAdkLib.Helpers.ContactHelper<ContactModelItem>.GetAll();
                     // Grouping before ToDictionary keeps duplicate keys from throwing. Names that
                     // differ only in case share a key, and the first contact wins. For example,
                     // "Acme" and "ACME" both become key "ACME", holding whichever came first from
                     // GetAll.
-                    instance.CacheName = avtalar
+                    instance.CacheName = allContacts
                                         .GroupBy(x => x.Name.ToUpper())
                                         .ToDictionary(x => x.Key.ToUpper(), x => x.FirstOrDefault());
-                    instance.CacheNumber = avtalar
+                    instance.CacheNumber = allContacts
                                         .GroupBy(x => x.Number.ToUpper())
                                         .ToDictionary(x => x.Key.ToUpper(), x => x.FirstOrDefault());
                 }

@@ -118,11 +118,11 @@ namespace RegisterVAExcelPad.Models.Visma
         {
             try
             {
-                var newcustomers = new PriceListItemsModel();
-                newcustomers.LoadAllBySQL();
+                var priceListItems = new PriceListItemsModel();
+                priceListItems.LoadAllBySQL();
 
                 // hämta pricelistitems for pricelist code.
-                var potentialpricelistitems = newcustomers.PriceListItems.Where(x => x.ArticleNumber.ToUpper() == artnr.ToUpper() && x.PriceList.ToUpper() == Code.ToUpper());
+                var potentialpricelistitems = priceListItems.PriceListItems.Where(x => x.ArticleNumber.ToUpper() == artnr.ToUpper() && x.PriceList.ToUpper() == Code.ToUpper());
                 AddItems(potentialpricelistitems.ToArray());
 
             }

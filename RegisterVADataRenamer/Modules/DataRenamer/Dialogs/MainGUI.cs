@@ -127,12 +127,12 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Dialogs
                     // The dialog's whole-name flag is inverted into FindColumns' loose flag.
                     bool loose = !sfn.MatchWholeName;
 
-                    var infotb = admin.GetTableAndColumnInfo();
-                    var founds = new List<TableColInfoItem>();
-                    founds.AddRange(admin.FindColumns(fieldname, loose, infotb));
+                    var tableInfo = admin.GetTableAndColumnInfo();
+                    var foundColumns = new List<TableColInfoItem>();
+                    foundColumns.AddRange(admin.FindColumns(fieldname, loose, tableInfo));
                     // The question is asked only when there are both earlier and new results. If
                     // the answer is No, the new columns are appended to the earlier ones.
-                    if (affectedtablecols.Count > 0 && founds.Count > 0)
+                    if (affectedtablecols.Count > 0 && foundColumns.Count > 0)
                     {
                         var answer = MessageBox.Show("Vill du ta bort befintliga fält som sökts fram?", "Ta bort befintliga fält", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                         if (DialogResult.Yes == answer)
@@ -140,7 +140,7 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Dialogs
                             affectedtablecols.Clear();
                         }
                     }
-                    affectedtablecols.AddRange(founds);
+                    affectedtablecols.AddRange(foundColumns);
                     FillTableTree();
                     SystemSounds.Asterisk.Play();
                 }
@@ -218,8 +218,8 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Dialogs
                 // pass must leave fewer items than it received.
                 while (DataController.Instance.RenameDataItems.Any())
                 {
-                    var rdiss = DataController.Instance.SortToAvoidConflicts(DataController.Instance.RenameDataItems);
-                    partsOfRDIs.Add(rdiss);
+                    var sortedItems = DataController.Instance.SortToAvoidConflicts(DataController.Instance.RenameDataItems);
+                    partsOfRDIs.Add(sortedItems);
                     DataController.Instance.RenameDataItems = DataController.Instance.CircularReferences;
                 }
 
@@ -263,14 +263,14 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Dialogs
                 // artnr
                 var fieldname = "artnr";
                 bool loose = false;
-                var infotb = admin.GetTableAndColumnInfo();
-                var founds = new List<TableColInfoItem>();
-                founds.AddRange(admin.FindColumns(fieldname, loose, infotb));
-                affectedtablecols.AddRange(founds);
+                var tableInfo = admin.GetTableAndColumnInfo();
+                var foundColumns = new List<TableColInfoItem>();
+                foundColumns.AddRange(admin.FindColumns(fieldname, loose, tableInfo));
+                affectedtablecols.AddRange(foundColumns);
                 // paketartnr
                 fieldname = "paketartnr";
-                founds.AddRange(admin.FindColumns(fieldname, loose, infotb));
-                affectedtablecols.AddRange(founds);
+                foundColumns.AddRange(admin.FindColumns(fieldname, loose, tableInfo));
+                affectedtablecols.AddRange(foundColumns);
 
                 FillTableTree();
                 SystemSounds.Asterisk.Play();
@@ -295,10 +295,10 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Dialogs
                 // kundnr
                 var fieldname = "kundnr";
                 bool loose = false;
-                var infotb = admin.GetTableAndColumnInfo();
-                var founds = new List<TableColInfoItem>();
-                founds.AddRange(admin.FindColumns(fieldname, loose, infotb));
-                affectedtablecols.AddRange(founds);
+                var tableInfo = admin.GetTableAndColumnInfo();
+                var foundColumns = new List<TableColInfoItem>();
+                foundColumns.AddRange(admin.FindColumns(fieldname, loose, tableInfo));
+                affectedtablecols.AddRange(foundColumns);
                 FillTableTree();
                 SystemSounds.Asterisk.Play();
             }
@@ -322,10 +322,10 @@ namespace RegisterVADataRenamer.Modules.DataRenamer.Dialogs
                 // levnr
                 var fieldname = "levnr";
                 bool loose = false;
-                var infotb = admin.GetTableAndColumnInfo();
-                var founds = new List<TableColInfoItem>();
-                founds.AddRange(admin.FindColumns(fieldname, loose, infotb));
-                affectedtablecols.AddRange(founds);
+                var tableInfo = admin.GetTableAndColumnInfo();
+                var foundColumns = new List<TableColInfoItem>();
+                foundColumns.AddRange(admin.FindColumns(fieldname, loose, tableInfo));
+                affectedtablecols.AddRange(foundColumns);
                 FillTableTree();
                 SystemSounds.Asterisk.Play();
             }

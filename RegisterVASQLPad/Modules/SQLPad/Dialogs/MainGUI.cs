@@ -510,14 +510,14 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
                     {
                         start = DateTime.Now;
                         t2 = start.Ticks - t1;
-                        DialogResult forkatt = MessageBox.Show(
+                        DialogResult answer = MessageBox.Show(
                             "Det finns ingen nyckelkolumn angiven i filen som importeras. Du anger vilken eller vilka kolumner som innehåller nyckelvärden genom att sätta en * efter namnet på kolumnen.\n\nAlla rader i resultatet kommer få samma värden som finns på den sista raden i importfilen. Vill du ändå fortsätta importen? (Rekommenderas inte)",
                             "Varning",
                             MessageBoxButtons.YesNo,
                             MessageBoxIcon.Warning,
                             MessageBoxDefaultButton.Button2);
 
-                        if (DialogResult.No == forkatt)
+                        if (DialogResult.No == answer)
                         {
                             return result;
                         }
