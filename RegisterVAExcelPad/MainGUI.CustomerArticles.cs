@@ -27,7 +27,7 @@ namespace RegisterVAExcelPad
 	{
 		#region Button stuff
 
-		private void button1_Click_4(object sender, EventArgs e)
+		private void btnShowLog_Click(object sender, EventArgs e)
 		{
 			var folder = AppFilesHelper.GetDefaultLogFolder();
 			// The log folder is opened through the shell only if it exists.
@@ -138,7 +138,7 @@ namespace RegisterVAExcelPad
 			}
 		}
 
-		private async void ExporCustomerArticles_Click(object sender, EventArgs e)
+		private async void btnExportCustomerArticles_Click(object sender, EventArgs e)
 		{
 			// The FTP setting decides between the FTP export and the save-to-file export.
 			if (Globals.Instance.Settings.CustomerArticlesExportFTP)

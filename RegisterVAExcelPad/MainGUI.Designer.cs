@@ -46,7 +46,7 @@ namespace RegisterVAExcelPad
             this.btnOpenExample = Btn("btnOpenExample", "Visa exempelfil", BtnOpenExample_Click);
             this.btnOpenExample.Dock = DockStyle.Bottom;
             this.btnOpenExample.Visible = false;
-            this.btnShowLog = Btn("btnShowLog", "Visa loggfiler", button1_Click_4);
+            this.btnShowLog = Btn("btnShowLog", "Visa loggfiler", btnShowLog_Click);
             this.btnShowLog.Dock = DockStyle.Bottom;
             var leftPanel = new Panel { Dock = DockStyle.Left, Width = 240 };
             leftPanel.Controls.Add(this.lvModules);
@@ -123,14 +123,14 @@ namespace RegisterVAExcelPad
             this.tabPageManulDelOut = Page("tabPageManulDelOut", "Manuell utleverans", dgHistoryManDelOut, tbManualDelOutPath, btnSelectFileManDelOut, manualDeliveryOutDateTimePicker, btnImportManDelOut);
 
             this.dtClearStock = new DateTimePicker { Name = "dtClearStock", Format = DateTimePickerFormat.Short, Width = 110 };
-            this.btnClearStock = Btn("btnClearStock", "Nollställ lagret", btnClearStock_Click_1);
+            this.btnClearStock = Btn("btnClearStock", "Nollställ lagret", btnClearStock_Click);
             this.dgHistoryClearStock = Grid("dgHistoryClearStock", false);
             this.dgHistoryClearStock.DataError += DgHistoryClearStock_DataError;
             this.tabClearStock = Page("tabClearStock", "Nollställ lager", dgHistoryClearStock, new Label { Text = "Datum", AutoSize = true }, dtClearStock, btnClearStock);
 
             // Discount agreements
             this.tbImportDiscount = PathBox("tbImportDiscount");
-            this.btnSelectImportDiscount = Btn("btnSelectImportDiscount", "Välj fil...", button1_Click_3);
+            this.btnSelectImportDiscount = Btn("btnSelectImportDiscount", "Välj fil...", btnSelectImportDiscount_Click);
             this.btnImportDiscount = Btn("btnImportDiscount", "Importera", btnImportDiscount_Click);
             this.dgImportDiscountAgreement = Grid("dgImportDiscountAgreement", false);
             this.dgImportDiscountAgreement.DataError += DgImportDiscountAgreement_DataError;
@@ -199,7 +199,7 @@ namespace RegisterVAExcelPad
             this.tabImportContacts = Page("tabImportContacts", "Importera kontakter", dbviewImportContactsHistory, tbImportContactsPath, btImportContactsChooseFile, btnImportContacts);
 
             // Customer articles
-            this.btnExportCustomerArticles = Btn("btnExportCustomerArticles", "Exportera", ExporCustomerArticles_Click);
+            this.btnExportCustomerArticles = Btn("btnExportCustomerArticles", "Exportera", btnExportCustomerArticles_Click);
             this.dgExportCustomerArticles = Grid("dgExportCustomerArticles", false);
             this.tabExportCustomerArticles = Page("tabExportCustomerArticles", "Exportera kundartiklar", dgExportCustomerArticles, btnExportCustomerArticles);
 
@@ -213,7 +213,7 @@ namespace RegisterVAExcelPad
             this.tbresearch = new TextBox { Name = "tbresearch", Width = 200 };
             this.tbresearch.TextChanged += tbresearch_TextChanged;
             this.btnExpandTree = Btn("btnExpandTree", "Expandera", btnExpandTree_Click);
-            this.btnExpandErrors = Btn("btnExpandErrors", "Expandera fel", button1_Click_2);
+            this.btnExpandErrors = Btn("btnExpandErrors", "Expandera fel", btnExpandErrors_Click);
             this.btnExportExcel = Btn("btnExportExcel", "Exportera till Excel", btnExportExcel_Click);
             this.tabPageResultsTree = Page("tabPageResultsTree", "Resultat", null, new Label { Text = "Sök", AutoSize = true }, tbresearch, btnExpandTree, btnExpandErrors, btnExportExcel);
             this.tabPageResultsTree.Controls.Add(this.resTree);
@@ -233,7 +233,7 @@ namespace RegisterVAExcelPad
             this.Name = "MainGUI";
             this.ClientSize = new Size(1100, 700);
             this.KeyPreview = true;
-            this.KeyDown += Form1_KeyDown;
+            this.KeyDown += MainGUI_KeyDown;
             this.Load += MainGUI_Load;
         }
 

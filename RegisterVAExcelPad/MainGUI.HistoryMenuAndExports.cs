@@ -124,7 +124,7 @@ namespace RegisterVAExcelPad
             }           
         }
         
-        private void button1_Click_3(object sender, EventArgs e) => SetImportPath(E.Modules.IMPORT_DISCOUNT_AGREEMENTS, tbImportDiscount);
+        private void btnSelectImportDiscount_Click(object sender, EventArgs e) => SetImportPath(E.Modules.IMPORT_DISCOUNT_AGREEMENTS, tbImportDiscount);
 
         private async void BtnImportInvoices_Click(object sender, EventArgs e)
         {

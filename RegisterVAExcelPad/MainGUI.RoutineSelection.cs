@@ -24,7 +24,7 @@ namespace RegisterVAExcelPad
         /// a disabled or hidden button does nothing, so Enter follows the same rules as a mouse
         /// click.
         /// </summary>
-        private void Form1_KeyDown(object sender, KeyEventArgs e)
+        private void MainGUI_KeyDown(object sender, KeyEventArgs e)
         {
             
 

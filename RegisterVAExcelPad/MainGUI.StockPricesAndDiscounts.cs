@@ -198,7 +198,7 @@ namespace RegisterVAExcelPad
         /// Resets stock to the date in dtClearStock after the user confirms. Success and failure
         /// are both recorded in the clear-stock history.
         /// </summary>
-        private async void btnClearStock_Click_1(object sender, EventArgs e)
+        private async void btnClearStock_Click(object sender, EventArgs e)
         {
             try
             {
@@ -334,7 +334,7 @@ namespace RegisterVAExcelPad
             }
         }
 
-        private void button1_Click_2(object sender, EventArgs e)
+        private void btnExpandErrors_Click(object sender, EventArgs e)
         {
             ExpandErrors();
         }

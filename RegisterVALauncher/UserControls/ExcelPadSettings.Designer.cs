@@ -52,7 +52,7 @@ namespace RegisterVALauncher.UserControls
             cbImportSelectSheet = new System.Windows.Forms.CheckBox();
             tbDefaultImportPath = new System.Windows.Forms.TextBox();
             label4 = new System.Windows.Forms.Label();
-            button1btnDefaultImportArticles_ = new System.Windows.Forms.Button();
+            btnDefaultImportArticles = new System.Windows.Forms.Button();
             tabImportArticlesAddUpdate = new System.Windows.Forms.TabPage();
             gbImportQtys = new BELNOLIOCommonViews.Components.RadioGroupBox();
             groupBox6 = new System.Windows.Forms.GroupBox();
@@ -261,7 +261,7 @@ namespace RegisterVALauncher.UserControls
             tbContactsExportDefaultPathExport = new System.Windows.Forms.TextBox();
             tbContactsExportSheet = new System.Windows.Forms.TextBox();
             tabCustomerArticleImport = new System.Windows.Forms.TabPage();
-            tab47 = new System.Windows.Forms.TabControl();
+            tabControlImportCustomerArticles = new System.Windows.Forms.TabControl();
             tabPage9 = new System.Windows.Forms.TabPage();
             label71 = new System.Windows.Forms.Label();
             tbStandardFilePathImportCustomerArticle = new System.Windows.Forms.TextBox();
@@ -337,7 +337,7 @@ namespace RegisterVALauncher.UserControls
             groupBox5.SuspendLayout();
             tabExportContacts.SuspendLayout();
             tabCustomerArticleImport.SuspendLayout();
-            tab47.SuspendLayout();
+            tabControlImportCustomerArticles.SuspendLayout();
             tabPage9.SuspendLayout();
             tabPage10.SuspendLayout();
             groupBox7.SuspendLayout();
@@ -364,7 +364,7 @@ namespace RegisterVALauncher.UserControls
             comboRoutine.Name = "comboRoutine";
             comboRoutine.Size = new System.Drawing.Size(194, 21);
             comboRoutine.TabIndex = 4;
-            comboRoutine.SelectedIndexChanged += comboBox1_SelectedIndexChanged;
+            comboRoutine.SelectedIndexChanged += comboRoutine_SelectedIndexChanged;
             // 
             // label2
             // 
@@ -727,7 +727,7 @@ namespace RegisterVALauncher.UserControls
             tabImportArticlesGeneral.Controls.Add(cbImportSelectSheet);
             tabImportArticlesGeneral.Controls.Add(tbDefaultImportPath);
             tabImportArticlesGeneral.Controls.Add(label4);
-            tabImportArticlesGeneral.Controls.Add(button1btnDefaultImportArticles_);
+            tabImportArticlesGeneral.Controls.Add(btnDefaultImportArticles);
             tabImportArticlesGeneral.Location = new System.Drawing.Point(4, 22);
             tabImportArticlesGeneral.Name = "tabImportArticlesGeneral";
             tabImportArticlesGeneral.Padding = new System.Windows.Forms.Padding(3);
@@ -855,16 +855,16 @@ namespace RegisterVALauncher.UserControls
             label4.TabIndex = 5;
             label4.Text = "Standardsökväg import";
             // 
-            // button1btnDefaultImportArticles_
+            // btnDefaultImportArticles
             // 
-            button1btnDefaultImportArticles_.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            button1btnDefaultImportArticles_.Location = new System.Drawing.Point(845, 60);
-            button1btnDefaultImportArticles_.Name = "button1btnDefaultImportArticles_";
-            button1btnDefaultImportArticles_.Size = new System.Drawing.Size(75, 23);
-            button1btnDefaultImportArticles_.TabIndex = 6;
-            button1btnDefaultImportArticles_.Text = "Bläddra";
-            button1btnDefaultImportArticles_.UseVisualStyleBackColor = true;
-            button1btnDefaultImportArticles_.Click += btnDefaultImportArticles_Click;
+            btnDefaultImportArticles.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            btnDefaultImportArticles.Location = new System.Drawing.Point(845, 60);
+            btnDefaultImportArticles.Name = "btnDefaultImportArticles";
+            btnDefaultImportArticles.Size = new System.Drawing.Size(75, 23);
+            btnDefaultImportArticles.TabIndex = 6;
+            btnDefaultImportArticles.Text = "Bläddra";
+            btnDefaultImportArticles.UseVisualStyleBackColor = true;
+            btnDefaultImportArticles.Click += btnDefaultImportArticles_Click;
             // 
             // tabImportArticlesAddUpdate
             // 
@@ -2985,7 +2985,7 @@ namespace RegisterVALauncher.UserControls
             // 
             // tabCustomerArticleImport
             // 
-            tabCustomerArticleImport.Controls.Add(tab47);
+            tabCustomerArticleImport.Controls.Add(tabControlImportCustomerArticles);
             tabCustomerArticleImport.Location = new System.Drawing.Point(4, 22);
             tabCustomerArticleImport.Name = "tabCustomerArticleImport";
             tabCustomerArticleImport.Padding = new System.Windows.Forms.Padding(3);
@@ -2994,15 +2994,15 @@ namespace RegisterVALauncher.UserControls
             tabCustomerArticleImport.Text = "Kundartiklar - Import";
             tabCustomerArticleImport.UseVisualStyleBackColor = true;
             // 
-            // tab47
+            // tabControlImportCustomerArticles
             // 
-            tab47.Controls.Add(tabPage9);
-            tab47.Controls.Add(tabPage10);
-            tab47.Location = new System.Drawing.Point(3, 5);
-            tab47.Name = "tab47";
-            tab47.SelectedIndex = 0;
-            tab47.Size = new System.Drawing.Size(944, 666);
-            tab47.TabIndex = 1;
+            tabControlImportCustomerArticles.Controls.Add(tabPage9);
+            tabControlImportCustomerArticles.Controls.Add(tabPage10);
+            tabControlImportCustomerArticles.Location = new System.Drawing.Point(3, 5);
+            tabControlImportCustomerArticles.Name = "tabControlImportCustomerArticles";
+            tabControlImportCustomerArticles.SelectedIndex = 0;
+            tabControlImportCustomerArticles.Size = new System.Drawing.Size(944, 666);
+            tabControlImportCustomerArticles.TabIndex = 1;
             // 
             // tabPage9
             // 
@@ -3316,7 +3316,7 @@ namespace RegisterVALauncher.UserControls
             tabExportContacts.ResumeLayout(false);
             tabExportContacts.PerformLayout();
             tabCustomerArticleImport.ResumeLayout(false);
-            tab47.ResumeLayout(false);
+            tabControlImportCustomerArticles.ResumeLayout(false);
             tabPage9.ResumeLayout(false);
             tabPage9.PerformLayout();
             tabPage10.ResumeLayout(false);

@@ -50,7 +50,7 @@ namespace RegisterVALauncher.UserControls
         private System.Windows.Forms.CheckBox cbImportSelectSheet;
         private System.Windows.Forms.TextBox tbDefaultImportPath;
         private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.Button button1btnDefaultImportArticles_;
+        private System.Windows.Forms.Button btnDefaultImportArticles;
         private System.Windows.Forms.TabPage tabImportArticlesAddUpdate;
         private BELNOLIOCommonViews.Components.RadioGroupBox gbImportQtys;
         private System.Windows.Forms.GroupBox groupBox6;
@@ -259,7 +259,7 @@ namespace RegisterVALauncher.UserControls
         private System.Windows.Forms.TextBox tbContactsExportDefaultPathExport;
         private System.Windows.Forms.TextBox tbContactsExportSheet;
         private System.Windows.Forms.TabPage tabCustomerArticleImport;
-        private System.Windows.Forms.TabControl tab47;
+        private System.Windows.Forms.TabControl tabControlImportCustomerArticles;
         private System.Windows.Forms.TabPage tabPage9;
         private System.Windows.Forms.Label label71;
         private System.Windows.Forms.TextBox tbStandardFilePathImportCustomerArticle;

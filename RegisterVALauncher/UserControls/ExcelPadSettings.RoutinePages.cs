@@ -50,7 +50,7 @@ namespace RegisterVALauncher.UserControls
             }
         }
 
-        private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboRoutine_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (comboRoutine.SelectedItem != null)
             {

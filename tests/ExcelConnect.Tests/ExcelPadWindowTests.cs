@@ -255,7 +255,7 @@ namespace ExcelConnect.Tests
                     // The routines' tabs are behind the licence; their buttons' handlers are not.
                     Call(w, "btnExportCustomers_Click", null, EventArgs.Empty);
                     Until(() => Field<BindingList<CustomerExportHistory>>(w, "customerexporthistory").Count == 1 && Directory.GetFiles(ftp).Length == 1);
-                    Call(w, "ExporCustomerArticles_Click", null, EventArgs.Empty);
+                    Call(w, "btnExportCustomerArticles_Click", null, EventArgs.Empty);
                     Until(() => Field<BindingList<CustomerArticleExportHistory>>(w, "customerArticleExporthistory").Count == 1 && Directory.GetFiles(ftp).Length == 2);
                     Assert.Empty(dialogs.Messages);
                 }
