@@ -122,7 +122,7 @@ string sheet)
                     // model is discarded.
                     return pricelists.PriceLists.Select(
                                 w => new PriceListViewModel() { Code = w.Code, Text = w.Text })
-                                .ToList().ToList()
+                                .ToList()
                                 .Select(x => new PricelistSetting(x.Code))
                                 .ToArray();
                 }
@@ -454,8 +454,7 @@ string sheet)
         {
             try
             {
-                var ret = ExcelController.GetSheets2(path);
-                return ret;
+                return ExcelController.GetSheets2(path);
             }
             catch (System.IO.FileNotFoundException e)
             {
@@ -800,7 +799,7 @@ string sheet)
                     using (ManualDeliveryInMediator mediator = new ManualDeliveryInMediator())
                     {
                         // With no date given, today's date at midnight is used.
-                        mediator.SelectedDate = date == null ? DateTime.Now.Date : (DateTime)date;
+                        mediator.SelectedDate = date ?? DateTime.Now.Date;
 
                         if (!string.IsNullOrWhiteSpace(path))
                         {
@@ -856,7 +855,7 @@ string sheet)
                     {
                         // Unlike the delivery-in import, the fallback here is DateTime.Now with
                         // the time of day included.
-                        mediator.SelectedDate = date == null ? DateTime.Now : (DateTime)date;
+                        mediator.SelectedDate = date ?? DateTime.Now;
 
                         if (!string.IsNullOrWhiteSpace(path))
                         {
@@ -917,7 +916,7 @@ string sheet)
                     using (ClearStockMediator mediator = new ClearStockMediator())
                     {
                         // With no date given, the current time is used.
-                        mediator.SelectedDate = date == null ? DateTime.Now : (DateTime)date;
+                        mediator.SelectedDate = date ?? DateTime.Now;
 
                         if (!string.IsNullOrWhiteSpace(path))
                         {

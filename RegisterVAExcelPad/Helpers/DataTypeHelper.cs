@@ -115,8 +115,7 @@ namespace RegisterVAExcelPad.Helpers
             try
             {
                 // Out-of-range or non-numeric text, e.g. "3000000000" or "1.5", gives null.
-                var b = Convert.ToInt32(s);
-                return b;
+                return Convert.ToInt32(s);
             }
             catch (Exception)
             {
@@ -132,8 +131,7 @@ namespace RegisterVAExcelPad.Helpers
 
             try
             {
-                var b = Convert.ToInt64(s);
-                return b;
+                return Convert.ToInt64(s);
             }
             catch (Exception)
             {
@@ -151,8 +149,7 @@ namespace RegisterVAExcelPad.Helpers
             {
                 // Parses with the current culture, so "1,5" and "1.5" may read differently
                 // depending on the machine.
-                var b = Convert.ToDouble(s);
-                return b;
+                return Convert.ToDouble(s);
             }
             catch (Exception)
             {
@@ -168,8 +165,7 @@ namespace RegisterVAExcelPad.Helpers
 
             try
             {
-                var b = Convert.ToDateTime(s);
-                return b;
+                return Convert.ToDateTime(s);
             }
             catch (Exception)
             {

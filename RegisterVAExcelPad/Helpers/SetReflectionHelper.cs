@@ -172,7 +172,7 @@ namespace RegisterVAExcelPad.Helpers
                                 if (numDecimals > maxDec)
                                 {
                                     // avrunda!
-                                    d = Math.Round((double)v.Value, maxDec.Value);
+                                    d = Math.Round(v.Value, maxDec.Value);
 
                                     l.Add(new SaveToVismaResultsModelItem($"Antal decimaler från fil: {numDecimals}. Max antal tillåtna: {maxDec.Value}. " + $@"Avrundar för artikel: {src.ToString()}, egenskap " + propname,
                                             E.MessageType.WARNING,
@@ -217,7 +217,7 @@ namespace RegisterVAExcelPad.Helpers
                                 if (numDecimals > maxDec)
                                 {
                                     // avrunda!
-                                    d = Math.Round((double)v.Value, maxDec.Value);
+                                    d = Math.Round(v.Value, maxDec.Value);
                                     l.Add(new SaveToVismaResultsModelItem($"Antal decimaler från fil: {numDecimals}. Max antal tillåtna: {maxDec.Value}. " + $@"Avrundar för artikel: {src.ToString()}, egenskap " + propname,
                                             E.MessageType.WARNING,
                                             RegisterVACommon.E.ExcelPadRegistrys.ArticleFeatureValueOut_Base, src.ToString(),

@@ -132,7 +132,7 @@ namespace RegisterVAExcelPad.Mappings
             get
             {
                 // These keys are already upper case.
-                return this.codeToIdx.Keys.ToArray().ToArray();
+                return this.codeToIdx.Keys.ToArray();
             }
         }
 

@@ -117,7 +117,7 @@ namespace RegisterVAExcelPad.Models.Visma
                         // ignored for the head.
                         var headItem = grp.First();
                         //Huvud
-                        var headStatus = false | SetHeadFieldValues(headItem, vismainvoice, rflh, vismaResultItems, checkAmountForCredit, sum);
+                        var headStatus = SetHeadFieldValues(headItem, vismainvoice, rflh, vismaResultItems, checkAmountForCredit, sum);
                         //Rader
                         foreach (InvoiceModel im in grp)
                         {

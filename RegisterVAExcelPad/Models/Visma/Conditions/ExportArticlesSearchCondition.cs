@@ -45,23 +45,23 @@ namespace RegisterVAExcelPad.Models.Visma.Conditions
 
                 //let's catch interval keys, would be:
                 //Key1..Key2
-                var noIntervalskeys = singleKeys.Where(w => !w.Contains("..")).ToArray();
+                var noIntervalskeys = singleKeys.Where(w => !w.Contains(Defs.SEARCH_BETWEEN_SEPARATOR)).ToArray();
 
                 // A token counts as a range as soon as it holds "..", e.g. "100..200" gives the
                 // pair ("100","200").
-                var intervalkeys = singleKeys.Where(w => w.Contains("..")).ToArray();
+                var intervalkeys = singleKeys.Where(w => w.Contains(Defs.SEARCH_BETWEEN_SEPARATOR)).ToArray();
 
                 var intervalTupleList = new List<Tuple<string, string>>();
 
                 foreach(var iKey in intervalkeys)
                 {
                     //we are sure it contains the ..
-                    if (iKey.Contains(".."))
+                    if (iKey.Contains(Defs.SEARCH_BETWEEN_SEPARATOR))
                     {
                         // "A..B..C" splits into three parts and only A and B are kept; a lone
                         // "A.." gives ("A","") which matches only values between A and the empty
                         // string.
-                        var parts = iKey.Split(new string[] { ".." }, StringSplitOptions.None);
+                        var parts = iKey.Split(new string[] { Defs.SEARCH_BETWEEN_SEPARATOR }, StringSplitOptions.None);
 
                         //with 2 keys only, in the worst case ;)
                         intervalTupleList.Add(new Tuple<string, string>(parts[0], parts[1]));

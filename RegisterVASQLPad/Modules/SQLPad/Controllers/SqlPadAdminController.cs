@@ -432,7 +432,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Controllers
                                         inleverans.Quantity = antal;
                                         inleverans.PriceEach = importArt.PriceEach;
                                         inleverans.Cargo_each = importArt.CargoEach;
-                                        inleverans.Text = "återläsning av lager";
+                                        inleverans.Text = Constants.INFO_ADJUSTING_STOCK;
                                         // The fallback account is set only when the article has no
                                         // accounting code of its own.
                                         if (String.IsNullOrEmpty(artReg.Accounting_code))
@@ -467,7 +467,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Controllers
                                             // The delivery out takes a positive quantity, so -3
                                             // becomes 3.
                                             utdel.Quantity = Math.Abs(antal);
-                                            utdel.Text = "återläsning av lager";
+                                            utdel.Text = Constants.INFO_ADJUSTING_STOCK;
                                             if (String.IsNullOrEmpty(artReg.Accounting_code))
                                             {
                                                 LogController.Instance.NewMessage(string.Format("Artikel \"{0}\" saknar artikelkontering.", artReg.ArticleNumber));

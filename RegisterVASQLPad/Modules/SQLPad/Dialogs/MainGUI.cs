@@ -693,7 +693,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
                                                     // a cell they can find in Excel rather than a table
                                                     // index.
                                                     int colindex = importfile.Columns.IndexOf(col.ColumnName);
-                                                    string cellref = Convert.ToString(row["_Cellreference_"]);
+                                                    string cellref = Convert.ToString(row[ExcelController.CellReferenceColumnName]);
                                                     int rowindex = ExcelController.RowFromCellName(cellref);
                                                     cellref = ExcelController.CellNameFromColRow(ExcelController.ColAsInt(cellref) + colindex, rowindex);
                                                     string msg = string.Format("Fel när data i cellen {0} ({1}) behandlades: {2}", cellref, col.ColumnName, e.Message);
@@ -740,7 +740,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
                                         catch (Exception e)
                                         {
                                             int colindex = importfile.Columns.IndexOf(col.ColumnName);
-                                            string cellref = Convert.ToString(row["_Cellreference_"]);
+                                            string cellref = Convert.ToString(row[ExcelController.CellReferenceColumnName]);
                                             int rowindex = ExcelController.RowFromCellName(cellref);
                                             cellref = ExcelController.CellNameFromColRow(ExcelController.ColAsInt(cellref) + colindex, rowindex);
                                             string msg = string.Format("Fel när data i cellen {0} ({1}) behandlades: {2}", cellref, col.ColumnName, e.Message);
