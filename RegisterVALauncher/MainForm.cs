@@ -194,7 +194,7 @@ namespace RegisterVALauncher
             started = true;
 
             var args = Environment.GetCommandLineArgs().Skip(1).ToArray();
-            // ExcelPad: the Visma settings (price decimals, house-work deduction, web shop) that its jobs read.
+            // ExcelPad: the Visma settings (price decimals, house-work deduction, web shop) that its routines read.
             RegisterVAExcelPad.Controllers.ApplicationController.Init();
 
             foreach (IModuleInfo module in ApplicationController.Instance.AvailibleModules)

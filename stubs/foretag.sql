@@ -68,7 +68,7 @@ CREATE TABLE prm2 (
 
 -- code: every column of the big article select (ArticlesModel.LoadBySQLAndCondition), the WHERE
 -- fragments (artgrp, artnr, sortbegr, levnr1, bestpkt) and " select artnr, lagervara, ilager,
--- enhkod from art " (stock jobs). pris, prisl and levtid are this schema's additions.
+-- enhkod from art " (stock routines). pris, prisl and levtid are this schema's additions.
 CREATE TABLE art (
     artnr       TEXT COLLATE NOCASE PRIMARY KEY, -- Number / ArticleNumber
     benaemn     TEXT COLLATE NOCASE,           -- Name

@@ -6,7 +6,7 @@
 //
 // This file: the public surface (sort-order enums, error codes, session and record-buffer calls).
 // Internals.cs holds the record buffer, value conversion and the sort-order map;
-// Logic.cs holds the bits of Visma's own logic the jobs need (document numbers, stock, prices).
+// Logic.cs holds the bits of Visma's own logic the routines need (document numbers, stock, prices).
 
 using System;
 using System.Collections.Generic;

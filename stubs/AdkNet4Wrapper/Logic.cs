@@ -1,7 +1,7 @@
 // Stand-in for Visma's ADK .NET wrapper (AdkNet4Wrapper.dll): records are rows of the SQLite
 // company database <companyPath>/foretag.db, shared with the OleDb stand-in.
 //
-// This file: the small parts of Visma Administration's own logic that the jobs rely on when they
+// This file: the small parts of Visma Administration's own logic that the routines rely on when they
 // write through the ADK — document and row numbers, invoice and order row amounts and their
 // head's total, stock moved by manual deliveries — and two
 // look-ups: a customer's price for an article and an article's VAT rate.

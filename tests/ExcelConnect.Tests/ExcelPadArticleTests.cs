@@ -11,7 +11,7 @@ using Xunit;
 
 namespace ExcelConnect.Tests
 {
-    /// <summary>ExcelPad's article import (E2) and export (E1), through its ApplicationController.</summary>
+    /// <summary>ExcelPad's article import and export, through its ApplicationController.</summary>
     public class ExcelPadArticleTests
     {
         static string Workbook(params object[][] rows) => TestFolders.Workbook(("Artiklar", rows));

@@ -11,9 +11,8 @@ using Xunit;
 namespace ExcelConnect.Tests
 {
     /// <summary>
-    /// ExcelPad's document and stock jobs through its ApplicationController: manual deliveries in
-    /// and out (E7, E8), clear stock (E9), invoices and orders (E12), agreements (E13) and
-    /// vouchers (E14).
+    /// ExcelPad's document and stock routines through its ApplicationController: manual deliveries
+    /// in and out, clear stock, invoices and orders, agreements and vouchers.
     /// </summary>
     public class ExcelPadDocumentTests
     {

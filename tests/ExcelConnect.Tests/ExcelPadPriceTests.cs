@@ -12,7 +12,7 @@ using static ExcelConnect.Tests.TestFolders;
 
 namespace ExcelConnect.Tests
 {
-    /// <summary>ExcelPad's prices (E3–E6, E10, E11), through its ApplicationController.</summary>
+    /// <summary>ExcelPad's price imports and exports, through its ApplicationController.</summary>
     public class ExcelPadPriceTests
     {
         /// <summary>The data rows of a file read by Sheet, as the cells under the headers joined by ";".</summary>

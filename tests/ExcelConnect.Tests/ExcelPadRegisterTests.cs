@@ -11,8 +11,8 @@ using Xunit;
 namespace ExcelConnect.Tests
 {
     /// <summary>
-    /// ExcelPad's customer (E15, E16), supplier (E17, E18), contact (E19, E20) and customer-article
-    /// (E21, E22) exports and imports, through its ApplicationController.
+    /// ExcelPad's customer, supplier, contact and customer-article exports and imports, through its
+    /// ApplicationController.
     /// </summary>
     public class ExcelPadRegisterTests
     {

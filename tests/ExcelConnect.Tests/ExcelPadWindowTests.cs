@@ -211,7 +211,7 @@ namespace ExcelConnect.Tests
                 Assert.Equal("tabPageResultsTree", tabs.SelectedTab.Name);
                 Assert.Same(imported[0].ResultModel, tree.Tag);
 
-                // E26: the row's results button shows its result again; the menu opens the file and its folder and imports the file again.
+                // The row's results button shows its result again; the menu opens the file and its folder and imports the file again.
                 tabs.SelectedIndex = 0;
                 tree.Nodes.Clear();
                 var grid = Field<DataGridView>(w, "dgImportHistory");
