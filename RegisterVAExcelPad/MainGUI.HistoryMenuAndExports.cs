@@ -506,11 +506,11 @@ namespace RegisterVAExcelPad
         {
             if (Globals.Instance.Settings.CustomersExportFTP)
             {
-                await ExportFTP();
+                await ExportCustomersFTP();
             }
             else
             {
-                await ExportFolder();
+                await ExportCustomersToFolder();
             }
         }
 
@@ -538,7 +538,7 @@ namespace RegisterVAExcelPad
             }
         }
 
-        private async Task ExportFTP()
+        private async Task ExportCustomersFTP()
         {
             try
             {
@@ -626,7 +626,7 @@ namespace RegisterVAExcelPad
             }
         }
 
-        private async Task ExportFolder()
+        private async Task ExportCustomersToFolder()
         {
             try
             {

@@ -331,7 +331,7 @@ namespace RegisterVAExcelPad.Mediators
             }
         }
 
-        private CustomerArticleModel CreateCustomerArticlesModel(ECustomerArticlesModel contactsModel, Models.Excel.ExcelItems.ExcelDataItem row)
+        private CustomerArticleModel CreateCustomerArticlesModel(ECustomerArticlesModel customerArticlesModel, Models.Excel.ExcelItems.ExcelDataItem row)
         {
             var item = new CustomerArticleModel();
             item.ExcelRowNo = row.RowNr;
@@ -422,7 +422,7 @@ namespace RegisterVAExcelPad.Mediators
                 // The item is added only if every property was set without throwing. If a
                 // conversion fails, the error is logged, the row is left out of the import, and
                 // the partly filled item is still returned.
-                contactsModel.CustomerArticles.Add(item);
+                customerArticlesModel.CustomerArticles.Add(item);
             }
             catch (Exception ex)
             {
@@ -479,12 +479,12 @@ namespace RegisterVAExcelPad.Mediators
             return items.ToArray();
         }
 
-        private IEnumerable<SaveToVismaResultsModelItem> Validate(ECustomerArticlesModel contactsmodel)
+        private IEnumerable<SaveToVismaResultsModelItem> Validate(ECustomerArticlesModel customerArticlesModel)
         {
             var validationitems = new List<SaveToVismaResultsModelItem>();
             try
             {
-                ValidateData(contactsmodel, validationitems);
+                ValidateData(customerArticlesModel, validationitems);
 
             }
             catch (Exception ex)
@@ -496,14 +496,14 @@ namespace RegisterVAExcelPad.Mediators
             return validationitems;
         }
 
-        private void ValidateData(ECustomerArticlesModel contactsmodel, List<SaveToVismaResultsModelItem> res)
+        private void ValidateData(ECustomerArticlesModel customerArticlesModel, List<SaveToVismaResultsModelItem> res)
         {
             // The attribute map and property list come from the first item and are reused for
             // every item. The caller only gets here after checking that the list is not empty, so
             // First() does not throw.
-            var dict = ExcelPadAttributeHelper.VismaAttributesDict(contactsmodel.CustomerArticles.First().GetType());
-            var props = contactsmodel.CustomerArticles.First().GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
-            foreach (var item in contactsmodel.CustomerArticles)
+            var dict = ExcelPadAttributeHelper.VismaAttributesDict(customerArticlesModel.CustomerArticles.First().GetType());
+            var props = customerArticlesModel.CustomerArticles.First().GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
+            foreach (var item in customerArticlesModel.CustomerArticles)
             {
                 // Each property is paired with the length of its text form, and null counts as 0.
                 // Example: a double 12.5 gives "12.5", length 4, under the current culture.

@@ -32,9 +32,9 @@ namespace RegisterVALauncher.UserControls
             }
             // The rule lists start as empty arrays. If building them throws in the first block,
             // the later blocks bind empty combos instead of failing on null.
-            KeyValuePair<int, string>[] source = new KeyValuePair<int, string>[0];
-            KeyValuePair<int, string>[] source2 = new KeyValuePair<int, string>[0];
-            KeyValuePair<int, string>[] source3 = new KeyValuePair<int, string>[0];
+            KeyValuePair<int, string>[] notExistsRules = new KeyValuePair<int, string>[0];
+            KeyValuePair<int, string>[] existsRules = new KeyValuePair<int, string>[0];
+            KeyValuePair<int, string>[] mappingModes = new KeyValuePair<int, string>[0];
             // The DataError handler is attached before DataSource is assigned, so errors raised
             // during the first bind are routed to it and not thrown out of Load.
             this.bindingSource.DataError += new BindingManagerDataErrorEventHandler(this.BindingSource_DataError);
@@ -45,9 +45,9 @@ namespace RegisterVALauncher.UserControls
                 // Every binding below targets this one settings object. With OnPropertyChanged,
                 // each edit is written to the settings immediately, not on leaving the control.
                 this.bindingSource.DataSource = (object)Globals.Instance.Settings;
-                source3 = EnumHelper.ToKeyValuePair(typeof(ExcelPadMappingsmode));
-                source = EnumHelper.ToKeyValuePair(typeof(ExcelPadIfNotExistsRules));
-                source2 = EnumHelper.ToKeyValuePair(typeof(ExcelPadIfExistsRules));
+                mappingModes = EnumHelper.ToKeyValuePair(typeof(ExcelPadMappingsmode));
+                notExistsRules = EnumHelper.ToKeyValuePair(typeof(ExcelPadIfNotExistsRules));
+                existsRules = EnumHelper.ToKeyValuePair(typeof(ExcelPadIfExistsRules));
                 var belnolioLicence = Globals.GetExcelImExportLicense();
                 var collection = new List<int>();
                 // The numbers added to collection are positions in comboRoutine.Items as laid out
@@ -144,7 +144,7 @@ namespace RegisterVALauncher.UserControls
                 // because each of those can raise SelectedIndexChanged with a half-configured
                 // combo.
                 this.comboExportArticlesMappingsmode.SelectedIndexChanged -= new System.EventHandler(this.comboExportArticlesMappingsmode_SelectedIndexChanged);
-                this.comboExportArticlesMappingsmode.DataSource = source3.ToArray();
+                this.comboExportArticlesMappingsmode.DataSource = mappingModes.ToArray();
                 this.comboExportArticlesMappingsmode.ValueMember = "Key";
                 this.comboExportArticlesMappingsmode.DisplayMember = "Value";
                 // The handler is reattached before SelectedValue is assigned. The saved mapping
@@ -165,96 +165,96 @@ namespace RegisterVALauncher.UserControls
                 // Each combo gets its own ToArray copy. Controls bound to the same list instance
                 // share one CurrencyManager in a BindingContext, so choosing in one combo would
                 // move the selection in all the others.
-                this.cbRulesArtGroupsExists.DataSource = source2.ToArray();
+                this.cbRulesArtGroupsExists.DataSource = existsRules.ToArray();
                 this.cbRulesArtGroupsExists.ValueMember = "Key";
                 this.cbRulesArtGroupsExists.DisplayMember = "Value";
                 // -1 is the null value. A null from the settings is shown as -1, which matches no
                 // rule key, so no rule appears selected.
                 this.cbRulesArtGroupsExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsArticleGroup", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesArtGroupsExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesArticlesExists.DataSource = source2.ToArray();
+                this.cbRulesArticlesExists.DataSource = existsRules.ToArray();
                 this.cbRulesArticlesExists.ValueMember = "Key";
                 this.cbRulesArticlesExists.DisplayMember = "Value";
                 this.cbRulesArticlesExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsArticle", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesArticlesExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesCountryExists.DataSource = source2.ToArray();
+                this.cbRulesCountryExists.DataSource = existsRules.ToArray();
                 this.cbRulesCountryExists.ValueMember = "Key";
                 this.cbRulesCountryExists.DisplayMember = "Value";
                 this.cbRulesCountryExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsCountry", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesCountryExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesKontExists.DataSource = source2.ToArray();
+                this.cbRulesKontExists.DataSource = existsRules.ToArray();
                 this.cbRulesKontExists.ValueMember = "Key";
                 this.cbRulesKontExists.DisplayMember = "Value";
                 this.cbRulesKontExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsAccount", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesKontExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesPricelistsExists.DataSource = source2.ToArray();
+                this.cbRulesPricelistsExists.DataSource = existsRules.ToArray();
                 this.cbRulesPricelistsExists.ValueMember = "Key";
                 this.cbRulesPricelistsExists.DisplayMember = "Value";
                 this.cbRulesPricelistsExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsPricelist", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesPricelistsExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesUnitsExists.DataSource = source2.ToArray();
+                this.cbRulesUnitsExists.DataSource = existsRules.ToArray();
                 this.cbRulesUnitsExists.ValueMember = "Key";
                 this.cbRulesUnitsExists.DisplayMember = "Value";
                 this.cbRulesUnitsExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsUnit", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesUnitsExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
                 // Suppliers only offer the if-exists rules with keys 2 and 3. Keys are not
                 // renumbered, so the saved setting keeps the same enum value as the full list.
-                this.cbRulesSuppliersExists.DataSource = source2.ToArray().Where((KeyValuePair<int, string> x) => x.Key == 2 || x.Key == 3).ToArray();
+                this.cbRulesSuppliersExists.DataSource = existsRules.ToArray().Where((KeyValuePair<int, string> x) => x.Key == 2 || x.Key == 3).ToArray();
                 this.cbRulesSuppliersExists.ValueMember = "Key";
                 this.cbRulesSuppliersExists.DisplayMember = "Value";
                 this.cbRulesSuppliersExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsSupplier", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesSuppliersExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesPurchasePricesExists.DataSource = source2.ToArray();
+                this.cbRulesPurchasePricesExists.DataSource = existsRules.ToArray();
                 this.cbRulesPurchasePricesExists.ValueMember = "Key";
                 this.cbRulesPurchasePricesExists.DisplayMember = "Value";
                 this.cbRulesPurchasePricesExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsPurchasePrice", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesPurchasePricesExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesArticleNamesExists.DataSource = source2.ToArray();
+                this.cbRulesArticleNamesExists.DataSource = existsRules.ToArray();
                 this.cbRulesArticleNamesExists.ValueMember = "Key";
                 this.cbRulesArticleNamesExists.DisplayMember = "Value";
                 this.cbRulesArticleNamesExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsArticleNames", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesArticleNamesExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesArtGroupsNotExists.DataSource = source.ToArray();
+                this.cbRulesArtGroupsNotExists.DataSource = notExistsRules.ToArray();
                 this.cbRulesArtGroupsNotExists.ValueMember = "Key";
                 this.cbRulesArtGroupsNotExists.DisplayMember = "Value";
                 this.cbRulesArtGroupsNotExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsArticleGroup", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesArtGroupsNotExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesArticlesNotExists.DataSource = source.ToArray();
+                this.cbRulesArticlesNotExists.DataSource = notExistsRules.ToArray();
                 this.cbRulesArticlesNotExists.ValueMember = "Key";
                 this.cbRulesArticlesNotExists.DisplayMember = "Value";
                 this.cbRulesArticlesNotExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsArticle", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesArticlesNotExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesCountryNotExists.DataSource = source.ToArray();
+                this.cbRulesCountryNotExists.DataSource = notExistsRules.ToArray();
                 this.cbRulesCountryNotExists.ValueMember = "Key";
                 this.cbRulesCountryNotExists.DisplayMember = "Value";
                 this.cbRulesCountryNotExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsCountry", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesCountryNotExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesKontNotExists.DataSource = source.ToArray();
+                this.cbRulesKontNotExists.DataSource = notExistsRules.ToArray();
                 this.cbRulesKontNotExists.ValueMember = "Key";
                 this.cbRulesKontNotExists.DisplayMember = "Value";
                 this.cbRulesKontNotExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsAccount", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesKontNotExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesPricelistsNotExists.DataSource = source.ToArray();
+                this.cbRulesPricelistsNotExists.DataSource = notExistsRules.ToArray();
                 this.cbRulesPricelistsNotExists.ValueMember = "Key";
                 this.cbRulesPricelistsNotExists.DisplayMember = "Value";
                 this.cbRulesPricelistsNotExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsPricelist", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesPricelistsNotExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesUnitsNotExists.DataSource = source.ToArray();
+                this.cbRulesUnitsNotExists.DataSource = notExistsRules.ToArray();
                 this.cbRulesUnitsNotExists.ValueMember = "Key";
                 this.cbRulesUnitsNotExists.DisplayMember = "Value";
                 this.cbRulesUnitsNotExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsUnit", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesUnitsNotExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesSuppliersNotExists.DataSource = source.ToArray().Where((KeyValuePair<int, string> x) => x.Key == 2 || x.Key == 3).ToArray();
+                this.cbRulesSuppliersNotExists.DataSource = notExistsRules.ToArray().Where((KeyValuePair<int, string> x) => x.Key == 2 || x.Key == 3).ToArray();
                 this.cbRulesSuppliersNotExists.ValueMember = "Key";
                 this.cbRulesSuppliersNotExists.DisplayMember = "Value";
                 this.cbRulesSuppliersNotExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsSupplier", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesSuppliersNotExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesPurchasePricesNotExists.DataSource = source.ToArray();
+                this.cbRulesPurchasePricesNotExists.DataSource = notExistsRules.ToArray();
                 this.cbRulesPurchasePricesNotExists.ValueMember = "Key";
                 this.cbRulesPurchasePricesNotExists.DisplayMember = "Value";
                 this.cbRulesPurchasePricesNotExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsPurchasePrice", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbRulesPurchasePricesNotExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbRulesArticleNamesNotExists.DataSource = source.ToArray();
+                this.cbRulesArticleNamesNotExists.DataSource = notExistsRules.ToArray();
                 this.cbRulesArticleNamesNotExists.ValueMember = "Key";
                 this.cbRulesArticleNamesNotExists.DisplayMember = "Value";
                 this.cbRulesArticleNamesNotExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsArticleNames", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
@@ -309,7 +309,7 @@ namespace RegisterVALauncher.UserControls
                 this.tbPricelistsExportSheet.DataBindings.Add(new Binding("Text", this.bindingSource.DataSource, "PricelistsExportSheet", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
                 this.cbPricelistsExportInactiveArticles.DataBindings.Add(new Binding("Checked", this.bindingSource.DataSource, "PricelistExportInactive", formattingEnabled: false, DataSourceUpdateMode.OnPropertyChanged, (object)false));
                 this.comboExportPricelistsMappingsmode.SelectedIndexChanged -= new System.EventHandler(this.comboExportPricelistsMappingsmode_SelectedIndexChanged);
-                this.comboExportPricelistsMappingsmode.DataSource = source3.ToArray();
+                this.comboExportPricelistsMappingsmode.DataSource = mappingModes.ToArray();
                 this.comboExportPricelistsMappingsmode.ValueMember = "Key";
                 this.comboExportPricelistsMappingsmode.DisplayMember = "Value";
                 this.comboExportPricelistsMappingsmode.SelectedIndexChanged += new System.EventHandler(this.comboExportPricelistsMappingsmode_SelectedIndexChanged);
@@ -373,12 +373,12 @@ namespace RegisterVALauncher.UserControls
                 // DiscountSelectSheetOnImport is set.
                 this.tbImportDefSheet.DataBindings.Add(new Binding("ReadOnly", this.bindingSource.DataSource, "DiscountSelectSheetOnImport", formattingEnabled: false, DataSourceUpdateMode.OnPropertyChanged, (object)false));
                 this.cbImportDSelectSheetOnImport.DataBindings.Add(new Binding("Checked", this.bindingSource.DataSource, "DiscountSelectSheetOnImport", formattingEnabled: false, DataSourceUpdateMode.OnPropertyChanged, (object)false));
-                this.cbDiscountExists.DataSource = source2.ToArray();
+                this.cbDiscountExists.DataSource = existsRules.ToArray();
                 this.cbDiscountExists.ValueMember = "Key";
                 this.cbDiscountExists.DisplayMember = "Value";
                 this.cbDiscountExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsDiscount", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbDiscountExists.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbNotDiscountExists.DataSource = source.ToArray();
+                this.cbNotDiscountExists.DataSource = notExistsRules.ToArray();
                 this.cbNotDiscountExists.ValueMember = "Key";
                 this.cbNotDiscountExists.DisplayMember = "Value";
                 this.cbNotDiscountExists.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsDiscount", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
@@ -426,12 +426,12 @@ namespace RegisterVALauncher.UserControls
                 this.tbStandardFilePathImportCustomer.DataBindings.Add(new Binding("Text", this.bindingSource.DataSource, "CustomersDefaultPathImport", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
                 this.ckbChooseSheetImportCustomer.DataBindings.Add(new Binding("Checked", this.bindingSource.DataSource, "ImportCustomersSelectSheet", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
                 this.tbStandardSheetImportCustomer.DataBindings.Add(new Binding("Text", this.bindingSource.DataSource, "CustomerImportDataSheet", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
-                this.cbIfCustomerExist.DataSource = source2.ToArray();
+                this.cbIfCustomerExist.DataSource = existsRules.ToArray();
                 this.cbIfCustomerExist.ValueMember = "Key";
                 this.cbIfCustomerExist.DisplayMember = "Value";
                 this.cbIfCustomerExist.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsCustomer", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbIfCustomerExist.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbIfCustomerDoesntExist.DataSource = source.ToArray();
+                this.cbIfCustomerDoesntExist.DataSource = notExistsRules.ToArray();
                 this.cbIfCustomerDoesntExist.ValueMember = "Key";
                 this.cbIfCustomerDoesntExist.DisplayMember = "Value";
                 this.cbIfCustomerDoesntExist.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsCustomer", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
@@ -451,7 +451,7 @@ namespace RegisterVALauncher.UserControls
                 this.tbStandardFilePathImportSupplier.DataBindings.Add(new Binding("Text", this.bindingSource.DataSource, "SuppliersDefaultPathImport", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
                 this.ckbChooseSheetImportSupplier.DataBindings.Add(new Binding("Checked", this.bindingSource.DataSource, "ImportSuppliersSelectSheet", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
                 this.tbStandardSheetImportSupplier.DataBindings.Add(new Binding("Text", this.bindingSource.DataSource, "SupplierImportDataSheet", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
-                this.cbIfSupplierExist.DataSource = source2.ToArray();
+                this.cbIfSupplierExist.DataSource = existsRules.ToArray();
                 this.cbIfSupplierExist.ValueMember = "Key";
                 this.cbIfSupplierExist.DisplayMember = "Value";
                 // This combo writes the same RulesExistsSupplier setting as
@@ -459,7 +459,7 @@ namespace RegisterVALauncher.UserControls
                 // is not 2 or 3 has no matching item in the other combo.
                 this.cbIfSupplierExist.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsSupplier", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbIfSupplierExist.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbIfSupplierDoesntExist.DataSource = source.ToArray();
+                this.cbIfSupplierDoesntExist.DataSource = notExistsRules.ToArray();
                 this.cbIfSupplierDoesntExist.ValueMember = "Key";
                 this.cbIfSupplierDoesntExist.DisplayMember = "Value";
                 // RulesNotExistsSupplier is shared with cbRulesSuppliersNotExists in the same way,
@@ -481,12 +481,12 @@ namespace RegisterVALauncher.UserControls
                 this.tbStandardFilePathImportContact.DataBindings.Add(new Binding("Text", this.bindingSource.DataSource, "ContactsDefaultPathImport", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
                 this.ckbChooseSheetImportContact.DataBindings.Add(new Binding("Checked", this.bindingSource.DataSource, "ImportContactsSelectSheet", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
                 this.tbStandardSheetImportContact.DataBindings.Add(new Binding("Text", this.bindingSource.DataSource, "ContactImportDataSheet", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
-                this.cbIfContactExist.DataSource = source2.ToArray();
+                this.cbIfContactExist.DataSource = existsRules.ToArray();
                 this.cbIfContactExist.ValueMember = "Key";
                 this.cbIfContactExist.DisplayMember = "Value";
                 this.cbIfContactExist.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsContact", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbIfContactExist.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbIfContactDoesntExist.DataSource = source.ToArray();
+                this.cbIfContactDoesntExist.DataSource = notExistsRules.ToArray();
                 this.cbIfContactDoesntExist.ValueMember = "Key";
                 this.cbIfContactDoesntExist.DisplayMember = "Value";
                 this.cbIfContactDoesntExist.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsContact", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
@@ -551,12 +551,12 @@ namespace RegisterVALauncher.UserControls
                 this.tbStandardSheetImportCustomerArticle.DataBindings.Add(new Binding("Text", this.bindingSource.DataSource, "CustomerArticleImportDataSheet", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, string.Empty));
                 // Customer article rules use the full exists and not-exists lists, like customers
                 // and contacts.
-                this.cbIfCustomerArticleExist.DataSource = source2.ToArray();
+                this.cbIfCustomerArticleExist.DataSource = existsRules.ToArray();
                 this.cbIfCustomerArticleExist.ValueMember = "Key";
                 this.cbIfCustomerArticleExist.DisplayMember = "Value";
                 this.cbIfCustomerArticleExist.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesExistsCustomerArticle", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
                 this.cbIfCustomerArticleExist.DataBindings[0].BindingComplete += ExcelPadSettings_BindingComplete;
-                this.cbIfCustomerArticleDoesntExist.DataSource = source.ToArray();
+                this.cbIfCustomerArticleDoesntExist.DataSource = notExistsRules.ToArray();
                 this.cbIfCustomerArticleDoesntExist.ValueMember = "Key";
                 this.cbIfCustomerArticleDoesntExist.DisplayMember = "Value";
                 this.cbIfCustomerArticleDoesntExist.DataBindings.Add(new Binding("SelectedValue", this.bindingSource.DataSource, "RulesNotExistsCustomerArticle", formattingEnabled: true, DataSourceUpdateMode.OnPropertyChanged, (object)(-1)));
