@@ -51,6 +51,12 @@ namespace ExcelConnect.Tests
             Assert.Equal("Skapade: 2, Uppdaterade: 1,Hoppade: 0, Avbrutna: 0", new CustomerImportHistory(result, "").ResultsDisplay);
             Assert.Equal("'K1''Nya AB''Malmö'''|'K2''Orörda AB''Umeå'''|'K3''Tredje AB''Kiruna''info@tredje.se'|'K4''Fjärde AB'''''", company.Rows("kund", Customer));
 
+            // A customer with a discount agreement keeps its invoice discount.
+            company.Sql("insert into rabavt (kod) values ('R1'); update kund set rabavt = 'R1', fktrabatt = 2 where kundnr = 'K2'");
+            await ApplicationController.ImportCustomers(Workbook(
+                new object[] { "Kundnummer", "Fakturarabatt" }, new object[] { "K2", 5 }, new object[] { "K3", 5 }), null);
+            Assert.Equal("K2 2.0|K3 5.0", company.Rows("kund where kundnr in ('K2', 'K3')", "kundnr || ' ' || fktrabatt"));
+
             // A missing customer with the rule set to cancel stops the whole sheet, and so does a
             // sheet without customer numbers.
             var before = company.Rows("kund", Customer);
