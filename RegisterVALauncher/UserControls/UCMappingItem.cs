@@ -47,12 +47,13 @@ namespace RegisterVALauncher.UserControls
             // list.
             try
             {
-                // Sätt nya val på tabellfälten beroende på valet i första comboboxen
-                val2.DataSource = ((sender as ComboBox).SelectedItem as MappingsTreeNode).Children.ToArray();
                 // val2 is refilled on every level-one change, so its handler is detached first to
-                // keep a single subscription.
+                // keep a single subscription. It is attached before the fill, whose selection
+                // change fills the levels below.
                 val2.SelectedIndexChanged -= CBVal2_Changed;
                 val2.SelectedIndexChanged += this.CBVal2_Changed;
+                // Sätt nya val på tabellfälten beroende på valet i första comboboxen
+                val2.DataSource = ((sender as ComboBox).SelectedItem as MappingsTreeNode).Children.ToArray();
             }
             catch { }
         }
@@ -74,11 +75,11 @@ namespace RegisterVALauncher.UserControls
                 // bind on Key.
                 val3.DisplayMember = "Value";
                 val3.ValueMember = "Key";
-                val3.DataSource = nodes;
-                val3.Enabled = true;
                 // Sätt nya val på tabellfälten beroende på valet i andra comboboxen
                 val3.SelectedIndexChanged -= CBVal3_Changed;
                 val3.SelectedIndexChanged += this.CBVal3_Changed;
+                val3.DataSource = nodes;
+                val3.Enabled = true;
 
 
             }

@@ -505,6 +505,19 @@ public abstract class CopyPlugin : IPlugin, ITransformer
                 Assert.Equal(new int?[] { 2, 1 }, Globals.Instance.ExportArticlesMappings.Select(m => m.ExcelColumn));
                 Assert.Equal(new[] { 1, 2 }, Globals.Instance.PricelistSettings.Select(p => p.Idx));
             }
+
+            // A row on the first article field, which has no levels below it, closes level three.
+            using (var ac = new RegisterVACommon.Controllers.ECAdminController())
+            using (var form = new Form())
+            {
+                ac.ConnectToAdk();
+                var article = RegisterVAExcelPad.Helpers.TreeMappingsHelper.ExportArticlesInstance.Tree.Root.Children.First();
+                var row = new RegisterVALauncher.UserControls.UCMappingItem { DataSource = new MappingSettingItem { M1 = article.Key, M2 = article.Children.First().Key } };
+                form.Controls.Add(row);
+                form.Show();
+                Application.DoEvents();
+                Assert.False(Field<ComboBox>(row, "val3").Enabled);
+            }
             Globals.Instance.ExportArticlesMappings.Clear();
             Globals.Instance.PricelistSettings.Clear();
         }
