@@ -148,7 +148,7 @@ namespace RegisterVAExcelPad.Mediators
                 {
                     string artNr = item.GetValueAsString(E.ExcelFields.MANINOUT_ARTICLE_NUMBER);
                     ArticleLM ma = null;
-                    if (cache.TryGetValue(artNr, out ma) == false)
+                    if (cache.TryGetValue(artNr ?? string.Empty, out ma) == false)
                     {
                         r.Items.Add(new SaveToVismaResultsModelItem("Artikel " + artNr + " finns inte i Administration", E.MessageType.WARNING, E.ExcelPadRegistrys.EXCEL_PAD_ARTICLES, E.ExcelPadAddUpdateAction.Update, artNr));
                         continue;

@@ -180,6 +180,7 @@ namespace ExcelConnect.Tests
             result = await ApplicationController.ImportManualDeliveryOut(Workbook("Utleverans",
                 new object[] { "Artikelnummer", "Antal", "Projekt" },
                 new object[] { "A1", 6, "P1" },
+                new object[] { null, 1, null },
                 new object[] { "B2", 1, "SAKNAS" }), day);
             Assert.Equal(2, Stock(company, "A1"));
             Assert.Equal(2.3, Stock(company, "B2"), 6);
