@@ -337,9 +337,10 @@ namespace RegisterVACommon.Controllers
                 if (c?.Value != null)
                 {
                     decimal d;
-                    // Parsed from the displayed Text in the current culture, so sheet formatting
-                    // affects the result: a cell holding 1.2345 but shown as 1.23 yields 1.23.
-                    if (decimal.TryParse(c.Text, out d))
+                    // Parsed from the stored value in the current culture, so the sheet's number
+                    // format does not change the result: a cell holding 1.2345 shown as 1.23 yields
+                    // 1.2345.
+                    if (decimal.TryParse(c.Value.ToString(), out d))
                     {
                         returndata = d;
                     }
@@ -377,9 +378,9 @@ namespace RegisterVACommon.Controllers
                 if (v != null)
                 {
                     int d;
-                    // Also parsed from the displayed Text. Empty or non-integer text gives null
-                    // instead of throwing.
-                    if (Int32.TryParse(v.Text, out d))
+                    // Also parsed from the stored value. An empty cell or a non-integer value
+                    // gives null instead of throwing.
+                    if (Int32.TryParse(v.Value?.ToString(), out d))
                     {
                         returndata = d;
                     }
@@ -410,7 +411,7 @@ namespace RegisterVACommon.Controllers
                     int endCol = worksheet.Dimension.End.Column;
                     // Headers are matched case- and space-insensitively, and only the first match
                     // in row 1 is renamed.
-                    ExcelRangeBase cell = worksheet.Cells[1, startCol, 1, endCol].FirstOrDefault(x => x.Value.ToString().Trim().ToUpper() == kv.Key.Trim().ToUpper());
+                    ExcelRangeBase cell = worksheet.Cells[1, startCol, 1, endCol].FirstOrDefault(x => x.Value?.ToString().Trim().ToUpper() == kv.Key.Trim().ToUpper());
                     if (cell != null && cell.Columns == 1)
                     {
                         worksheet.Cells[1, cell.Start.Column].Value = kv.Value;

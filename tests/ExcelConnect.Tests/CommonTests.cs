@@ -57,6 +57,8 @@ namespace ExcelConnect.Tests
             using (var p = new ExcelPackage())
             {
                 ExcelController.SaveDataTableAsSheet(p.Workbook.Worksheets.Add("Kunder"), dt, "A1", true);
+                // A styled header cell without a value.
+                p.Workbook.Worksheets["Kunder"].Cells["C1"].Style.Font.Bold = true;
                 p.SaveAs(new FileInfo(file));
             }
 
@@ -65,7 +67,7 @@ namespace ExcelConnect.Tests
             var back = ExcelController.LoadSheetIntoTable(file, "Kunder", "A1", true);
             Assert.Equal(new[] { "K1", "K2" }, back.Rows.Cast<DataRow>().Select(r => (string)r["kundnr"]));
 
-            ExcelController.ConvertColumnNames(file, new[] { new KeyValuePair<string, string>(" NAMN ", "Namn1") }, "Kunder");
+            ExcelController.ConvertColumnNames(file, new[] { new KeyValuePair<string, string>("saknas", "X"), new KeyValuePair<string, string>(" NAMN ", "Namn1") }, "Kunder");
             Assert.Equal(new[] { "kundnr", "Namn1" }, ExcelController.GetColumnNames(file, "Kunder"));
         }
 
@@ -79,6 +81,13 @@ namespace ExcelConnect.Tests
                 Assert.Equal(2.5m, ExcelController.CellAsDecimal(s, 1, 1));
                 Assert.Null(ExcelController.CellAsDecimal(s, 2, 1));
                 Assert.Throws<Exception>(() => ExcelController.CellAsDecimal(s, 3, 1));
+                // The stored number, not the one the format shows.
+                s.Cells[1, 4].Value = 1.2345;
+                s.Cells[1, 4].Style.Numberformat.Format = "0.00";
+                Assert.Equal(1.2345m, ExcelController.CellAsDecimal(s, 4, 1));
+                s.Cells[1, 5].Value = 1234.0;
+                s.Cells[1, 5].Style.Numberformat.Format = "#,##0";
+                Assert.Equal(1234, ExcelController.CellAsInt(s, 5, 1));
             }
         }
     }
