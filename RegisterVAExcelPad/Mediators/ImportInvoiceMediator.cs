@@ -791,11 +791,12 @@ namespace RegisterVAExcelPad.Mediators
             }
             catch (Exception exio)
             {
+              saveWithError = true;
               LogController.Instance.ItemError("Misslyckades spara återläsningsdata:" + exio.Message, exio);
             }
           }
 
-          // Flytta fil oavsett resultat därför att om det är en exception så vill vi inte att den ska
+          // The saved copy takes the original's place only when the save succeeded.
           if (!saveWithError)
             MoveFile(path, ff);
         }
