@@ -260,7 +260,8 @@ namespace ExcelConnect.Tests
             var company = new TestCompany();
             using (var gui = NewGui(company))
             {
-                Run(gui, "select artnr, benaemn, kortnamn from art where lagervara = 1");
+                company.Sql("update art set ilager = 7 where artnr = 'A1'");
+                Run(gui, "select artnr, benaemn, kortnamn, ilager, bestpkt from art where lagervara = 1");
                 var move = Fill<MoveFieldDataDialog>(d =>
                 {
                     Field<ComboBox>(d, "SourceCB").SelectedItem = "benaemn";
@@ -272,6 +273,19 @@ namespace ExcelConnect.Tests
                 }
                 Assert.Equal("Skruv", company.Scalar("select kortnamn from art where artnr = 'A1'"));
                 Assert.Equal("", company.Scalar("select benaemn from art where artnr = 'A1'"));
+
+                // A number column that gives up its data is left empty.
+                move = Fill<MoveFieldDataDialog>(d =>
+                {
+                    Field<ComboBox>(d, "SourceCB").SelectedItem = "ilager";
+                    Field<ComboBox>(d, "DestCB").SelectedItem = "bestpkt";
+                });
+                using (new Dialogs(move))
+                {
+                    Click(gui, "flyttaDataMellanFältToolStripMenuItem");
+                }
+                Assert.Equal(7.0, company.Scalar("select bestpkt from art where artnr = 'A1'"));
+                Assert.Equal(DBNull.Value, company.Scalar("select ilager from art where artnr = 'A1'"));
 
                 using (new Dialogs(Press(DialogResult.Yes)))
                 {

@@ -1155,7 +1155,7 @@ namespace RegisterVASQLPad.Modules.SQLPad.Dialogs
                         row[destfield] = row[sourcefield];
                         if (dialog.LeaveDataInSource == false)
                         {
-                            row[sourcefield] = string.Empty;
+                            row[sourcefield] = resultset.Columns[sourcefield].DataType == typeof(string) ? (object)string.Empty : DBNull.Value;
                         }
                     }
 
